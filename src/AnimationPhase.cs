@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class AnimationPhase : MonoBehaviour
+{
+	void Start ()
+	{
+		
+	}
+	
+	void Update ()
+	{
+		
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine.UI;
+
+[Serializable]
+public class AutoSelectable
+{
+    public bool isAuto;
+    public Selectable obj;
+}

@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Boss2Behavior : IMobBehavior
+{
+	private CampaignCharacterController character;
+
+	private int summonSkillUsed;
+
+	public void Initialize(CampaignCharacterController character)
+	{
+		this.character = character;
+		int num = 0;
+		foreach (FieldPosition sidePosition in CampaignController.Instance.GetSidePositions(character.BattleSide))
+		{
+			if (!(sidePosition.AssignedCharacterController != character) || !(sidePosition.AssignedCharacterController != null) || !sidePosition.AssignedCharacterController.IsAlive)
+			{
+				continue;
+			}
+			num++;
+		}
+		StatusEffectObject statusEffectObject = character.CharacterData.CharacterActiveStatusEffects.FindStatusEffectObject(StatusEffect.Invulnerable);
+		if (num > 0 && statusEffectObject == null)
+		{
+			Effect effect = new Effect();
+			effect.effectType = EffectType.Buff;
+			effect.stat = EffectStat.Invulnerable;
+			effect.value1 = 1f;
+			effect.duration = 999;
+			effect.sourceID = character.EntityID;
+			character.ApplyStatusEffect(effect);
+		}
+	}
+
+	public CampaignAction GetAction()
+	{
+		if (character.actions.Count <= 0)
+		{
+			return null;
+		}
+		CampaignAction result = null;
+		List<CampaignAction> list = new List<CampaignAction>();
+		int num = 0;
+		List<FieldPosition> sidePositions = CampaignController.Instance.GetSidePositions(character.BattleSide);
+		foreach (CampaignAction action in character.actions)
+		{
+			if (!action.IsReady(triggerError: false))
+			{
+				continue;
+			}
+			if (action is SummonAction)
+			{
+				SummonAction summonAction = action as SummonAction;
+				int num2 = 0;
+				foreach (FieldPosition item in sidePositions)
+				{
+					if (item.AssignedCharacterController != character && (item.AssignedCharacterController == null || !item.AssignedCharacterController.IsAlive))
+					{
+						num2++;
+					}
+				}
+				if (summonAction.MobIDs() != null && num2 >= summonAction.MobIDs().Length)
+				{
+					summonSkillUsed++;
+					return action;
+				}
+				continue;
+			}
+			num += action.CurrentSelectWeight;
+			list.Add(action);
+		}
+		if (list.Count == 0)
+		{
+			return null;
+		}
+		if (list.Count == 1)
+		{
+			return list[0];
+		}
+		int num3 = UnityEngine.Random.Range(0, num);
+		int num4 = 0;
+		for (int i = 0; i < list.Count; i++)
+		{
+			int num5 = num4;
+			num4 += list[i].CurrentSelectWeight;
+			if (num3 >= num5 && num3 <= num4)
+			{
+				result = list[i];
+				list[i].CurrentSelectWeight = list[i].ResetSelectionWeight;
+			}
+		}
+		foreach (CampaignAction action2 in character.actions)
+		{
+			if (action2 != result)
+			{
+				action2.CurrentSelectWeight += action2.WeightIncrease;
+			}
+		}
+		return result;
+	}
+
+	public void EndTurnUpdate()
+	{
+		int num = 0;
+		foreach (FieldPosition sidePosition in CampaignController.Instance.GetSidePositions(character.BattleSide))
+		{
+			if (!(sidePosition.AssignedCharacterController != character) || !(sidePosition.AssignedCharacterController != null) || !sidePosition.AssignedCharacterController.IsAlive)
+			{
+				continue;
+			}
+			num++;
+		}
+		StatusEffectObject statusEffectObject = character.CharacterData.CharacterActiveStatusEffects.FindStatusEffectObject(StatusEffect.Invulnerable);
+		if (summonSkillUsed >= 3 && num == 0 && statusEffectObject != null)
+		{
+			character.CharacterData.CharacterActiveStatusEffects.RemoveStatusEffect(statusEffectObject);
+		}
+	}
+}

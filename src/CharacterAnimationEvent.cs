@@ -1,0 +1,5 @@
+using UnityEngine;
+using UnityEngine.Events;
+using YYMessages;
+
+public class CharacterAnimationEvent : UnityEvent<int, CampaignCharacterController> { }

@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+#region backwards compatability
+public enum ButtonSoundType
+{
+    Normal,
+    RollDie
+}
+
+[RequireComponent(typeof(Selectable))]
+public class CustomButtonSoundScript : MonoBehaviour
+{
+    #region Public Variables
+
+    [SerializeField]
+    public ButtonSoundType buttonSoundType;
+
+    #endregion // Public Variables
+
+    #region Private Variables
+
+    [HideInInspector]
+    public string buttonClick;
+    [HideInInspector]
+    public string buttonHover;
+
+    #endregion // Private Variables
+}
+#endregion

@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.Events;
+using Fungus;
+
+public class EndSceneRelationshipNotif : EndSceneNotif
+{
+
+    public EndSceneRelationshipNotif(Character speaker, string charaName, string sayText, UnityAction callback = null) 
+        : base(speaker, charaName, sayText, callback)
+    {
+    }
+
+    protected override void SayDialog(Character speaker, string charaName, string sayText, UnityEngine.Events.UnityAction callback = null)
+    {
+        base.SayDialog(speaker, charaName, sayText, callback);
+        saydialogue.IncreaseHeart(charaName.StringToGirl());
+        BELRENEXSingletonBase<SoundService>.Instance.PlaySFX("SFX_RelationshipIncrease");
+    }
+}

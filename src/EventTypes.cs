@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.Events;
+using YYMessages;
+
+public class UnityIntEvent : UnityEvent<int> { }
+
+public class UnityFloatEvent : UnityEvent<float> { }
+
+public class UnityStringEvent : UnityEvent<string> { }
+
+public class UnityBoolEvent : UnityEvent<bool> { }

@@ -1,0 +1,20 @@
+using UnityEngine;
+using ObriTro;
+using ObriTro.AndroidNative;
+
+[System.Serializable]
+public class GenericTalk
+{
+    public string name = "Talk";
+
+    [SerializeField]
+    private string _dialogue;
+
+    public string Dialogue
+    {
+        get
+        {
+            return _dialogue;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LayerExtensions
+{
+	public static void SetLayer(LayerMask mask)
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using CalithaLib;
+using Fungus;
+
+public class LoadEndDemoVariables : CommandVariableBase
+{
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SettingSubheader : SettingBase
+{
+    [SerializeField]
+    private Text m_SettingSubheader;
+    
+    public void Init(int settingID, string subheaderTitle)
+    {
+        m_SettingID = settingID;
+        m_SettingSubheader.text = LocalizationService.Instance.GetLocalizedText(subheaderTitle);
+    }
+}

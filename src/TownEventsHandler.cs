@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class TownEventsHandler : MonoBehaviour {
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}
