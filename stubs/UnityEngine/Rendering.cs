@@ -1,0 +1,105 @@
+// Stand-in for the Unity engine (UnityEngine): cameras, animators and renderers keep their state; nothing is
+// rendered or animated (an animator's state is the one it was told to enter).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+    public sealed class Camera : Behaviour
+    {
+        public static Camera main { get { return GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>(); } }
+
+        public float orthographicSize { get; set; } = 5f;
+        public bool orthographic { get; set; } = true;
+        public float aspect { get { return (float)Screen.width / Screen.height; } }
+        public Color backgroundColor { get; set; }
+        public int cullingMask { get; set; } = -1;
+        public float depth { get; set; }
+        public int pixelWidth { get { return Screen.width; } }
+        public int pixelHeight { get { return Screen.height; } }
+
+        private Vector3 Half { get { return new Vector3(orthographicSize * aspect, orthographicSize, 0f); } }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 d = position - transform.position;
+            return new Vector3(d.x / (2f * Half.x) + 0.5f, d.y / (2f * Half.y) + 0.5f, d.z);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            return transform.position + new Vector3((position.x - 0.5f) * 2f * Half.x, (position.y - 0.5f) * 2f * Half.y, position.z);
+        }
+
+        public Vector3 ViewportToScreenPoint(Vector3 position) { return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z); }
+        public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
+        public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
+        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
+    }
+
+    public class AnimationEvent
+    {
+        public string functionName { get; set; }
+        public float time { get; set; }
+        public int intParameter { get; set; }
+        public float floatParameter { get; set; }
+        public string stringParameter { get; set; }
+    }
+
+    public class AnimationClip : Object
+    {
+        private readonly List<AnimationEvent> clipEvents = new List<AnimationEvent>();
+        public float length { get; set; }
+        public float frameRate { get; set; } = 60f;
+        public AnimationEvent[] events { get { return clipEvents.ToArray(); } set { clipEvents.Clear(); clipEvents.AddRange(value); } }
+        public void AddEvent(AnimationEvent evt) { clipEvents.Add(evt); }
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string stateName;
+        public float normalizedTime { get; internal set; }
+        public float length { get { return 0f; } }
+        public int shortNameHash { get { return Animator.StringToHash(stateName ?? ""); } }
+        public int fullPathHash { get { return shortNameHash; } }
+        public bool IsName(string name) { return stateName == name || (stateName != null && name.EndsWith("." + stateName)); }
+    }
+
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        private readonly HashSet<string> triggers = new HashSet<string>();
+        private string state = "";
+
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public float speed { get; set; } = 1f;
+        public bool applyRootMotion { get; set; }
+
+        public static int StringToHash(string name) { return name.GetHashCode(); }
+
+        public void SetInteger(string name, int value) { ints[name] = value; }
+        public int GetInteger(string name) { return ints.TryGetValue(name, out int v) ? v : 0; }
+        public void SetFloat(string name, float value) { floats[name] = value; }
+        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
+        public void SetBool(string name, bool value) { bools[name] = value; }
+        public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
+        public void SetTrigger(string name) { triggers.Add(name); }
+        public void ResetTrigger(string name) { triggers.Remove(name); }
+        public void Play(string stateName) { state = stateName; }
+        public void Play(string stateName, int layer) { state = stateName; }
+        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
+        public void Rebind() { ints.Clear(); floats.Clear(); bools.Clear(); triggers.Clear(); }
+        public void Update(float deltaTime) { }
+
+        /// <summary>Nothing animates: the state entered is over at once.</summary>
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { stateName = state, normalizedTime = 1f }; }
+    }
+}
