@@ -1,5 +1,4 @@
 using Achievements;
-using Evvitro;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Fungus;
 using UnityEngine;
-using ZentarenPackageUtility;
 
 [System.Serializable]
 public class ConverterInfo

@@ -1,9 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ZaldaVik.AVAsset;
-using ZaldaVik.AVScene;
-using ZaldaVik.AVUtil;
-using ZaldaVik.AVAudio;
 
 public class BacklogPartScript : MonoBehaviour
 {

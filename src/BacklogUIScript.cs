@@ -1,12 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using ZaldaVik.AVAsset;
-using ZaldaVik.AVScene;
-using ZaldaVik.AVUtil;
-using ZaldaVik.AVData;
-using ZaldaVik.AVAudio;
-using ZaldaVik.AVScene;
 
 public class BacklogUIScript : MonoBehaviour
 {

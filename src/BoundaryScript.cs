@@ -8,7 +8,6 @@
  */
 using System;
 using System.Collections.Generic;
-using CalithaLib;
 using UnityEngine;
 
 [RequireComponent(typeof(PolygonCollider2D))]

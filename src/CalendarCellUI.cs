@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using NodeCanvas.UI;
 using UnityEngine;
 using UnityEngine.UI;
 public class CalendarCellUI : MonoBehaviour

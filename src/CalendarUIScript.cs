@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using ObriTro;
-using ObriTro.Dialogue;
 
 public class CalendarUIScript : BELRENEXSingletonBase<CalendarUIScript>
 {

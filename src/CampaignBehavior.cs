@@ -1,6 +1,5 @@
 using UnityEngine;
 using ObriTro;
-using ObriTro.MAD;
 
 public class CampaignAttackBehaviour : StateMachineBehaviour
 {

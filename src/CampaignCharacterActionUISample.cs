@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DrabenexModding;
 
 public class CampaignCharacterActionUISample : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using YYMessages;
 
 public class CampaignCharacterController : MonoBehaviour {
 

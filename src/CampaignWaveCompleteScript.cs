@@ -1,4 +1,3 @@
-using DrabenexModding;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;

@@ -1,4 +1,3 @@
-using CalithaLib;
 
 [BELRENEXSpecialVariableCall("Can_FertilityDay_Giselle")]
 public class CanFertilityGiselleVariable : ExtraVariableBase

@@ -1,4 +1,3 @@
-using CalithaLib;
 
 [BELRENEXSpecialVariableCall("Can_FertilityDay_Vel")]
 public class CanFertilityVelVariable : ExtraVariableBase

@@ -1,7 +1,6 @@
 using Fungus;
 using System.Collections;
 using UnityEngine;
-using JuicioEngine;
 
 [BELRENEXExtensionParseCallAttribute("bgchange", typeof(ChangeBGVariables))]
 [CommandInfo("VN Manager",

@@ -1,4 +1,3 @@
-using CalithaLib;
 using UnityEngine;
 
 using JsonFx;

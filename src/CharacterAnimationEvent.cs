@@ -1,5 +1,4 @@
 using UnityEngine;
 using UnityEngine.Events;
-using YYMessages;
 
 public class CharacterAnimationEvent : UnityEvent<int, CampaignCharacterController> { }

@@ -1,4 +1,3 @@
-using Evvitro;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Evvitro;
 using UnityEngine.SceneManagement;
 using System;
 using UnityEngine.Events;

@@ -1,7 +1,5 @@
-using IL2CPP;
 
 using UnityEngine;
-using UnityEngine.Rendering;
 using UnityEngine.UI;
 using System.Collections.Generic;
 

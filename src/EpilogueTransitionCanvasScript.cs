@@ -1,5 +1,4 @@
 using UnityEngine;
-using ObriTro.Dialogue;
 using UnityEngine.UI;
 using UnityEngine.Events;
 

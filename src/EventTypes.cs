@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using YYMessages;
 
 public class UnityIntEvent : UnityEvent<int> { }
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ZaldaVik.AVScene;
-using ZaldaVik.AVUtil;
 
 public class ExtraSayDialogueUIHandler : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using StoryScript;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;

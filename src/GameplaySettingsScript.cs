@@ -1,4 +1,3 @@
-using IL2CPP;
 
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ObriTro;
-using ObriTro.AndroidNative;
 
 [System.Serializable]
 public class GenericTalk

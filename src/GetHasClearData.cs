@@ -1,4 +1,3 @@
-using CalithaLib;
 
 [BELRENEXSpecialVariableCall("PlayerAlreadyClearedGame")]
 public class GetHasClearData : ExtraVariableBase

@@ -1,4 +1,3 @@
-using CalithaLib;
 using Fungus;
 
 [BELRENEXExtensionParseCall("modifyGold", typeof(ModifyGoldVariables))]

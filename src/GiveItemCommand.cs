@@ -1,4 +1,3 @@
-using CalithaLib;
 using Fungus;
 
 [BELRENEXExtensionParseCall("giveItem", typeof(GiveGiftCommandVariables))]

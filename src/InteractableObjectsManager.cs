@@ -3,7 +3,6 @@ using Spine.Unity;
 using System.Collections.Generic;
 using UnityEngine;
 using Event = Spine.Event;
-using BELRENEXHelpers;
 
 public class InteractableObjectsManager : SpineBGManager
 {

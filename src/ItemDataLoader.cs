@@ -1,7 +1,6 @@
 using System.IO;
 using System.Xml.Serialization;
 using UnityEngine;
-using BELRENEXHelper.Assets;
 
 public class ItemDataLoader : MonoBehaviour
 {

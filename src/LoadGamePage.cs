@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using ObriTro.MAD;
 using ObriTro;
 
 public class LoadGamePage : MonoBehaviour

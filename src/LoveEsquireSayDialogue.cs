@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Fungus;
-using FenraNo.MyTween;
 using System;
-using ZaldaVik.AVScene;
 
 [System.Serializable]
 public class AssignedCharacterObj

@@ -6,7 +6,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Transitions;
 
 public class MapPathsHandler : MonoBehaviour {
 

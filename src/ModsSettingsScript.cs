@@ -1,4 +1,3 @@
-using IL2CPP;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using CalithaLib;
 
 [BELRENEXSpecialVariableCall("No_LockIn")]
 public class NoLockInVariable : ExtraVariableBase

@@ -1,4 +1,3 @@
-using CalithaLib;
 using Fungus;
 using UnityEngine;
 

@@ -4,9 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using WyrmTale;
-using CallbackDef = BELRENEXSingletonBase<NetworkService>.CallbackDef;
-using WNCallbackDef = BELRENEXSingletonBase<WyrmtaleService>.WNCallbackDef;
 
 #region Serializable Classes
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ObriTro;
-using ObriTro.AndroidNative;
 
 public class RestActivity : TownActivityBase
 {

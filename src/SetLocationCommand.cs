@@ -1,7 +1,6 @@
 using Fungus;
 using UnityEngine;
 using ObriTro;
-using CalithaLib;
 
 [BELRENEXExtensionParseCall("setLocation", typeof(SetLocationCommandVariables))]
 [CommandInfo("Love Esquire",

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using ObriTro;
-using BELRENEXHelpers;
 
 public class Shop
 {

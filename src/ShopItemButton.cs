@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Kingdoms.HomeVillage;
 using System;
 using ObriTro;
 

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Kingdoms;
-using Kingdoms.HomeVillage;
 using ObriTro;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Commands;
 
 public class SkillButton : MonoBehaviour {
 

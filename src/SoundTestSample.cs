@@ -1,5 +1,4 @@
 using UnityEngine;
-using ObriTro.GameData;
 
 /// <summary>
 /// THIS IS FOR SAMPLE SCENE ONLY. NOT TO BE INCLUDED IN PRODUCTION SCRIPT

@@ -4,13 +4,10 @@ using System.Collections;
 using System.Collections.Generic;
 using Fungus;
 using UnityEngine.UI;
-using UnityEngine.Networking;
 using UnityEngine.Serialization;
 using JsonFx.Json;
 using System.Linq;
 using TMPro;
-using BELRENEXAttributes;
-using UFontOperator;
 
 /// <summary>
 /// The main split character class

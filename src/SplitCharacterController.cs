@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using BELRENEXAttributes;
 
 public class ParseVariablePair
 {

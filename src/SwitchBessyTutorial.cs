@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using InControl;
 using UnityEngine.UI;
-using ObriTro.GameData;
 
 public class SwitchBessyTutorial : MonoBehaviour
 {

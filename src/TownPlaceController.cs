@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using NodeCanvas.UI;
 
 public class TownPlaceController : MonoBehaviour
 {

@@ -3,13 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using FenraNo.Command;
-using FenraNo.MyTween;
-using ZaldaVik.AVAudio;
-using ZaldaVik.AVAsset;
-using ZaldaVik.AVData;
-using ZaldaVik.AVUtil;
-using ZaldaVik.AVScene;
 
 public class TransitionHandler : MonoBehaviour
 {

@@ -1,9 +1,6 @@
-using CalithaLib;
-using CalithaLib.scene;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using CalithaLib.popup;
 
 public class TutorialManager : BELRENEXSingletonBase<TutorialManager> {
 	[HideInInspector]

@@ -1,9 +1,3 @@
-using CalithaLib.camera;
-using CalithaLib.data;
-using CalithaLib.popup;
-using CalithaLib.vn;
-using Pathfinding;
-using SimpleInputNamespace;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityExtensions;
 using ObriTro;
-using ObriTro.GameData;
 
 public class SplashScreenController : MonoBehaviour
 {

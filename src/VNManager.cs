@@ -4,7 +4,6 @@ using UnityEngine;
 using Fungus;
 using System.Reflection;
 using ObriTro;
-using GameVariablesExtensions;
 
 [Serializable]
 public class UIElements

@@ -1,5 +1,3 @@
-using CalithaEngines.InGameTime;
-using PixelCrushers.DialogueSystem;
 using UnityEngine;
 public static class LEExtraVariableHelper
 {

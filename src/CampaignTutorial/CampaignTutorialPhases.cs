@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
-using BELRENEXRuntime;
-using Battle;
 using UnityEngine.Events;
-using AmazingAssets.AdvancedDissolve;
 using UnityEngine.UI;
 using TMPro;
 

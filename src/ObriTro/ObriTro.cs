@@ -12,7 +12,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
-using CalithaLib;
 using InControl;
 using ObriTro;
 using System.Text;
