@@ -42,6 +42,7 @@ namespace UnityEngine
                 case Coroutine c: return c.done;
                 case AsyncOperation op: return op.isDone;
                 case IAsyncResult r: return r.IsCompleted;
+                case System.Threading.WaitHandle h: return h.WaitOne(0);
                 default: return true;
             }
         }
