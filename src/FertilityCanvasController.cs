@@ -65,7 +65,7 @@ public class FertilityCanvasController : MonoBehaviour {
 
         townSayDialogue.SetLeaveButton(false);
         townSayDialogue.SetPosition(TownSayDialogue.HelperSide.BOTTOM);
-        townSayDialogue.SetActive(active: true);
+        townSayDialogue.SetActive(isActive: true);
         townSayDialogue.SetNullCharacter();
         townSayDialogue.TownShowUI();
         townSayDialogue.SetContinueIndicator(true);
