@@ -96,12 +96,13 @@ namespace Fungus
 
         /// <summary>Reads a flag of the game's VNManager.Instance. The fork names VNManager; it is looked up by
         /// name here so that the stand-in builds while VNManager.cs is left out of the build.</summary>
+        private static readonly Type vnManager = typeof(Command).Assembly.GetType("VNManager");
+
         private static bool VNManagerSays(string property)
         {
-            Type type = typeof(Command).Assembly.GetType("VNManager");
-            FieldInfo instance = type == null ? null : type.GetField("Instance", BindingFlags.Public | BindingFlags.Static);
+            FieldInfo instance = vnManager == null ? null : vnManager.GetField("Instance", BindingFlags.Public | BindingFlags.Static);
             var manager = instance == null ? null : instance.GetValue(null) as UnityEngine.Object;
-            return manager != null && (bool)type.GetProperty(property).GetValue(manager);
+            return manager != null && (bool)vnManager.GetProperty(property).GetValue(manager);
         }
     }
 

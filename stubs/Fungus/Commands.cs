@@ -167,8 +167,8 @@ namespace Fungus
         [SerializeField] protected GameObjectData _targetObject;
         [SerializeField] protected StringData _tweenName;
         [SerializeField] protected FloatData _duration = new FloatData(1f);
-        [SerializeField] public iTween.EaseType easeType = iTween.EaseType.linear;
-        [SerializeField] public iTween.LoopType loopType = iTween.LoopType.none;
+        [SerializeField] protected iTween.EaseType easeType = iTween.EaseType.linear;
+        [SerializeField] protected iTween.LoopType loopType = iTween.LoopType.none;
         [SerializeField] protected bool waitUntilFinished = true;
 
         protected virtual void OnEnable() { }

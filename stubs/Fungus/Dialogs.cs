@@ -202,10 +202,16 @@ namespace Fungus
 
         public IList<Button> Options { get { return options.AsReadOnly(); } }
 
+        /// <summary>The menu dialog last brought into the scene, else any active one.</summary>
         public static MenuDialog GetMenuDialog()
         {
             if (ActiveMenuDialog == null) ActiveMenuDialog = FindObjectOfType<MenuDialog>();
             return ActiveMenuDialog;
+        }
+
+        private void Awake()
+        {
+            ActiveMenuDialog = this;
         }
 
         public void SetActive(bool isActive)

@@ -381,7 +381,9 @@ namespace UnityEngine
         {
             MethodInfo m = Life.Find(GetType(), methodName);
             object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
-            return StartCoroutine((IEnumerator)m.Invoke(this, args));
+            Coroutine co = StartCoroutine((IEnumerator)m.Invoke(this, args));
+            if (co != null) co.methodName = methodName;
+            return co;
         }
 
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
