@@ -52,8 +52,9 @@ namespace Fungus
         /// <summary>Runs the command: while the game's VN manager skips, the fork's skip forms, else OnEnter.</summary>
         public virtual void Execute()
         {
-            if (VNManagerSays("IsInstantSkip")) DoOnInstaSkip();
-            else if (VNManagerSays("IsSkipping")) DoOnSkip();
+            object manager = GameInstance.Of("VNManager");
+            if (manager != null && ((dynamic)manager).IsInstantSkip) DoOnInstaSkip();
+            else if (manager != null && ((dynamic)manager).IsSkipping) DoOnSkip();
             else OnEnter();
         }
 
@@ -93,16 +94,19 @@ namespace Fungus
         public virtual Color GetButtonColor() { return Color.white; }
         public virtual void SetConfig(CommandVariableBase config) { }
         public virtual void TestAttrPrint() { }
+    }
 
-        /// <summary>Reads a flag of the game's VNManager.Instance. The fork names VNManager; it is looked up by
-        /// name here so that the stand-in builds while VNManager.cs is left out of the build.</summary>
-        private static readonly Type vnManager = typeof(Command).Assembly.GetType("VNManager");
-
-        private static bool VNManagerSays(string property)
+    /// <summary>The game's singletons that the fork names (VNManager, SqlText, LocalizationService): found by name,
+    /// so that the stand-in builds while their files are left out of the build.</summary>
+    internal static class GameInstance
+    {
+        /// <summary>The type's live static Instance, or null.</summary>
+        internal static object Of(string typeName)
         {
-            FieldInfo instance = vnManager == null ? null : vnManager.GetField("Instance", BindingFlags.Public | BindingFlags.Static);
-            var manager = instance == null ? null : instance.GetValue(null) as UnityEngine.Object;
-            return manager != null && (bool)vnManager.GetProperty(property).GetValue(manager);
+            Type type = typeof(Command).Assembly.GetType(typeName);
+            FieldInfo field = type == null ? null : type.GetField("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy);
+            var instance = field == null ? null : field.GetValue(null) as UnityEngine.Object;
+            return instance != null ? instance : null;
         }
     }
 

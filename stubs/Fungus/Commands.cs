@@ -13,6 +13,7 @@ namespace Fungus
     {
         protected string text = "";
         protected string targetBlockName = "";
+        protected string localizationTag = "";
         protected bool interactable = true;
 
         public override void SetConfig(CommandVariableBase config)
@@ -20,6 +21,7 @@ namespace Fungus
             dynamic choice = config;
             text = choice.ChoiceText;
             targetBlockName = choice.TargetBlock;
+            localizationTag = choice.LocalizationTag;
         }
 
         public override void OnEnter()
@@ -29,9 +31,20 @@ namespace Fungus
             if (menuDialog != null)
             {
                 menuDialog.SetActive(true);
-                menuDialog.AddOption(flowchart.SubstituteVariables(text), interactable, flowchart.FindBlock(targetBlockName));
+                menuDialog.AddOption(flowchart.SubstituteVariables(LocalizedText()), interactable, flowchart.FindBlock(targetBlockName));
             }
             Continue();
+        }
+
+        /// <summary>As Say does by its voice file name, the choice's text is looked up by its localisation tag
+        /// when the game is not in its default language; an empty result keeps the text.</summary>
+        private string LocalizedText()
+        {
+            object sqlText = GameInstance.Of("ObriTro.SqlText");
+            if (string.IsNullOrEmpty(localizationTag) || sqlText == null || ((dynamic)sqlText).isGameDefaultLanguage) return text;
+            object localization = GameInstance.Of("ObriTro.LocalizationService");
+            string translated = localization != null ? ((dynamic)localization).GetLocalizedVNText(localizationTag) : null;
+            return string.IsNullOrEmpty(translated) ? text : translated;
         }
     }
 
