@@ -83,7 +83,7 @@ namespace Fungus
         }
 
         /// <summary>Puts the character's portrait image on the stage with its state's sprite and position.</summary>
-        public void ShowPortrait(Character character)
+        internal void ShowPortrait(Character character)
         {
             PortraitState state = character.State;
             if (state.portraitImage == null)
