@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): cameras, animators and renderers keep their state; nothing is
-// rendered or animated (an animator's state is the one it was told to enter).
+// Stand-in for the Unity engine (UnityEngine): cameras, animators, renderers, particle systems and lights keep
+// their state; nothing is rendered, drawn or animated (an animator's state is the one it was told to enter).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -52,6 +52,8 @@ namespace UnityEngine
         private readonly List<AnimationEvent> clipEvents = new List<AnimationEvent>();
         public float length { get; set; }
         public float frameRate { get; set; } = 60f;
+        public bool legacy { get; set; }
+        public WrapMode wrapMode { get; set; }
         public AnimationEvent[] events { get { return clipEvents.ToArray(); } set { clipEvents.Clear(); clipEvents.AddRange(value); } }
         public void AddEvent(AnimationEvent evt) { clipEvents.Add(evt); }
     }
@@ -101,5 +103,72 @@ namespace UnityEngine
 
         /// <summary>Nothing animates: the state entered is over at once.</summary>
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { stateName = state, normalizedTime = 1f }; }
+    }
+
+    public class Renderer : Behaviour
+    {
+        private Material instance;
+
+        /// <summary>The renderer's own material, made on first use.</summary>
+        public Material material { get { return instance ?? (instance = new Material((Shader)null)); } set { instance = value; } }
+        public Material[] materials { get { return new[] { material }; } set { instance = value.Length > 0 ? value[0] : null; } }
+        public int sortingOrder { get; set; }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class ParticleSystemRenderer : Renderer { }
+
+    public class ParticleSystem : Component
+    {
+        private Color startColor = Color.white;
+        private bool loop = true;
+        private float simulationSpeed = 1f;
+
+        public MainModule main { get { return new MainModule(this); } }
+
+        /// <summary>A view on its system's values (writes go to the system).</summary>
+        public struct MainModule
+        {
+            private readonly ParticleSystem system;
+
+            internal MainModule(ParticleSystem system) { this.system = system; }
+
+            public Color startColor { get { return system.startColor; } set { system.startColor = value; } }
+            public bool loop { get { return system.loop; } set { system.loop = value; } }
+            public float simulationSpeed { get { return system.simulationSpeed; } set { system.simulationSpeed = value; } }
+        }
+    }
+
+    public sealed class Light : Behaviour
+    {
+        public float intensity { get; set; } = 1f;
+    }
+
+    public class RenderTexture : Texture { }
+
+    public static class Graphics
+    {
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+        public static void DrawSphere(Vector3 center, float radius) { }
+    }
+
+    /// <summary>No layer is set up in the project's settings beyond Unity's built-in ones.</summary>
+    public struct LayerMask
+    {
+        private static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+
+        public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : System.Array.IndexOf(builtIn, layerName); }
     }
 }

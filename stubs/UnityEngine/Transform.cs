@@ -97,6 +97,7 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers) { localRotation = Quaternion.Euler(localRotation.eulerAngles + eulers); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 axis, float angle) { Rotate(axis * angle); }
+        public void Rotate(Vector3 eulers, Space relativeTo) { Rotate(eulers); }
         public void LookAt(Transform target) { }
         public void LookAt(Vector3 worldPosition) { }
 

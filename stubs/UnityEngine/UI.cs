@@ -88,6 +88,7 @@ namespace UnityEngine.EventSystems
         public GameObject pointerPress { get; set; }
         public GameObject selectedObject2 { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
+        public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
     }
 
     public struct RaycastResult
@@ -368,7 +369,7 @@ namespace UnityEngine.UI
 
         public bool allowSwitchOff { get; set; }
 
-        internal void NotifyToggleOn(Toggle toggle, bool notify = true)
+        public void NotifyToggleOn(Toggle toggle, bool notify = true)
         {
             foreach (Toggle t in toggles.ToArray())
             {
@@ -465,9 +466,12 @@ namespace UnityEngine.UI
         public Text textComponent { get; set; }
         public Graphic placeholder { get; set; }
         public bool isFocused { get; private set; }
+        public bool wasCanceled { get { return false; } }
+        public Color selectionColor { get; set; } = new Color(0.65882355f, 0.80784315f, 1f, 0.7529412f);
         public string text { get { return value; } set { string v = value ?? ""; if (v == this.value) return; this.value = v; onValueChanged.Invoke(v); } }
         public void ActivateInputField() { isFocused = true; }
         public void DeactivateInputField() { isFocused = false; }
+        public void MoveTextEnd(bool shift) { }
     }
 
     public sealed class Font : Object { }
