@@ -130,6 +130,7 @@ namespace UnityEngine
         private Color startColor = Color.white;
         private bool loop = true;
         private float simulationSpeed = 1f;
+        private float duration = 5f;
 
         public MainModule main { get { return new MainModule(this); } }
 
@@ -143,6 +144,7 @@ namespace UnityEngine
             public Color startColor { get { return system.startColor; } set { system.startColor = value; } }
             public bool loop { get { return system.loop; } set { system.loop = value; } }
             public float simulationSpeed { get { return system.simulationSpeed; } set { system.simulationSpeed = value; } }
+            public float duration { get { return system.duration; } }
         }
     }
 
