@@ -34,7 +34,7 @@ public class InteractableObjectsHandler : MonoBehaviour
     private string animToCheck;
     public bool isAnimating = false;
     public string isPlayedKey;
-    public Bone bone;
+    public Spine.Bone bone;
 
     private void OnDisable()
     {
