@@ -1,6 +1,7 @@
 using System.IO;
 using System.Xml.Serialization;
 using UnityEngine;
+using ObriTro;
 
 public class AchievementService : BELRENEXSingletonBase<AchievementService>
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using CrazyMinnow.SALSA;
+using ObriTro;
 
 public class BELRENEXSayDialogueHandler : MonoBehaviour
 {

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.Video;
 using UnityEngine.UI;
 using InControl;
+using ObriTro;
 
 
 [RequireComponent(typeof(MediaPlayerCtrl)), RequireComponent(typeof(CanvasScaler)),RequireComponent(typeof(CanvasGroup))]

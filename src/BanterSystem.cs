@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System;
 using System.IO;
+using ObriTro;
 
 public class BanterSystem : MonoBehaviour
 {

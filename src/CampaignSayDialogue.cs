@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Fungus;
 using UnityEngine;
 using UnityEngine.UI;
+using ObriTro;
 
 [Serializable]
 public class CampaignSayParams

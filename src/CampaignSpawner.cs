@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
 using System.Xml.Serialization;
+using ObriTro;
 
 [Serializable]
 public class CampaignSpawner : MonoBehaviour

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using ObriTro;
 
 public class CampaignUIController : MonoBehaviour
 {

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
+using ObriTro;
 
 public class ConfirmationCanvasScript : MonoBehaviour
 {

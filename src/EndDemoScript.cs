@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
+using ObriTro;
 
 public class EndDemoScript : MonoBehaviour
 {

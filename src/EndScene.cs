@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using Fungus;
+using ObriTro;
 
 /// <summary>
 /// We redefine public class without using namespace

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 using Fungus;
+using ObriTro;
 
 public class EndSceneNotif
 {

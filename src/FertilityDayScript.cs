@@ -1,4 +1,5 @@
 using UnityEngine;
+using ObriTro;
 
 public class FertilityDayScript : MonoBehaviour
 {

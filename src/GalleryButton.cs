@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
+using ObriTro;
 
 public class GalleryButton : MonoBehaviour {
 

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using ObriTro;
 
 public class GameMenuUI : BELRENEXSingletonBase<GameMenuUI>
 {

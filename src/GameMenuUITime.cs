@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
+using ObriTro;
 
 public class GameMenuUITime : MonoBehaviour
 {

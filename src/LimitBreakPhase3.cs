@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using ObriTro;
 
 public class LimitBreakPhase3 : CampaignNarratePhase
 {

@@ -9,6 +9,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using ObriTro;
 
 public class MapNodeController : MonoBehaviour
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ObriTro;
 
 [System.Serializable]
 public class MedivalDateTime

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using ObriTro;
 
 /// <summary>
 /// extension of ActionQTE3Data with each stage in the QTE multipe rounds

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
+using ObriTro;
 
 public class SceneCellScript : MonoBehaviour
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using TMPro;
+using ObriTro;
 
 public class SettingSlider : SettingBase
 {

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using UnityStandardAssets.ImageEffects;
+using ObriTro;
 
 public class ShowFocusObjWithDialogue : MonoBehaviour
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using ObriTro;
 
 public class SkillButton : MonoBehaviour {
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using JsonFx.Json;
 using UnityEngine;
 using UnityEngine.UI;
+using ObriTro;
 
 public class StageInfoController : MonoBehaviour {
 

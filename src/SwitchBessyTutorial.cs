@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using InControl;
 using UnityEngine.UI;
+using ObriTro;
 
 public class SwitchBessyTutorial : MonoBehaviour
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
+using ObriTro;
 
 [Serializable]
 public class TalkPhase : TutorialPhase {

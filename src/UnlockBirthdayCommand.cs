@@ -1,6 +1,7 @@
 using Fungus;
 using System;
 using System.Collections.Generic;
+using ObriTro;
 
 [BELRENEXExtensionParseCall("unlockBirthday", typeof(UnlockBirthdayVariables))]
 [CommandInfo("Love Esquire", "Unlock Birthday", "Unlocks birthday of Girl in Calendar")]

@@ -10,6 +10,7 @@
 using System.Collections;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using ObriTro;
 
 namespace Fungus
 {
