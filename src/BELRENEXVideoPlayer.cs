@@ -8,7 +8,7 @@ using InControl;
 using ObriTro;
 
 
-[RequireComponent(typeof(MediaPlayerCtrl)), RequireComponent(typeof(CanvasScaler)),RequireComponent(typeof(CanvasGroup))]
+[RequireComponent(typeof(MediaPlayerCtrl), typeof(CanvasScaler), typeof(CanvasGroup))]
 public class BELRENEXVideoPlayer : MonoBehaviour
 {
     [SerializeField] GameObject imageObject;

@@ -50,7 +50,7 @@ public class CampaignEnemyData : CampaignCharacterData
 		}
 	}
 
-	public CampaignEnemyData(string name, int hp, int max_hp, int atk, int spd, int gold, AnimationCurve difCurve)
+	public CampaignEnemyData(string name, int hp, int max_hp, int atk, int spd, int gold, AnimationCurve difCurve) : base(name, hp, max_hp, atk, spd)
 	{
 		_Name = name;
 		_HP = hp;

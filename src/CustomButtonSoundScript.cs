@@ -3,12 +3,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 #region backwards compatability
-public enum ButtonSoundType
-{
-    Normal,
-    RollDie
-}
-
 [RequireComponent(typeof(Selectable))]
 public class CustomButtonSoundScript : MonoBehaviour
 {

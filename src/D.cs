@@ -3,6 +3,7 @@ using System;
 using System.Diagnostics;
 using UnityEngine;
 using System.IO;
+using Debug = UnityEngine.Debug;
 
 public static class D
 {

@@ -38,7 +38,7 @@ public class HelperService : BELRENEXSingletonBase<HelperService>
 						}
 					}
 				
-					if(locationController.ChildLocation != TownLocations.NONE)
+					if(locationController.ChildLocation != SpecificLocations.NONE)
 					{
 						locationController = NewTownPlacesController.Instance.SpecificTownPlaces[(int)locationController.ChildLocation].GetComponent<NewTownPlaceController>();
 					}

@@ -267,7 +267,7 @@ public class InteractableObjectsManager : SpineBGManager
                                     {
                                         handlerSpine.state.SetAnimation(trackNum, handler.onClickAnimation, false);
 
-                                        TrackEntry trackEntry = handler.CreateOnCompleteDelegate(handlerSpine, handler.onClickAnimation, () => {
+                                        handler.CreateOnCompleteDelegate(handlerSpine, handler.onClickAnimation, () => {
                                             CheckFarmableItemOnObject(handler);
 
 
@@ -288,7 +288,7 @@ public class InteractableObjectsManager : SpineBGManager
                                     {
                                         handlerSpine.state.SetAnimation(trackNum, handler.onClickAnimation2, false);
 
-                                        TrackEntry trackEntry = handler.CreateOnCompleteDelegate(handlerSpine, handler.onClickAnimation2, () => {
+                                        handler.CreateOnCompleteDelegate(handlerSpine, handler.onClickAnimation2, () => {
                                             CheckFarmableItemOnObject(handler);
 
                                             handler.toggled = false;
@@ -321,7 +321,7 @@ public class InteractableObjectsManager : SpineBGManager
                                     TrackEntry trackEntry = handlerSpine.state.SetAnimation(trackNum, handler.onClickAnimation, false);
                                 }
 
-                                TrackEntry trackEntry1 = handler.CreateOnCompleteDelegate(handlerSpine, handler.onClickAnimation, () => {
+                                handler.CreateOnCompleteDelegate(handlerSpine, handler.onClickAnimation, () => {
                                     CheckFarmableItemOnObject(handler);
                                 });
 

@@ -187,8 +187,7 @@ public class LEDataContainerManager : DataContainerManagerBase<LEDataContainerMa
 			mcName = playerDataContainer.SquireName,
 			timeCreatedEpoch = ((int) (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds).ToString(),
 			month = timeDataContainer.CurrentDateTime.Month.ToString(),
-			day = timeDataContainer.CurrentDateTime.Day.ToString(),
-			mcName = PlayerDataContainer.Instance.SquireName
+			day = timeDataContainer.CurrentDateTime.Day.ToString()
 		};
 		foreach (var girl in girlsList)
 		{

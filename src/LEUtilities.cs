@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static class LEUtilities
 {
-	public static TownLocations ConvertSpecificLocationToLocation(SpecificLocations loc)
+	public static TownLocations ConvertSpecificLocationToLocation(this SpecificLocations loc)
 	{
 		switch (loc)
 		{

@@ -59,7 +59,7 @@ public class LimitBreakTutorial : MonoBehaviour
 	public static void DoPendingAction()
 	{
 		pendingActionConfig.targetAction.OnActionCompleteEvent = pendingActionConfig.targetOnActionCompleteEvent;
-		pendingActionConfig.targetAction.OnActionCompleteEvent(pendingActionConfig.targetAction);
+		pendingActionConfig.targetAction.OnActionCompleteEvent.Invoke(new object[] { pendingActionConfig.targetAction });
 		pendingActionConfig = null;
 	}
 

@@ -259,7 +259,7 @@ public class SplitCharacterController : MonoBehaviour {
     public void ChangeCharacterEmotes(SplitCharacter chara, string[] emotes, EmoteMode mode)
     {
         SplitCharacter split = Characters.Find(x => x.NameText == chara.NameText);
-        split.SetEmotes(emotes, mode);
+        split.SetEmotes(emotes, (SplitCharacter.EmoteMode)mode);
     }
 
     public void ChangeCharacterSpriteConfig(ChangeBodyPartParam param)

@@ -15,7 +15,7 @@ public class ParseVariablePair
     }
 }
 
-[AttributeUsage(AttributeTargets.Method, AllowMultiple = false, Inherited = false)]
+[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
 public sealed class BELRENEXExtensionParseCallAttribute : Attribute
 {
     public string ParseKey { get { return ParseKeyVariablePair.ParseKey; } }
