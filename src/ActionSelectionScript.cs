@@ -128,13 +128,13 @@ public class ActionSelectionScript : MonoBehaviour
             yield return new WaitForEndOfFrame();
 
 
-            DesktopSize = new ScreenResolutionSize(Screen.currentResolution.width, Screen.currentResolution.height);
+            DesktopSize = new ScreenResolutionSize(Screen.currentResolution.width, Screen.currentResolution.height, 0);
 
             Screen.SetResolution(Screen.width, Screen.height, true);
         }
         else
         {
-            DesktopSize = new ScreenResolutionSize(Screen.currentResolution.width, Screen.currentResolution.height);
+            DesktopSize = new ScreenResolutionSize(Screen.currentResolution.width, Screen.currentResolution.height, 0);
         }
 
         GameLoader.Instance.LoadDataInstances();

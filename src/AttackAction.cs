@@ -149,12 +149,12 @@ public class AttackAction : CampaignAction
     public Effect CreateDamageStackEffect()
     {
         Effect effect = new Effect();
-        effect.effectType = (int)EffectType.StatusEffect;
+        effect.effectType = (int)EffectType.Status;
         effect.stat = (int)StatusEffect.Ferocity;
         effect.value1 = 1;
         effect.stacks = 1;
         effect.duration = 5;
-        effect.displayNumberType = (int)EFFECT_DISPLAY_TYPE.NONE;
+        effect.displayNumberType = (int)StatusEffectObject.DisplayNumberType.None;
 
         effect.targetID = m_Target.EntityID;
         effect.sourceID = m_Source.EntityID;
@@ -178,14 +178,14 @@ public class AttackAction : CampaignAction
             if (cheerStatus != null)
             {
                 // A cheered attack hits every character on the opposite side with the same damage,
-                // ignoring bravado and protection. With `value2` > 0, each hit also passes 10 as
-                // the third argument to `Attack`.
+                // ignoring bravado and protection. With `value2` > 0, the damage lands as 10 hits
+                // spread over one second.
                 List<CampaignCharacterController> characters = CampaignController.Instance.GetCharactersOfSide(m_Source.GetOppositeSide(), m_Source);
                 if (cheerStatus.value2 > 0)
                 {
                     foreach(CampaignCharacterController c in characters)
                     {
-                        m_Source.Attack(c, damageDone, 10);
+                        m_Source.Attack(c, damageDone, 10, 1f);
                     }
                 }
                 else

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine.Serialization;
 using Fungus;
 
-public abstract class BELRENEXVariableCondition: Condition
+public abstract class BELRENEXVariableCondition: Fungus.Condition
 {
 
     [Tooltip("The type of comparison to be performed")]

@@ -33,7 +33,7 @@ public class BarrierAction : CampaignAction
         {
             // Each ally gets its own new effect object.
             Effect effect = new Effect();
-            effect.effectType = (int)EffectType.StatusEffect;
+            effect.effectType = (int)EffectType.Status;
             effect.stat = (int)StatusEffect.Barrier;
             effect.value1 = .5f;
             effect.duration = 100;

@@ -23,7 +23,7 @@ public class Boss1Behavior : IMobBehavior
 		int num = 0;
 		foreach (CampaignAction action in character.actions)
 		{
-			if (!action.IsReady(triggerError: false))
+			if (!action.IsReady(false))
 			{
 				continue;
 			}

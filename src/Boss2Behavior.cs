@@ -24,8 +24,8 @@ public class Boss2Behavior : IMobBehavior
 		if (num > 0 && statusEffectObject == null)
 		{
 			Effect effect = new Effect();
-			effect.effectType = EffectType.Buff;
-			effect.stat = EffectStat.Invulnerable;
+			effect.effectType = (int)EffectType.Status;
+			effect.stat = (int)StatusEffect.Invulnerable;
 			effect.value1 = 1f;
 			effect.duration = 999;
 			effect.sourceID = character.EntityID;
@@ -45,7 +45,7 @@ public class Boss2Behavior : IMobBehavior
 		List<FieldPosition> sidePositions = CampaignController.Instance.GetSidePositions(character.BattleSide);
 		foreach (CampaignAction action in character.actions)
 		{
-			if (!action.IsReady(triggerError: false))
+			if (!action.IsReady(false))
 			{
 				continue;
 			}

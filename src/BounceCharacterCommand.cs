@@ -73,7 +73,7 @@ public class BounceCharacterCommand : iTweenCommand
             if (SplitCharacterController.Instance != null) {
                 SplitCharacter chr = SplitCharacterController.Instance.GetCharacterOnStage (character.NameText);
 
-                if(chr != null && chr.splitCharacterStatus == SplitCharacterStatuses.NORMAL)
+                if(chr != null && chr.splitCharacterStatus == SplitCharacterStatuses.SHOW)
                     _targetObject = new GameObjectData (chr.gameObject);
             }
         } else {

@@ -332,7 +332,7 @@ public class CalendarUIScript : BELRENEXSingletonBase<CalendarUIScript>
 
             calendarCellScript.date.text = (calendarCellScript.cell + 1).ToString();
 
-            MedivalDateTime tempDate = new MedivalDateTime(currentMonth, cellCount);
+            MedivalDateTime tempDate = new MedivalDateTime(currentMonth, cellCount, 0, 0);
 
             calendarCellScript.events = DataContainerBase<CalendarDataContainer>.Instance.GetEventsForDate(tempDate);
 

@@ -219,8 +219,8 @@ public class CampaignController : MonoBehaviour
             m_CampaignUIController.CharacterStatCard1.ChargeBarPanel.SetActive(false);
         }
 
-        m_CampaignUIController.CharacterStatCard1.Init(squire.CharacterData);
-        m_CampaignUIController.CharacterStatCard2.Init(knight.CharacterData);
+        m_CampaignUIController.CharacterStatCard1.Init(squire.CharacterData, null);
+        m_CampaignUIController.CharacterStatCard2.Init(knight.CharacterData, null);
 
         for (int i = 0; i < squire.actions.Count; i++)
         {
@@ -248,7 +248,7 @@ public class CampaignController : MonoBehaviour
 
             switch(statusEffect)
             {
-                case StatusEffect.STR_BUFF:
+                case StatusEffect.Cheered:
                 {
                     banterSystem.PlayGenericBanter("cheer");
                     break;
@@ -863,7 +863,7 @@ public class CampaignController : MonoBehaviour
         NavStartProfile navMapStart = new NavStartProfile(m_CampaignUIController.SkillButtons[0].Button, m_CampaignUIController.SkillButtons[m_CampaignUIController.SkillButtons.Count - 1].Button, m_CampaignUIController.SkillButtons[0].Button, m_CampaignUIController.SkillButtons[m_CampaignUIController.SkillButtons.Count - 1].Button);
         inputManager.navProfile = navMapStart;
 
-        inputManager.Init(skillButtonObjs, IsInStageSelect: true);
+        inputManager.Init(skillButtonObjs, true);
 
         inputManagerInit = true;
     }
@@ -911,7 +911,7 @@ public class CampaignController : MonoBehaviour
                     ObriTroUtilities.SetupListNavUpDown(ref skillButtonObjs);
                 }
 
-                inputManager.Init(skillButtonObjs, IsInStageSelect: true);
+                inputManager.Init(skillButtonObjs, true);
 
                 if (selectedActionIndex >= 0)
                 {

@@ -13,7 +13,7 @@ public class CharacterActiveStatusEffects
 
     public bool ApplyStatusEffect(Effect effect)
     {
-        if (effect.effectType == (int)EffectType.STATUS)
+        if (effect.effectType == (int)EffectType.Status)
         {
             switch ((StatusEffect)effect.stat)
             {
@@ -157,7 +157,7 @@ public class CharacterActiveStatusEffects
     }
     public void RemoveStatusEffect(Effect effect)
     {
-        if (effect.effectType == (int)EffectType.STATUS)
+        if (effect.effectType == (int)EffectType.Status)
         {
             StatusEffectObject so = FindStatusEffectObject((StatusEffect)effect.stat);
             if (so != null)

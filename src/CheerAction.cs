@@ -79,7 +79,7 @@ public class CheerAction : CampaignAction
         this.m_Source.UIController.OnEffectEvent.RemoveListener(OnEffectHandler);
 
         Effect effect = new Effect();
-        effect.effectType = (int)EffectType.StatusEffect;
+        effect.effectType = (int)EffectType.Status;
         effect.stat = (int)StatusEffect.Cheered;
         effect.sourceID = m_Source.EntityID;
 

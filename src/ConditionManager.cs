@@ -13,17 +13,17 @@ public class ConditionManager : MonoBehaviour {
 		
 	}
 
-    public static bool ResolveConditions(List<BELRENEX.Data.Event.Condition> conditions)
+    public static bool ResolveConditions(List<Condition> conditions)
     {
         foreach (var cond in conditions)
         {
             Debug.Log(((StatType)cond.statType).ToString() + " " + cond.statType);
             switch (cond.statType)
             {
-                case (int)StatType.CHARACTER:
+                case (int)StatType.CharacterStat:
                     switch (cond.stat)
                     {
-                        case (int)(CharacterStat.AVARAGESTMEND):
+                        case (int)(CharacterStat.AverageTownStats):
 
                             if (!ResolveCondition((int)PlayerDataContainer.Instance.AvarageStat, (ConditionType)cond.conditionType, cond.value))
                             {
@@ -32,7 +32,7 @@ public class ConditionManager : MonoBehaviour {
                             break;
                     }
                     break;
-                case (int)StatType.TIME:
+                case (int)StatType.Environment:
                     Debug.Log(1);
                     switch (cond.stat)
                     {

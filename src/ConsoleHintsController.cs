@@ -33,7 +33,7 @@ public class ConsoleHintsController : BELRENEXSingletonBase<ConsoleHintsControll
 
     public void GenerateHints()
     {
-        if(BELRENEXSingletonBase<InputService>.Instance.CurrentControllerType() != ControllerType.Kb)
+        if(BELRENEXSingletonBase<InputService>.Instance.CurrentControllerType() != ControllerType.Off)
         {
             ClearHints();
 

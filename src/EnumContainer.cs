@@ -385,7 +385,8 @@ public enum EffectType
     Additive,
     Multiplier,
     Setter,
-    Status
+    Status,
+    StatBuff
 }
 #endregion
 
@@ -600,7 +601,9 @@ public enum InteractType
 {
     ONESHOT,    // will disappear after click
     TOGGLE,     // click for on, click again for off
-    DISPLAY     // go to it like OneShot, but don't trigger the Fungus Block
+    DISPLAY,    // go to it like OneShot, but don't trigger the Fungus Block
+    BACKGROUND, // plays its idle animation in the background
+    RANGE       // untoggled whenever it is disabled
 }
 #endregion
 
@@ -631,8 +634,9 @@ public enum ItemType
 
 #region enumerates the keyboard and mouse key types
 /// <summary>
-/// The values run from 0 to 16 in declaration order; the blank lines only group the members and
-/// leave no gaps in the numbering.
+/// The values run from 0 to 21 in declaration order; the blank lines only group the members and
+/// leave no gaps in the numbering. The last five are bound to no key, so InputManager never raises
+/// them.
 /// </summary>
 public enum KBKeyTypes
 {
@@ -659,7 +663,13 @@ public enum KBKeyTypes
     OnSpacePressed,
 
     OnLTriggerPressed,
-    OnRTriggerPressed
+    OnRTriggerPressed,
+
+    OnBacklogControllerButton,
+    OnCancelPressed,
+    OnButtonY,
+    OnTab,
+    OnTabPressed
 }
 #endregion
 
@@ -874,7 +884,30 @@ public enum StatusEffect
     Barrier,
     Ferocity,
     Bravado,
-    Invulnerable
+    Invulnerable,
+
+    NA,
+    ATK,
+    DEF,
+    ATK_DEF,
+    SPD,
+    Sleep,
+    Stun,
+    AttackDown,
+    DefenseDown,
+    SpeedDown,
+    OnHit,
+    Poison,
+    Wear,
+    Dispell,
+    Confusion,
+    Taunt,
+    hp,
+    dp,
+    sta,
+    BravadoBuff,
+    SpiritLink,
+    ResistanceUp
 }
 #endregion
 
@@ -885,7 +918,7 @@ public enum StatusEffect
 /// Values run from 0 in declaration order, so names stop matching numbers after TWENTYFIFTH (25):
 /// TWENTYFIRSTHALF is 26, SECONDFIRST 27, SECONDSECOND 28, TWENTYSIXTH 29, and TWENTYEIGHT ends at
 /// 31. The SKIP_ phases take 32 to 36, the GIFT_ phases 37 to 46, DAY_2_START_SCENE is 47 and
-/// NG_PLUS_TUTORIAL is 48. Inserting a phase anywhere renumbers everything after it.
+/// NG_PLUS_TUTORIAL is 48, FIRST_REST 49. Inserting a phase anywhere renumbers everything after it.
 /// </summary>
 public enum TUTORIAL_PHASES
 {
@@ -907,7 +940,8 @@ public enum TUTORIAL_PHASES
     GIFT_END_SCENE_BANTER,
 
     DAY_2_START_SCENE,
-    NG_PLUS_TUTORIAL
+    NG_PLUS_TUTORIAL,
+    FIRST_REST
 }
 #endregion
 

@@ -296,7 +296,7 @@ public class ExtrasController : MonoBehaviour
     }
     private void PlayCredits()
     {
-        PopupService.Instance.ShowCredits();
+        PopupService.Instance.ShowCredits(null, true);
     }
     public void Close()
     {

@@ -98,7 +98,7 @@ public class FarmableItemsHandler : MonoBehaviour
         if (assignedItem != null)
         {
             assignedItem.itemAvailable = false;
-            farmableItemData.SetAvailable(placeController.SpecificLocation, assignedItem.ClickItemID, assignedItem.assignedObject.ItemID, available: false);
+            farmableItemData.SetAvailable(placeController.SpecificLocation, assignedItem.ClickItemID, assignedItem.assignedObject.ItemID, val: false);
             string getString = "";
             if (string.IsNullOrEmpty(assignedItem.getDialogue))
             {

@@ -65,7 +65,7 @@ public class FertilityCanvasController : MonoBehaviour {
         TownSayDialogue townSayDialogue = townController.townSayDialogue;
 
         townSayDialogue.SetLeaveButton(false);
-        townSayDialogue.SetPosition(TownSayDialogue.HelperSide.BOTTOM);
+        townSayDialogue.SetPosition(HelperSide.BOTTOM);
         townSayDialogue.SetActive(active: true);
         townSayDialogue.SetNullCharacter();
         townSayDialogue.TownShowUI();

@@ -85,7 +85,7 @@ public class GameMenuUI : BELRENEXSingletonBase<GameMenuUI>
                 menuInputMan.Init(btns, true);
 
                 menuInputMan.AssignFunctions(KBKeyTypes.OnLCtrlPressed, OnDateTimeClick, "hintSkipTime");
-                menuInputMan.AssignFunctions(GameData.INPUT_DEVICE == INPUT_DEVICE_ENUM.CONTROLLER ? KBKeyTypes.OnStartButtonPressed : KBKeyTypes.OnEscapePressed, ShowMenuChoices, "hintToggleMenu");
+                menuInputMan.AssignFunctions(GameData.INPUT_DEVICE == INPUT_DEVICE_ENUM.CONTROLLER ? KBKeyTypes.OnScrollPositive : KBKeyTypes.OnEscapePressed, ShowMenuChoices, "hintToggleMenu");
 
                 if (choicesInputMan != null)
                 {
@@ -131,7 +131,7 @@ public class GameMenuUI : BELRENEXSingletonBase<GameMenuUI>
             menuInputMan.navProfile = mapNavStartProfile;
 
             menuInputMan.AssignFunctions(KBKeyTypes.OnLCtrlPressed, OnDateTimeClick, "hintSkipTime");
-            menuInputMan.AssignFunctions(GameData.INPUT_DEVICE == INPUT_DEVICE_ENUM.CONTROLLER ? KBKeyTypes.OnStartButtonPressed : KBKeyTypes.OnEscapePressed, ShowMenuChoices, "hintToggleMenu");
+            menuInputMan.AssignFunctions(GameData.INPUT_DEVICE == INPUT_DEVICE_ENUM.CONTROLLER ? KBKeyTypes.OnScrollPositive : KBKeyTypes.OnEscapePressed, ShowMenuChoices, "hintToggleMenu");
 
             if (choicesInputMan != null)
             {
@@ -393,7 +393,7 @@ public class GameMenuUI : BELRENEXSingletonBase<GameMenuUI>
 
     void ReturnToMain()
     {
-        SceneService.Instance.LoadScene("mainMenuScene", showBlackOverlay: true);
+        SceneService.Instance.LoadScene("mainMenuScene");
     }
 
     void ExitGame()
@@ -434,7 +434,7 @@ public class GameMenuUI : BELRENEXSingletonBase<GameMenuUI>
         menuInputMan.DeInit(true);
         menuInputMan = toSwitch;
         customInputInit = customInit;
-        menuInputMan.AssignFunctions(GameData.INPUT_DEVICE == INPUT_DEVICE_ENUM.CONTROLLER ? KBKeyTypes.OnStartButtonPressed : KBKeyTypes.OnEscapePressed, ShowMenuChoices, "hintToggleMenu");
+        menuInputMan.AssignFunctions(GameData.INPUT_DEVICE == INPUT_DEVICE_ENUM.CONTROLLER ? KBKeyTypes.OnScrollPositive : KBKeyTypes.OnEscapePressed, ShowMenuChoices, "hintToggleMenu");
         menuInputMan.AssignFunctions(KBKeyTypes.OnLCtrlPressed, OnDateTimeClick, "hintSkipTime");
 
         playerOnMap = false;

@@ -113,8 +113,8 @@ public class HealAction : CampaignAction
             {
                 heal *= 2;
                 Effect e = new Effect();
-                e.effectType = EffectType.StatBuff;
-                e.stat = StatusEffect.ResistanceUp;
+                e.effectType = (int)EffectType.StatBuff;
+                e.stat = (int)StatusEffect.ResistanceUp;
                 e.sourceID = m_Source.EntityID;
                 e.duration = 3;
                 e.value1 = 10;

@@ -948,7 +948,7 @@ public class InputManager : MonoBehaviour
 	{
 		if (InputService.Instance.didInputDeviceChanged)
 		{
-			if (GameData.INPUT_DEVICE == INPUT_DEVICE_ENUM.MOUSE)
+			if (GameData.INPUT_DEVICE == INPUT_DEVICE_ENUM.MOUSE_KB)
 			{
 				this.RemoveControllerButtonNavigation();
 			}

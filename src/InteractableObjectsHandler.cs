@@ -34,7 +34,7 @@ public class InteractableObjectsHandler : MonoBehaviour
     private string animToCheck;
     public bool isAnimating = false;
     public string isPlayedKey;
-    public Bone bone;
+    public Spine.Bone bone;
 
     private void OnDisable()
     {
@@ -76,7 +76,7 @@ public class InteractableObjectsHandler : MonoBehaviour
         GameUtility.GetGameData().SetGlobalVariable(isPlayedKey, "104");
         ObriTro.GameStateManager.Instance.PersistGameData();
 
-        if (ObriTro.DataContainerBase<FarmableItemDataContainer>.Instance.IsAllClickAnimationUnlocked())
+        if (DataContainerBase<FarmableItemDataContainer>.Instance.IsAllClickAnimationUnlocked())
         {
             AchievementService.Instance.UnlockAchievement(104);
         }

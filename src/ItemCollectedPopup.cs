@@ -79,7 +79,7 @@ public class ItemCollectedPopup : MonoBehaviour
     /// </summary>
     public void OnClick()
     {
-        PopupService.Instance.CloseTopestPopup(closeIfBlocker: true);
+        PopupService.Instance.CloseTopestPopup();
 
         if (m_Callback != null)
         {

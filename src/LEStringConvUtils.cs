@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static class LEStringConvUtils
 {
-	public static Girls StringToGirl(string grill)
+	public static Girls StringToGirl(this string grill)
 	{
 		string text = grill.Trim();
 		Girls result = Girls.NOTGIRL;
@@ -37,7 +37,7 @@ public static class LEStringConvUtils
 		return result;
 	}
 
-	public static SpecificLocations StringToSpecificLocation(string loc)
+	public static SpecificLocations StringToSpecificLocation(this string loc)
 	{
 		string text = loc.ToLower();
 		SpecificLocations result = SpecificLocations.NONE;
@@ -110,7 +110,7 @@ public static class LEStringConvUtils
 		return result;
 	}
 
-	public static Days StringToDay(string day)
+	public static Days StringToDay(this string day)
 	{
 		return (Days)System.Enum.Parse(typeof(Days), day, ignoreCase: true);
 	}

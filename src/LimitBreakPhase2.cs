@@ -19,7 +19,7 @@ public class LimitBreakPhase2 : CampaignButtonPhase
 		base.InitPhase();
 		Debug.Log("Testing 1");
 		CampaignUIController cacheCampaignUIController = CampaignController.Instance.CampaignUIController;
-		CampaignController.Instance.inputManager.DeInit(deInitNav: true);
+		CampaignController.Instance.inputManager.DeInit(true);
 		cacheCampaignUIController.SkillButtons[0].IsInteractable = false;
 		cacheCampaignUIController.SkillButtons[1].IsInteractable = false;
 		cacheCampaignUIController.SkillButtons[2].IsInteractable = false;
@@ -30,15 +30,15 @@ public class LimitBreakPhase2 : CampaignButtonPhase
 		NavStartProfile navStart = new NavStartProfile(limitBreakButton.Button, limitBreakButton.Button, limitBreakButton.Button, limitBreakButton.Button);
 		prevNavStart = CampaignController.Instance.inputManager.navProfile;
 		CampaignController.Instance.inputManager.navProfile = navStart;
-		CampaignController.Instance.inputManager.Init(list, isForce: true);
+		CampaignController.Instance.inputManager.Init(list, true);
 		nextPhase = null;
 	}
 
 	public override void DeInitPhase()
 	{
 		base.DeInitPhase();
-		DataContainerBase<VNDataManager>.Instance.SetData("campaign_limit_break_tutorial_1", b: true);
-		CampaignController.Instance.inputManager.DeInit(deInitNav: true);
+		DataContainerBase<VNDataManager>.Instance.SetData("campaign_limit_break_tutorial_1", true);
+		CampaignController.Instance.inputManager.DeInit(true);
 		CampaignController.Instance.inputManager.navProfile = prevNavStart;
 		CampaignController.Instance.SetControlsActive(active: true);
 	}

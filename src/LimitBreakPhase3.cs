@@ -47,7 +47,7 @@ public class LimitBreakPhase3 : CampaignNarratePhase
 	public override void DeInitPhase()
 	{
 		base.DeInitPhase();
-		DataContainerBase<VNDataManager>.Instance.SetData("campaign_limit_break_tutorial_2", b: true);
+		DataContainerBase<VNDataManager>.Instance.SetData("campaign_limit_break_tutorial_2", true);
 		BELRENEXSingletonBase<InputService>.Instance.isKBNavActive = true;
 		CampaignController.Instance.CampaignUIController.ShowReport("");
 		CampaignController.Instance.SetControlsActive(active: true);

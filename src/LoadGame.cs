@@ -350,7 +350,7 @@ public class LoadGame : MonoBehaviour
         PlayerPrefs.Save();
         DataContainerManagerBase<LEDataContainerManager>.Instance.SaveSlot = pendingSlot;
 
-        DataContainerManagerBase<LEDataContainerManager>.Instance.UpdateSaveDataOnNewDay();
+        DataContainerManagerBase<LEDataContainerManager>.Instance.UpdateSaveDataOnNewDay(null);
 
         SoundService.Instance.StopBGM(true);
 

@@ -204,6 +204,6 @@ public class LootAction : CampaignAction
     public override void End()
     {
         forcedUltimate = false;
-        OnActionCompleteEvent.Invoke(this,targetHasBarrier);
+        OnActionCompleteEvent.Invoke(new object[] { this, targetHasBarrier });
     }
 }

@@ -91,14 +91,14 @@ public class MapNodeController : MonoBehaviour
         if(interactable)
         {
             // Clicks are ignored in both branches while a scene transition is running.
-            if(playerTownController.CurrentPlayerLocation == location && !Transitions.TransitionHandler.Instance.Transitioning)
+            if(playerTownController.CurrentPlayerLocation == location && !TransitionHandler.Instance.Transitioning)
             {
                 NewTownPlacesController.Instance.TransitionPlace(location);
             }
 
             else
             {
-                if(!Transitions.TransitionHandler.Instance.Transitioning)
+                if(!TransitionHandler.Instance.Transitioning)
                 {
                     // IsPath sets a path's reversePath flag when asked in P2-to-P1 order and never
                     // unsets it, so all flags are reset before each lookup.

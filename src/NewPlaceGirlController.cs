@@ -206,7 +206,7 @@ public class PlaceGirlController : MonoBehaviour
 		nSlots.RemoveAll(x => x.hasGrill);
 		AssignRemainingGrills(ref nSlots, grillData);
 
-		if (DataContainerManagerBase<LEDataContainerManager>.Instance != null && DataContainerManagerBase<LEDataContainerManager>.Instance.currentTutorialPhase != TUTORIAL_PHASES.NONE && DataContainerManagerBase<LEDataContainerManager>.Instance.currentTutorialPhase != TUTORIAL_PHASES.TWENTYSIXTH)
+		if (DataContainerManagerBase<LEDataContainerManager>.Instance != null && DataContainerManagerBase<LEDataContainerManager>.Instance.currentTutorialPhase != TUTORIAL_PHASES.ZERO && DataContainerManagerBase<LEDataContainerManager>.Instance.currentTutorialPhase != TUTORIAL_PHASES.TWENTYSIXTH)
 		{
 			for (int i = 0; i < _slots.Count; i++)
 			{
@@ -232,7 +232,7 @@ public class PlaceGirlController : MonoBehaviour
 			//find a slot with the right state
 			if (grill.CantSit)
 			{
-				slot = _slots.Find(x => x.ForState == GrillStates.NONE && !x.hasGrill);
+				slot = _slots.Find(x => x.ForState == GrillStates.STANDING && !x.hasGrill);
 			}
 			else
 			{
@@ -245,7 +245,7 @@ public class PlaceGirlController : MonoBehaviour
 			slot = _slots.Find(x => !x.hasGrill);
 			if (slot != null && slot.ForState == GrillStates.SITTING && grill.CantSit)
 			{
-				slot = _slots.Find(x => x.ForState == GrillStates.NONE && !x.hasGrill);
+				slot = _slots.Find(x => x.ForState == GrillStates.STANDING && !x.hasGrill);
 			}
 		}
 
@@ -300,7 +300,7 @@ public class PlaceGirlController : MonoBehaviour
 		}
 
 
-		if (DataContainerManagerBase<LEDataContainerManager>.Instance != null && DataContainerManagerBase<LEDataContainerManager>.Instance.currentTutorialPhase != TUTORIAL_PHASES.NONE && DataContainerManagerBase<LEDataContainerManager>.Instance.currentTutorialPhase != TUTORIAL_PHASES.TWENTYSIXTH)
+		if (DataContainerManagerBase<LEDataContainerManager>.Instance != null && DataContainerManagerBase<LEDataContainerManager>.Instance.currentTutorialPhase != TUTORIAL_PHASES.ZERO && DataContainerManagerBase<LEDataContainerManager>.Instance.currentTutorialPhase != TUTORIAL_PHASES.TWENTYSIXTH)
 		{
 			for (int i = 0; i < _slots.Count; i++)
 			{
@@ -336,7 +336,7 @@ public class PlaceGirlController : MonoBehaviour
 		{
 			if (BELRENEXSingletonBase<TutorialManager>.Instance != null)
 			{
-				if (BELRENEXSingletonBase<TutorialManager>.Instance.CurrentTutorialPhase != TUTORIAL_PHASES.NONE)
+				if (BELRENEXSingletonBase<TutorialManager>.Instance.CurrentTutorialPhase != TUTORIAL_PHASES.ZERO)
 				{
 					for (int i = 0; i < _placeGirls.Count; i++)
 					{

@@ -59,7 +59,7 @@ public class NotificationPopup : MonoBehaviour
     /// </summary>
     public void OnClick()
     {
-        PopupService.Instance.CloseTopestPopup(closeIfBlocker: true);
+        PopupService.Instance.CloseTopestPopup();
         if (m_Callback != null)
         {
             m_Callback();

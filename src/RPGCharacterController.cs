@@ -78,7 +78,7 @@ public class RPGCharacterController : MonoBehaviour
         List<RPGCharacterController> targ = new List<RPGCharacterController>();
         if (data.ActionTargetType == Action_Target.ENEMY){
             
-            if (data.ActionTargetNumber == Action_Target_Number.SINGLE){
+            if (data.ActionTargetNumber == Action_Target_Numbers.SINGLE){
                 targ.Add(GetRandomEnemy());
             }else{
                 targ =GetAllEnemies();
@@ -86,7 +86,7 @@ public class RPGCharacterController : MonoBehaviour
             
         }else if(data.ActionTargetType == Action_Target.ALLY){
             
-            if (data.ActionTargetNumber == Action_Target_Number.SINGLE){
+            if (data.ActionTargetNumber == Action_Target_Numbers.SINGLE){
                 targ.Add(GetRandomAlly());
             }else{
                 targ = GetAllAllies();

@@ -63,7 +63,7 @@ public class SceneCellScript : MonoBehaviour
             DataContainerBase<VNDataManager>.Instance.SetSceneData(assignedScene);
             DataContainerBase<VNDataManager>.Instance.LoadVNScene(blockToLoad[0], blockToLoad[1]);
 
-            SceneService.Instance.LoadScene("vnScene", onCompleteCallback:
+            SceneService.Instance.LoadScene("vnScene", returnToSceneAction:
             () =>
             {
                 PopupService.Instance.ShowExtrasPopup();

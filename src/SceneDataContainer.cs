@@ -217,11 +217,7 @@ public class SceneDataContainer : DataContainerBase<SceneDataContainer>, IDataCo
 			case Girls.WARRIOR:
 				data = VelScenes;
 				break;
-			case Girls.OTHERS:
-				break;
-			case Girls.MALE:
-				break;
-			case Girls.NONE:
+			case Girls.NOTGIRL:
 				break;
 		}
 

@@ -219,10 +219,10 @@ public class SelectableGrillData
     {
         switch (state)
         {
-            case GrillStates.Standing:
+            case GrillStates.STANDING:
                 return standingData;
 
-            case GrillStates.Sitting:
+            case GrillStates.SITTING:
                 return sittingData;
 
             default:

@@ -41,7 +41,7 @@ public class SetTimeCommand : Command
         {
             timeSkipObj = null;
 			bool isNight = false;
-			if (targetDateTime.DayStatus == DayState.Night)
+			if (targetDateTime.DayStatus == DayStatuses.EVENING)
 			{
 				isNight = true;
 			}

@@ -272,10 +272,10 @@ public class SettingsSpawner : MonoBehaviour {
         }
         // Writes the values each setting stored in PlayerPrefs to disk.
         PlayerPrefs.Save();
-        // After saving, the input device becomes KEYBOARD when the current controller type is
-        // keyboard and CONTROLLER otherwise; the changed flag is true when this differs from the
+        // After saving, the input device becomes MOUSE_KB when the hints are off (mouse and
+        // keyboard) and CONTROLLER otherwise; the changed flag is true when this differs from the
         // previous device.
-        GameData.INPUT_DEVICE = BELRENEXSingletonBase<InputService>.Instance.CurrentControllerType() == INPUT_DEVICE_ENUM.KEYBOARD ? INPUT_DEVICE_ENUM.KEYBOARD : INPUT_DEVICE_ENUM.CONTROLLER;
+        GameData.INPUT_DEVICE = BELRENEXSingletonBase<InputService>.Instance.CurrentControllerType() == ControllerType.Off ? INPUT_DEVICE_ENUM.MOUSE_KB : INPUT_DEVICE_ENUM.CONTROLLER;
         BELRENEXSingletonBase<InputService>.Instance.didInputDeviceChanged = BELRENEXSingletonBase<InputService>.Instance.prevInputDevice == GameData.INPUT_DEVICE ? false : true;
     }
 

@@ -594,7 +594,7 @@ public class ShopController : MonoBehaviour
         if (itemObject.Quantity == 0)
             return false;
 
-        if (itemObject.GetItem().Type == ItemType.GIFT && MCHasGift())
+        if (itemObject.GetItem().Type == ItemType.Gift && MCHasGift())
             return false;
 
         if (StatusDuplicatesCheck(itemObject.GetItem()))
@@ -607,7 +607,7 @@ public class ShopController : MonoBehaviour
     {
         for (int i = 0; i < DataContainerBase<InventoryDataContainer>.Instance.m_Items.Count; i++)
         {
-            if (DataContainerBase<InventoryDataContainer>.Instance.m_Items[i].GetItem().Type == ItemType.GIFT)
+            if (DataContainerBase<InventoryDataContainer>.Instance.m_Items[i].GetItem().Type == ItemType.Gift)
                 return true;
         }
         return false;

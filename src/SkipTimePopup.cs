@@ -113,7 +113,7 @@ public class SkipTimePopup : MonoBehaviour {
         SkipTimeByHours(time);
 
         NewTownPlacesController newTownPlacesController = NewTownPlacesController.Instance;
-        if (newTownPlacesController.CurrentSpecificLocation != SpecificBuilding.NONE) {
+        if (newTownPlacesController.CurrentSpecificLocation != SpecificLocations.NONE) {
             newTownPlacesController.SpecificTownPlaces[(int)newTownPlacesController.CurrentSpecificLocation].GetComponent<NewTownPlaceController>().UpdateTimeBasedObjs(DataContainerBase<TimeDataContainer>.Instance.CurrentDateTime.DayStatus);
         } else {
             for (int i = 0; i < TownController.Instance.MapLocations.Count; i++) {

@@ -11,7 +11,7 @@ public class SoundTestSample : MonoBehaviour {
     public bool VA_willFade;
 
     public void Close() {
-        BELRENEXSingletonBase<PopupService>.Instance.CloseTopestPopup(playSFX: false);
+        BELRENEXSingletonBase<PopupService>.Instance.CloseTopestPopup(playSfx: false);
     }
 
     public void PlayBGM(int index) {

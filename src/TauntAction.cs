@@ -27,7 +27,7 @@ public class TauntAction : CampaignAction
     }
     void OnJumpInEndHandler(int animID)
     {
-        if(animID == (int)CampaignUISpriteStates.FORWARD_IN)
+        if(animID == (int)CampaignSpriteStates.JUMP)
         {
             m_Source.UIController.OnAnimationEndEvent.RemoveListener(OnJumpInEndHandler);
             
@@ -112,8 +112,8 @@ public class TauntAction : CampaignAction
         foreach (CampaignCharacterController t in targets)
         {
             Effect e = new Effect();
-            e.effectType = EffectType.StatBuff;
-            e.stat = StatusEffect.BravadoBuff;
+            e.effectType = (int)EffectType.StatBuff;
+            e.stat = (int)StatusEffect.BravadoBuff;
             e.sourceID = m_Source.EntityID;
             e.value1 = 1;
 
@@ -121,8 +121,8 @@ public class TauntAction : CampaignAction
             {
                 e.value2 = 1;
                 Effect s = new Effect();
-                s.effectType = EffectType.StatBuff;
-                s.stat = StatusEffect.SpiritLink;
+                s.effectType = (int)EffectType.StatBuff;
+                s.stat = (int)StatusEffect.SpiritLink;
                 s.sourceID = m_Source.EntityID;
                 m_Source.ApplyStatusEffect(s);
             }
@@ -179,11 +179,11 @@ public class TauntAction : CampaignAction
             // do not do animation if it is limit breaker
             if (!isLimitBreak)
             {
-                if (animID == (int)CampaignUISpriteStates.TAUNT1)
+                if (animID == (int)CampaignSpriteStates.TAUNT1)
                 {
                     m_Source.UIController.ChangeState(CampaignSpriteStates.TAUNT2);
                 }
-                else if (animID == (int)CampaignUISpriteStates.TAUNT2)
+                else if (animID == (int)CampaignSpriteStates.TAUNT2)
                 {
                     End();
                 }
@@ -193,7 +193,7 @@ public class TauntAction : CampaignAction
     
     void OnJumpOutEndHandler(int animID)
     {
-        if(animID == (int)CampaignUISpriteStates.FORWARD_IN)
+        if(animID == (int)CampaignSpriteStates.JUMP)
         {
             if (limitBreakMode)
             {

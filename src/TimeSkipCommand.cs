@@ -51,7 +51,7 @@ public class TimeSkipCommand : Command
             }
 
 			bool isNight = false;
-			if ( (currDateTime + minsToSkip).DayStatus == DayState.Night)
+			if ( (currDateTime + minsToSkip).DayStatus == DayStatuses.EVENING)
 			{
 				isNight = true;
 			}

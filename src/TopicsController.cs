@@ -155,7 +155,7 @@ public class TopicsController : MonoBehaviour
         willInitInput = initInputManager;
         charaConfig = characters.Find(x => (int)x.GirlID == girlID);
 
-        girlController = ObriTro.DataContainerBase<GirlsDataContainer>.Instance.GetGirl(selectedGrill);
+        girlController = DataContainerBase<GirlsDataContainer>.Instance.GetGirl(selectedGrill);
         dialogueConfig = BELRENEXSingletonBase<SelectableGrillsPoolScript>.Instance.GetGreeting(
             selectedGrill,
             !girlController.alreadySpokeToday
@@ -178,7 +178,7 @@ public class TopicsController : MonoBehaviour
 
         greetingText = greetingText.Replace(
             "{$mcName}",
-            ObriTro.DataContainerBase<PlayerDataContainer>.Instance.MCData.CharacterName
+            DataContainerBase<PlayerDataContainer>.Instance.MCData.CharacterName
         );
 
         DisplayCharacterMessage(greetingText, greeting.VOFile);
@@ -411,10 +411,9 @@ public class TopicsController : MonoBehaviour
                 SoundService.Instance.DontStopSoundOnUnload();
             }
 
-            if (!ObriTro.DataContainerBase<VNDataManager>.Instance.GetBool(endFlag))
+            if (!DataContainerBase<VNDataManager>.Instance.GetBool(endFlag))
             {
-                ObriTro
-                    .DataContainerBase<GirlsDataContainer>
+                DataContainerBase<GirlsDataContainer>
                     .Instance
                     .SetSpeakTodayFlag(selectedGrill, true);
             }

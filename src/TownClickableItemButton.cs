@@ -16,13 +16,13 @@ public class TownClickableItemButton : MonoBehaviour
 	public void OnClick()
 	{
 		TownSayDialogue townSayDialogue = BELRENEXSingletonBase<TownController>.Instance.townSayDialogue;
-		townSayDialogue.SetLeaveButton(isLeave: false);
+		townSayDialogue.SetLeaveButton(false);
 		townSayDialogue.SetPosition(HelperSide.BOTTOM);
 		townSayDialogue.SetActive(isActive: true);
 		townSayDialogue.TownShowUI();
 		townSayDialogue.SetNullCharacter();
-		townSayDialogue.SetContinueIndicator(setEnabled: true);
-		townSayDialogue.SetNextMaskActive(setEnabled: true);
+		townSayDialogue.SetContinueIndicator(true);
+		townSayDialogue.SetNextMaskActive(true);
 		townSayDialogue.Say("Got " + assignedObject.GetItem().name + " dessss", true, true, false, true, null, "", delegate
 		{
 			townSayDialogue.SetActive(isActive: false);

@@ -139,7 +139,7 @@ public class TownController : BELRENEXSingletonBase<TownController> {
     {
         BELRENEXSingletonBase<AnalyticsService>.Instance.TrackEndDay(
             DataContainerBase<PlayerDataContainer>.Instance.StrValue, DataContainerBase<PlayerDataContainer>.Instance.IntValue,
-            DataContainerBase<PlayerDataContainer>.Instance.ChaValue, (int)DataContainerBase<PlayerDataContainer>.Instance.Gold, saveGame:saveGame? 1 :0
+            DataContainerBase<PlayerDataContainer>.Instance.ChaValue, (int)DataContainerBase<PlayerDataContainer>.Instance.Gold, isSave:saveGame? 1 :0
             );
         BELRENEXSingletonBase<SoundService>.Instance.StopBGM(true);
         var vnManager = DataContainerBase<VNDataManager>.Instance;
@@ -190,10 +190,10 @@ public class TownController : BELRENEXSingletonBase<TownController> {
         DataContainerBase<TimeDataContainer>.Instance.SetDateTime(toDateTime);
         DataContainerBase<TimeDataContainer>.Instance.IsDayEnded = false;
 
-        DataContainerManagerBase<LEDataContainerManager>.Instance.UpdateSaveDataOnNewDay();
+        DataContainerManagerBase<LEDataContainerManager>.Instance.UpdateSaveDataOnNewDay(null);
         BELRENEXSingletonBase<AnalyticsService>.Instance.TrackStartDay(
             DataContainerBase<PlayerDataContainer>.Instance.StrValue,DataContainerBase<PlayerDataContainer>.Instance.IntValue,
-            DataContainerBase<PlayerDataContainer>.Instance.ChaValue,(int)DataContainerBase<PlayerDataContainer>.Instance.Gold, fromLoad:fromLoad?1:0
+            DataContainerBase<PlayerDataContainer>.Instance.ChaValue,(int)DataContainerBase<PlayerDataContainer>.Instance.Gold, isFromLoad:fromLoad?1:0
             );
         if(OnProcessNewDay != null)
         {
@@ -240,8 +240,8 @@ public class TownController : BELRENEXSingletonBase<TownController> {
 
         BELRENEXSingletonBase<SoundService>.Instance.PauseBGM(false);
 
-        BELRENEXSingletonBase<PopupService>.Instance.ShowTimeTransitionPopup(fromDateTime, toDateTime, ref this.timeTransitionPopup, fadeIn:4f,
-            fadeOut:fromLoad ?1f : 2.5f, inBetween:1);
+        BELRENEXSingletonBase<PopupService>.Instance.ShowTimeTransitionPopup(fromDateTime, toDateTime, ref this.timeTransitionPopup, time:4f,
+            enterFadeTime:fromLoad ?1f : 2.5f, endDelay:1);
         this.timeTransitionPopup.GetComponent<TimeTransitionCanvasScript>().OnTimeTweenEnd += LoadEventsOnNewDay;
          
         DataContainerBase<TimeDataContainer>.Instance.SetDateTime(toDateTime);
@@ -249,11 +249,11 @@ public class TownController : BELRENEXSingletonBase<TownController> {
 
         if (saveOnRest)
         {
-            DataContainerManagerBase<LEDataContainerManager>.Instance.UpdateSaveDataOnNewDay();
+            DataContainerManagerBase<LEDataContainerManager>.Instance.UpdateSaveDataOnNewDay(null);
         }
         BELRENEXSingletonBase<AnalyticsService>.Instance.TrackStartDay(
             DataContainerBase<PlayerDataContainer>.Instance.StrValue,DataContainerBase<PlayerDataContainer>.Instance.IntValue,
-            DataContainerBase<PlayerDataContainer>.Instance.ChaValue, (int)DataContainerBase<PlayerDataContainer>.Instance.Gold, fromLoad:fromLoad?1:0
+            DataContainerBase<PlayerDataContainer>.Instance.ChaValue, (int)DataContainerBase<PlayerDataContainer>.Instance.Gold, isFromLoad:fromLoad?1:0
             );
         fromLoad = false;
         if(OnProcessNewDay != null)
@@ -363,7 +363,7 @@ public class TownController : BELRENEXSingletonBase<TownController> {
         }
         var newPlaces = NewTownPlacesController.Instance;
 
-        BELRENEXSingletonBase<SoundService>.Instance.PlayBGM(newPlaces.SpecificTownPlaces[(int)newPlaces.CurrentSpecificLocation].GetComponent<NewTownPlaceController>().placeAudio, shouldLoop: true);
+        BELRENEXSingletonBase<SoundService>.Instance.PlayBGM(newPlaces.SpecificTownPlaces[(int)newPlaces.CurrentSpecificLocation].GetComponent<NewTownPlaceController>().placeAudio);
         newPlaces.UpdateCurrentOpenContainer();
 
     }

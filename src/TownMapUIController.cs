@@ -213,7 +213,7 @@ public class TownMapUIController : BELRENEXSingletonBase<TownMapUIController>
             playerTownController.SetPlayerLocation(TownLocations.FARM_HOUSE);
 
             WalkTweenComplete();
-            NewTownPlacesController.Instance.TransitionsToSpecificPlace((int)NewTownPlaces.FarmOutside);
+            NewTownPlacesController.Instance.TransitionsToSpecificPlace((int)SpecificLocations.FARM_HOUSE_EXTERIOR);
             dialogue.SetActive(false);
         }, 60);
     }
@@ -240,7 +240,7 @@ public class TownMapUIController : BELRENEXSingletonBase<TownMapUIController>
             playerTownController.SetPlayerLocation(TownLocations.TAVERN);
 
             WalkTweenComplete();
-            NewTownPlacesController.Instance.TransitionsToSpecificPlace((int)NewTownPlaces.BarkeepQuest);
+            NewTownPlacesController.Instance.TransitionsToSpecificPlace((int)SpecificLocations.TAVERN);
             dialogue.SetActive(false);
 
         }, 60);

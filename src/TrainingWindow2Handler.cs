@@ -400,7 +400,7 @@ public class TrainingWindow2Handler : BELRENEXSingletonBase<TrainingWindow2Handl
 
 
 	public void UpdateProjectedTime(){
-		LocalizationService lService = ObriTro.BELRENEXSingletonBase<LocalizationService>.Instance;
+		LocalizationService lService = BELRENEXSingletonBase<LocalizationService>.Instance;
 
 
 		projectedDateTime = TownController.Instance.CurrentDateTime + trainingSettings.trainTime;
@@ -621,7 +621,7 @@ public class TrainingWindow2Handler : BELRENEXSingletonBase<TrainingWindow2Handl
             resultTrainInp.AssignFunctions(KBKeyTypes.OnEnterPressed, KBTrainResultClose, "closeText");
 			resultTrainInp.AssignFunctions(KBKeyTypes.OnMouseButtonPressed, GameMenuUI.Instance.CloseByMouse, "closeText");
 			resultTrainInp.AssignFunctions(KBKeyTypes.OnLCtrlPressed, GameMenuUI.Instance.OnDateTimeClick, "hintSkipTime");
-			resultTrainInp.AssignFunctions(GameData.INPUT_DEVICE == INPUT_DEVICE_ENUM.CONTROLLER ? KBKeyTypes.XBOX_START : KBKeyTypes.OnTabPressed, GameMenuUI.Instance.ShowMenuChoices, "hintToggleMenu");
+			resultTrainInp.AssignFunctions(GameData.INPUT_DEVICE == INPUT_DEVICE_ENUM.CONTROLLER ? KBKeyTypes.OnScrollPositive : KBKeyTypes.OnTabPressed, GameMenuUI.Instance.ShowMenuChoices, "hintToggleMenu");
 		} else {
 			Debug.LogError ("CANT FIND INPUT MANAGER ON CHILDREN");
 		}

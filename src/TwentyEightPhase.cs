@@ -21,7 +21,7 @@ public class TwentyEightPhase : HelperPhase
 				BELRENEXSingletonBase<GameMenuUI>.Instance.SwitchMenuInput (inputManager, ref(inputManager.navButtons), null); 
 				BELRENEXSingletonBase<TownController>.Instance.townSayDialogue.SetActive (false); 
 				NewTownPlacesController.Instance.SpecificTownPlaces [(int)NewTownPlacesController.Instance.CurrentSpecificLocation].GetComponent<NewTownPlaceController> ().LockPlayerInPlace (DataContainerBase<PlayerDataContainer>.Instance.IsOversleep);
-				inputManager.Init (onload : null, refresh : true);
+				inputManager.Init (null, true);
 			});
 			EndPhase ();
 		});

@@ -109,7 +109,7 @@ public class SplashScreenController : MonoBehaviour
         m_InitActSelect?.Invoke();
 
         // Close this popup
-        BELRENEXSingletonBase<PopupService>.Instance.CloseTopestPopup(playSFX: false);
+        BELRENEXSingletonBase<PopupService>.Instance.CloseTopestPopup(playSfx: false);
     }
 
     private void Update()

@@ -158,7 +158,7 @@ public class VNDebugController : FennoFen.DebugObject
                 for (int i=0;i<splitCharacters.Characters.Count;i++)
                 {
                     result += "\t" + splitCharacters.Characters[i].NameText + ": ";
-                    if (splitCharacters.Characters[i].splitCharacterStatus == SplitCharacterData.SProfileStatus.Visible)
+                    if (splitCharacters.Characters[i].splitCharacterStatus == SplitCharacterStatuses.SHOW)
                     {
                         result +=  splitCharacters.Characters[i].CurrentExpression;
                         string[] emoteStrings = splitCharacters.Characters[i].EmoteStrings;

@@ -263,7 +263,7 @@ public class VNManager : MonoBehaviour
     {
         string blockKey = "[VNSCENE]" + vnDataManager.SceneToLoad + ":" + block.BlockName;
         Debug.LogWarning("Running block "+ blockKey);
-        PlayerData playerData = GameUtility.GetGameData();
+        GameData playerData = GameUtility.GetGameData();
         playerData.SetGlobalVariable(blockKey, "1");
         BELRENEXSingletonBase<GameStateManager>.Instance.PersistGameData();
 
