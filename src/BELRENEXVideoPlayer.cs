@@ -5,9 +5,10 @@ using UnityEngine;
 using UnityEngine.Video;
 using UnityEngine.UI;
 using InControl;
+using ObriTro;
 
 
-[RequireComponent(typeof(MediaPlayerCtrl)), RequireComponent(typeof(CanvasScaler)),RequireComponent(typeof(CanvasGroup))]
+[RequireComponent(typeof(MediaPlayerCtrl), typeof(CanvasScaler), typeof(CanvasGroup))]
 public class BELRENEXVideoPlayer : MonoBehaviour
 {
     [SerializeField] GameObject imageObject;

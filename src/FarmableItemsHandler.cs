@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using ObriTro;
 
 public class FarmableItemsHandler : MonoBehaviour
 {
@@ -97,7 +98,7 @@ public class FarmableItemsHandler : MonoBehaviour
         if (assignedItem != null)
         {
             assignedItem.itemAvailable = false;
-            farmableItemData.SetAvailable(placeController.SpecificLocation, assignedItem.ClickItemID, assignedItem.assignedObject.ItemID, available: false);
+            farmableItemData.SetAvailable(placeController.SpecificLocation, assignedItem.ClickItemID, assignedItem.assignedObject.ItemID, val: false);
             string getString = "";
             if (string.IsNullOrEmpty(assignedItem.getDialogue))
             {

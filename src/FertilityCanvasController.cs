@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using ObriTro;
 
 public class FertilityCanvasController : MonoBehaviour {
 
@@ -64,7 +65,7 @@ public class FertilityCanvasController : MonoBehaviour {
         TownSayDialogue townSayDialogue = townController.townSayDialogue;
 
         townSayDialogue.SetLeaveButton(false);
-        townSayDialogue.SetPosition(TownSayDialogue.HelperSide.BOTTOM);
+        townSayDialogue.SetPosition(HelperSide.BOTTOM);
         townSayDialogue.SetActive(isActive: true);
         townSayDialogue.SetNullCharacter();
         townSayDialogue.TownShowUI();

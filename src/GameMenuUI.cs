@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using ObriTro;
 
 public class GameMenuUI : BELRENEXSingletonBase<GameMenuUI>
 {
@@ -84,7 +85,7 @@ public class GameMenuUI : BELRENEXSingletonBase<GameMenuUI>
                 menuInputMan.Init(btns, true);
 
                 menuInputMan.AssignFunctions(KBKeyTypes.OnLCtrlPressed, OnDateTimeClick, "hintSkipTime");
-                menuInputMan.AssignFunctions(GameData.INPUT_DEVICE == INPUT_DEVICE_ENUM.CONTROLLER ? KBKeyTypes.OnStartButtonPressed : KBKeyTypes.OnEscapePressed, ShowMenuChoices, "hintToggleMenu");
+                menuInputMan.AssignFunctions(GameData.INPUT_DEVICE == INPUT_DEVICE_ENUM.CONTROLLER ? KBKeyTypes.OnScrollPositive : KBKeyTypes.OnEscapePressed, ShowMenuChoices, "hintToggleMenu");
 
                 if (choicesInputMan != null)
                 {
@@ -130,7 +131,7 @@ public class GameMenuUI : BELRENEXSingletonBase<GameMenuUI>
             menuInputMan.navProfile = mapNavStartProfile;
 
             menuInputMan.AssignFunctions(KBKeyTypes.OnLCtrlPressed, OnDateTimeClick, "hintSkipTime");
-            menuInputMan.AssignFunctions(GameData.INPUT_DEVICE == INPUT_DEVICE_ENUM.CONTROLLER ? KBKeyTypes.OnStartButtonPressed : KBKeyTypes.OnEscapePressed, ShowMenuChoices, "hintToggleMenu");
+            menuInputMan.AssignFunctions(GameData.INPUT_DEVICE == INPUT_DEVICE_ENUM.CONTROLLER ? KBKeyTypes.OnScrollPositive : KBKeyTypes.OnEscapePressed, ShowMenuChoices, "hintToggleMenu");
 
             if (choicesInputMan != null)
             {
@@ -392,7 +393,7 @@ public class GameMenuUI : BELRENEXSingletonBase<GameMenuUI>
 
     void ReturnToMain()
     {
-        SceneService.Instance.LoadScene("mainMenuScene", showBlackOverlay: true);
+        SceneService.Instance.LoadScene("mainMenuScene");
     }
 
     void ExitGame()
@@ -433,7 +434,7 @@ public class GameMenuUI : BELRENEXSingletonBase<GameMenuUI>
         menuInputMan.DeInit(true);
         menuInputMan = toSwitch;
         customInputInit = customInit;
-        menuInputMan.AssignFunctions(GameData.INPUT_DEVICE == INPUT_DEVICE_ENUM.CONTROLLER ? KBKeyTypes.OnStartButtonPressed : KBKeyTypes.OnEscapePressed, ShowMenuChoices, "hintToggleMenu");
+        menuInputMan.AssignFunctions(GameData.INPUT_DEVICE == INPUT_DEVICE_ENUM.CONTROLLER ? KBKeyTypes.OnScrollPositive : KBKeyTypes.OnEscapePressed, ShowMenuChoices, "hintToggleMenu");
         menuInputMan.AssignFunctions(KBKeyTypes.OnLCtrlPressed, OnDateTimeClick, "hintSkipTime");
 
         playerOnMap = false;

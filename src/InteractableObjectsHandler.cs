@@ -76,7 +76,7 @@ public class InteractableObjectsHandler : MonoBehaviour
         GameUtility.GetGameData().SetGlobalVariable(isPlayedKey, "104");
         ObriTro.GameStateManager.Instance.PersistGameData();
 
-        if (ObriTro.DataContainerBase<FarmableItemDataContainer>.Instance.IsAllClickAnimationUnlocked())
+        if (DataContainerBase<FarmableItemDataContainer>.Instance.IsAllClickAnimationUnlocked())
         {
             AchievementService.Instance.UnlockAchievement(104);
         }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using ObriTro;
 
 public class LimitBreakPhase3 : CampaignNarratePhase
 {
@@ -46,7 +47,7 @@ public class LimitBreakPhase3 : CampaignNarratePhase
 	public override void DeInitPhase()
 	{
 		base.DeInitPhase();
-		DataContainerBase<VNDataManager>.Instance.SetData("campaign_limit_break_tutorial_2", b: true);
+		DataContainerBase<VNDataManager>.Instance.SetData("campaign_limit_break_tutorial_2", true);
 		BELRENEXSingletonBase<InputService>.Instance.isKBNavActive = true;
 		CampaignController.Instance.CampaignUIController.ShowReport("");
 		CampaignController.Instance.SetControlsActive(active: true);

@@ -112,7 +112,7 @@ namespace Fungus
         /// <summary>Writes the text (at once) and calls back when done: after the next-line input if waitForInput.</summary>
         public void Say(string text, bool clearPrevious = true, bool waitForInput = true, bool fadeWhenDone = true,
             bool stopVoiceover = true, AudioClip voiceOverClip = null, string voiceOverFileName = "",
-            Action callBack = null, float speed = 60f)
+            Action callBack = null, float continuelength = 60f)
         {
             targetAlpha = 1f;
             if (writer == null) writer = GetComponent<Writer>();
