@@ -116,7 +116,7 @@ namespace Fungus
         {
             targetAlpha = 1f;
             if (writer == null) writer = GetComponent<Writer>();
-            writer.Write(storyText, text, clearPrevious, waitForInput, speed, () =>
+            writer.Write(storyText, text, clearPrevious, waitForInput, continuelength, () =>
             {
                 if (fadeWhenDone) targetAlpha = 0f;
                 if (callBack != null) callBack();
