@@ -681,6 +681,21 @@ public static class BELRENEXCommandConverter
 
 }
 
+public class CommandVariableBase
+{
+    public virtual void SetConfig(ref ConverterInfo conv_config, string[] config)
+    {
+    }
+    public virtual bool Pass
+    {
+        get { return true; }
+    }
+    public virtual string ToCommand()
+    {
+        return "";
+    }
+}
+
 public class SayVariables : CommandVariableBase
 {
     private Character _assignedCharacter;
