@@ -2,7 +2,6 @@
 // its block runs: Execute, OnEnter ... Continue), the If/ElseIf condition base, End, Call, and the data fields
 // that commands keep. Written from the game's calls.
 using System;
-using System.Reflection;
 using UnityEngine;
 
 namespace Fungus
@@ -52,9 +51,9 @@ namespace Fungus
         /// <summary>Runs the command: while the game's VN manager skips, the fork's skip forms, else OnEnter.</summary>
         public virtual void Execute()
         {
-            object manager = GameInstance.Of("VNManager");
-            if (manager != null && ((dynamic)manager).IsInstantSkip) DoOnInstaSkip();
-            else if (manager != null && ((dynamic)manager).IsSkipping) DoOnSkip();
+            VNManager manager = VNManager.Instance;
+            if (manager != null && manager.IsInstantSkip) DoOnInstaSkip();
+            else if (manager != null && manager.IsSkipping) DoOnSkip();
             else OnEnter();
         }
 
@@ -94,20 +93,6 @@ namespace Fungus
         public virtual Color GetButtonColor() { return Color.white; }
         public virtual void SetConfig(CommandVariableBase config) { }
         public virtual void TestAttrPrint() { }
-    }
-
-    /// <summary>The game's singletons that the fork names (VNManager, SqlText, LocalizationService): found by name,
-    /// so that the stand-in builds while their files are left out of the build.</summary>
-    internal static class GameInstance
-    {
-        /// <summary>The type's live static Instance, or null.</summary>
-        internal static object Of(string typeName)
-        {
-            Type type = typeof(Command).Assembly.GetType(typeName);
-            FieldInfo field = type == null ? null : type.GetField("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy);
-            var instance = field == null ? null : field.GetValue(null) as UnityEngine.Object;
-            return instance != null ? instance : null;
-        }
     }
 
     public enum CompareOperator { Equals, NotEquals, LessThan, GreaterThan, LessThanOrEquals, GreaterThanOrEquals }

@@ -1,7 +1,6 @@
 // Stand-in for the game's modified Fungus: the library commands that the game's scene parser creates (Menu,
 // Portrait, PlayMusic, PlaySound, StopMusic, ShakeCamera) and the iTween command base of the game's character
-// animations. Their SetConfig reads the game's parsed-row classes (ChoiceVariables, PortraitVariables ...) by
-// member name, so that the stand-in builds while the files holding those classes are left out of the build.
+// animations. Their SetConfig reads the game's parsed-row classes (ChoiceVariables, PortraitVariables ...).
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,7 +17,7 @@ namespace Fungus
 
         public override void SetConfig(CommandVariableBase config)
         {
-            dynamic choice = config;
+            var choice = (ChoiceVariables)config;
             text = choice.ChoiceText;
             targetBlockName = choice.TargetBlock;
             localizationTag = choice.LocalizationTag;
@@ -40,10 +39,10 @@ namespace Fungus
         /// when the game is not in its default language; an empty result keeps the text.</summary>
         private string LocalizedText()
         {
-            object sqlText = GameInstance.Of("ObriTro.SqlText");
-            if (string.IsNullOrEmpty(localizationTag) || sqlText == null || ((dynamic)sqlText).isGameDefaultLanguage) return text;
-            object localization = GameInstance.Of("ObriTro.LocalizationService");
-            string translated = localization != null ? ((dynamic)localization).GetLocalizedVNText(localizationTag) : null;
+            ObriTro.SqlText sqlText = ObriTro.SqlText.Instance;
+            if (string.IsNullOrEmpty(localizationTag) || sqlText == null || sqlText.isGameDefaultLanguage) return text;
+            ObriTro.LocalizationService localization = ObriTro.LocalizationService.Instance;
+            string translated = localization != null ? localization.GetLocalizedVNText(localizationTag) : null;
             return string.IsNullOrEmpty(translated) ? text : translated;
         }
     }
@@ -68,7 +67,7 @@ namespace Fungus
 
         public override void SetConfig(CommandVariableBase config)
         {
-            dynamic portraitConfig = config;
+            var portraitConfig = (PortraitVariables)config;
             character = portraitConfig.AssignedCharacter;
             portrait = portraitConfig.PortraitSprite;
             display = portraitConfig.DisplayOptions;
@@ -114,7 +113,7 @@ namespace Fungus
 
         public override void SetConfig(CommandVariableBase config)
         {
-            dynamic music = config;
+            var music = (PlayBGMVariables)config;
             musicName = music.BGMName;
         }
 
@@ -131,7 +130,7 @@ namespace Fungus
 
         public override void SetConfig(CommandVariableBase config)
         {
-            dynamic sound = config;
+            var sound = (PlayBGMVariables)config;
             soundName = sound.BGMName;
         }
 
@@ -155,7 +154,7 @@ namespace Fungus
 
         public override void SetConfig(CommandVariableBase config)
         {
-            dynamic shake = config;
+            var shake = (ShakeCameraVariables)config;
             duration = shake.Duration;
             waitUntilFinished = shake.WaitTillDone;
         }
