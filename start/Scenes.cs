@@ -1,9 +1,13 @@
 using System;
 using System.IO;
+using System.Reflection;
+using ObriTro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 /// <summary>The scenes' builders: for each scene the game loads by name, the fewest objects and references
-/// that its controllers read to run. Scene files are engine assets; these stand where they would.</summary>
+/// that its controllers read to run. Scene and prefab files are engine assets; these stand where they would.</summary>
 public static class Scenes
 {
     /// <summary>Points the engine's paths at the project's Assets folder and the given save folder.</summary>
@@ -17,5 +21,73 @@ public static class Scenes
 
     public static void Register()
     {
+        Host.RegisterScene("mainMenuScene", MainMenu);
+    }
+
+    /// <summary>The services and data containers that the game keeps across scenes (DontDestroyOnLoad); made by
+    /// the first scene that loads.</summary>
+    private static void Services()
+    {
+        if (SceneService.Instance != null) return;
+        GameObject services = Inactive("Services");
+        services.AddComponent<SceneService>();
+        services.AddComponent<SqlText>();
+        services.AddComponent<LocalizationService>();
+        services.AddComponent<AssetService>();
+        services.AddComponent<ModService>();
+        services.AddComponent<SoundService>();
+        Set(services.AddComponent<InputService>(), "raycastBlock", Inactive("RaycastBlock"));
+        services.AddComponent<PopupService>();
+        services.AddComponent<AchievementService>();
+        services.AddComponent<AnalyticsService>();
+        services.AddComponent<GameStateManager>();
+        services.AddComponent<SaveGame>();
+        services.AddComponent<TaskManager>();
+        services.AddComponent<EventSystem>();
+        Set(services.AddComponent<TransitionHandler>(), "TransitionMaterial", new Material(Shader.Find("Transition")));
+        services.SetActive(true);
+    }
+
+    private static void MainMenu()
+    {
+        Services();
+        GameObject menu = Inactive("ActionSelection");
+        var script = menu.AddComponent<ActionSelectionScript>();
+        script.waifuAnimations = Child(menu, "Waifu").AddComponent<CGMainMenu>();
+        Set(script, "highlightImage", Inactive("Highlight"));
+        foreach (string name in new[] { "Continue", "NewGame", "LoadGame", "Extras", "Options", "Exit" })
+        {
+            GameObject button = Child(menu, name);
+            script.mainMenuButtonsGroup.Add(button.AddComponent<Button>());
+            Child(button, "Text").AddComponent<Text>();
+        }
+        script.exitButton = script.mainMenuButtonsGroup[5].gameObject;
+        Child(menu, "Input").AddComponent<InputManager>();
+        menu.SetActive(true);
+    }
+
+    private static GameObject Inactive(string name)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        return go;
+    }
+
+    private static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    /// <summary>Sets a serialized field, as the scene file would.</summary>
+    private static void Set(object target, string field, object value)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (f != null) { f.SetValue(target, value); return; }
+        }
+        throw new MissingFieldException(target.GetType().Name, field);
     }
 }

@@ -168,6 +168,7 @@ namespace UnityEngine
                 foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (needed != null && !needed.IsAbstract && GetComponent(needed) == null) AddComponent(needed);
             var c = (Component)Activator.CreateInstance(componentType, true);
+            Serialized.FillDefaults(c, 0);
             c.owner = this;
             components.Add(c);
             if (activeInHierarchy) Life.Enter(c);
@@ -438,6 +439,34 @@ namespace UnityEngine
         }
 
         public static void print(object message) { Debug.Log(message); }
+    }
+
+    /// <summary>Unity's serializer gives a new component's serialized fields values: no list, array, string or
+    /// serializable class is left null.</summary>
+    internal static class Serialized
+    {
+        internal static void FillDefaults(object target, int depth)
+        {
+            for (Type t = target.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsNotSerialized || f.GetValue(target) != null) continue;
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(target, "");
+                    else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+                    else if (depth < 7 && ft.IsClass && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
+                        && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        object value = Activator.CreateInstance(ft);
+                        FillDefaults(value, depth + 1);
+                        f.SetValue(target, value);
+                    }
+                }
+            }
+        }
     }
 
     /// <summary>Calls the messages that Unity sends by name (Awake, OnEnable, Start, Update, OnDisable, OnDestroy ...).</summary>
