@@ -200,8 +200,7 @@ public class GameData {
 	}
 
 	public bool isAchievementUnlocked(string id) {
-		//All achievements are unlocked
-		return true;
+		return achievementsData != null && achievementsData.ContainsKey(id);
 	}
 
 	public Dictionary<string, object> ToDictSaves() {
@@ -253,7 +252,7 @@ public class GameData {
 		endingsData = info.Get<Dictionary<string, object>>("endingsData");
 		galleryData = info.Get<Dictionary<string, object>>("galleryData");
 		global_vars = info.Get<Dictionary<string, object>>("global_vars");
-		playedScenesData = info.Get<Dictionary<string, object>>("playedScenesData_new");
+		playedScenesData = info.Get<Dictionary<string, object>>("playedScenesData");
 
 
 		// "1.3.5_STEAM" splits into "1.3.5" and "STEAM", and only the first part goes to the
