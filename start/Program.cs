@@ -21,8 +21,8 @@ public static class Program
             else scene = args[i];
         }
 
-        Scenes.SetPaths(persistent);
-        Scenes.Register();
+        SceneBuilders.SetPaths(persistent);
+        SceneBuilders.Register();
         UnityEngine.SceneManagement.SceneManager.Load(scene);
         Host.RunFrames(frames);
         return 0;

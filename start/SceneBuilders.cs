@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 /// <summary>The scenes' builders: for each scene the game loads by name, the fewest objects and references
 /// that its controllers read to run. Scene and prefab files are engine assets; these stand where they would.</summary>
-public static class Scenes
+public static class SceneBuilders
 {
     /// <summary>Points the engine's paths at the project's Assets folder and the given save folder.</summary>
     public static void SetPaths(string persistentDataPath)
@@ -48,9 +48,37 @@ public static class Scenes
         services.SetActive(true);
     }
 
+    /// <summary>The game's data containers under their manager. The manager initialises the containers, so it is
+    /// enabled after them, as a later script execution order would have it.</summary>
+    private static void DataContainers()
+    {
+        GameObject root = Inactive("DataContainers");
+        var manager = root.AddComponent<LEDataContainerManager>();
+        manager.enabled = false;
+        Set(manager, "StandardGameVarsToKeepTxt", Resources.Load<TextAsset>("SceneData/StandardGameVarsToKeep"));
+        Set(manager, "StandardGameVarsToRemove", Resources.Load<TextAsset>("SceneData/StandardGameVarsToRemove"));
+        GameObject containers = Child(root, "Containers");
+        containers.AddComponent<TimeDataContainer>();
+        containers.AddComponent<PlayerDataContainer>();
+        containers.AddComponent<InventoryDataContainer>();
+        containers.AddComponent<ItemDataContainer>();
+        containers.AddComponent<VNDataManager>();
+        containers.AddComponent<ShopsManager>();
+        containers.AddComponent<CampaignDataContainer>();
+        containers.AddComponent<FarmableItemDataContainer>();
+        containers.AddComponent<SceneDataContainer>();
+        containers.AddComponent<CalendarDataContainer>();
+        containers.AddComponent<EventScenesManager>().eventScenesConfigs = new[] { Resources.Load<TextAsset>("SceneData/LESceneEvents") };
+        GameObject girls = Child(root, "Girls");
+        girls.AddComponent<GirlsDataContainer>();
+        root.SetActive(true);
+        manager.enabled = true;
+    }
+
     private static void MainMenu()
     {
         Services();
+        DataContainers();
         GameObject menu = Inactive("ActionSelection");
         var script = menu.AddComponent<ActionSelectionScript>();
         script.waifuAnimations = Child(menu, "Waifu").AddComponent<CGMainMenu>();
