@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 /// <summary>The scenes' builders: for each scene the game loads by name, the fewest objects and references
 /// that its controllers read to run. Scene and prefab files are engine assets; these stand where they would.</summary>
-public static class SceneBuilders
+public static partial class SceneBuilders
 {
     /// <summary>Points the engine's paths at the project's Assets folder and the given save folder.</summary>
     public static void SetPaths(string persistentDataPath)
@@ -26,7 +26,7 @@ public static class SceneBuilders
 
     /// <summary>The services and data containers that the game keeps across scenes (DontDestroyOnLoad); made by
     /// the first scene that loads.</summary>
-    private static void Services()
+    internal static void Services()
     {
         if (SceneService.Instance != null) return;
         GameObject services = Inactive("Services");
@@ -36,7 +36,7 @@ public static class SceneBuilders
         services.AddComponent<AssetService>();
         services.AddComponent<ModService>();
         services.AddComponent<SoundService>();
-        Set(services.AddComponent<InputService>(), "raycastBlock", Inactive("RaycastBlock"));
+        Set(services.AddComponent<InputService>(), "raycastBlock", Host.Prefab("RaycastBlock"));
         services.AddComponent<PopupService>();
         services.AddComponent<AchievementService>();
         services.AddComponent<AnalyticsService>();
@@ -50,7 +50,7 @@ public static class SceneBuilders
 
     /// <summary>The game's data containers under their manager. The manager initialises the containers, so it is
     /// enabled after them, as a later script execution order would have it.</summary>
-    private static void DataContainers()
+    internal static void DataContainers()
     {
         GameObject root = Inactive("DataContainers");
         var manager = root.AddComponent<LEDataContainerManager>();
@@ -75,33 +75,15 @@ public static class SceneBuilders
         manager.enabled = true;
     }
 
-    private static void MainMenu()
-    {
-        Services();
-        DataContainers();
-        GameObject menu = Inactive("ActionSelection");
-        var script = menu.AddComponent<ActionSelectionScript>();
-        script.waifuAnimations = Child(menu, "Waifu").AddComponent<CGMainMenu>();
-        Set(script, "highlightImage", Inactive("Highlight"));
-        foreach (string name in new[] { "Continue", "NewGame", "LoadGame", "Extras", "Options", "Exit" })
-        {
-            GameObject button = Child(menu, name);
-            script.mainMenuButtonsGroup.Add(button.AddComponent<Button>());
-            Child(button, "Text").AddComponent<Text>();
-        }
-        script.exitButton = script.mainMenuButtonsGroup[5].gameObject;
-        Child(menu, "Input").AddComponent<InputManager>();
-        menu.SetActive(true);
-    }
 
-    private static GameObject Inactive(string name)
+    internal static GameObject Inactive(string name)
     {
         var go = new GameObject(name);
         go.SetActive(false);
         return go;
     }
 
-    private static GameObject Child(GameObject parent, string name)
+    internal static GameObject Child(GameObject parent, string name)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
@@ -109,7 +91,7 @@ public static class SceneBuilders
     }
 
     /// <summary>Sets a serialized field, as the scene file would.</summary>
-    private static void Set(object target, string field, object value)
+    internal static void Set(object target, string field, object value)
     {
         for (Type t = target.GetType(); t != null; t = t.BaseType)
         {

@@ -26,6 +26,16 @@ namespace UnityEngine
             sceneBuilders[name] = build;
         }
 
+        /// <summary>A prefab asset, as a scene's serialized reference holds one: outside every scene, its components
+        /// don't run until Instantiate copies it into the scene.</summary>
+        public static GameObject Prefab(string name)
+        {
+            var go = new GameObject(name);
+            GameObject.live.Remove(go);
+            go.isPrefab = true;
+            return go;
+        }
+
         /// <summary>Presses a key or mouse button for the next frame.</summary>
         public static void Press(KeyCode key) { Input.pressedNext.Add(key); }
 

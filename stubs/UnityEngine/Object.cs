@@ -147,7 +147,10 @@ namespace UnityEngine
         public Transform transform { get { return (Transform)components[0]; } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
-        public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+        public bool activeInHierarchy { get { return active && !isPrefab && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+
+        /// <summary>A prefab asset (Host.Prefab): outside every scene, its components don't run; its copies do.</summary>
+        internal bool isPrefab;
         public SceneManagement.Scene scene { get { return new SceneManagement.Scene(keptOnLoad ? "DontDestroyOnLoad" : transform.root.gameObject.sceneName); } }
 
         public void SetActive(bool value)

@@ -195,6 +195,7 @@ namespace UnityEngine
         private static GameObject CopyHierarchy(GameObject source, Dictionary<Object, Object> map)
         {
             var go = (GameObject)source.Copy();
+            go.isPrefab = false;
             map[source] = go;
             go.components = new List<Component>();
             foreach (Component c in source.components)

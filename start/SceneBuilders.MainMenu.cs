@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class SceneBuilders
+{
+    /// <summary>mainMenuScene: the services, the data containers and ActionSelectionScript with its buttons.</summary>
+    private static void MainMenu()
+    {
+        Services();
+        DataContainers();
+        GameObject menu = Inactive("ActionSelection");
+        var script = menu.AddComponent<ActionSelectionScript>();
+        script.waifuAnimations = Child(menu, "Waifu").AddComponent<CGMainMenu>();
+        Set(script, "highlightImage", Host.Prefab("Highlight"));
+        foreach (string name in new[] { "Continue", "NewGame", "LoadGame", "Extras", "Options", "Exit" })
+        {
+            GameObject button = Child(menu, name);
+            script.mainMenuButtonsGroup.Add(button.AddComponent<Button>());
+            Child(button, "Text").AddComponent<Text>();
+        }
+        script.exitButton = script.mainMenuButtonsGroup[5].gameObject;
+        Child(menu, "Input").AddComponent<InputManager>();
+        menu.SetActive(true);
+    }
+}
