@@ -288,7 +288,7 @@ namespace UnityEngine
             if (destroyed) return;
             foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyNow();
             bool wasActive = activeInHierarchy;
-            foreach (Component c in components.ToArray()) Life.Leave(c, wasActive, true);
+            foreach (Component c in components.ToArray()) { Life.Leave(c, wasActive, true); c.destroyed = true; }
             if (transform.parent != null) transform.parent.children.Remove(transform);
             live.Remove(this);
             base.DestroyNow();
