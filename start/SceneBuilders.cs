@@ -22,6 +22,9 @@ public static partial class SceneBuilders
     public static void Register()
     {
         Host.RegisterScene("mainMenuScene", MainMenu);
+        Host.RegisterScene("campaignScene2", CampaignBattle);
+        Host.RegisterScene("campaignMapTestScene", CampaignMapTest);
+        Host.RegisterScene("endDemoScene", EndDemo);
     }
 
     /// <summary>The services and data containers that the game keeps across scenes (DontDestroyOnLoad); made by
