@@ -93,9 +93,9 @@ public class SettingChoicer : SettingBase
     public void Next()
     {
         m_CurrentChoice = m_CurrentChoice + 1;
+        DidSettingChanged = true;
         if (m_CurrentChoice >= m_Choices.Count)
         {
-            DidSettingChanged = true;
             m_CurrentChoice = 0;
         }
         m_ChoiceText.text = m_Choices[m_CurrentChoice];
@@ -104,9 +104,9 @@ public class SettingChoicer : SettingBase
     public void Prev()
     {
         m_CurrentChoice = m_CurrentChoice - 1;
+        DidSettingChanged = true;
         if (m_CurrentChoice < 0)
         {
-            DidSettingChanged = true;
             m_CurrentChoice = m_Choices.Count - 1;
         }
         m_ChoiceText.text = m_Choices[m_CurrentChoice];

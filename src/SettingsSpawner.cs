@@ -78,7 +78,7 @@ public class SettingsSpawner : MonoBehaviour {
         idList.AddRange(choices.Where((data) => !data.isHiddenOnPlay || BELRENEXSingletonBase<SceneService>.Instance.CurrentScene == "mainMenuScene").Select(data => data.id));
         idList.AddRange(sliders.Where((data) => !data.isHiddenOnPlay || BELRENEXSingletonBase<SceneService>.Instance.CurrentScene == "mainMenuScene").Select(data => data.id));
         idList.Sort();
-        for (var i = 0; i < idList[idList.Count - 1]; i++) {
+        for (var i = 0; i <= idList[idList.Count - 1]; i++) {
             if (idList.Contains(i)) {
                 var id = idList.Find(y => y == i);
                 // Lookups go header, subheader, choicer, slider and stop at the first match, so an

@@ -566,14 +566,14 @@ namespace ObriTro
 			{
 				PlayerPrefs.SetFloat(GameData.PLAYER_PREFS_VERSION + "OthersVolume", 1f);
 			}
-			// Skip flags are stored as floats, with 1 meaning skip.
+			// Skip flags are stored as ints, as the game reads them, with 1 meaning skip.
 			if (!PlayerPrefs.HasKey(GameData.PLAYER_PREFS_VERSION + "SkipMapAnimation"))
 			{
-				PlayerPrefs.SetFloat(GameData.PLAYER_PREFS_VERSION + "SkipMapAnimation", 1f);
+				PlayerPrefs.SetInt(GameData.PLAYER_PREFS_VERSION + "SkipMapAnimation", 1);
 			}
 			if (!PlayerPrefs.HasKey(GameData.PLAYER_PREFS_VERSION + "SkipVideo"))
 			{
-				PlayerPrefs.SetFloat(GameData.PLAYER_PREFS_VERSION + "SkipVideo", 1f);
+				PlayerPrefs.SetInt(GameData.PLAYER_PREFS_VERSION + "SkipVideo", 1);
 			}
 			// Default texture quality depends on the optimal height: 1440 is above 1080 and gives
 			// 5, while 1080 itself gives 3.

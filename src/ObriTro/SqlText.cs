@@ -169,11 +169,11 @@ namespace ObriTro
             }
 
             //to escape single quote in query
-            key = key.Replace("'", "''");
+            string escapedKey = key.Replace("'", "''");
 
             string query;
             {
-                query = string.Format("select {0} from localized_texts Where TOKEN = '{1}'", lang_enum, key);
+                query = string.Format("select {0} from localized_texts Where TOKEN = '{1}'", lang_enum, escapedKey);
             }
 
             string result = GetSqlDB(sqlDB).ExecuteQueryGetString(query);
