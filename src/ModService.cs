@@ -655,6 +655,10 @@ public class ModService : BELRENEXSingletonBase<ModService>
                 DirectoryCopy(modPath, ModInstallPath, true);
             }
         }
+        else
+        {
+            lzip.decompress_File(modPath, ModInstallPath, new int[1], null, null, null);
+        }
     }
 
     public void CopyLocalPreinstalledMods()
