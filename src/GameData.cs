@@ -163,9 +163,7 @@ public class GameData {
     /// <param name="id"></param>
     /// <returns></returns>
 	public bool isGalleryUnlocked(string id) {
-
-		//All cgs are unlocked.
-		return true;
+		return galleryData != null && galleryData.ContainsKey(id);
 	}
     /// <summary>
     /// Sets achievement as unlocked, also on steam

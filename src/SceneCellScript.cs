@@ -61,7 +61,7 @@ public class SceneCellScript : MonoBehaviour
             DataContainerBase<PlayerDataContainer>.Instance.SquireName = "Squire";
             string[] blockToLoad = assignedScene.scenePath.Split('/');
             DataContainerBase<VNDataManager>.Instance.SetSceneData(assignedScene);
-            DataContainerBase<VNDataManager>.Instance.LoadVNScene(blockToLoad[0], blockToLoad[1]);
+            DataContainerBase<VNDataManager>.Instance.LoadVNScene(blockToLoad[0], blockToLoad[1], false);
 
             SceneService.Instance.LoadScene("vnScene", returnToSceneAction:
             () =>
