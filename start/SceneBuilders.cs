@@ -21,6 +21,7 @@ public static partial class SceneBuilders
 
     public static void Register()
     {
+        Popups();
         Host.RegisterScene("mainMenuScene", MainMenu);
         Host.RegisterScene("campaignScene2", CampaignBattle);
         Host.RegisterScene("campaignMapTestScene", CampaignMapTest);

@@ -120,8 +120,10 @@ public class ExtrasTests
     public void AnUnlockedAchievementIsKeptInTheGameData()
     {
         Boot.MainMenu();
-        Unlocking(() => AchievementService.Instance.UnlockAchievement(1));
+        AchievementService.Instance.UnlockAchievement(1);
         Assert.True(GameUtility.GetGameData().isAchievementUnlocked("1"));
+        Host.Frame();
+        Assert.Equal(LocalizationService.Instance.GetLocalizedText("achieveUnlockedText"), UnityEngine.Object.FindObjectOfType<NotifUIController>().titleText.text);
         Host.RunFrames(10);
 
         GameLoader.Instance.LoadGameData();
@@ -141,7 +143,7 @@ public class ExtrasTests
         AchievementService.Instance.CheckMissingAchievements(listed, 73);
         Assert.False(data.isAchievementUnlocked("73"));
         data.SetAchievementUnlocked("19");
-        Unlocking(() => AchievementService.Instance.CheckMissingAchievements(listed, 73));
+        AchievementService.Instance.CheckMissingAchievements(listed, 73);
         Assert.True(data.isAchievementUnlocked("73"));
 
         string[] jealous = { "Global_AmyJealousy", "Global_VelJealousy" };
@@ -149,17 +151,10 @@ public class ExtrasTests
         AchievementService.Instance.CheckMissingAchievements(jealous, 75);
         Assert.False(data.isAchievementUnlocked("75"));
         data.SetGlobalVariable(jealous[1], "1");
-        Unlocking(() => AchievementService.Instance.CheckMissingAchievements(jealous, 75));
+        AchievementService.Instance.CheckMissingAchievements(jealous, 75);
         Assert.True(data.isAchievementUnlocked("75"));
     }
 
-    /// <summary>Runs an unlock: its notice popup's prefab is an engine asset that is not here, so showing it throws
-    /// (as Instantiate(null) does) after the unlock is kept.</summary>
-    private static void Unlocking(Action unlock)
-    {
-        Exception e = Record.Exception(unlock);
-        Assert.True(e == null || e is ArgumentException, e?.ToString());
-    }
 
     private static string Gallery(params string[] batches)
     {

@@ -63,6 +63,12 @@ public class ServiceTests
         Host.Frame();
         Assert.Equal("mainMenuScene", SceneService.Instance.CurrentScene);
         Assert.True(returned);
+
+        bool asyncLoaded = false;
+        SceneService.Instance.LoadSceneAsync("endDemoScene", () => asyncLoaded = true);
+        Assert.True(Host.RunUntil(() => asyncLoaded, 300));
+        Assert.Equal("endDemoScene", SceneManager.GetActiveScene().name);
+        Assert.True(Host.RunUntil(() => !PopupService.Instance.CheckIfHasPopup(), 100), "the loading screen stayed");
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): assets read from folders. Resources.Load reads
-// <dataPath>/Resources/<path>.<ext>, an AssetBundle is a folder whose files are its assets. A text file
+// <dataPath>/Resources/<path>.<ext> (or a prefab the host built, Host.RegisterPrefab), an AssetBundle is a folder
+// whose files are its assets. A text file
 // gives a TextAsset; an image gives a blank Sprite/Texture2D and a sound a silent AudioClip (nothing is
 // decoded); an asset that has no file is null, as in Unity.
 using System;
@@ -161,6 +162,7 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
+            if (systemTypeInstance.IsAssignableFrom(typeof(GameObject)) && Host.LoadPrefab(path) is GameObject prefab) return prefab;
             string dir = Path.GetDirectoryName(Path.Combine(Root, path));
             if (!Directory.Exists(dir)) return null;
             string stem = Path.GetFileName(path);

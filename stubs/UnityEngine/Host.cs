@@ -15,6 +15,8 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
         internal static readonly List<string> sceneOrder = new List<string>();
         internal static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
+        private static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
+        private static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested { get; internal set; }
@@ -34,6 +36,21 @@ namespace UnityEngine
             GameObject.live.Remove(go);
             go.isPrefab = true;
             return go;
+        }
+
+        /// <summary>Registers the builder of a prefab asset that Resources.Load finds at the given path; it is built
+        /// once, when first loaded.</summary>
+        public static void RegisterPrefab(string resourcesPath, Func<GameObject> build)
+        {
+            prefabBuilders[resourcesPath] = build;
+            prefabs.Remove(resourcesPath);
+        }
+
+        internal static GameObject LoadPrefab(string resourcesPath)
+        {
+            if (!prefabs.TryGetValue(resourcesPath, out GameObject prefab) && prefabBuilders.TryGetValue(resourcesPath, out Func<GameObject> build))
+                prefabs[resourcesPath] = prefab = build();
+            return prefab;
         }
 
         /// <summary>Presses a key or mouse button for the next frame.</summary>
@@ -96,6 +113,8 @@ namespace UnityEngine
             destroyQueue.Clear();
             sceneOrder.Clear();
             sceneBuilders.Clear();
+            prefabBuilders.Clear();
+            prefabs.Clear();
             QuitRequested = false;
             Time.Restart();
             PlayerPrefs.Reload();
