@@ -286,9 +286,11 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             if (destroyed) return;
-            foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyNow();
+            // The object leaves before its children, which it may still reach; then all of them are gone.
             bool wasActive = activeInHierarchy;
             foreach (Component c in components.ToArray()) Life.Leave(c, wasActive, true);
+            foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyNow();
+            foreach (Component c in components) c.destroyed = true;
             if (transform.parent != null) transform.parent.children.Remove(transform);
             live.Remove(this);
             base.DestroyNow();
