@@ -109,7 +109,9 @@ namespace UnityEngine.SceneManagement
             Time.SceneLoaded();
             Host.sceneBuilders[name]();
             activeSceneChanged?.Invoke(previous, GetActiveScene());
-            sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
+            // The engine logs what a handler throws and goes on with its frame.
+            try { sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single); }
+            catch (System.Exception e) { Debug.LogException(e); }
         }
 
         internal static void Restart()
