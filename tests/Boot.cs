@@ -16,6 +16,7 @@ public static class Boot
     {
         Host.Reset();
         typeof(GameLoader).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        foreach (FieldInfo path in typeof(LocalPath).GetFields(BindingFlags.NonPublic | BindingFlags.Static)) path.SetValue(null, null);
         string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         SceneBuilders.SetPaths(dir);
