@@ -106,6 +106,7 @@ public class GirlController : MonoBehaviour
 		_giftHandler = GetComponentInChildren<GiftActivity>();
 		_talkHandler = GetComponentInChildren<TalkActivity>();
 		GiftResponsesCollection.Init(this);
+		GiftResponsesCollection.Parse();
 
 		ParseVariablesToKeep();
 	}
