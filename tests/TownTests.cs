@@ -191,6 +191,7 @@ public class TownTests
         Assert.Equal(GiftResponseTypes.DISLIKE, dupe.PrevResponseType);
 
         Assert.Equal(GiftResponseTypes.VERY_LOVE, GameLoader.Instance.GirlPreferencesData.GetGiftResponse(Girls.FARMER, 2));
+        Assert.Equal(GiftResponseTypes.NEUTRAL, GameLoader.Instance.GirlPreferencesData.GetGiftResponse(Girls.NOTGIRL, 2));
         Assert.Equal("AmyGiftLove", Amy.GiftResponsesCollection.FirstLoveScene);
         Assert.True(Amy.GiftResponsesCollection.IsFirstLove());
         VNDataManager.Instance.SetData("Amy_FirstLove", 1);
