@@ -26,6 +26,7 @@ public static partial class SceneBuilders
         Host.RegisterScene("campaignScene2", CampaignBattle);
         Host.RegisterScene("campaignMapTestScene", CampaignMapTest);
         Host.RegisterScene("endDemoScene", EndDemo);
+        Host.RegisterScene("gameSceneV2", Town);
     }
 
     /// <summary>The services and data containers that the game keeps across scenes (DontDestroyOnLoad); made by
@@ -75,6 +76,7 @@ public static partial class SceneBuilders
         containers.AddComponent<EventScenesManager>().eventScenesConfigs = new[] { Resources.Load<TextAsset>("SceneData/LESceneEvents") };
         GameObject girls = Child(root, "Girls");
         girls.AddComponent<GirlsDataContainer>();
+        GirlsUnder(girls);
         root.SetActive(true);
         manager.enabled = true;
     }
