@@ -291,6 +291,7 @@ namespace UnityEngine
             foreach (Component c in components.ToArray()) Life.Leave(c, wasActive, true);
             if (transform.parent != null) transform.parent.children.Remove(transform);
             live.Remove(this);
+            foreach (Component c in components) c.destroyed = true;
             base.DestroyNow();
         }
     }
