@@ -152,14 +152,14 @@ public class TransitionHandler : MonoBehaviour
 			currentTransitionTime += Time.deltaTime;
 		}
 
+		if (fadeIn == false)
+			_Transitioning = false;
 		OnFadeOutDone();
 		currentTransitionTime = 0f;
 		yield return new WaitForSeconds(inBlackTime);
 
 		if (fadeIn == true)
 			StartCoroutine(FadeIn(specifiedFadeInTime, false));
-		else
-			_Transitioning = false;
 	}
 
 	private IEnumerator FadeIn(float specifiedFadeInTime, bool waitForBlack = false)
