@@ -62,7 +62,8 @@ namespace Fungus
             variable.Value = value;
         }
 
-        /// <summary>Replaces each {$key} of this flowchart's variables with its value.</summary>
+        /// <summary>Replaces each {$key} of this flowchart's variables with its value, and {$mcName} (which the
+        /// game writes in its lines and character names, and sets nowhere) with the squire's name.</summary>
         public string SubstituteVariables(string input)
         {
             if (string.IsNullOrEmpty(input)) return input;
@@ -70,7 +71,9 @@ namespace Fungus
             return variableKey.Replace(input, m =>
             {
                 Variable variable = variables.FirstOrDefault(v => v.Key == m.Groups[1].Value);
-                return variable != null ? Convert.ToString(variable.Value, System.Globalization.CultureInfo.InvariantCulture) : m.Value;
+                if (variable != null) return Convert.ToString(variable.Value, System.Globalization.CultureInfo.InvariantCulture);
+                PlayerDataContainer player = DataContainerBase<PlayerDataContainer>.Instance;
+                return m.Groups[1].Value == "mcName" && player != null ? player.SquireName : m.Value;
             });
         }
     }
