@@ -22,6 +22,7 @@ public static partial class SceneBuilders
     public static void Register()
     {
         Host.RegisterScene("mainMenuScene", MainMenu);
+        Host.RegisterScene("vnScene", VN);
     }
 
     /// <summary>The services and data containers that the game keeps across scenes (DontDestroyOnLoad); made by
@@ -71,6 +72,7 @@ public static partial class SceneBuilders
         containers.AddComponent<EventScenesManager>().eventScenesConfigs = new[] { Resources.Load<TextAsset>("SceneData/LESceneEvents") };
         GameObject girls = Child(root, "Girls");
         girls.AddComponent<GirlsDataContainer>();
+        GirlsUnder(girls);
         root.SetActive(true);
         manager.enabled = true;
     }
