@@ -4,8 +4,9 @@ using UnityEngine.UI;
 
 public static partial class SceneBuilders
 {
-    /// <summary>vnScene: VNManager with its flowchart, say dialog and menu dialog prefabs and its characters, the
-    /// background, the stage with its split character controller, the time UI and the backlog.</summary>
+    /// <summary>vnScene: VNManager with its flowchart, say dialog and menu dialog prefabs and its characters (the
+    /// narrator, and Amelie as a split character), the background, the stage with its positions and split character
+    /// controller, the time UI and the backlog.</summary>
     private static void VN()
     {
         Services();
@@ -17,9 +18,11 @@ public static partial class SceneBuilders
         background.SetActive(true);
 
         GameObject stage = Inactive("Stage");
-        stage.AddComponent<Stage>();
+        GameObject portraits = Child(stage, "Portraits");
+        portraits.AddComponent<Canvas>();
+        var positions = stage.AddComponent<Stage>().Positions;
+        foreach (string position in new[] { "Left", "Middle", "Right" }) positions.Add((RectTransform)Child(portraits, position).transform);
         stage.AddComponent<SplitCharacterController>();
-        Child(stage, "Portraits").AddComponent<Canvas>();
         stage.SetActive(true);
 
         GameObject timeCanvas = Inactive("TimeUI");
@@ -44,13 +47,32 @@ public static partial class SceneBuilders
         manager.vnSceneObject = Host.Prefab("VNScene");
         manager.vnSceneObject.AddComponent<Flowchart>();
         manager.vnSceneObject.AddComponent<BELRENEXFlowchartExtension>();
-        foreach (string name in new[] { "Narrator", "Amelie" })
-        {
-            var character = Child(root, name).AddComponent<Character>();
-            character.NameText = name == "Narrator" ? "" : name;
-            manager._VNCharacters.Add(character);
-        }
+        GameObject characters = Inactive("Characters");
+        manager._VNCharacters.Add(Child(characters, "Narrator").AddComponent<Character>());
+        manager._VNCharacters.Add(Amelie(Child(characters, "Amelie")));
+        characters.SetActive(true);
         root.SetActive(true);
+    }
+
+    /// <summary>Amelie as a split character: her expressions' config, a body and a face part.</summary>
+    private static SplitCharacter Amelie(GameObject amelie)
+    {
+        amelie.AddComponent<CanvasGroup>();
+        var split = amelie.AddComponent<SplitCharacter>();
+        split.NameText = "Amelie";
+        split.CharacterPartRoot = "amelie";
+        split.configFile = Resources.Load<TextAsset>("SceneData/AmelieExpressions");
+        GameObject body = Child(amelie, "BodyRoot");
+        Set(split, "bodyObject", body);
+        foreach (string name in new[] { "Body", "Face" })
+        {
+            var part = Child(name == "Body" ? body : amelie, name).AddComponent<CharacterPart>();
+            part.name = name;
+            part.partHolder = part.gameObject.AddComponent<Image>();
+            split.characterParts.Add(part);
+        }
+        split.characterParts[0].partSprites = new[] { new PartSprite("Amelie_Body") };
+        return split;
     }
 
     /// <summary>The game's say dialog: its story and name texts, the name panels, the auto indicator, the buttons.</summary>
