@@ -27,6 +27,7 @@ public static partial class SceneBuilders
         Host.RegisterScene("campaignMapTestScene", CampaignMapTest);
         Host.RegisterScene("endDemoScene", EndDemo);
         Host.RegisterScene("gameSceneV2", Town);
+        Host.RegisterScene("vnScene", VN);
     }
 
     /// <summary>The services and data containers that the game keeps across scenes (DontDestroyOnLoad); made by
