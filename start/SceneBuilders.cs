@@ -65,7 +65,7 @@ public static partial class SceneBuilders
         Set(manager, "StandardGameVarsToRemove", Resources.Load<TextAsset>("SceneData/StandardGameVarsToRemove"));
         GameObject containers = Child(root, "Containers");
         containers.AddComponent<TimeDataContainer>();
-        containers.AddComponent<PlayerDataContainer>();
+        Squire(containers.AddComponent<PlayerDataContainer>());
         containers.AddComponent<InventoryDataContainer>();
         containers.AddComponent<ItemDataContainer>();
         containers.AddComponent<VNDataManager>();
@@ -82,6 +82,17 @@ public static partial class SceneBuilders
         manager.enabled = true;
     }
 
+
+    /// <summary>A new game's squire in the player container's inspector values, as the default save state has him
+    /// (GamePlayer.RunDefaultStateScript): named Squire, each stat at level 1, 1000 gold.</summary>
+    private static void Squire(PlayerDataContainer player)
+    {
+        var stats = new MCData();
+        Set(stats, "_CharacterName", "Squire");
+        foreach (string stat in new[] { "strengthStat", "intelligenceStat", "charismaStat" }) Set(stats, stat, new PlayerStat { Level = 1 });
+        Set(stats, "_Gold", 1000f);
+        Set(player, "mcStats", stats);
+    }
 
     internal static GameObject Inactive(string name)
     {
