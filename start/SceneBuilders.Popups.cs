@@ -1,16 +1,56 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
 public static partial class SceneBuilders
 {
-    /// <summary>The popups that the running jobs open (PopupService loads them from Resources by path): the loading
-    /// screen of an asynchronous scene load, a blank placeholder, the achievement notice and the new day's time
-    /// transition with their texts. Every other popup's prefab is absent, as its screen is joined.</summary>
+    /// <summary>The popups that the running jobs open (PopupService loads them from Resources by path): the main
+    /// menu's splash screen and the opening video it plays, the loading screen of an asynchronous scene load and the
+    /// debug panel that the main menu keeps hidden (blank placeholders), the achievement notice and the new day's time
+    /// transition. Every other popup's prefab is absent, as its screen is joined.</summary>
     private static void Popups()
     {
+        Host.RegisterPrefab("Popup/SplashScreenCanvas", SplashScreen);
+        Host.RegisterPrefab("Popup/VideoCanvas", Video);
         Host.RegisterPrefab("Popup/LoadingScreenCanvas", () => Host.Prefab("LoadingScreenCanvas"));
+        Host.RegisterPrefab("Popup/DebugInfo", () => Host.Prefab("DebugInfo"));
         Host.RegisterPrefab("Popup/NotifPanel", NotifPanel);
         Host.RegisterPrefab("Popup/TimeTransitionCanvas", TimeTransition);
+    }
+
+    /// <summary>One splash (a second long) between the fades of its sprites and its black background.</summary>
+    private static GameObject SplashScreen()
+    {
+        GameObject prefab = Host.Prefab("SplashScreenCanvas");
+        var splash = prefab.AddComponent<SplashScreenController>();
+        Type sequenceType = typeof(SplashScreenController).Assembly.GetType("SplashSequence");
+        object sequence = Activator.CreateInstance(sequenceType);
+        Set(sequence, "m_SplashObject", Child(prefab, "Logo"));
+        Set(sequence, "m_Duration", 1f);
+        Array sequences = Array.CreateInstance(sequenceType, 1);
+        sequences.SetValue(sequence, 0);
+        Set(splash, "m_SplashSequence", sequences);
+        foreach (string fade in new[] { "m_SpriteObjectFade", "m_Blackbackground", "m_DisclaimerText" })
+        {
+            GameObject faded = Child(prefab, fade);
+            faded.AddComponent<CanvasGroup>();
+            Set(splash, fade, faded.AddComponent<TweenFade>());
+        }
+        return prefab;
+    }
+
+    private static GameObject Video()
+    {
+        GameObject prefab = Host.Prefab("VideoCanvas");
+        var video = prefab.AddComponent<BELRENEXVideoPlayer>();
+        prefab.AddComponent<SubtitleDisplayer>();
+        GameObject image = Child(prefab, "Image");
+        image.AddComponent<RawImage>();
+        Set(video, "imageObject", image);
+        GameObject skip = Child(prefab, "Skip");
+        Child(skip, "Text").AddComponent<Text>();
+        Set(video, "SkipCanvas", skip.AddComponent<CanvasGroup>());
+        return prefab;
     }
 
     private static GameObject TimeTransition()

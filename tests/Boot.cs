@@ -11,25 +11,33 @@ using Xunit;
 /// its own temporary persistentDataPath. The game's singletons are static, so the tests run one at a time.</summary>
 public static class Boot
 {
-    /// <summary>A fresh engine and save folder, the start's scenes registered; nothing loaded yet.</summary>
-    public static string Fresh()
+    /// <summary>A fresh engine with the start's scenes registered and a new temporary save folder, or the given one
+    /// (the game started again); nothing loaded yet.</summary>
+    public static string Fresh(string dir = null)
     {
         Host.Reset();
         typeof(GameLoader).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         foreach (FieldInfo path in typeof(LocalPath).GetFields(BindingFlags.NonPublic | BindingFlags.Static)) path.SetValue(null, null);
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        dir = dir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         SceneBuilders.SetPaths(dir);
         SceneBuilders.Register();
         return dir;
     }
 
-    /// <summary>Loads mainMenuScene in a fresh engine and runs frames until the game's data is loaded.</summary>
-    public static string MainMenu()
+    /// <summary>Fresh, then the main menu up.</summary>
+    public static string MainMenu(string dir = null)
     {
-        string dir = Fresh();
-        UnityEngine.SceneManagement.SceneManager.Load("mainMenuScene");
-        Assert.True(Host.RunUntil(() => GameLoader.Instance.resourcesLoaded, 100), "the game's data did not load");
+        dir = Fresh(dir);
+        StartGame();
         return dir;
+    }
+
+    /// <summary>Loads mainMenuScene and runs frames until the game's data is loaded and the splash screen has opened
+    /// the menu.</summary>
+    public static void StartGame()
+    {
+        UnityEngine.SceneManagement.SceneManager.Load("mainMenuScene");
+        Assert.True(Host.RunUntil(() => GameLoader.Instance.resourcesLoaded && !PopupService.Instance.CheckIfHasPopup(), 600), "the main menu did not come up");
     }
 }

@@ -65,7 +65,7 @@ public class ExtrasTests
         string dlc = Path.Combine(Application.dataPath, Host.Prefab("Probe").AddComponent<ModService>().DLC_BasePaths[0], "Textfiles");
         Directory.CreateDirectory(dlc);
         File.WriteAllText(Path.Combine(dlc, "GalleryData.xml"), Gallery(Batch("Amy", 1, "Amy", "AmyDanceCG"), Batch("Extras", 2, "Extras", "Sketch")));
-        ModTests.StartGame();
+        Boot.StartGame();
 
         GalleryData gallery = GameLoader.Instance.GalleryData;
         Assert.Equal(new[] { "Backgrounds", "Amy", "Extras" }, gallery.galleryBatches.Select(b => b.categoryName));

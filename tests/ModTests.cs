@@ -20,7 +20,7 @@ public class ModTests
         string second = Zip(mods, "Second.zip", "config.txt", "name: Second", "VNScenes/amy/AmyTalkFarm.txt", "second");
         PlayerPrefs.SetInt(first, 2);
         PlayerPrefs.SetInt(second, 1);
-        StartGame();
+        Boot.StartGame();
 
         Assert.Equal(new[] { "First", "Preinstalled Mods", "Second" }, ModService.Instance.modObjects.Select(m => m.ModName).OrderBy(n => n));
         Assert.Equal("second", File.ReadAllText(Path.Combine(persistent, "Mods", "VNScenes", "amy", "AmyTalkFarm.txt")));
@@ -41,7 +41,7 @@ public class ModTests
         File.WriteAllText(Path.Combine(mods, "VNScenes", "amy", "AmyTalkFarm.txt"), "loose");
         Directory.CreateDirectory(Path.Combine(persistent, "Mods"));
         File.WriteAllText(Path.Combine(persistent, "Mods", "Stale.txt"), "from an earlier start");
-        StartGame();
+        Boot.StartGame();
 
         Assert.Equal("loose", AssetService.Instance.GetRegularAsset("vnscenes/amy", "AmyTalkFarm"));
         Assert.Equal("Squire", GameLoader.Instance.CampaignMapDataParser.GetMob(1).name);
@@ -71,12 +71,5 @@ public class ModTests
                 using (var writer = new StreamWriter(zip.CreateEntry(entries[i]).Open()))
                     writer.Write(entries[i + 1]);
         return path;
-    }
-
-    /// <summary>Loads mainMenuScene and runs frames until the game's data is loaded (Boot.MainMenu without a fresh engine).</summary>
-    internal static void StartGame()
-    {
-        UnityEngine.SceneManagement.SceneManager.Load("mainMenuScene");
-        Assert.True(Host.RunUntil(() => GameLoader.Instance.resourcesLoaded, 100), "the game's data did not load");
     }
 }

@@ -45,10 +45,7 @@ public class SaveTests
     private static void Restart(string dir)
     {
         PlayerPrefs.Save();
-        Boot.Fresh();
-        SceneBuilders.SetPaths(dir);
-        UnityEngine.SceneManagement.SceneManager.Load("mainMenuScene");
-        Assert.True(Host.RunUntil(() => GameLoader.Instance.resourcesLoaded, 100), "the game's data did not load");
+        Boot.MainMenu(dir);
     }
 
     private static string SavedDay(DictionaryExtended saves)

@@ -17,5 +17,9 @@ public class StartTests
         Assert.Equal(0.6f, PlayerPrefs.GetFloat(GameData.PLAYER_PREFS_VERSION + "TextSpeed"));
         Assert.Equal(0.5f, PlayerPrefs.GetFloat(GameData.PLAYER_PREFS_VERSION + "SFXVolume"));
         Assert.True(Host.RunUntil(() => !TransitionHandler.Instance.Transitioning && !TransitionHandler.Instance.IsScreenBlack(), 200), "the main menu did not fade in");
+        var menu = Object.FindObjectOfType<ActionSelectionScript>();
+        Assert.True(Host.RunUntil(() => menu.waifuAnimations.gameObject.activeSelf && !PopupService.Instance.CheckIfHasPopup(), 600), "the splash screen did not open the main menu");
+        Assert.Same(menu.GetComponentInChildren<InputManager>(), InputService.Instance.activeManager);
+        Assert.Equal(1, PlayerPrefs.GetInt(GameData.PLAYER_PREFS_VERSION + "OpeningVideoPlayed"));
     }
 }

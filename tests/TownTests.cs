@@ -23,10 +23,7 @@ public class TownTests
     /// <summary>A fresh engine on the same save folder: the main menu, then slot 1 loaded as Continue does.</summary>
     private static void LoadSlot1(string dir)
     {
-        Boot.Fresh();
-        SceneBuilders.SetPaths(dir);
-        SceneManager.Load("mainMenuScene");
-        Assert.True(Host.RunUntil(() => GameLoader.Instance.resourcesLoaded, 100));
+        Boot.MainMenu(dir);
         GameLoader.Instance.LoadGame(1);
         LEDataContainerManager.Instance.ManualLoad();
     }
