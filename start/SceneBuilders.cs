@@ -94,14 +94,14 @@ public static partial class SceneBuilders
         Set(player, "mcStats", stats);
     }
 
-    internal static GameObject Inactive(string name)
+    public static GameObject Inactive(string name)
     {
         var go = new GameObject(name);
         go.SetActive(false);
         return go;
     }
 
-    internal static GameObject Child(GameObject parent, string name)
+    public static GameObject Child(GameObject parent, string name)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
@@ -109,7 +109,7 @@ public static partial class SceneBuilders
     }
 
     /// <summary>Sets a serialized field, as the scene file would.</summary>
-    internal static void Set(object target, string field, object value)
+    public static void Set(object target, string field, object value)
     {
         for (Type t = target.GetType(); t != null; t = t.BaseType)
         {

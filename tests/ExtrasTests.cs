@@ -101,8 +101,8 @@ public class ExtrasTests
         cell.SetActive(false);
         var script = cell.AddComponent<SceneCellScript>();
         cell.AddComponent<Button>();
-        ServiceTests.Set(script, "sceneName", ServiceTests.Child(cell, "Name").AddComponent<Text>());
-        ServiceTests.Set(script, "lockIcon", ServiceTests.Child(cell, "Lock").AddComponent<Image>());
+        SceneBuilders.Set(script, "sceneName", SceneBuilders.Child(cell, "Name").AddComponent<Text>());
+        SceneBuilders.Set(script, "lockIcon", SceneBuilders.Child(cell, "Lock").AddComponent<Image>());
         cell.SetActive(true);
         script.Init(talk.blockName, !talk.IsUnlocked, talk);
         Assert.Equal(LocalizationService.Instance.GetXMLLocalizedText("scenelist_AmyTalkFarm_Yes"), cell.GetComponentInChildren<Text>().text);

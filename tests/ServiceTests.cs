@@ -154,35 +154,35 @@ public class ServiceTests
     private static SettingsSpawner OptionsPanel()
     {
         GameObject header = Host.Prefab("Header");
-        Set(header.AddComponent<SettingHeader>(), "m_SettingHeader", header.AddComponent<Text>());
+        SceneBuilders.Set(header.AddComponent<SettingHeader>(), "m_SettingHeader", header.AddComponent<Text>());
         GameObject subheader = Host.Prefab("Subheader");
-        Set(subheader.AddComponent<SettingSubheader>(), "m_SettingSubheader", subheader.AddComponent<Text>());
+        SceneBuilders.Set(subheader.AddComponent<SettingSubheader>(), "m_SettingSubheader", subheader.AddComponent<Text>());
 
         GameObject choicer = Host.Prefab("Choicer");
         var choice = choicer.AddComponent<SettingChoicer>();
-        GameObject layout = Child(choicer, "Layout");
+        GameObject layout = SceneBuilders.Child(choicer, "Layout");
         layout.AddComponent<ContentSizeFitter>();
         layout.AddComponent<HorizontalLayoutGroup>();
-        Set(choice, "m_SettingTitle", Child(choicer, "Title").AddComponent<Text>());
-        Set(choice, "m_ChoiceText", Child(layout, "Choice").AddComponent<Text>());
-        Set(choice, "m_Button", choicer.AddComponent<Button>());
+        SceneBuilders.Set(choice, "m_SettingTitle", SceneBuilders.Child(choicer, "Title").AddComponent<Text>());
+        SceneBuilders.Set(choice, "m_ChoiceText", SceneBuilders.Child(layout, "Choice").AddComponent<Text>());
+        SceneBuilders.Set(choice, "m_Button", choicer.AddComponent<Button>());
 
         GameObject slider = Host.Prefab("Slider");
         var sliding = slider.AddComponent<SettingSlider>();
-        Set(sliding, "m_SettingTitle", Child(slider, "Title").AddComponent<Text>());
-        Set(sliding, "m_SettingSlider", Child(slider, "Bar").AddComponent<Slider>());
-        Set(sliding, "m_Button", slider.AddComponent<Button>());
+        SceneBuilders.Set(sliding, "m_SettingTitle", SceneBuilders.Child(slider, "Title").AddComponent<Text>());
+        SceneBuilders.Set(sliding, "m_SettingSlider", SceneBuilders.Child(slider, "Bar").AddComponent<Slider>());
+        SceneBuilders.Set(sliding, "m_Button", slider.AddComponent<Button>());
 
         var panel = new GameObject("Settings");
         panel.SetActive(false);
         var scroll = panel.AddComponent<ScrollRect>();
-        scroll.content = (RectTransform)Child(panel, "Content").transform;
+        scroll.content = (RectTransform)SceneBuilders.Child(panel, "Content").transform;
         var spawner = panel.AddComponent<SettingsSpawner>();
-        Set(spawner, "m_ScrollRect", scroll);
-        Set(spawner, "m_SettingHeader", header);
-        Set(spawner, "m_SettingSubheader", subheader);
-        Set(spawner, "m_SettingChoicer", choicer);
-        Set(spawner, "m_SettingSlider", slider);
+        SceneBuilders.Set(spawner, "m_ScrollRect", scroll);
+        SceneBuilders.Set(spawner, "m_SettingHeader", header);
+        SceneBuilders.Set(spawner, "m_SettingSubheader", subheader);
+        SceneBuilders.Set(spawner, "m_SettingChoicer", choicer);
+        SceneBuilders.Set(spawner, "m_SettingSlider", slider);
         panel.SetActive(true);
         return spawner;
     }
@@ -191,23 +191,5 @@ public class ServiceTests
     {
         return panel.GetComponentsInChildren<T>().FirstOrDefault(s =>
             ((string)typeof(T).GetField("m_PrefKey", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(s)).EndsWith(prefKey));
-    }
-
-    internal static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    /// <summary>Sets a serialized field, as the scene or prefab file would.</summary>
-    internal static void Set(object target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
     }
 }
