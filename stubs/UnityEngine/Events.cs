@@ -25,7 +25,7 @@ namespace UnityEngine.Events
         protected void Remove(Delegate d) { listeners.Remove(d); }
 
         /// <summary>Instantiate's copy: its own list of the same listeners.</summary>
-        internal UnityEventBase Clone(Dictionary<UnityEngine.Object, UnityEngine.Object> map)
+        internal UnityEventBase Clone()
         {
             var copy = (UnityEventBase)Activator.CreateInstance(GetType());
             copy.listeners.AddRange(listeners);

@@ -228,7 +228,7 @@ namespace UnityEngine
                     object value = f.GetValue(copy);
                     if (value == null || f.IsInitOnly) continue;
                     if (value is Object o) { if (map.TryGetValue(o, out Object m)) f.SetValue(copy, m); }
-                    else if (value is Events.UnityEventBase ev) f.SetValue(copy, ev.Clone(map));
+                    else if (value is Events.UnityEventBase ev) f.SetValue(copy, ev.Clone());
                     else if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(copy, null);
                     else if (value is Array array && !f.FieldType.GetElementType().IsPrimitive)
                     {

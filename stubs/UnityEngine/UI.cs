@@ -86,7 +86,6 @@ namespace UnityEngine.EventSystems
         public int clickCount { get; set; }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
-        public GameObject selectedObject2 { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
         public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
     }
