@@ -1,8 +1,8 @@
 /*
  * Sets up a confirmation popup with either two buttons, confirm and cancel, or one button that
  * acknowledges. It fills in the texts and falls back to localized default labels. A button click,
- * submit or escape closes the topmost popup and then runs the matching callback. Escape handling
- * is wired up at the end of the frame through an InputManager found among the children.
+ * submit or escape closes the topmost popup and then runs the matching callback. Escape and Enter
+ * (submit) are wired up at the end of the frame through an InputManager found among the children.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -86,6 +86,7 @@ public class ConfirmationCanvasScript : MonoBehaviour
         {
             inpManager.Init(null, true);
             inpManager.AssignFunctions(KBKeyTypes.OnEscapePressed, OnEscapePressed, "closeText");
+            inpManager.AssignFunctions(KBKeyTypes.OnEnterPressed, OnSubmitPressed, "confirmText");
         }
         else
         {

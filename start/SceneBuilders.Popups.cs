@@ -7,7 +7,7 @@ public static partial class SceneBuilders
     /// <summary>The popups that the running jobs open (PopupService loads them from Resources by path): the main
     /// menu's splash screen and the opening video it plays, the loading screen of an asynchronous scene load and the
     /// debug panel that the main menu keeps hidden (blank placeholders), the achievement notice and the new day's time
-    /// transition. Every other popup's prefab is absent, as its screen is joined.</summary>
+    /// transition, and the confirmation that most screens ask with.</summary>
     private static void Popups()
     {
         Host.RegisterPrefab("Popup/SplashScreenCanvas", SplashScreen);
@@ -16,6 +16,28 @@ public static partial class SceneBuilders
         Host.RegisterPrefab("Popup/DebugInfo", () => Host.Prefab("DebugInfo"));
         Host.RegisterPrefab("Popup/NotifPanel", NotifPanel);
         Host.RegisterPrefab("Popup/TimeTransitionCanvas", TimeTransition);
+        Host.RegisterPrefab("Popup/ConfirmationCanvas", Confirmation);
+    }
+
+    /// <summary>The question, its sub-question (shown when there is one), the two buttons with their labels and the
+    /// input manager: the code wires the buttons and binds Esc and Enter.</summary>
+    private static GameObject Confirmation()
+    {
+        GameObject prefab = Host.Prefab("ConfirmationCanvas");
+        prefab.AddComponent<Canvas>();
+        prefab.AddComponent<InputManager>();
+        var confirmation = prefab.AddComponent<ConfirmationCanvasScript>();
+        Set(confirmation, "textComponent", Child(prefab, "Text").AddComponent<Text>());
+        GameObject sub = Child(prefab, "SubText");
+        sub.SetActive(false);
+        Set(confirmation, "subTextComponent", sub.AddComponent<Text>());
+        foreach (string button in new[] { "buttonComponent1", "buttonComponent2" })
+        {
+            GameObject b = Child(prefab, button);
+            Child(b, "Text").AddComponent<Text>();
+            Set(confirmation, button, b.AddComponent<Button>());
+        }
+        return prefab;
     }
 
     /// <summary>One splash (a second long) between the fades of its sprites and its black background.</summary>

@@ -31,7 +31,8 @@ public static partial class SceneBuilders
     }
 
     /// <summary>The services and data containers that the game keeps across scenes (DontDestroyOnLoad); made by
-    /// the first scene that loads.</summary>
+    /// the first scene that loads. The console cursor (ConsoleInputManager, off) is beside them: every arrow and
+    /// Enter handler asks it.</summary>
     internal static void Services()
     {
         if (SceneService.Instance != null) return;
@@ -52,6 +53,11 @@ public static partial class SceneBuilders
         services.AddComponent<EventSystem>();
         Set(services.AddComponent<TransitionHandler>(), "TransitionMaterial", new Material(Shader.Find("Transition")));
         services.SetActive(true);
+
+        GameObject console = Inactive("ConsoleInput");
+        console.AddComponent<Canvas>();
+        Set(console.AddComponent<ConsoleInputManager>(), "cursorObj", Child(console, "Cursor"));
+        console.SetActive(true);
     }
 
     /// <summary>The game's data containers under their manager. The manager initialises the containers, so it is

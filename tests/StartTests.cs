@@ -22,4 +22,25 @@ public class StartTests
         Assert.Same(menu.GetComponentInChildren<InputManager>(), InputService.Instance.activeManager);
         Assert.Equal(1, PlayerPrefs.GetInt(GameData.PLAYER_PREFS_VERSION + "OpeningVideoPlayed"));
     }
+
+    [Fact]
+    public void EscapeAsksToQuitEscapeAgainStaysAndEnterQuits()
+    {
+        Boot.MainMenu();
+        Assert.True(Host.RunUntil(() => InputService.Instance.isKBNavActive, 200), "the keys stayed blocked");
+
+        Host.Press(KeyCode.Escape);
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<ConfirmationCanvasScript>() != null, 50), "Esc asked nothing");
+        Assert.Equal("Do you really want to quit the game?", Object.FindObjectOfType<ConfirmationCanvasScript>().GetComponentInChildren<UnityEngine.UI.Text>().text);
+        Host.RunFrames(2);
+        Host.Press(KeyCode.Escape);
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<ConfirmationCanvasScript>() == null, 50), "Esc did not say no");
+        Assert.False(Host.QuitRequested);
+
+        Host.Press(KeyCode.Escape);
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<ConfirmationCanvasScript>() != null, 50));
+        Host.RunFrames(2);
+        Host.Press(KeyCode.Return);
+        Assert.True(Host.RunUntil(() => Host.QuitRequested, 50), "Enter did not say yes");
+    }
 }

@@ -61,7 +61,8 @@ namespace UnityEngine
             destroyQueue.Add(new KeyValuePair<Object, double>(obj, Time.timeAsDouble + delay));
         }
 
-        /// <summary>Runs one frame: a pending scene load, Start, Update, the coroutines, LateUpdate, the end of the frame.</summary>
+        /// <summary>Runs one frame: a pending scene load, Start, FixedUpdate (the fixed step is the frame's), Update, the
+        /// coroutines, the animators, LateUpdate, the end of the frame.</summary>
         public static void Frame()
         {
             Time.Advance();
@@ -77,8 +78,10 @@ namespace UnityEngine
                     Life.Call(b, "Start", null);
                 }
             }
+            foreach (MonoBehaviour b in behaviours) if (b.started && b.isActiveAndEnabled && !b.destroyed) Life.Call(b, "FixedUpdate", null);
             foreach (MonoBehaviour b in behaviours) if (b.started && b.isActiveAndEnabled && !b.destroyed) Life.Call(b, "Update", null);
             StepCoroutines(false);
+            foreach (Animator a in Animators()) if (a.isActiveAndEnabled && !a.destroyed) a.Step(Time.deltaTime);
             foreach (MonoBehaviour b in behaviours) if (b.started && b.isActiveAndEnabled && !b.destroyed) Life.Call(b, "LateUpdate", null);
             StepCoroutines(true);
 
@@ -126,6 +129,14 @@ namespace UnityEngine
             var list = new List<MonoBehaviour>();
             foreach (GameObject go in GameObject.live.ToArray())
                 if (go.activeInHierarchy) list.AddRange(go.components.OfType<MonoBehaviour>());
+            return list;
+        }
+
+        private static List<Animator> Animators()
+        {
+            var list = new List<Animator>();
+            foreach (GameObject go in GameObject.live.ToArray())
+                if (go.activeInHierarchy) list.AddRange(go.components.OfType<Animator>());
             return list;
         }
 

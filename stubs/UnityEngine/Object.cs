@@ -11,9 +11,9 @@ namespace UnityEngine
     public class Object
     {
         private static int nextInstanceId;
-        private int instanceId = ++nextInstanceId;
+        [NonSerialized] private int instanceId = ++nextInstanceId;
         private string objectName = "";
-        internal bool destroyed;
+        [NonSerialized] internal bool destroyed;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
 
@@ -299,7 +299,7 @@ namespace UnityEngine
 
     public class Component : Object
     {
-        internal GameObject owner;
+        [NonSerialized] internal GameObject owner;
 
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
@@ -356,13 +356,13 @@ namespace UnityEngine
 
         public bool isActiveAndEnabled { get { return isEnabled && owner != null && owner.activeInHierarchy; } }
 
-        internal bool awoken;
-        internal bool started;
+        [NonSerialized] internal bool awoken;
+        [NonSerialized] internal bool started;
     }
 
     public class MonoBehaviour : Behaviour
     {
-        internal List<Coroutine> running = new List<Coroutine>();
+        [NonSerialized] internal List<Coroutine> running = new List<Coroutine>();
 
         public bool useGUILayout { get; set; } = true;
 
@@ -479,7 +479,7 @@ namespace UnityEngine
     {
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-        private static readonly HashSet<string> messages = new HashSet<string> { "Awake", "OnEnable", "Start", "Update", "LateUpdate", "OnDisable", "OnDestroy" };
+        private static readonly HashSet<string> messages = new HashSet<string> { "Awake", "OnEnable", "Start", "FixedUpdate", "Update", "LateUpdate", "OnDisable", "OnDestroy" };
 
         internal static MethodInfo Find(Type type, string name)
         {

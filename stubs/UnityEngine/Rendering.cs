@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): cameras, animators, renderers, particle systems and lights keep
-// their state; nothing is rendered, drawn or animated (an animator's state is the one it was told to enter).
+// their state; nothing is rendered or drawn (the Animator is in Animator.cs).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -63,55 +63,14 @@ namespace UnityEngine
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
     }
 
-    public struct AnimatorStateInfo
-    {
-        internal string stateName;
-        public float normalizedTime { get; internal set; }
-        public float length { get { return 0f; } }
-        public int shortNameHash { get { return Animator.StringToHash(stateName ?? ""); } }
-        public int fullPathHash { get { return shortNameHash; } }
-        public bool IsName(string name) { return stateName == name || (stateName != null && name.EndsWith("." + stateName)); }
-    }
-
-    public class Animator : Behaviour
-    {
-        private readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        private readonly HashSet<string> triggers = new HashSet<string>();
-        private string state = "";
-
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
-
-        public static int StringToHash(string name) { return name.GetHashCode(); }
-
-        public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name) { return ints.TryGetValue(name, out int v) ? v : 0; }
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
-        public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
-        public void SetTrigger(string name) { triggers.Add(name); }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
-        public void Play(string stateName) { state = stateName; }
-        public void Play(string stateName, int layer) { state = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
-        public void Rebind() { ints.Clear(); floats.Clear(); bools.Clear(); triggers.Clear(); }
-        public void Update(float deltaTime) { }
-
-        /// <summary>Nothing animates: the state entered is over at once.</summary>
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { stateName = state, normalizedTime = 1f }; }
-    }
-
     public class Renderer : Behaviour
     {
-        private Material instance;
+        private Material assigned;
+        [System.NonSerialized] private Material instance;
 
-        /// <summary>The renderer's own material, made on first use.</summary>
-        public Material material { get { return instance ?? (instance = new Material((Shader)null)); } set { instance = value; } }
-        public Material[] materials { get { return new[] { material }; } set { instance = value.Length > 0 ? value[0] : null; } }
+        /// <summary>The renderer's own material, made on first use from the one it was given (a copy makes its own).</summary>
+        public Material material { get { return instance ?? (instance = assigned != null ? new Material(assigned) : new Material((Shader)null)); } set { assigned = instance = value; } }
+        public Material[] materials { get { return new[] { material }; } set { assigned = instance = value.Length > 0 ? value[0] : null; } }
         public int sortingOrder { get; set; }
     }
 

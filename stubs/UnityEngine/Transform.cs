@@ -165,10 +165,15 @@ namespace UnityEngine
         public void ForceUpdateRectTransforms() { }
     }
 
-    /// <summary>Instantiate: copies an object, or a whole object hierarchy with its components, and points the
-    /// copies' references to objects inside the copied hierarchy at their copies, as Unity does.</summary>
+    /// <summary>Instantiate: copies an object, or a whole object hierarchy with its components, as Unity does: a
+    /// component's serialized fields (public or [SerializeField] in the game's code, every field of the stand-ins' own
+    /// but [NonSerialized]) are copied, plain [Serializable] values, arrays and lists by value, and references to objects
+    /// inside the copied hierarchy point at their copies, persistent calls included; every other field keeps the value
+    /// a new component starts with, so copies share no run-time state.</summary>
     internal static class Cloner
     {
+        private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
         internal static Object Clone(Object original, Transform parent)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -181,9 +186,10 @@ namespace UnityEngine
             }
 
             var map = new Dictionary<Object, Object>(ReferenceComparer.Instance);
-            GameObject root = CopyHierarchy(sourceRoot, map);
+            var copies = new List<KeyValuePair<Component, Component>>();
+            GameObject root = CopyHierarchy(sourceRoot, map, copies);
             root.name = sourceRoot.name + "(Clone)";
-            foreach (Object copy in map.Values.ToList()) if (copy is Component c) Remap(c, map);
+            foreach (KeyValuePair<Component, Component> pair in copies) CopyFields(pair.Key, pair.Value, map);
             root.transform.parentTransform = null;
             root.keptOnLoad = false;
             if (parent != null) { root.transform.parentTransform = parent; parent.children.Add(root.transform); }
@@ -192,7 +198,7 @@ namespace UnityEngine
             return map[original];
         }
 
-        private static GameObject CopyHierarchy(GameObject source, Dictionary<Object, Object> map)
+        private static GameObject CopyHierarchy(GameObject source, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> copies)
         {
             var go = (GameObject)source.Copy();
             go.isPrefab = false;
@@ -200,51 +206,102 @@ namespace UnityEngine
             go.components = new List<Component>();
             foreach (Component c in source.components)
             {
-                var copy = (Component)c.Copy();
+                Component copy = c is Transform ? (Component)c.Copy() : (Component)Activator.CreateInstance(c.GetType(), true);
                 copy.owner = go;
-                if (copy is Behaviour b) { b.awoken = false; b.started = false; }
-                if (copy is MonoBehaviour mb) mb.running = new List<Coroutine>();
                 go.components.Add(copy);
                 map[c] = copy;
+                if (!(c is Transform)) copies.Add(new KeyValuePair<Component, Component>(c, copy));
             }
             go.transform.children = new List<Transform>();
             GameObject.live.Add(go);
             foreach (Transform child in source.transform.children)
             {
-                GameObject childCopy = CopyHierarchy(child.gameObject, map);
+                GameObject childCopy = CopyHierarchy(child.gameObject, map, copies);
                 childCopy.transform.parentTransform = go.transform;
                 go.transform.children.Add(childCopy.transform);
             }
             return go;
         }
 
-        private static void Remap(Component copy, Dictionary<Object, Object> map)
+        /// <summary>The stand-ins' own code (this assembly, and the Fungus stand-in compiled with the game).</summary>
+        private static bool StandIn(Type t)
         {
-            for (Type t = copy.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
+            return t.Assembly == typeof(Object).Assembly || (t.Namespace != null && t.Namespace.StartsWith("Fungus"));
+        }
+
+        private static bool IsSerialized(FieldInfo f)
+        {
+            if (f.IsNotSerialized) return false;
+            if (StandIn(f.DeclaringType)) return true;
+            return !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && SerializableType(f.FieldType);
+        }
+
+        private static bool SerializableType(Type t)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+            if (t.IsArray) return SerializableType(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return SerializableType(t.GetGenericArguments()[0]);
+            if (typeof(Delegate).IsAssignableFrom(t) || t.IsAbstract || t.IsInterface || (t.Namespace != null && t.Namespace.StartsWith("System"))) return false;
+            return StandIn(t) || t.IsDefined(typeof(SerializableAttribute), false);
+        }
+
+        private static void CopyFields(object source, object copy, Dictionary<Object, Object> map, int depth = 0)
+        {
+            for (Type t = source.GetType(); t != null && t != typeof(object); t = t.BaseType)
             {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.DeclaringType.Assembly == typeof(Object).Assembly && f.DeclaringType.Namespace == "UnityEngine") continue;
-                    object value = f.GetValue(copy);
-                    if (value == null || f.IsInitOnly) continue;
-                    if (value is Object o) { if (map.TryGetValue(o, out Object m)) f.SetValue(copy, m); }
-                    else if (value is Events.UnityEventBase ev) f.SetValue(copy, ev.Clone());
-                    else if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(copy, null);
-                    else if (value is Array array && !f.FieldType.GetElementType().IsPrimitive)
-                    {
-                        var newArray = (Array)array.Clone();
-                        for (int i = 0; i < newArray.Length; i++)
-                            if (newArray.GetValue(i) is Object e && map.TryGetValue(e, out Object m)) newArray.SetValue(m, i);
-                        f.SetValue(copy, newArray);
-                    }
-                    else if (value is IList list && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
-                    {
-                        var newList = (IList)Activator.CreateInstance(value.GetType());
-                        foreach (object e in list) newList.Add(e is Object eo && map.TryGetValue(eo, out Object m) ? m : e);
-                        f.SetValue(copy, newList);
-                    }
-                }
+                foreach (FieldInfo f in t.GetFields(Fields))
+                    if (IsSerialized(f)) f.SetValue(copy, CopyValue(f.GetValue(source), map, depth));
             }
+        }
+
+        private static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
+        {
+            if (value == null || value is string || Plain(value.GetType())) return value;
+            if (value is Object o) return map.TryGetValue(o, out Object m) ? m : o;
+            if (value is Events.UnityEventBase ev) return ev.Clone(x => x != null && map.TryGetValue(x, out Object m) ? m : x);
+            if (value is Delegate) return null;
+            if (depth > 10) return value;
+            Type type = value.GetType();
+            if (value is Array array)
+            {
+                var newArray = Array.CreateInstance(type.GetElementType(), array.Length);
+                for (int i = 0; i < array.Length; i++) newArray.SetValue(CopyValue(array.GetValue(i), map, depth + 1), i);
+                return newArray;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var newList = (IList)Activator.CreateInstance(type);
+                foreach (object e in (IList)value) newList.Add(CopyValue(e, map, depth + 1));
+                return newList;
+            }
+            if (type.IsValueType)
+            {
+                object boxed = value;
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    f.SetValue(boxed, CopyValue(f.GetValue(boxed), map, depth + 1));
+                return boxed;
+            }
+            if (!SerializableType(type)) return value;
+            object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            CopyFields(value, copy, map, depth + 1);
+            return copy;
+        }
+
+        private static readonly Dictionary<Type, bool> plain = new Dictionary<Type, bool>();
+
+        /// <summary>A primitive, an enum, or a struct made of them only (Vector3, Color ...): copied as it is.</summary>
+        private static bool Plain(Type t)
+        {
+            if (t.IsPrimitive || t.IsEnum) return true;
+            if (!t.IsValueType) return false;
+            if (!plain.TryGetValue(t, out bool result))
+            {
+                plain[t] = false;
+                plain[t] = result = t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).All(f => Plain(f.FieldType));
+            }
+            return result;
         }
 
         internal sealed class ReferenceComparer : IEqualityComparer<Object>

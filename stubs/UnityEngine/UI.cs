@@ -27,7 +27,8 @@ namespace UnityEngine
 
     public sealed class CanvasGroup : Behaviour
     {
-        public float alpha { get; set; } = 1f;
+        private float a = 1f;
+        public float alpha { get { return a; } set { a = Mathf.Clamp01(value); } }
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
         public bool ignoreParentGroups { get; set; }
@@ -112,6 +113,23 @@ namespace UnityEngine.EventSystems
         protected virtual void OnEnable() { if (!systems.Contains(this)) systems.Add(this); }
         protected virtual void OnDisable() { systems.Remove(this); }
 
+        /// <summary>The standalone input module's keyboard part: an arrow key moves the selection along the selected
+        /// object's navigation, Enter submits it (presses a button, switches a toggle).</summary>
+        protected virtual void Update()
+        {
+            if (current != this || !sendNavigationEvents || selected == null || !selected.activeInHierarchy) return;
+            MoveDirection dir = Input.GetKeyDown(KeyCode.UpArrow) ? MoveDirection.Up : Input.GetKeyDown(KeyCode.DownArrow) ? MoveDirection.Down
+                : Input.GetKeyDown(KeyCode.LeftArrow) ? MoveDirection.Left : Input.GetKeyDown(KeyCode.RightArrow) ? MoveDirection.Right : MoveDirection.None;
+            if (dir != MoveDirection.None)
+            {
+                foreach (IMoveHandler h in selected.GetComponents<IMoveHandler>()) h.OnMove(new AxisEventData(this) { moveDir = dir });
+            }
+            else if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))
+            {
+                foreach (ISubmitHandler h in selected.GetComponents<ISubmitHandler>()) h.OnSubmit(new BaseEventData(this));
+            }
+        }
+
         public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, new BaseEventData(this)); }
 
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
@@ -165,7 +183,12 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public virtual Material material { get; set; }
+        private static Material defaultGraphicMaterial;
+        private Material assigned;
+
+        /// <summary>The material set, or the default UI material that every graphic without one shares.</summary>
+        public virtual Material material { get { return assigned ?? defaultMaterial; } set { assigned = value; } }
+        public virtual Material defaultMaterial { get { return defaultGraphicMaterial ?? (defaultGraphicMaterial = new Material(Shader.Find("UI/Default"))); } }
         public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
         public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
@@ -262,7 +285,7 @@ namespace UnityEngine.UI
         public static ColorBlock defaultColorBlock { get { return new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white, selectedColor = Color.white, disabledColor = Color.gray, colorMultiplier = 1f, fadeDuration = 0.1f }; } }
     }
 
-    public class Selectable : UIBehaviour, ISelectHandler, IDeselectHandler, IPointerEnterHandler, IPointerExitHandler
+    public class Selectable : UIBehaviour, ISelectHandler, IDeselectHandler, IPointerEnterHandler, IPointerExitHandler, IMoveHandler
     {
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
 
@@ -297,6 +320,16 @@ namespace UnityEngine.UI
         public virtual Selectable FindSelectableOnDown() { return navigation.mode == Navigation.Mode.Explicit ? navigation.selectOnDown : null; }
         public virtual Selectable FindSelectableOnLeft() { return navigation.mode == Navigation.Mode.Explicit ? navigation.selectOnLeft : null; }
         public virtual Selectable FindSelectableOnRight() { return navigation.mode == Navigation.Mode.Explicit ? navigation.selectOnRight : null; }
+
+        /// <summary>An arrow key: the selection moves to the selectable that the navigation names in that direction.</summary>
+        public virtual void OnMove(AxisEventData eventData)
+        {
+            Selectable next = eventData.moveDir == MoveDirection.Up ? FindSelectableOnUp()
+                : eventData.moveDir == MoveDirection.Down ? FindSelectableOnDown()
+                : eventData.moveDir == MoveDirection.Left ? FindSelectableOnLeft()
+                : eventData.moveDir == MoveDirection.Right ? FindSelectableOnRight() : null;
+            if (next != null && next.IsActive()) next.Select();
+        }
 
         public virtual void OnSelect(BaseEventData eventData) { }
         public virtual void OnDeselect(BaseEventData eventData) { }
@@ -358,13 +391,17 @@ namespace UnityEngine.UI
             if (notify) onValueChanged.Invoke(value);
         }
 
+        /// <summary>An enabled toggle is one of its group's (a copy's toggles join the copy's group).</summary>
+        protected virtual void OnEnable() { if (toggleGroup != null) toggleGroup.RegisterToggle(this); }
+        protected virtual void OnDisable() { if (toggleGroup != null) toggleGroup.UnregisterToggle(this); }
+
         public virtual void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) isOn = !isOn; }
         public virtual void OnSubmit(BaseEventData eventData) { if (IsActive() && IsInteractable()) isOn = !isOn; }
     }
 
     public class ToggleGroup : UIBehaviour
     {
-        internal readonly List<Toggle> toggles = new List<Toggle>();
+        [NonSerialized] internal readonly List<Toggle> toggles = new List<Toggle>();
 
         public bool allowSwitchOff { get; set; }
 
