@@ -26,14 +26,4 @@ public static partial class SceneBuilders
         Set(map, "m_HomeButton", Child(canvas, "Home").AddComponent<Button>());
         canvas.SetActive(true);
     }
-
-    /// <summary>endDemoScene: the services and EndDemoScript with its input manager.</summary>
-    private static void EndDemo()
-    {
-        Services();
-        GameObject root = Inactive("EndDemo");
-        var script = root.AddComponent<EndDemoScript>();
-        Set(script, "inputManager", Child(root, "Input").AddComponent<InputManager>());
-        root.SetActive(true);
-    }
 }

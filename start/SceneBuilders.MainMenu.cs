@@ -22,4 +22,14 @@ public static partial class SceneBuilders
         Child(menu, "Input").AddComponent<InputManager>();
         menu.SetActive(true);
     }
+
+    /// <summary>endDemoScene: the services and EndDemoScript with its input manager.</summary>
+    private static void EndDemo()
+    {
+        Services();
+        GameObject root = Inactive("EndDemo");
+        var script = root.AddComponent<EndDemoScript>();
+        Set(script, "inputManager", Child(root, "Input").AddComponent<InputManager>());
+        root.SetActive(true);
+    }
 }
