@@ -274,7 +274,7 @@ public class CalendarUIScript : BELRENEXSingletonBase<CalendarUIScript>
             cellScript.iconsUsed.Add(newIcon);
         }
 
-        string descriptionKey = icon;
+        string descriptionKey = icon.ToLowerInvariant();
         
         if(fromNG == true)
         {

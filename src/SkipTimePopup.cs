@@ -162,6 +162,7 @@ public class SkipTimePopup : MonoBehaviour {
     }
 
     public void Close(bool didSkip = false) {
+        TransitionHandler.Instance.OnFadeInDone -= Instance_OnFadeInDone;
         if (onCloseAction != null) {
             onCloseAction();
         }

@@ -357,7 +357,7 @@ public class StatsUIScript : MonoBehaviour
                     }
                     if (fillAmt >= 1)
                     {
-                        if (((int)arcNo + 1) <= tracker.arcTrackers.Count)
+                        if (((int)arcNo + 1) < tracker.arcTrackers.Count)
                         {
                             InitializeProgress(progressFill, arcNo + 1, girl);
                         }

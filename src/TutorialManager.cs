@@ -271,7 +271,7 @@ public class TutorialManager : BELRENEXSingletonBase<TutorialManager> {
 	public bool WillHaveEvent() {
 		if(ActivePhase == null) { return false; }
 		if(ActivePhase.AssignedPhase == TUTORIAL_PHASES.ZERO) { return false; }
-		if((ActivePhase as HelperPhase).ToMap && ActivePhase.GetType().IsSubclassOf(typeof(LocationPhase))) {
+		if(ActivePhase.GetType().IsSubclassOf(typeof(LocationPhase)) && (ActivePhase as HelperPhase).ToMap) {
 			int nextPhase = (int) CurrentTutorialPhase + 1;
 			return GetActivePhase((TUTORIAL_PHASES) nextPhase).GetType().IsSubclassOf(typeof(VNPhase));
 		}
