@@ -28,6 +28,7 @@ public class InControlActionSet : PlayerActionSet
     public PlayerAction RTriggerButtonAction;
     public PlayerAction LBumperButtonAction;
     public PlayerAction RBumperButtonAction;
+    public PlayerAction tabButtonAction;
 
     public InControlActionSet()
     {
@@ -53,6 +54,7 @@ public class InControlActionSet : PlayerActionSet
         RTriggerButtonAction = CreatePlayerAction("RTriggerButtonAction");
         LBumperButtonAction = CreatePlayerAction("LBumperButtonAction");
         RBumperButtonAction = CreatePlayerAction("RBumperButtonAction");
+        tabButtonAction = CreatePlayerAction("tabButtonAction");
 
         BELRENEXSingletonBase<InputService>.Instance.OnControllerChangedEvent += OnDeviceAttached;
     }
@@ -76,6 +78,7 @@ public class InControlActionSet : PlayerActionSet
         scrollNegativeAction.AddDefaultBinding(InControl.Mouse.NegativeScrollWheel);
         scrollButtonAction.AddDefaultBinding(InControl.Mouse.MiddleButton);
         spaceButtonAction.AddDefaultBinding(InControl.Key.Space);
+        tabButtonAction.AddDefaultBinding(InControl.Key.Tab);
 
         //Default Button
         upArrowAction.AddDefaultBinding(InControl.InputControlType.DPadUp);

@@ -102,6 +102,8 @@ public class InputManager : MonoBehaviour
 	// Token: 0x040020BB RID: 8379
 	private UnityAction OnRTriggerPressed;
 
+	private UnityAction OnTabKeyPressed;
+
 	// Token: 0x1700036B RID: 875
 	public int LatestSection { get; private set; }
 
@@ -671,6 +673,14 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
+	private void InpServiceInstanceOnTabPressed()
+	{
+		if (this.OnTabKeyPressed != null)
+		{
+			this.OnTabKeyPressed();
+		}
+	}
+
 	// Token: 0x06002A42 RID: 10818 RVA: 0x000FABAC File Offset: 0x000F8DAC
 	public void SectionUp()
 	{
@@ -864,6 +874,17 @@ public class InputManager : MonoBehaviour
 		case KBKeyTypes.OnRTriggerPressed:
 			this.OnRTriggerPressed = function;
 			break;
+		case KBKeyTypes.OnBacklogControllerButton:
+		case KBKeyTypes.OnCancelPressed:
+			this.OnBackspacePressed = function;
+			break;
+		case KBKeyTypes.OnButtonY:
+			this.OnAKeyPressed = function;
+			break;
+		case KBKeyTypes.OnTab:
+		case KBKeyTypes.OnTabPressed:
+			this.OnTabKeyPressed = function;
+			break;
 		}
 		if (this.registeredEvents.Find((HintObject x) => x.keyType == type) == null)
 		{
@@ -927,6 +948,17 @@ public class InputManager : MonoBehaviour
 		case KBKeyTypes.OnRTriggerPressed:
 			this.OnRTriggerPressed = null;
 			break;
+		case KBKeyTypes.OnBacklogControllerButton:
+		case KBKeyTypes.OnCancelPressed:
+			this.OnBackspacePressed = null;
+			break;
+		case KBKeyTypes.OnButtonY:
+			this.OnAKeyPressed = null;
+			break;
+		case KBKeyTypes.OnTab:
+		case KBKeyTypes.OnTabPressed:
+			this.OnTabKeyPressed = null;
+			break;
 		}
 		HintObject hintObject = this.registeredEvents.Find((HintObject x) => x.keyType == type);
 		if (hintObject != null)
@@ -980,6 +1012,7 @@ public class InputManager : MonoBehaviour
 		InputService.Instance.OnSpacePressed += new InputService.OnSpacePressedHandler(this.InpServiceInstanceOnSpacePressed);
 		InputService.Instance.OnLTriggerPressed += new InputService.OnLTriggerPressedHandler(this.InpServiceInstanceOnLTriggerPressed);
 		InputService.Instance.OnRTriggerPressed += new InputService.OnRTriggerPressedHandler(this.InpServiceInstanceOnRTriggerPressed);
+		InputService.Instance.OnTabPressed += new InputService.OnTabPressedHandler(this.InpServiceInstanceOnTabPressed);
 	}
 
 	// Token: 0x06002A50 RID: 10832 RVA: 0x000FB93C File Offset: 0x000F9B3C
@@ -1006,5 +1039,6 @@ public class InputManager : MonoBehaviour
 		InputService.Instance.OnSpacePressed -= new InputService.OnSpacePressedHandler(this.InpServiceInstanceOnSpacePressed);
 		InputService.Instance.OnLTriggerPressed -= new InputService.OnLTriggerPressedHandler(this.InpServiceInstanceOnLTriggerPressed);
 		InputService.Instance.OnRTriggerPressed -= new InputService.OnRTriggerPressedHandler(this.InpServiceInstanceOnRTriggerPressed);
+		InputService.Instance.OnTabPressed -= new InputService.OnTabPressedHandler(this.InpServiceInstanceOnTabPressed);
 	}
 }

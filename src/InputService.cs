@@ -75,6 +75,8 @@ public class InputService : BELRENEXSingletonBase<InputService>
     public delegate void OnLTriggerPressedHandler();
 
     public delegate void OnRTriggerPressedHandler();
+
+    public delegate void OnTabPressedHandler();
     
     public delegate void OnControllerChangedHandler();
     
@@ -97,6 +99,7 @@ public class InputService : BELRENEXSingletonBase<InputService>
     public event OnScrollPressedHandler OnScrollPressed;
     public event OnLTriggerPressedHandler OnLTriggerPressed;
     public event OnRTriggerPressedHandler OnRTriggerPressed;
+    public event OnTabPressedHandler OnTabPressed;
     public event OnControllerChangedHandler OnControllerChangedEvent;
 
     public event OnUpArrowKeyPressedHandler upTemp;
@@ -155,6 +158,7 @@ public class InputService : BELRENEXSingletonBase<InputService>
         OnScrollPressed = null;
         OnLTriggerPressed = null;
         OnRTriggerPressed = null;
+        OnTabPressed = null;
 
         ManagerStack.Clear();
     }
@@ -367,6 +371,11 @@ public class InputService : BELRENEXSingletonBase<InputService>
             if (IsRTriggerPressed())
             {
                 OnRTriggerPressed?.Invoke();
+            }
+
+            if (InControlActions.tabButtonAction.WasPressed)
+            {
+                OnTabPressed?.Invoke();
             }
         }
     }

@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace InControl
 {
-    public enum Key { A, H, Backspace, Escape, Return, Space, LeftControl, UpArrow, DownArrow, LeftArrow, RightArrow }
+    public enum Key { A, H, Backspace, Escape, Return, Space, LeftControl, Tab, UpArrow, DownArrow, LeftArrow, RightArrow }
 
     public enum Mouse { MiddleButton, PositiveScrollWheel, NegativeScrollWheel }
 
