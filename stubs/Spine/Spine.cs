@@ -199,7 +199,7 @@ namespace Spine.Unity
     public class SkeletonRenderer : MonoBehaviour
     {
         public SkeletonDataAsset skeletonDataAsset;
-        public Skeleton skeleton = new Skeleton(new SkeletonData());
+        [System.NonSerialized] public Skeleton skeleton = new Skeleton(new SkeletonData());
 
         public virtual void Initialize(bool overwrite)
         {
@@ -210,7 +210,7 @@ namespace Spine.Unity
 
     public class SkeletonAnimation : SkeletonRenderer
     {
-        public AnimationState state = new AnimationState(new AnimationStateData());
+        [System.NonSerialized] public AnimationState state = new AnimationState(new AnimationStateData());
 
         public override void Initialize(bool overwrite)
         {
