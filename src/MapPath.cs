@@ -66,11 +66,12 @@ public class MapPath
 
     public static bool operator == (MapPath a, MapPath b) //This will allow us to compare mapPaths right in a foreach
     {
+    	if ((object)a == null || (object)b == null) return (object)a == (object)b;
     	return (a.P1 == b.P1 && a.P2 == b.P2) || (a.P1 == b.P2 && a.P2 == b.P1);
     }
 
     public static bool operator != (MapPath a, MapPath b) 
     {
-    	return (a.P1 != b.P1 || a.P2 != b.P2) && (a.P1 != b.P2 || a.P2 != b.P1);
+    	return !(a == b);
     }
 }

@@ -1,14 +1,20 @@
 using System;
+using System.Collections.Generic;
+using Fungus;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class SceneBuilders
 {
-    /// <summary>gameSceneV2: TownController with the town's places and its say dialogue (hidden until a screen shows
-    /// it; the transitions read its mask), the player's marker that a new day puts back home, the training
-    /// activities and the shop's entry that the town's screens call, and the TutorialManager.</summary>
+    /// <summary>gameSceneV2, in the order its controllers wake: TownController (with the town's places and the
+    /// activities the screens call), the player's marker, the TutorialManager, the time UI with the game menu, the
+    /// circle mask, the girls' pool, the say dialogue, the map, the place screens and the training window, and last
+    /// NewTownPlacesController, which opens the player's place at once. HelperService outlives the scene
+    /// (DontDestroyOnLoad), so it is made once.</summary>
     private static void Town()
     {
+        if (HelperService.Instance == null) Helper();
         GameObject town = Inactive("Town");
         foreach (TownLocations location in Enum.GetValues(typeof(TownLocations)))
         {
@@ -17,9 +23,8 @@ public static partial class SceneBuilders
         Training(town, TownLocations.BARRACKS, PlayerStats.STRENGTH);
         Training(town, TownLocations.ARCHIVES, PlayerStats.INTELIGENCE);
         Training(town, TownLocations.TAVERN, PlayerStats.CHARISMA);
-        var shop = Child(town.transform.Find(TownLocations.PLAZA.ToString()).gameObject, "Shop").AddComponent<ShopActivity>();
-        shop.shopID = "MarketShop";
 
+        var controller = Child(town, "TownController").AddComponent<TownController>();
         GameObject player = Child(town, "Player");
         player.AddComponent<Image>();
         player.AddComponent<BobbingAnimation>();
@@ -27,22 +32,152 @@ public static partial class SceneBuilders
         Image iconImage = icon.AddComponent<Image>();
         icon.AddComponent<FrameByFrameAnimation>();
         Set(player.AddComponent<PlayerTownController>(), "playerIcon", iconImage);
-
-        GameObject say = Child(town, "TownSayDialogue");
-        say.SetActive(false);
-        var dialogue = say.AddComponent<TownSayDialogue>();
-        dialogue.m_NextMask = Child(say, "NextMask").AddComponent<Image>();
-        Child(town, "TownController").AddComponent<TownController>().townSayDialogue = dialogue;
         Child(town, "Tutorial").AddComponent<TutorialManager>();
+        controller.TimeUI = TimeUI(town);
+        CircleMask(town);
+        GrillsPool(Child(town, "GrillsPool"));
+        controller.townSayDialogue = TownSayDialogue(town);
+        Set(controller, "townBGManager", Map(town, player));
+        var places = Child(town, "NewTownPlaces").AddComponent<NewTownPlacesController>();
+        places.enabled = false;
+        places.SpecificTownPlaces = Places(town);
+        Set(places, "m_TrainingWindow", TrainingWindow(town));
+        TutorialPhases(town);
         town.SetActive(true);
+        places.enabled = true;
     }
+
+    /// <summary>The TutorialManager's phases and their targets, the tutorial's part: set on the built scene before
+    /// it wakes.</summary>
+    static partial void TutorialPhases(GameObject town);
 
     private static void Training(GameObject town, TownLocations place, PlayerStats stat)
     {
         var activity = Child(town.transform.Find(place.ToString()).gameObject, "Train" + stat).AddComponent<TrainingActivity>();
         activity.StatToTrain = stat;
         activity.statToTrain.Add(new StatusTime { trainingType = TrainingTypes.LIGHT, StatValue = 10, trainTime = 60 });
+        activity.statToTrain.Add(new StatusTime { trainingType = TrainingTypes.MEDIUM, StatValue = 25, trainTime = 120 });
+        activity.statToTrain.Add(new StatusTime { trainingType = TrainingTypes.LARGE, StatValue = 50, trainTime = 180 });
         activity.SetTimeDuration(60);
+    }
+
+    /// <summary>The exclamation marks over the map's places that have an event (kept across scenes).</summary>
+    private static void Helper()
+    {
+        GameObject helper = Inactive("HelperService");
+        GameObject mark = Child(helper, "Exclamation");
+        mark.SetActive(false);
+        mark.AddComponent<Image>();
+        Set(helper.AddComponent<HelperService>(), "exclamationIcon", mark);
+        helper.SetActive(true);
+    }
+
+    /// <summary>The time UI: the date and time, the menu button that opens the game menu's choices (load, options,
+    /// main menu, quit), and the skip-time panel's button.</summary>
+    private static GameObject TimeUI(GameObject town)
+    {
+        GameObject ui = Child(town, "TimeUI");
+        ui.AddComponent<Canvas>();
+        ui.AddComponent<CanvasGroup>();
+        var time = Child(ui, "Time").AddComponent<GameMenuUITime>();
+        time.timeText = Child(time.gameObject, "TimeText").AddComponent<Text>();
+        time.dateText = Child(time.gameObject, "DateText").AddComponent<Text>();
+        time.meridiemText = Child(time.gameObject, "MeridiemText").AddComponent<Text>();
+        var menu = ui.AddComponent<GameMenuUI>();
+        GameObject menuButton = Child(ui, "Menu");
+        menuButton.AddComponent<Button>();
+        Set(menu, "menuInputMan", menuButton.AddComponent<InputManager>());
+        UnityEventTools.AddPersistentListener(menuButton.GetComponent<Button>().onClick, menu.ShowMenuChoices);
+        GameObject choices = Child(ui, "Choices");
+        Set(menu, "choicesPanel", choices.AddComponent<RectTransform>());
+        menu.choicesInputMan = choices.AddComponent<InputManager>();
+        foreach (var choice in new (string, UnityAction)[] { ("Load", menu.OnClickLoadGame), ("Options", menu.OnClickOptions), ("MainMenu", menu.OnClickReturnToMainMenu), ("Quit", menu.OnClickQuitGame) })
+            UnityEventTools.AddPersistentListener(TextButton(choices, choice.Item1).onClick, choice.Item2);
+        menu.skipTimePanel = Child(ui, "SkipTime");
+        UnityEventTools.AddPersistentListener(TextButton(menu.skipTimePanel, "Skip").onClick, menu.OnDateTimeClick);
+        return ui;
+    }
+
+    /// <summary>A button named so, with its label.</summary>
+    private static Button TextButton(GameObject parent, string name)
+    {
+        GameObject go = Child(parent, name);
+        Child(go, "Text").AddComponent<Text>();
+        var button = go.AddComponent<Button>();
+        button.targetGraphic = go.AddComponent<Image>();
+        return button;
+    }
+
+    /// <summary>The tutorial's dark cover with the circle cut where a phase points (hidden until then).</summary>
+    private static void CircleMask(GameObject town)
+    {
+        GameObject root = Child(town, "CircleMask");
+        var mask = root.AddComponent<CircleMaskHandler>();
+        mask.blackMaskCanvas = root.AddComponent<Canvas>();
+        mask.blackBgObject = Child(root, "BlackBg").AddComponent<Image>();
+        mask.blackBgObject.gameObject.SetActive(false);
+        mask.maskObject = Child(root, "Mask").AddComponent<Image>();
+        mask.maskObject.gameObject.SetActive(false);
+        UnityEventTools.AddPersistentListener(mask.maskObject.gameObject.AddComponent<Button>().onClick, mask.OnMaskClick);
+    }
+
+    /// <summary>The say dialogue that the town's screens share: story and name texts, the name panels and their
+    /// top and bottom places, the action and leave buttons, the next-line mask, the nameless speaker, the choices
+    /// that the campaign map offers, and its input manager.</summary>
+    private static TownSayDialogue TownSayDialogue(GameObject town)
+    {
+        GameObject say = Child(town, "TownSayDialogue");
+        say.SetActive(false);
+        say.AddComponent<Canvas>();
+        say.AddComponent<CanvasGroup>();
+        var dialogue = say.AddComponent<TownSayDialogue>();
+        dialogue.m_InputManager = say.AddComponent<InputManager>();
+        dialogue.storyTextPanel = Child(say, "StoryPanel").AddComponent<RectTransform>();
+        dialogue.storyText = Child(dialogue.storyTextPanel.gameObject, "StoryText").AddComponent<Text>();
+        foreach (string rect in new[] { "textTopRect", "textBotRect", "nameTopRect", "nameBotRect" })
+            Set(dialogue, rect, Child(say, rect).AddComponent<RectTransform>());
+        GameObject namePanel = Child(dialogue.nameBotRect.gameObject, "NamePanel");
+        namePanel.AddComponent<RectTransform>();
+        dialogue.nameText = Child(namePanel, "NameText").AddComponent<Text>();
+        Set(dialogue, "NormalNamePanel", namePanel);
+        GameObject waifuPanel = Child(dialogue.nameBotRect.gameObject, "WaifuNamePanel");
+        waifuPanel.AddComponent<RectTransform>();
+        waifuPanel.SetActive(false);
+        Set(waifuPanel.AddComponent<WaifuNamePanelScript>(), "heartContainer", Child(waifuPanel, "Heart"));
+        Set(dialogue, "WaifuNamePanel", waifuPanel);
+        Set(dialogue, "waifuNameText", Child(waifuPanel, "NameText").AddComponent<Text>());
+        dialogue.autoNextIndicator = Child(say, "AutoNext");
+        Set(dialogue, "_buttonsPanel", Child(say, "Buttons"));
+        dialogue.m_ActionButton = TextButton(say, "Action");
+        dialogue.m_LeaveButton = TextButton(Child(say, "LeavePanel"), "Leave");
+        dialogue.m_NextMask = Child(say, "NextMask").AddComponent<Image>();
+        dialogue.m_ChoicesPanel = Child(say, "Choices");
+        dialogue.m_ChoicesPanel.SetActive(false);
+        dialogue.m_ChoicesContainer = dialogue.m_ChoicesPanel.transform;
+        dialogue.m_ChoiceButton = TextButton(dialogue.m_ChoicesPanel, "Choice");
+        dialogue.m_ChoiceButton.gameObject.SetActive(false);
+        dialogue.nullPrefab = Host.Prefab("NullCharacter").AddComponent<Character>();
+        return dialogue;
+    }
+
+    /// <summary>The girls as the place screens show them (who may be met, the sprite names of her standing and
+    /// sitting looks, the topic screen's default greetings).</summary>
+    private static void GrillsPool(GameObject parent)
+    {
+        var configs = new List<SelectableGrillData>();
+        foreach (Girls girl in new[] { Girls.FARMER, Girls.PRINCESS, Girls.NURSE, Girls.WARRIOR, Girls.HANDMAIDEN })
+        {
+            var config = new SelectableGrillData { name = girl.ToString(), standingData = new SelectableSpritesData(), sittingData = new SelectableSpritesData() };
+            Set(config, "assignedGirl", girl);
+            Set(config, "cantSit", true);
+            if (girl == Girls.FARMER) Set(config, "firstMeetVariable", "Met_Amy");
+            var greeting = new TopicDialogueGreetingData();
+            greeting.AssignDefaultGreeting("smile", "");
+            greeting.AssignDefaultNotAvailGreeting("smile", "");
+            Set(config, "topicGreetingData", greeting);
+            configs.Add(config);
+        }
+        Set(parent.AddComponent<SelectableGrillsPoolScript>(), "_selectableGrillData", configs);
     }
 
     /// <summary>The five girls under GirlsDataContainer, with what their controllers read: id, name, a week's

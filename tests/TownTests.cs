@@ -1,7 +1,9 @@
 using System.Linq;
 using ObriTro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The town's jobs: time and days, girls and places, talk topics, gifts, shop, training, tutorials, calendar.</summary>
@@ -39,6 +41,48 @@ public class TownTests
     }
 
     private static (int, int, int, int) When(MedivalDateTime t) { return (t.Month, t.Day, t.Hour, t.Mins); }
+
+    /// <summary>A new game: the intro played with its first choice (Amy met, milk given), then the town as it opens
+    /// after it, in the squire's room.</summary>
+    private static void NewGameInTown()
+    {
+        global::Play.NewGame();
+        LEDataContainerManager.Instance.SetUpGame(false);
+        global::Play.Scene(out string next, 0);
+        Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 300), "the town did not open");
+        Settle();
+    }
+
+    /// <summary>Runs frames until the fades are over and the keys work again, as a player waits.</summary>
+    private static void Settle()
+    {
+        Host.RunFrames(3);
+        Assert.True(Host.RunUntil(() => !TransitionHandler.Instance.Transitioning && !TransitionHandler.Instance.HasInputBlock(), 600), "the screen stayed in a fade");
+        Host.RunFrames(3);
+    }
+
+    /// <summary>Clicks the button at that path of the scene (or of the topmost popup) and waits for its fades.</summary>
+    private static void Click(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        Assert.True(go != null, path + " is not on screen");
+        go.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+        Settle();
+    }
+
+    /// <summary>The confirmation's question, answered with its first button.</summary>
+    private static string Confirm()
+    {
+        var confirmation = Object.FindObjectOfType<ConfirmationCanvasScript>();
+        Assert.True(confirmation != null, "nothing asked");
+        string question = confirmation.transform.Find("Text").GetComponent<Text>().text + " " + confirmation.transform.Find("SubText").GetComponent<Text>().text;
+        Click("ConfirmationCanvas(Clone)/buttonComponent1");
+        return question;
+    }
+
+    private static SpecificLocations Place { get { return NewTownPlacesController.Instance.CurrentSpecificLocation; } }
+
+    private static MedivalDateTime Now { get { return TimeDataContainer.Instance.CurrentDateTime; } }
 
     private static GirlController Amy { get { return GirlsDataContainer.Instance.GetGirl(Girls.FARMER); } }
 
@@ -112,6 +156,35 @@ public class TownTests
         Assert.Equal(SpecificLocations.PLAZA, Amy._CurrentLocation);
         TimeDataContainer.Instance.AddTime(30);
         Assert.Equal(SpecificLocations.MARKET, Amy._CurrentLocation);
+    }
+
+    [Fact]
+    public void TravelOverTheMapTakesTheRoadsTimeAndSerenaOpensTheMarket()
+    {
+        NewGameInTown();
+        Assert.Equal(SpecificLocations.FARM_HOUSE_ROOM, Place);
+        Click("Town/Places/FARM_HOUSE_ROOM/Back");
+        Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
+        Assert.Equal(SpecificLocations.FARM_HOUSE_EXTERIOR, Place);
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Back");
+        Assert.Equal(SpecificLocations.NONE, Place);
+
+        Click("Town/Map/PLAZA");
+        Assert.Equal("goToText <color=cyan>plazaText</color>? (arrivalTimeText: 07:15 AM)", Confirm());
+        Assert.Equal("vnScene", SceneManager.GetActiveScene().name);
+        Assert.Contains("Welcome to town, Lance! I am Serena, and my shop is in the market, just past the plaza.", global::Play.Scene(out string next));
+        Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 300));
+        Settle();
+        Assert.Equal((SpecificLocations.PLAZA, 7, 15), (Place, Now.Hour, Now.Mins));
+
+        Click("Town/Places/PLAZA/MARKET");
+        Assert.Equal(SpecificLocations.MARKET, Place);
+        Click("Town/Places/MARKET/Back");
+        Click("Town/Places/PLAZA/Back");
+        Click("Town/Map/BARRACKS");
+        Confirm();
+        Assert.Equal((SpecificLocations.BARRACKS, 7, 45), (Place, Now.Hour, Now.Mins));
+        Assert.True(GameObject.Find("Town/Places/BARRACKS/Girls/WARRIOR").activeInHierarchy);
     }
 
     [Fact]
