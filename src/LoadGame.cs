@@ -100,7 +100,6 @@ public class LoadGame : MonoBehaviour
             firstPage = openPage;
         }
 
-        int nextNavPage = firstPage == 1 ? firstPage : firstPage - 1;
         int j = 0;
 
         pageNavProfiles.Clear();
@@ -117,10 +116,9 @@ public class LoadGame : MonoBehaviour
             }
             if (j == totalSlots)
             {
-                pageNavProfiles.Add(nextNavPage, _navStartProfile);
+                pageNavProfiles.Add(buttonsToAdd[i].GetComponentInParent<LoadGamePage>().pageId, _navStartProfile);
                 _navStartProfile = new NavStartProfile();
                 j = 0;
-                nextNavPage++;
             }
         }
 

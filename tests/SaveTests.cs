@@ -42,10 +42,10 @@ public class SaveTests
     }
 
     /// <summary>Quits and starts the game again on the same save folder, up to the main menu.</summary>
-    private static void Restart(string dir)
+    private static ActionSelectionScript Restart(string dir)
     {
         PlayerPrefs.Save();
-        Boot.MainMenu(dir);
+        return Menu.Up(dir);
     }
 
     private static string SavedDay(DictionaryExtended saves)
@@ -88,10 +88,10 @@ public class SaveTests
         for (int i = 0; i < girls.Count; i++) girls[i].SetAffection(41 + i);
         SaveOn(1, 5);
 
-        Restart(dir);
+        ActionSelectionScript menu = Restart(dir);
         string asked = null;
         SceneService.Instance.OnSceneLoading += (next, current) => asked = next;
-        UnityEngine.Object.FindObjectOfType<ActionSelectionScript>().OnSelectContinue();
+        Menu.Click(menu, "Continue");
 
         Assert.Equal(1, TimeDataContainer.Instance.CurrentDateTime.Month);
         Assert.Equal(5, TimeDataContainer.Instance.CurrentDateTime.Day);
@@ -152,10 +152,10 @@ public class SaveTests
         string dir = NewGameSaved(1, 5);
         File.WriteAllText(State("1"), "damaged");
 
-        Restart(dir);
+        ActionSelectionScript menu = Restart(dir);
         string asked = null;
         SceneService.Instance.OnSceneLoading += (next, current) => asked = next;
-        Assert.Throws<ArgumentNullException>(() => UnityEngine.Object.FindObjectOfType<ActionSelectionScript>().OnSelectContinue());
+        Assert.Throws<ArgumentNullException>(() => Menu.Click(menu, "Continue"));
 
         Assert.Equal(0, TimeDataContainer.Instance.CurrentDateTime.Day);
         Assert.Null(asked);
