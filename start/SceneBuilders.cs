@@ -23,6 +23,7 @@ public static partial class SceneBuilders
     {
         Popups();
         MenuPopups();
+        TownPopups();
         Host.RegisterScene("mainMenuScene", MainMenu);
         Host.RegisterScene("campaignScene2", CampaignBattle);
         Host.RegisterScene("campaignMapTestScene", CampaignMapTest);
