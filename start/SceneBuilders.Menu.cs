@@ -10,6 +10,8 @@ public static partial class SceneBuilders
     {
         Host.RegisterPrefab("Popup/EditCharacterNameCanvas", EditCharacterNameCanvas);
         Host.RegisterPrefab("Popup/LoadGameCanvas", LoadGameCanvas);
+        Host.RegisterPrefab("Popup/OptionsCanvas", OptionsCanvas);
+        Host.RegisterPrefab("Popup/LoadingMessageCanvas", LoadingMessageCanvas);
     }
 
     /// <summary>The new game's name field, the Easy/Normal toggles (Easy on, in one group) and OK/Cancel, wired as the
@@ -106,6 +108,120 @@ public static partial class SceneBuilders
         Set(holder, "starDifficulty", Child(slot, "starDifficulty"));
         Set(holder, "borderImage", slot.AddComponent<Image>());
         return slot;
+    }
+
+    /// <summary>Options: the Gameplay tab (every setting is in its list) and the Mods tab in one group, both off until
+    /// Init switches Gameplay on, which spawns the settings list under the sub-settings parent; Apply, Default and
+    /// Back below them. The input manager on the root gets the list's buttons as a section.</summary>
+    private static GameObject OptionsCanvas()
+    {
+        GameObject prefab = Host.Prefab("OptionsCanvas");
+        prefab.AddComponent<Canvas>();
+        prefab.AddComponent<InputManager>();
+        var options = prefab.AddComponent<OptionsController>();
+        Set(options, "m_SubSettingsParent", Child(prefab, "SubSettings").transform);
+        Set(options, "m_AllSettings", SettingsList());
+        Set(options, "m_ModSettingsObj", ModsSettings());
+        var tabs = Child(prefab, "Tabs").AddComponent<ToggleGroup>();
+        foreach (string tab in new[] { "Gameplay", "Mod" })
+        {
+            var toggle = Child(tabs.gameObject, tab).AddComponent<Toggle>();
+            toggle.group = tabs;
+            AddIntPersistentListener(toggle.onValueChanged, options.OpenSubSettings, tab == "Gameplay" ? 0 : 3);
+            Set(options, "m_" + tab + "MenuToggle", toggle);
+        }
+        GameObject bottom = Child(prefab, "BottomButtons");
+        Set(options, "bottomButtons", bottom);
+        AddPersistentListener(Child(bottom, "Apply").AddComponent<Button>().onClick, options.SaveSettings);
+        AddPersistentListener(Child(bottom, "Default").AddComponent<Button>().onClick, options.DefaultSettings);
+        AddPersistentListener(Child(bottom, "Back").AddComponent<Button>().onClick, options.Close);
+        return prefab;
+    }
+
+    /// <summary>The settings list: a scroll view and the spawner with its four templates (header, subheader, a
+    /// choicer with its arrows, a slider whose bar reports its drags).</summary>
+    internal static GameObject SettingsList()
+    {
+        GameObject header = Host.Prefab("Header");
+        Set(header.AddComponent<SettingHeader>(), "m_SettingHeader", header.AddComponent<Text>());
+        GameObject subheader = Host.Prefab("Subheader");
+        Set(subheader.AddComponent<SettingSubheader>(), "m_SettingSubheader", subheader.AddComponent<Text>());
+
+        GameObject choicer = Host.Prefab("Choicer");
+        var choice = choicer.AddComponent<SettingChoicer>();
+        GameObject layout = Child(choicer, "Layout");
+        layout.AddComponent<ContentSizeFitter>();
+        layout.AddComponent<HorizontalLayoutGroup>();
+        Set(choice, "m_SettingTitle", Child(choicer, "Title").AddComponent<Text>());
+        Set(choice, "m_ChoiceText", Child(layout, "Choice").AddComponent<Text>());
+        Set(choice, "m_Button", choicer.AddComponent<Button>());
+        AddPersistentListener(Child(choicer, "Prev").AddComponent<Button>().onClick, choice.Prev);
+        AddPersistentListener(Child(choicer, "Next").AddComponent<Button>().onClick, choice.Next);
+
+        GameObject slider = Host.Prefab("Slider");
+        var sliding = slider.AddComponent<SettingSlider>();
+        Set(sliding, "m_SettingTitle", Child(slider, "Title").AddComponent<Text>());
+        var bar = Child(slider, "Bar").AddComponent<Slider>();
+        AddObjectPersistentListener(bar.onValueChanged, sliding.OnValueChanged, bar);
+        Set(sliding, "m_SettingSlider", bar);
+        Set(sliding, "m_Button", slider.AddComponent<Button>());
+
+        GameObject panel = Host.Prefab("AllSettings");
+        var scroll = panel.AddComponent<ScrollRect>();
+        scroll.content = (RectTransform)Child(panel, "Content").transform;
+        var spawner = panel.AddComponent<SettingsSpawner>();
+        Set(spawner, "m_ScrollRect", scroll);
+        Set(spawner, "m_SettingHeader", header);
+        Set(spawner, "m_SettingSubheader", subheader);
+        Set(spawner, "m_SettingChoicer", choicer);
+        Set(spawner, "m_SettingSlider", slider);
+        return panel;
+    }
+
+    /// <summary>The Mods tab: the mods' rows (a row template with its install toggle and priority arrows), the chosen
+    /// mod's description, and Apply, Toggle all, Refresh and Upload.</summary>
+    private static GameObject ModsSettings()
+    {
+        GameObject row = Host.Prefab("ModRow");
+        var item = row.AddComponent<ModItemHandler>();
+        AddPersistentListener(row.AddComponent<Button>().onClick, item.ShowDetails);
+        item.toggleBox = Child(row, "Toggle").AddComponent<Toggle>();
+        item.toggleBox.isOn = true;
+        AddObjectPersistentListener(item.toggleBox.onValueChanged, item.OnCheckBoxClick, item.toggleBox);
+        item.upPrioButton = Child(row, "Up").AddComponent<Button>();
+        AddIntPersistentListener(item.upPrioButton.onClick, item.SetPriority, -1);
+        item.downPrioButton = Child(row, "Down").AddComponent<Button>();
+        AddIntPersistentListener(item.downPrioButton.onClick, item.SetPriority, 1);
+        item.priorityText = Child(row, "Priority").AddComponent<Text>();
+        item.modNameText = Child(row, "Name").AddComponent<Text>();
+
+        GameObject panel = Host.Prefab("ModsSettings");
+        var mods = panel.AddComponent<ModsSettingsScript>();
+        Set(mods, "descriptionText", Child(panel, "Description").AddComponent<Text>());
+        Set(mods, "modsContentContainer", Child(panel, "Rows"));
+        Set(mods, "modsContentRow", row);
+        AddPersistentListener(Child(panel, "Apply").AddComponent<Button>().onClick, mods.ApplyModOrder);
+        AddPersistentListener(Child(panel, "ToggleAll").AddComponent<Button>().onClick, mods.ToggleAll);
+        AddPersistentListener(Child(panel, "Refresh").AddComponent<Button>().onClick, mods.RefreshModList);
+        AddPersistentListener(Child(panel, "Upload").AddComponent<Button>().onClick, mods.UploadMod);
+        return panel;
+    }
+
+    /// <summary>A message while something loads, and its OK button, shown once loaded (the code wires it).</summary>
+    private static GameObject LoadingMessageCanvas()
+    {
+        GameObject prefab = Host.Prefab("LoadingMessageCanvas");
+        prefab.AddComponent<Canvas>();
+        prefab.AddComponent<InputManager>();
+        var message = prefab.AddComponent<LoadingMessageCanvasScript>();
+        Set(message, "textComponent", Child(prefab, "Text").AddComponent<Text>());
+        GameObject sub = Child(prefab, "SubText");
+        sub.SetActive(false);
+        Set(message, "subTextComponent", sub.AddComponent<Text>());
+        GameObject button = Child(prefab, "OK");
+        Child(button, "Text").AddComponent<Text>();
+        Set(message, "buttonComponent1", button.AddComponent<Button>());
+        return prefab;
     }
 
     /// <summary>The scene's debug values, which the debug panel lists.</summary>

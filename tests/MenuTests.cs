@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using ObriTro;
 using UnityEngine;
@@ -12,6 +13,12 @@ public static class Menu
     public static ActionSelectionScript Up(string dir = null)
     {
         Boot.MainMenu(dir);
+        return Ready();
+    }
+
+    /// <summary>Once the started game's menu is up: its fade-in done and its keys live.</summary>
+    public static ActionSelectionScript Ready()
+    {
         var menu = Object.FindObjectOfType<ActionSelectionScript>();
         Assert.True(Host.RunUntil(() => !menu.isFading && InputService.Instance.isKBNavActive && !TransitionHandler.Instance.Transitioning, 300), "the menu's keys stayed blocked");
         return menu;
@@ -52,6 +59,13 @@ public static class Menu
         string question = confirm.transform.Find("Text").GetComponent<Text>().text;
         Click(confirm, yes ? "buttonComponent1" : "buttonComponent2");
         return question;
+    }
+
+    /// <summary>The options list's setting of the given pref key.</summary>
+    public static T Setting<T>(OptionsController options, string prefKey) where T : SettingBase
+    {
+        return options.GetComponentsInChildren<T>().FirstOrDefault(s =>
+            ((string)typeof(T).GetField("m_PrefKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(s)).EndsWith(prefKey));
     }
 
     /// <summary>Main menu → New Game → the name → Normal → OK → Yes → slot 1: the intro's scene loads.</summary>
@@ -147,5 +161,77 @@ public class MenuTests
     private static LoadGamePage Page(LoadGame load, int page)
     {
         return load.GetComponentsInChildren<LoadGamePage>().First(p => p.pageId == page);
+    }
+
+    [Fact]
+    public void OptionsChangeTextSpeedLanguageAndVolumeThenApplyRestoreTheDefaultsAndGoBack()
+    {
+        string dir = Boot.Fresh();
+        PlayerPrefs.SetString(GameData.PLAYER_PREFS_VERSION + "ScreenResolution", "99");
+        PlayerPrefs.Save();
+        ActionSelectionScript menu = Menu.Up(dir);
+        Menu.Click(menu, "Options");
+        var options = Menu.Screen<OptionsController>();
+        Assert.Equal("1920 x 1080", Menu.Setting<SettingChoicer>(options, "ScreenResolution").transform.Find("Layout/Choice").GetComponent<Text>().text);
+
+        for (int i = 0; i < 4; i++) Menu.Click(Menu.Setting<SettingChoicer>(options, "LanguageSelected"), "Next");
+        Menu.Setting<SettingSlider>(options, "SFXVolume").transform.Find("Bar").GetComponent<Slider>().value = 0.3f;
+        Assert.Equal(0.3f, SoundService.Instance.SFXVolume, 3);
+        Host.Press(KeyCode.UpArrow);
+        Host.RunFrames(2);
+        var textSpeed = Menu.Setting<SettingSlider>(options, "TextSpeed");
+        for (int i = 0; i < 20 && EventSystem.current.currentSelectedGameObject != textSpeed.gameObject; i++)
+        {
+            Host.Press(KeyCode.DownArrow);
+            Host.RunFrames(2);
+        }
+        Host.Press(KeyCode.RightArrow);
+        Host.RunFrames(2);
+        Menu.Click(options, "BottomButtons/Apply");
+
+        Assert.Equal(0.7f, PlayerPrefs.GetFloat(GameData.PLAYER_PREFS_VERSION + "TextSpeed"), 3);
+        Assert.Equal(0.3f, PlayerPrefs.GetFloat(GameData.PLAYER_PREFS_VERSION + "SFXVolume"), 3);
+        Assert.Equal("Mo", LocalizationService.Instance.GetLocalizedText("abbrMondayText"));
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<OptionsController>() == null && !menu.isFading, 100), "Apply did not close the options");
+        Menu.Click(menu, "Options");
+        options = Menu.Screen<OptionsController>();
+        Assert.Equal("Textgeschwindigkeit", Menu.Setting<SettingSlider>(options, "TextSpeed").transform.Find("Title").GetComponent<Text>().text);
+        Menu.Click(options, "BottomButtons/Default");
+        Assert.Equal("Standardeinstellungen wiederherstellen?", Menu.Answer(true));
+        Assert.Equal(0.6f, PlayerPrefs.GetFloat(GameData.PLAYER_PREFS_VERSION + "TextSpeed"), 3);
+        Menu.Click(options, "BottomButtons/Back");
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<OptionsController>() == null, 100), "Back did not close the options");
+    }
+
+    [Fact]
+    public void TheModsTabTurnsAModOffAndAppliesTheOrderBehindALoadingMessage()
+    {
+        string persistent = Boot.Fresh();
+        string mods = ModTests.DataPath(persistent);
+        ModTests.Zip(mods, "First.zip", "config.txt", "name: First", "VNScenes/amy/AmyTalkFarm.txt", "first");
+        ModTests.Zip(mods, "Second.zip", "config.txt", "name: Second", "VNScenes/amy/AmyTalkFarm.txt", "second");
+        Boot.StartGame();
+        ActionSelectionScript menu = Menu.Ready();
+        Assert.Equal("second", File.ReadAllText(Path.Combine(persistent, "Mods", "VNScenes", "amy", "AmyTalkFarm.txt")));
+        Menu.Click(menu, "Options");
+        var options = Menu.Screen<OptionsController>();
+        Menu.Click(options, "Tabs/Mod");
+        Assert.False(options.transform.Find("BottomButtons").gameObject.activeSelf);
+        var rows = options.GetComponentsInChildren<ModItemHandler>();
+        Assert.Equal(3, rows.Length);
+        ModItemHandler second = rows.First(r => r.modNameText.text == "Second");
+        Assert.True(second.toggleBox.isOn);
+        Menu.Click(second.toggleBox.gameObject);
+        Host.RunFrames(2);
+        Assert.False(options.GetComponentsInChildren<ModItemHandler>().First(r => r.modNameText.text == "Second").toggleBox.isOn);
+
+        Menu.Click(options, "SubSettings/ModsSettings(Clone)/Apply");
+        Assert.Equal("Do you want to apply the current configuration?", Menu.Answer(true));
+        var loading = Menu.Screen<LoadingMessageCanvasScript>();
+        Assert.True(Host.RunUntil(() => loading.Loaded, 100), "the mods did not finish loading");
+        Assert.Equal("Done Loading Mods!", loading.transform.Find("Text").GetComponent<Text>().text);
+        Menu.Click(loading, "OK");
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<LoadingMessageCanvasScript>() == null, 50), "OK did not close the message");
+        Assert.Equal("first", File.ReadAllText(Path.Combine(persistent, "Mods", "VNScenes", "amy", "AmyTalkFarm.txt")));
     }
 }

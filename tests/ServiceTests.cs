@@ -1,11 +1,8 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using ObriTro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Jobs 2, 3, 4 and 27: localised text, scene loading, assets, settings.</summary>
@@ -104,92 +101,16 @@ public class ServiceTests
     }
 
     [Fact]
-    public void SettingsSavedOnTheOptionsPanelAreReadBackByTheGame()
+    public void SettingsHiddenOnPlayAndTheModsTabShowOnlyInTheMainMenu()
     {
         Boot.MainMenu();
-        SettingsSpawner panel = OptionsPanel();
-        panel.Init();
-        SettingSlider sfx = Setting<SettingSlider>(panel, "SFXVolume");
-        SettingChoicer language = Setting<SettingChoicer>(panel, "LanguageSelected");
-        Assert.NotNull(Setting<SettingChoicer>(panel, "RunInBackground"));
-
-        sfx.Decrease();
-        for (int i = 0; i < 4; i++) language.Next();
-        Setting<SettingChoicer>(panel, "RunInBackground").Next();
-        panel.SaveSettings();
-
-        Assert.Equal(0.4f, PlayerPrefs.GetFloat(Prefix + "SFXVolume"), 3);
-        Assert.Equal((int)SqlText.Language.DEUTSCH, PlayerPrefs.GetInt(Prefix + "LanguageSelected"));
-        Assert.Equal(1, PlayerPrefs.GetInt(Prefix + "RunInBackground"));
-        SoundService.Instance.Init();
-        Assert.Equal(0.4f, SoundService.Instance.SFXVolume, 3);
-        LocalizationService.Instance.RefreshLanguage();
-        Assert.Equal("Mo", LocalizationService.Instance.GetLocalizedText("abbrMondayText"));
-        Assert.Equal(1, PlayerPrefs.GetInt(Prefix + "SkipVideo"));
-        Assert.Equal(1, PlayerPrefs.GetInt(Prefix + "SkipMapAnimation"));
-    }
-
-    [Fact]
-    public void SettingsHiddenOnPlayShowOnlyInTheMainMenuAndResetRestoresTheStoredChoice()
-    {
-        Boot.MainMenu();
-        SettingsSpawner panel = OptionsPanel();
-        panel.Init();
-        SettingChoicer display = Setting<SettingChoicer>(panel, "DisplayMode");
-        display.Prev();
-        Assert.True(panel.DidSettingsChanged());
-        panel.ResetSettings();
-        panel.SaveSettings();
-        Assert.Equal(1, PlayerPrefs.GetInt(Prefix + "DisplayMode"));
-
         SceneService.Instance.LoadScene("endDemoScene", fadeOut: false);
         Host.Frame();
-        SettingsSpawner inGame = OptionsPanel();
-        inGame.Init();
-        Assert.Null(Setting<SettingChoicer>(inGame, "LanguageSelected"));
-        Assert.NotNull(Setting<SettingChoicer>(inGame, "DisplayMode"));
-    }
+        PopupService.Instance.ShowOptionsPopup();
+        var options = UnityEngine.Object.FindObjectOfType<OptionsController>();
 
-    /// <summary>The options panel's scroll view with the four prefabs it spawns settings from, as its prefab holds them.</summary>
-    private static SettingsSpawner OptionsPanel()
-    {
-        GameObject header = Host.Prefab("Header");
-        SceneBuilders.Set(header.AddComponent<SettingHeader>(), "m_SettingHeader", header.AddComponent<Text>());
-        GameObject subheader = Host.Prefab("Subheader");
-        SceneBuilders.Set(subheader.AddComponent<SettingSubheader>(), "m_SettingSubheader", subheader.AddComponent<Text>());
-
-        GameObject choicer = Host.Prefab("Choicer");
-        var choice = choicer.AddComponent<SettingChoicer>();
-        GameObject layout = SceneBuilders.Child(choicer, "Layout");
-        layout.AddComponent<ContentSizeFitter>();
-        layout.AddComponent<HorizontalLayoutGroup>();
-        SceneBuilders.Set(choice, "m_SettingTitle", SceneBuilders.Child(choicer, "Title").AddComponent<Text>());
-        SceneBuilders.Set(choice, "m_ChoiceText", SceneBuilders.Child(layout, "Choice").AddComponent<Text>());
-        SceneBuilders.Set(choice, "m_Button", choicer.AddComponent<Button>());
-
-        GameObject slider = Host.Prefab("Slider");
-        var sliding = slider.AddComponent<SettingSlider>();
-        SceneBuilders.Set(sliding, "m_SettingTitle", SceneBuilders.Child(slider, "Title").AddComponent<Text>());
-        SceneBuilders.Set(sliding, "m_SettingSlider", SceneBuilders.Child(slider, "Bar").AddComponent<Slider>());
-        SceneBuilders.Set(sliding, "m_Button", slider.AddComponent<Button>());
-
-        var panel = new GameObject("Settings");
-        panel.SetActive(false);
-        var scroll = panel.AddComponent<ScrollRect>();
-        scroll.content = (RectTransform)SceneBuilders.Child(panel, "Content").transform;
-        var spawner = panel.AddComponent<SettingsSpawner>();
-        SceneBuilders.Set(spawner, "m_ScrollRect", scroll);
-        SceneBuilders.Set(spawner, "m_SettingHeader", header);
-        SceneBuilders.Set(spawner, "m_SettingSubheader", subheader);
-        SceneBuilders.Set(spawner, "m_SettingChoicer", choicer);
-        SceneBuilders.Set(spawner, "m_SettingSlider", slider);
-        panel.SetActive(true);
-        return spawner;
-    }
-
-    private static T Setting<T>(SettingsSpawner panel, string prefKey) where T : SettingBase
-    {
-        return panel.GetComponentsInChildren<T>().FirstOrDefault(s =>
-            ((string)typeof(T).GetField("m_PrefKey", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(s)).EndsWith(prefKey));
+        Assert.Null(Menu.Setting<SettingChoicer>(options, "LanguageSelected"));
+        Assert.NotNull(Menu.Setting<SettingChoicer>(options, "DisplayMode"));
+        Assert.False(options.transform.Find("Tabs/Mod").gameObject.activeSelf);
     }
 }

@@ -508,7 +508,7 @@ namespace ObriTro
 				{
 					// Used when the stored index maps to no known resolution: the optimal
 					// resolution is applied instead.
-					PlayerPrefs.SetString(GameData.PLAYER_PREFS_VERSION + "ScreenResolutionV2", screenResolutionSize.m_index.ToString());
+					PlayerPrefs.SetString(GameData.PLAYER_PREFS_VERSION + "ScreenResolution", screenResolutionSize.m_index.ToString());
 					Screen.SetResolution(screenResolutionSize.m_Width, screenResolutionSize.m_Height, ((fullScreenVal == 1) ? true : false), 60);
 				}
 			}
