@@ -9,19 +9,29 @@ using Xunit;
 /// <summary>The town's popups (stats, journal, calendar, skip time) and the new game's tutorial, clicked through.</summary>
 public class TownScreensTests
 {
-    private static void Click(Component c) { c.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current)); }
+    /// <summary>Runs frames until the fades and the time transition are over, as a player waits.</summary>
+    private static void Settle()
+    {
+        Host.RunFrames(3);
+        Assert.True(Host.RunUntil(() => !TransitionHandler.Instance.Transitioning && PopupService.Instance.timeTransitionObj == null, 900), "the screen stayed in a fade");
+        Host.RunFrames(3);
+    }
+
+    /// <summary>Clicks the button at that path of the scene or of a popup and waits for its fades.</summary>
+    private static void Click(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        Assert.True(go != null, path + " is not on screen");
+        go.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+        Settle();
+    }
 
     private static T Top<T>() where T : Component { return Object.FindObjectsOfType<T>().Last(); }
 
-    private static void ClickIn<T>(string button) where T : Component
-    {
-        Click(Top<T>().transform.Find(button));
-        Host.RunFrames(5);
-    }
-
     private static (int, int, int) When() { var t = TimeDataContainer.Instance.CurrentDateTime; return (t.Month, t.Day, t.Hour); }
 
-    /// <summary>The main menu, then a game on slot 1 at the given day, 6:00, in the town (as a continued game).</summary>
+    /// <summary>The main menu, then a game on slot 1 continued at the given day, 6:00, in the squire's room, with
+    /// these variables set.</summary>
     private static void Town(int day, params string[] variables)
     {
         Boot.MainMenu();
@@ -31,31 +41,46 @@ public class TownScreensTests
         foreach (string variable in variables) VNDataManager.Instance.SetData(variable, 1);
         TimeDataContainer.Instance.SetDateTime(new MedivalDateTime(0, day, 6, 0));
         LEDataContainerManager.Instance.SetUpGame();
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "gameSceneV2" && !TransitionHandler.Instance.Transitioning, 600), "the town did not load");
-        Host.RunFrames(30);
+        Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 300), "the town did not open");
+        Settle();
     }
 
     [Fact]
     public void TheCalendarTurnsItsMonthsShowsADaysEventsAndSkipsToIt()
     {
         Town(5, "amy_clear", "Met_Amy");
-        CalendarUIScript calendar = PopupService.Instance.ShowCalendarPopup();
-        Host.RunFrames(5);
+        Click("Town/Places/FARM_HOUSE_ROOM/Calendar");
+        CalendarUIScript calendar = Top<CalendarUIScript>();
         Assert.Equal("I", calendar.monthText.text);
-        Click(calendar.nextMonthButton);
-        Host.RunFrames(5);
+        Click("CalendarCanvas(Clone)/NextMonth");
         Assert.Equal("II", calendar.monthText.text);
-        Click(calendar.prevMonthButton);
-        Host.RunFrames(5);
+        Click("CalendarCanvas(Clone)/PrevMonth");
         Assert.Equal("I", calendar.monthText.text);
         Assert.False(calendar.prevMonthButton.interactable);
 
-        Click(calendar.cellParent.GetChild(9));
-        Host.RunFrames(5);
+        calendar.cellParent.GetChild(9).GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+        Settle();
         CalendarEventDescScript day = Top<CalendarEventDescScript>();
         Assert.Equal(new[] { "Thursday 10, Month 1", "lake", "Lake festival" }, day.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => t != ""));
-        ClickIn<CalendarEventDescScript>("Skip");
-        ClickIn<ConfirmationCanvasScript>("buttonComponent1");
+        Click("CalendarEventDescCanvas(Clone)/Skip");
+        Click("ConfirmationCanvas(Clone)/buttonComponent1");
         Assert.True(Host.RunUntil(() => When() == (0, 9, 0), 600));
+    }
+
+    [Fact]
+    public void SkipTimeOnTheMapPassesTheHoursChosen()
+    {
+        Town(3);
+        Click("Town/Places/FARM_HOUSE_ROOM/Back");
+        Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Back");
+        Click("Town/TimeUI/SkipTime/Skip");
+        Click("SkipTimeCanvas(Clone)/Plus");
+        Click("SkipTimeCanvas(Clone)/Plus");
+        Assert.Equal("3", GameObject.Find("SkipTimeCanvas(Clone)/Hours").GetComponent<Text>().text);
+        Click("SkipTimeCanvas(Clone)/OK");
+        Assert.True(Host.RunUntil(() => GameObject.Find("SkipTimeCanvas(Clone)") == null, 600), "the skip-time popup stayed");
+        Assert.Equal((0, 3, 9), When());
+        Assert.Equal(SpecificLocations.NONE, NewTownPlacesController.Instance.CurrentSpecificLocation);
     }
 }
