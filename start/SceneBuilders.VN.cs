@@ -1,20 +1,41 @@
+using System.Collections.Generic;
+using CrazyMinnow.SALSA;
 using Fungus;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
+using UnityStandardAssets.ImageEffects;
 
 public static partial class SceneBuilders
 {
     /// <summary>vnScene: VNManager with its flowchart, say dialog and menu dialog prefabs and its characters (the
-    /// narrator, and Amelie as a split character), the background, the stage with its positions and split character
-    /// controller, the time UI and the backlog.</summary>
+    /// narrator, Amelie and Beatrice as split characters), the main camera with the blur that a focus object turns
+    /// on, the full-screen click catcher, the background with its location entries, the stage with its positions and
+    /// split character controller, the time UI with the game menu and the VN's keys, and the backlog.</summary>
     private static void VN()
     {
         Services();
         if (LEDataContainerManager.Instance == null) DataContainers();
 
+        GameObject camera = Inactive("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.AddComponent<BlurOptimized>().enabled = false;
+        camera.SetActive(true);
+
+        GameObject swallow = Inactive("ClickSwallow");
+        var screen = swallow.AddComponent<PolygonCollider2D>();
+        screen.isTrigger = true;
+        screen.SetPath(0, new[] { new Vector2(-1e5f, -1e5f), new Vector2(1e5f, -1e5f), new Vector2(1e5f, 1e5f), new Vector2(-1e5f, 1e5f) });
+        swallow.AddComponent<ClickSwallowScript>();
+        swallow.SetActive(true);
+
         GameObject background = Inactive("Background");
         Set(background.AddComponent<BackgroundManager>(), "BGHolder", Child(background, "BG").AddComponent<Image>());
-        background.AddComponent<BELRENEXBackgroundManager>();
+        var places = background.AddComponent<BELRENEXBackgroundManager>().belrenexBackgrounds;
+        places.Add(new BELRENEXBackgroundManager.BELRENEXBackground("FarmHouseRoom", "FarmHouseRoom") { location = SpecificLocations.FARM_HOUSE_ROOM });
+        places.Add(new BELRENEXBackgroundManager.BELRENEXBackground("Market", "Market") { location = SpecificLocations.MARKET });
+        places.Add(new BELRENEXBackgroundManager.BELRENEXBackground("CastleHall", "CastleHall") { location = SpecificLocations.CASTLE_HALL });
         background.SetActive(true);
 
         GameObject stage = Inactive("Stage");
@@ -25,6 +46,39 @@ public static partial class SceneBuilders
         stage.AddComponent<SplitCharacterController>();
         stage.SetActive(true);
 
+        GameObject timeCanvas = VNTimeUI();
+
+        GameObject backlog = Inactive("Backlog");
+        backlog.AddComponent<BacklogManager>();
+        backlog.SetActive(true);
+
+        GameObject characters = Inactive("Characters");
+        var cast = new List<Character> { Child(characters, "Narrator").AddComponent<Character>() };
+        cast.Add(SplitGirl(Child(characters, "Amelie"), "amelie"));
+        cast.Add(SplitGirl(Child(characters, "Beatrice"), "beatrice"));
+        characters.SetActive(true);
+
+        GameObject root = Inactive("VNManager");
+        var manager = root.AddComponent<VNManager>();
+        manager.prevScene = "gameSceneV2";
+        manager.TimeUI = timeCanvas;
+        manager._UIElements = new UIElements
+        {
+            DefualtSayDialog = SayDialogPrefab(new Dictionary<Character, Girls> { { cast[1], Girls.FARMER }, { cast[2], Girls.PRINCESS } }),
+            DefaultMenuDialog = Host.Prefab("MenuDialog"),
+        };
+        manager._UIElements.DefaultMenuDialog.AddComponent<MenuDialog>();
+        manager.vnSceneObject = Host.Prefab("VNScene");
+        manager.vnSceneObject.AddComponent<Flowchart>();
+        manager.vnSceneObject.AddComponent<BELRENEXFlowchartExtension>();
+        manager._VNCharacters.AddRange(cast);
+        root.SetActive(true);
+    }
+
+    /// <summary>The time UI: its canvas and the clock, the game menu (its menu button; the choices load, options,
+    /// return to main menu and quit; the skip-time panel) and the VN's keys on the say dialog.</summary>
+    private static GameObject VNTimeUI()
+    {
         GameObject timeCanvas = Inactive("TimeUI");
         timeCanvas.AddComponent<Canvas>();
         timeCanvas.AddComponent<CanvasGroup>();
@@ -32,53 +86,56 @@ public static partial class SceneBuilders
         time.timeText = Child(time.gameObject, "TimeText").AddComponent<Text>();
         time.dateText = Child(time.gameObject, "DateText").AddComponent<Text>();
         time.meridiemText = Child(time.gameObject, "MeridiemText").AddComponent<Text>();
+
+        var menu = timeCanvas.AddComponent<GameMenuUI>();
+        var vnMenu = timeCanvas.AddComponent<VNMenuUIScript>();
+        Set(menu, "vnMenuUIScript", vnMenu);
+        GameObject menuButton = Child(timeCanvas, "Menu");
+        menu.menuInputMan = menuButton.AddComponent<InputManager>();
+        UnityEventTools.AddPersistentListener(VNButton(menuButton, "MenuButton").onClick, menu.ShowMenuChoices);
+        GameObject choices = Child(timeCanvas, "Choices");
+        Set(menu, "choicesPanel", (RectTransform)choices.transform);
+        menu.choicesInputMan = choices.AddComponent<InputManager>();
+        UnityEventTools.AddPersistentListener(VNButton(choices, "Load").onClick, menu.OnClickLoadGame);
+        UnityEventTools.AddPersistentListener(VNButton(choices, "Options").onClick, menu.OnClickOptions);
+        UnityEventTools.AddPersistentListener(VNButton(choices, "ReturnToMainMenu").onClick, menu.OnClickReturnToMainMenu);
+        UnityEventTools.AddPersistentListener(VNButton(choices, "Quit").onClick, menu.OnClickQuitGame);
+        menu.skipTimePanel = Child(timeCanvas, "SkipTime");
+        UnityEventTools.AddPersistentListener(VNButton(menu.skipTimePanel, "SkipTimeButton").onClick, menu.OnDateTimeClick);
         timeCanvas.SetActive(true);
-
-        GameObject backlog = Inactive("Backlog");
-        backlog.AddComponent<BacklogManager>();
-        backlog.SetActive(true);
-
-        GameObject root = Inactive("VNManager");
-        var manager = root.AddComponent<VNManager>();
-        manager.prevScene = "gameSceneV2";
-        manager.TimeUI = timeCanvas;
-        manager._UIElements = new UIElements { DefualtSayDialog = SayDialogPrefab(), DefaultMenuDialog = Host.Prefab("MenuDialog") };
-        manager._UIElements.DefaultMenuDialog.AddComponent<MenuDialog>();
-        manager.vnSceneObject = Host.Prefab("VNScene");
-        manager.vnSceneObject.AddComponent<Flowchart>();
-        manager.vnSceneObject.AddComponent<BELRENEXFlowchartExtension>();
-        GameObject characters = Inactive("Characters");
-        manager._VNCharacters.Add(Child(characters, "Narrator").AddComponent<Character>());
-        manager._VNCharacters.Add(Amelie(Child(characters, "Amelie")));
-        characters.SetActive(true);
-        root.SetActive(true);
+        return timeCanvas;
     }
 
-    /// <summary>Amelie as a split character: her expressions' config, a body and a face part.</summary>
-    private static SplitCharacter Amelie(GameObject amelie)
+    /// <summary>A girl as a split character (her expressions' config from SceneData/&lt;Name&gt;Expressions, a body
+    /// and a face part) that bounces and shakes.</summary>
+    private static SplitCharacter SplitGirl(GameObject girl, string partRoot)
     {
-        amelie.AddComponent<CanvasGroup>();
-        var split = amelie.AddComponent<SplitCharacter>();
-        split.NameText = "Amelie";
-        split.CharacterPartRoot = "amelie";
-        split.configFile = Resources.Load<TextAsset>("SceneData/AmelieExpressions");
-        GameObject body = Child(amelie, "BodyRoot");
+        girl.AddComponent<CanvasGroup>();
+        var split = girl.AddComponent<SplitCharacter>();
+        split.NameText = girl.name;
+        split.CharacterPartRoot = partRoot;
+        split.configFile = Resources.Load<TextAsset>("SceneData/" + girl.name + "Expressions");
+        GameObject body = Child(girl, "BodyRoot");
         Set(split, "bodyObject", body);
         foreach (string name in new[] { "Body", "Face" })
         {
-            var part = Child(name == "Body" ? body : amelie, name).AddComponent<CharacterPart>();
+            var part = Child(name == "Body" ? body : girl, name).AddComponent<CharacterPart>();
             part.name = name;
             part.partHolder = part.gameObject.AddComponent<Image>();
             split.characterParts.Add(part);
         }
-        split.characterParts[0].partSprites = new[] { new PartSprite("Amelie_Body") };
+        split.characterParts[0].partSprites = new[] { new PartSprite(girl.name + "_Body") };
+        girl.AddComponent<CharacterTweenHandler>();
         return split;
     }
 
-    /// <summary>The game's say dialog: its story and name texts, the name panels, the auto indicator, the buttons.</summary>
-    private static GameObject SayDialogPrefab()
+    /// <summary>The game's say dialog: its canvas, story and name texts, the name panels (a girl's with her heart,
+    /// for the characters mapped to a girl), the auto indicator, the voice's lip sync, the input manager that the VN's
+    /// keys go to, and the buttons: skip, auto, insta-skip, backlog and hide.</summary>
+    private static GameObject SayDialogPrefab(Dictionary<Character, Girls> girls)
     {
         GameObject prefab = Host.Prefab("SayDialog");
+        prefab.AddComponent<Canvas>();
         prefab.AddComponent<CanvasGroup>();
         var dialog = prefab.AddComponent<LoveEsquireSayDialogue>();
         dialog.storyText = Child(prefab, "StoryText").AddComponent<Text>();
@@ -89,8 +146,32 @@ public static partial class SceneBuilders
         Set(waifuPanel.AddComponent<WaifuNamePanelScript>(), "heartContainer", Child(waifuPanel, "Heart"));
         Set(dialog, "WaifuNamePanel", waifuPanel);
         Set(dialog, "waifuNameText", Child(waifuPanel, "NameText").AddComponent<Text>());
+        var mapped = new List<AssignedCharacterObj>();
+        foreach (var girl in girls) mapped.Add(new AssignedCharacterObj { name = girl.Key.name, girlChara = girl.Key, girlID = girl.Value });
+        Set(dialog, "Girls", mapped);
         dialog.autoNextIndicator = Child(prefab, "AutoNext");
-        Set(dialog, "_buttonsPanel", Child(prefab, "Buttons"));
+
+        var handler = prefab.AddComponent<BELRENEXSayDialogueHandler>();
+        handler._salsaController = prefab.AddComponent<Salsa2D>();
+        var extra = prefab.AddComponent<ExtraSayDialogueUIHandler>();
+        Child(prefab, "Input").AddComponent<InputManager>();
+        GameObject buttons = Child(prefab, "Buttons");
+        Set(dialog, "_buttonsPanel", buttons);
+        extra.skipButton = VNButton(buttons, "Skip");
+        UnityEventTools.AddPersistentListener(extra.skipButton.onClick, handler.ToggleSkip);
+        extra.autoToggle = Child(buttons, "Auto").AddComponent<Toggle>();
+        UnityEventTools.AddVoidPersistentListener(extra.autoToggle.onValueChanged, handler.ToggleAutoNext);
+        UnityEventTools.AddPersistentListener(VNButton(buttons, "InstaSkip").onClick, handler.ToogleInstaSkip);
+        UnityEventTools.AddPersistentListener(VNButton(buttons, "Backlog").onClick, extra.ShowBacklog);
+        UnityEventTools.AddPersistentListener(VNButton(buttons, "Hide").onClick, dialog.PublicHideUI);
         return prefab;
+    }
+
+    /// <summary>A button (with its label) under the parent.</summary>
+    private static Button VNButton(GameObject parent, string name)
+    {
+        GameObject button = Child(parent, name);
+        Child(button, "Text").AddComponent<Text>();
+        return button.AddComponent<Button>();
     }
 }

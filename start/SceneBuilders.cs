@@ -22,6 +22,7 @@ public static partial class SceneBuilders
     public static void Register()
     {
         Popups();
+        VNPopups();
         Host.RegisterScene("mainMenuScene", MainMenu);
         Host.RegisterScene("campaignScene2", CampaignBattle);
         Host.RegisterScene("campaignMapTestScene", CampaignMapTest);

@@ -1,11 +1,16 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using Fungus;
 using ObriTro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandardAssets.ImageEffects;
 using Xunit;
 
-/// <summary>Plays a VN scene as a player does: Space on a line that waits, after a second's reading, the given
+/// <summary>Plays a VN scene as a player does: a click on a line that waits, after a second's reading, the given
 /// choices in turn on a menu.
 /// Keeps each line the say dialog shows, until the screen has faded out for the scene that the game asks
 /// SceneService for after the VN (it loads at the next frame).</summary>
@@ -38,16 +43,58 @@ public static class Play
             string text = say != null ? say.storyText.text : "";
             if (text != "" && (lines.Count == 0 || lines[lines.Count - 1] != text)) lines.Add(text);
             MenuDialog menu = MenuDialog.ActiveMenuDialog;
-            if (menu != null && menu.Options.Count > 0) menu.Options[choices[choice++]].onClick.Invoke();
+            if (menu != null && menu.Options.Count > 0) Click(menu.Options[choices[choice++]]);
             else if (say != null && say.GetComponent<Writer>().IsWaitingForInput && ++reading == 50)
             {
                 reading = 0;
-                Host.Press(KeyCode.Space);
+                Host.Press(KeyCode.Mouse0);
             }
             Host.Frame();
         }
         next = fadedOut ? asked : null;
         return lines;
+    }
+
+    /// <summary>The say dialog once a line waits for the player, no popup is up (but a focus object) and the keys
+    /// work again.</summary>
+    public static LoveEsquireSayDialogue Line()
+    {
+        Assert.True(Host.RunUntil(() => VNManager.Instance != null && VNManager.Instance.DefaultSayDialog.GetComponent<Writer>().IsWaitingForInput
+            && InputService.Instance.isKBNavActive && (!PopupService.Instance.CheckIfHasPopup() || FocusObjectCanvasScript.Instance != null), 600),
+            "no line waits");
+        return (LoveEsquireSayDialogue)VNManager.Instance.DefaultSayDialog;
+    }
+
+    /// <summary>Presses the key (a click: Mouse0), then gives the line that waits next.</summary>
+    public static string After(KeyCode key)
+    {
+        Host.Press(key);
+        Host.Frame();
+        return Line().storyText.text;
+    }
+
+    /// <summary>The choices once a menu offers them.</summary>
+    public static IList<Button> Choices()
+    {
+        Assert.True(Host.RunUntil(() => MenuDialog.ActiveMenuDialog != null && MenuDialog.ActiveMenuDialog.Options.Count > 0, 1200), "no choice");
+        return MenuDialog.ActiveMenuDialog.Options;
+    }
+
+    public static void Click(Selectable selectable) { ((IPointerClickHandler)selectable).OnPointerClick(new PointerEventData(EventSystem.current)); }
+
+    public static void Click(string path) { Click(GameObject.Find(path).GetComponent<Selectable>()); }
+
+    /// <summary>Runs frames until the popup with the component is up and has taken the keys a moment ago (opened),
+    /// or is gone.</summary>
+    public static bool Popup<T>(bool opened) where T : Component
+    {
+        bool done = Host.RunUntil(() =>
+        {
+            T popup = Object.FindObjectOfType<T>();
+            return opened ? popup != null && InputService.Instance.activeManager == popup.GetComponentInChildren<InputManager>() : popup == null;
+        }, 60);
+        Host.RunFrames(10);
+        return done;
     }
 
     public static float Affection(Girls girl) { return GirlsDataContainer.Instance.GetGirl(girl).Affection; }
@@ -56,52 +103,118 @@ public static class Play
 public class VNTests
 {
     [Fact]
-    public void NewGameStartsTheIntroScene()
-    {
-        Boot.MainMenu();
-        GameLoader.Instance.LoadGame(99999);
-
-        var player = (GamePlayer)GameStateManager.Instance.GamePlayer;
-        Assert.Equal(1000, player.MCData["GOLD"]);
-        Assert.Equal(-1, player.CampaignClearedStages);
-
-        LEDataContainerManager.Instance.SetUpGame(false);
-        Assert.Equal("vnScene/Intro", VNDataManager.Instance.SceneToLoad);
-        Assert.True(Host.RunUntil(() => VNManager.Instance != null && VNManager.Instance.DefaultSayDialog.storyText.text
-            == "The rooster crows. Your first morning as a squire begins.", 300), "the intro did not start");
-        Assert.Equal(6, TimeDataContainer.Instance.CurrentDateTime.Hour);
-    }
-
-    [Fact]
-    public void IntroPlaysItsLinesChoiceAndRewardsThenGoesBack()
+    public void ANewGamesIntroPlaysByClicksAndKeysShowsItsNoticesAndGoesToTheTown()
     {
         Play.NewGame();
         LEDataContainerManager.Instance.SetUpGame(false);
+        Assert.Equal("vnScene/Intro", VNDataManager.Instance.SceneToLoad);
+        LoveEsquireSayDialogue say = Play.Line();
+        Assert.Equal("The rooster crows. Your first morning as a squire begins.", say.storyText.text);
+        Assert.Equal(6, TimeDataContainer.Instance.CurrentDateTime.Hour);
 
-        List<string> lines = Play.Scene(out string next, 0);
+        Assert.Equal("Good morning, Lance! Did you sleep well?", Play.After(KeyCode.Mouse0));
+        GameObject amyPanel = say.transform.Find("WaifuNamePanel").gameObject;
+        Assert.True(amyPanel.activeSelf);
+        Assert.Equal("Amy", amyPanel.transform.Find("NameText").GetComponent<Text>().text);
+        Assert.NotNull(amyPanel.GetComponentInChildren<GirlHeartScript>());
 
-        Assert.Equal(new[]
-        {
-            "The rooster crows. Your first morning as a squire begins.",
-            "Good morning, Lance! Did you sleep well?",
-            "Where will you go first?",
-            "Wonderful! Take this, it is fresh from the barn.",
-            "Thank you for the help today!",
-            "Obtained Fresh Milk!",
-            "Amy's affection changed by 5. \n",
-            "New topics to talk about with Amelie!",
-        }, lines);
-        Assert.Equal("gameSceneV2", next);
+        Host.Press(KeyCode.Backspace);
+        Assert.True(Play.Popup<BacklogUIScript>(true), "the backlog key did nothing");
+        Assert.Equal(new[] { "The rooster crows. Your first morning as a squire begins.", "Amy: Good morning, Lance! Did you sleep well?" },
+            Object.FindObjectsOfType<BacklogPartScript>().Select(part => part.backlogText.text));
+        Host.Press(KeyCode.Escape);
+        Assert.True(Play.Popup<BacklogUIScript>(false), "Esc left the backlog open");
+        Play.Line();
+        Play.Click("SayDialog(Clone)/Buttons/Backlog");
+        Assert.True(Play.Popup<BacklogUIScript>(true), "the backlog button did nothing");
+        Play.Click("VNBacklogCanvas(Clone)/Close");
+        Assert.True(Play.Popup<BacklogUIScript>(false), "the backlog's close button left it open");
+
+        Play.Line();
+        Play.Click("SayDialog(Clone)/Buttons/Hide");
+        Host.Frame();
+        Assert.True(say.isUIHidden);
+        Assert.Equal(0f, say.GetComponent<CanvasGroup>().alpha);
+        Assert.Equal("Where will you go first?", Play.After(KeyCode.Mouse0));
+        Assert.False(say.isUIHidden);
+        Assert.Equal(1f, say.GetComponent<CanvasGroup>().alpha);
+
+        Play.Click(Play.Choices()[0]);
+        Assert.Equal("Wonderful! Take this, it is fresh from the barn.", Play.Line().storyText.text);
+        Assert.Equal("Thank you for the help today!", Play.After(KeyCode.Space));
+        Assert.Equal("Obtained Fresh Milk!", Play.After(KeyCode.Mouse0));
+        Assert.Equal("Amy's affection changed by 5. \n", Play.After(KeyCode.Mouse0));
+        Assert.Contains(amyPanel.GetComponentsInChildren<ParticleSystem>(), heart => heart.name == "HeartIncrease(Clone)");
+        Assert.Equal("New topics to talk about with Amelie!", Play.After(KeyCode.Mouse0));
+        Host.Press(KeyCode.Mouse0);
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "gameSceneV2", 600), "the intro did not go to the town");
+
         Assert.Equal("1", VNDataManager.Instance.GetData("Met_Amy"));
-        Assert.Equal("1", VNDataManager.Instance.GetData("Intro_Farm"));
         Assert.Equal(1, InventoryDataContainer.Instance.GetItem(1).Quantity);
         Assert.Equal(5f, Play.Affection(Girls.FARMER));
         Assert.Equal("1", GameUtility.GetGameData().GetGlobalVariable("[VNSCENE]vnScene/Intro:Intro_Thanks"));
         Assert.True(GameUtility.GetGameData().isGalleryUnlocked("FarmHouseRoom"));
-        Assert.Equal(VN_STATUSES.ENDIING, VNManager.Instance.VN_Status);
-        SplitCharacter amelie = Assert.Single(SplitCharacterController.Instance.Characters);
-        Assert.Equal("happy", amelie.CurrentExpression);
-        Assert.Equal("Middle", amelie.CurrentPosition);
+    }
+
+    [Fact]
+    public void BeatricesSceneBouncesShakesShowsItsLetterAndRunsByAutoSkipAndInstaSkip()
+    {
+        Boot.MainMenu();
+        SceneDataHolder visit = Assert.Single(SceneDataContainer.Instance.BeatriceScenes);
+        VNDataManager.Instance.SetSceneData(visit);
+        VNDataManager.Instance.LoadVNScene("Beatrice", "BeatriceVisit", false);
+        SceneService.Instance.LoadScene("vnScene");
+
+        LoveEsquireSayDialogue say = Play.Line();
+        Assert.Equal("The castle hall is quiet this afternoon.", say.storyText.text);
+        Assert.Equal("So you are the new squire. I am Beatrice.", Play.After(KeyCode.Mouse0));
+        Assert.Equal("Beatrice", say.transform.Find("WaifuNamePanel/NameText").GetComponent<Text>().text);
+        SplitCharacter beatrice = SplitCharacterController.Instance.GetCharacterOnStage("Beatrice");
+        Assert.Equal(("neutral", "Left"), (beatrice.CurrentExpression, beatrice.CurrentPosition));
+
+        Assert.Equal("Good afternoon, Princess! We came to see you.", Play.After(KeyCode.Mouse0));
+        var amy = SplitCharacterController.Instance.GetCharacterOnStage("Amelie").GetComponent<CharacterTweenHandler>();
+        Assert.True(Host.RunUntil(() => amy.CurrentBounces == 2, 100), "Amy did not bounce twice");
+        Assert.Equal("How thoughtful of you both.", Play.After(KeyCode.Mouse0));
+        Assert.Equal("smile", beatrice.CurrentExpression);
+        Assert.Equal("This letter came for you this morning, squire.", Play.After(KeyCode.Mouse0));
+        Assert.Equal("BeatriceLetter", FocusObjectCanvasScript.Instance.imageHolder.sprite.name);
+        Assert.True(Camera.main.GetComponent<BlurOptimized>().enabled);
+        Assert.Equal("What does it say?", Play.After(KeyCode.Mouse0));
+        Assert.Null(FocusObjectCanvasScript.Instance);
+        Assert.False(Camera.main.GetComponent<BlurOptimized>().enabled);
+
+        Play.Click(say.GetComponent<ExtraSayDialogueUIHandler>().autoToggle);
+        Assert.Equal("Read it aloud", Play.Choices()[0].GetComponentInChildren<Text>().text);
+        Play.Click(Play.Choices()[1]);
+        Assert.Equal("Secrets, in my own hall? How rude!", Play.Line().storyText.text);
+        Assert.Equal("annoyed", beatrice.CurrentExpression);
+        Assert.NotNull(beatrice.GetComponent<CharacterTweenHandler>().SourceShakeCommand);
+
+        Play.Click("SayDialog(Clone)/Buttons/Skip");
+        Assert.Equal("Stay for tea", Play.Choices()[0].GetComponentInChildren<Text>().text);
+        Play.Click("SayDialog(Clone)/Buttons/Skip");
+        Play.Click(Play.Choices()[0]);
+        Assert.Equal("Sit, then. The tea is on its way.", Play.Line().storyText.text);
+        Play.Click("SayDialog(Clone)/Buttons/InstaSkip");
+        Assert.True(Play.Popup<ConfirmationCanvasScript>(true), "insta-skip did not ask");
+        Host.Press(KeyCode.Return);
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "mainMenuScene", 600), "the scene did not end");
+        Assert.Contains(BacklogManager.Instance.backlogData, line => line.StoryText == "I hope there are cakes!");
+    }
+
+    [Fact]
+    public void TheVNMenuReturnsToTheMainMenuOnceAsked()
+    {
+        Play.NewGame();
+        LEDataContainerManager.Instance.SetUpGame(false);
+        Play.Line();
+
+        Play.Click("TimeUI/Menu/MenuButton");
+        Play.Click("TimeUI/Choices/ReturnToMainMenu");
+        Assert.True(Play.Popup<ConfirmationCanvasScript>(true), "return to main menu did not ask");
+        Host.Press(KeyCode.Return);
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "mainMenuScene", 600), "the main menu did not come");
     }
 
     [Fact]

@@ -174,7 +174,8 @@ namespace Fungus
         }
     }
 
-    /// <summary>Passes the next-line input (a click, Space or Return, or the game's flags) to the writer.</summary>
+    /// <summary>Passes the next-line input (a click or Return, or the game's flags: its own Space key sets one) to the
+    /// writer.</summary>
     public class DialogInput : MonoBehaviour
     {
         private bool nextLine;
@@ -185,7 +186,7 @@ namespace Fungus
 
         private void Update()
         {
-            if (Input.GetMouseButtonDown(0) || Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.Return)) nextLine = true;
+            if (Input.GetMouseButtonDown(0) || Input.GetKeyDown(KeyCode.Return)) nextLine = true;
             if (!nextLine) return;
             nextLine = false;
             Writer writer = GetComponent<Writer>();

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's 2D physics (UnityEngine): nothing is simulated and a ray hits nothing; a
-// polygon collider keeps its paths and tells whether a point lies inside them.
+// Stand-in for the Unity engine's 2D physics (UnityEngine): nothing is simulated; a polygon collider keeps its paths
+// and tells whether a point lies inside them, and a ray hits the first enabled collider that holds its origin (the
+// direction is not followed: the game casts from the mouse's point with none).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -40,10 +41,17 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; }
+
+        internal RaycastHit2D(Collider2D collider) { this.collider = collider; }
     }
 
     public static class Physics2D
     {
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return default(RaycastHit2D); }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
+        {
+            foreach (Collider2D collider in Object.FindObjectsOfType<Collider2D>())
+                if (collider.isActiveAndEnabled && collider.OverlapPoint(origin)) return new RaycastHit2D(collider);
+            return default(RaycastHit2D);
+        }
     }
 }
