@@ -23,6 +23,8 @@ public static partial class SceneBuilders
     {
         Popups();
         VNPopups();
+        MenuPopups();
+        TownPopups();
         Host.RegisterScene("mainMenuScene", MainMenu);
         Host.RegisterScene("campaignScene2", CampaignBattle);
         Host.RegisterScene("campaignMapTestScene", CampaignMapTest);
