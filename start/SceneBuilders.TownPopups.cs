@@ -220,7 +220,7 @@ public static partial class SceneBuilders
         fertility.YesTxt = PopupButton(fertility.ChoicesPanel, "Yes", fertility.PlayFertilityDayScene).GetComponentInChildren<Text>();
         fertility.NoTxt = PopupButton(fertility.ChoicesPanel, "No", fertility.Close).GetComponentInChildren<Text>();
         GameObject amy = Host.Prefab("Amelie");
-        Amelie(amy);
+        SplitGirl(amy, "amelie");
         fertility.Characters.Add(new FertilityDayCharacterDisplay { TargetGirl = Girls.FARMER, CharacterObject = amy, AskableVariable = "Can_FertilityDay_Amy", FertilityDayScene = "amy/AmyFertilityDay" });
         return prefab;
     }

@@ -9,9 +9,10 @@ using UnityStandardAssets.ImageEffects;
 public static partial class SceneBuilders
 {
     /// <summary>vnScene: VNManager with its flowchart, say dialog and menu dialog prefabs and its characters (the
-    /// narrator, Amelie and Beatrice as split characters), the main camera with the blur that a focus object turns
-    /// on, the full-screen click catcher, the background with its location entries, the stage with its positions and
-    /// split character controller, the time UI with the game menu and the VN's keys, and the backlog.</summary>
+    /// narrator, Amelie and Beatrice as split characters, Serena), the main camera with the blur that a focus object
+    /// turns on, the full-screen click catcher, the background with its location entries, the stage with its positions
+    /// and split character controller, the time UI with the game menu (as in the town) and the VN's keys, and the
+    /// backlog.</summary>
     private static void VN()
     {
         Services();
@@ -46,7 +47,10 @@ public static partial class SceneBuilders
         stage.AddComponent<SplitCharacterController>();
         stage.SetActive(true);
 
-        GameObject timeCanvas = VNTimeUI();
+        GameObject ui = Inactive("UI");
+        GameObject timeCanvas = TimeUI(ui);
+        Set(timeCanvas.GetComponent<GameMenuUI>(), "vnMenuUIScript", timeCanvas.AddComponent<VNMenuUIScript>());
+        ui.SetActive(true);
 
         GameObject backlog = Inactive("Backlog");
         backlog.AddComponent<BacklogManager>();
@@ -56,6 +60,9 @@ public static partial class SceneBuilders
         var cast = new List<Character> { Child(characters, "Narrator").AddComponent<Character>() };
         cast.Add(SplitGirl(Child(characters, "Amelie"), "amelie"));
         cast.Add(SplitGirl(Child(characters, "Beatrice"), "beatrice"));
+        var serena = Child(characters, "Serena").AddComponent<Character>();
+        serena.NameText = "Serena";
+        cast.Add(serena);
         characters.SetActive(true);
 
         GameObject root = Inactive("VNManager");
@@ -73,37 +80,6 @@ public static partial class SceneBuilders
         manager.vnSceneObject.AddComponent<BELRENEXFlowchartExtension>();
         manager._VNCharacters.AddRange(cast);
         root.SetActive(true);
-    }
-
-    /// <summary>The time UI: its canvas and the clock, the game menu (its menu button; the choices load, options,
-    /// return to main menu and quit; the skip-time panel) and the VN's keys on the say dialog.</summary>
-    private static GameObject VNTimeUI()
-    {
-        GameObject timeCanvas = Inactive("TimeUI");
-        timeCanvas.AddComponent<Canvas>();
-        timeCanvas.AddComponent<CanvasGroup>();
-        var time = Child(timeCanvas, "Time").AddComponent<GameMenuUITime>();
-        time.timeText = Child(time.gameObject, "TimeText").AddComponent<Text>();
-        time.dateText = Child(time.gameObject, "DateText").AddComponent<Text>();
-        time.meridiemText = Child(time.gameObject, "MeridiemText").AddComponent<Text>();
-
-        var menu = timeCanvas.AddComponent<GameMenuUI>();
-        var vnMenu = timeCanvas.AddComponent<VNMenuUIScript>();
-        Set(menu, "vnMenuUIScript", vnMenu);
-        GameObject menuButton = Child(timeCanvas, "Menu");
-        menu.menuInputMan = menuButton.AddComponent<InputManager>();
-        UnityEventTools.AddPersistentListener(VNButton(menuButton, "MenuButton").onClick, menu.ShowMenuChoices);
-        GameObject choices = Child(timeCanvas, "Choices");
-        Set(menu, "choicesPanel", (RectTransform)choices.transform);
-        menu.choicesInputMan = choices.AddComponent<InputManager>();
-        UnityEventTools.AddPersistentListener(VNButton(choices, "Load").onClick, menu.OnClickLoadGame);
-        UnityEventTools.AddPersistentListener(VNButton(choices, "Options").onClick, menu.OnClickOptions);
-        UnityEventTools.AddPersistentListener(VNButton(choices, "ReturnToMainMenu").onClick, menu.OnClickReturnToMainMenu);
-        UnityEventTools.AddPersistentListener(VNButton(choices, "Quit").onClick, menu.OnClickQuitGame);
-        menu.skipTimePanel = Child(timeCanvas, "SkipTime");
-        UnityEventTools.AddPersistentListener(VNButton(menu.skipTimePanel, "SkipTimeButton").onClick, menu.OnDateTimeClick);
-        timeCanvas.SetActive(true);
-        return timeCanvas;
     }
 
     /// <summary>A girl as a split character (her expressions' config from SceneData/&lt;Name&gt;Expressions, a body
@@ -157,21 +133,13 @@ public static partial class SceneBuilders
         Child(prefab, "Input").AddComponent<InputManager>();
         GameObject buttons = Child(prefab, "Buttons");
         Set(dialog, "_buttonsPanel", buttons);
-        extra.skipButton = VNButton(buttons, "Skip");
+        extra.skipButton = TextButton(buttons, "Skip");
         UnityEventTools.AddPersistentListener(extra.skipButton.onClick, handler.ToggleSkip);
         extra.autoToggle = Child(buttons, "Auto").AddComponent<Toggle>();
         UnityEventTools.AddVoidPersistentListener(extra.autoToggle.onValueChanged, handler.ToggleAutoNext);
-        UnityEventTools.AddPersistentListener(VNButton(buttons, "InstaSkip").onClick, handler.ToogleInstaSkip);
-        UnityEventTools.AddPersistentListener(VNButton(buttons, "Backlog").onClick, extra.ShowBacklog);
-        UnityEventTools.AddPersistentListener(VNButton(buttons, "Hide").onClick, dialog.PublicHideUI);
+        UnityEventTools.AddPersistentListener(TextButton(buttons, "InstaSkip").onClick, handler.ToogleInstaSkip);
+        UnityEventTools.AddPersistentListener(TextButton(buttons, "Backlog").onClick, extra.ShowBacklog);
+        UnityEventTools.AddPersistentListener(TextButton(buttons, "Hide").onClick, dialog.PublicHideUI);
         return prefab;
-    }
-
-    /// <summary>A button (with its label) under the parent.</summary>
-    private static Button VNButton(GameObject parent, string name)
-    {
-        GameObject button = Child(parent, name);
-        Child(button, "Text").AddComponent<Text>();
-        return button.AddComponent<Button>();
     }
 }

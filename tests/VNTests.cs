@@ -84,18 +84,8 @@ public static class Play
 
     public static void Click(string path) { Click(GameObject.Find(path).GetComponent<Selectable>()); }
 
-    /// <summary>Runs frames until the popup with the component is up and has taken the keys a moment ago (opened),
-    /// or is gone.</summary>
-    public static bool Popup<T>(bool opened) where T : Component
-    {
-        bool done = Host.RunUntil(() =>
-        {
-            T popup = Object.FindObjectOfType<T>();
-            return opened ? popup != null && InputService.Instance.activeManager == popup.GetComponentInChildren<InputManager>() : popup == null;
-        }, 60);
-        Host.RunFrames(10);
-        return done;
-    }
+    /// <summary>Runs frames until no popup with the component is left.</summary>
+    public static bool Gone<T>() where T : Component { return Host.RunUntil(() => Object.FindObjectOfType<T>() == null, 60); }
 
     public static float Affection(Girls girl) { return GirlsDataContainer.Instance.GetGirl(girl).Affection; }
 }
@@ -105,9 +95,7 @@ public class VNTests
     [Fact]
     public void ANewGamesIntroPlaysByClicksAndKeysShowsItsNoticesAndGoesToTheTown()
     {
-        Play.NewGame();
-        LEDataContainerManager.Instance.SetUpGame(false);
-        Assert.Equal("vnScene/Intro", VNDataManager.Instance.SceneToLoad);
+        Menu.NewGame("Lance");
         LoveEsquireSayDialogue say = Play.Line();
         Assert.Equal("The rooster crows. Your first morning as a squire begins.", say.storyText.text);
         Assert.Equal(6, TimeDataContainer.Instance.CurrentDateTime.Hour);
@@ -119,16 +107,14 @@ public class VNTests
         Assert.NotNull(amyPanel.GetComponentInChildren<GirlHeartScript>());
 
         Host.Press(KeyCode.Backspace);
-        Assert.True(Play.Popup<BacklogUIScript>(true), "the backlog key did nothing");
         Assert.Equal(new[] { "The rooster crows. Your first morning as a squire begins.", "Amy: Good morning, Lance! Did you sleep well?" },
-            Object.FindObjectsOfType<BacklogPartScript>().Select(part => part.backlogText.text));
+            Menu.Screen<BacklogUIScript>(30).GetComponentsInChildren<BacklogPartScript>().Select(part => part.backlogText.text));
         Host.Press(KeyCode.Escape);
-        Assert.True(Play.Popup<BacklogUIScript>(false), "Esc left the backlog open");
+        Assert.True(Play.Gone<BacklogUIScript>(), "Esc left the backlog open");
         Play.Line();
         Play.Click("SayDialog(Clone)/Buttons/Backlog");
-        Assert.True(Play.Popup<BacklogUIScript>(true), "the backlog button did nothing");
-        Play.Click("VNBacklogCanvas(Clone)/Close");
-        Assert.True(Play.Popup<BacklogUIScript>(false), "the backlog's close button left it open");
+        Menu.Click(Menu.Screen<BacklogUIScript>(30), "Close");
+        Assert.True(Play.Gone<BacklogUIScript>(), "the backlog's close button left it open");
 
         Play.Line();
         Play.Click("SayDialog(Clone)/Buttons/Hide");
@@ -197,22 +183,30 @@ public class VNTests
         Play.Click(Play.Choices()[0]);
         Assert.Equal("Sit, then. The tea is on its way.", Play.Line().storyText.text);
         Play.Click("SayDialog(Clone)/Buttons/InstaSkip");
-        Assert.True(Play.Popup<ConfirmationCanvasScript>(true), "insta-skip did not ask");
+        Assert.Equal("Skip this scene?", Menu.Screen<ConfirmationCanvasScript>(30).transform.Find("Text").GetComponent<Text>().text);
         Host.Press(KeyCode.Return);
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "mainMenuScene", 600), "the scene did not end");
         Assert.Contains(BacklogManager.Instance.backlogData, line => line.StoryText == "I hope there are cakes!");
     }
 
     [Fact]
-    public void TheVNMenuReturnsToTheMainMenuOnceAsked()
+    public void TheVNMenuOpensTheLoadScreenAndReturnsToTheMainMenuOnceAsked()
     {
-        Play.NewGame();
-        LEDataContainerManager.Instance.SetUpGame(false);
+        Menu.NewGame("Lance");
         Play.Line();
 
-        Play.Click("TimeUI/Menu/MenuButton");
-        Play.Click("TimeUI/Choices/ReturnToMainMenu");
-        Assert.True(Play.Popup<ConfirmationCanvasScript>(true), "return to main menu did not ask");
+        InputManager choices = GameMenuUI.Instance.choicesInputMan;
+        Host.Press(KeyCode.Escape);
+        Assert.True(Host.RunUntil(() => InputService.Instance.activeManager == choices, 60), "Esc did not open the menu");
+        Host.Press(KeyCode.Escape);
+        Assert.True(Host.RunUntil(() => InputService.Instance.activeManager != choices, 60), "Esc did not close the menu");
+        Play.Click("UI/TimeUI/Menu");
+        Assert.True(Host.RunUntil(() => InputService.Instance.activeManager == choices, 60), "the menu button did not open the menu");
+        Play.Click("UI/TimeUI/Choices/Load");
+        Menu.Click(Menu.Screen<LoadGame>(), "Close");
+        Assert.True(Play.Gone<LoadGame>(), "the load screen stayed open");
+        Play.Click("UI/TimeUI/Choices/MainMenu");
+        Assert.Equal("Return to the main menu? Unsaved progress will be lost.", Menu.Screen<ConfirmationCanvasScript>(30).transform.Find("Text").GetComponent<Text>().text);
         Host.Press(KeyCode.Return);
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "mainMenuScene", 600), "the main menu did not come");
     }
