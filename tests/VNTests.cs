@@ -190,7 +190,7 @@ public class VNTests
     }
 
     [Fact]
-    public void TheVNMenuOpensTheLoadScreenAndReturnsToTheMainMenuOnceAsked()
+    public void TheVNMenuOpensOptionsAndLoadAndReturnsToTheMainMenuOnceAsked()
     {
         Menu.NewGame("Lance");
         Play.Line();
@@ -202,6 +202,9 @@ public class VNTests
         Assert.True(Host.RunUntil(() => InputService.Instance.activeManager != choices, 60), "Esc did not close the menu");
         Play.Click("UI/TimeUI/Menu");
         Assert.True(Host.RunUntil(() => InputService.Instance.activeManager == choices, 60), "the menu button did not open the menu");
+        Play.Click("UI/TimeUI/Choices/Options");
+        Menu.Click(Menu.Screen<OptionsController>(), "BottomButtons/Back");
+        Assert.True(Play.Gone<OptionsController>(), "the options stayed open");
         Play.Click("UI/TimeUI/Choices/Load");
         Menu.Click(Menu.Screen<LoadGame>(), "Close");
         Assert.True(Play.Gone<LoadGame>(), "the load screen stayed open");
