@@ -83,4 +83,25 @@ public class TownScreensTests
         Assert.Equal((0, 3, 9), When());
         Assert.Equal(SpecificLocations.NONE, NewTownPlacesController.Instance.CurrentSpecificLocation);
     }
+
+    [Fact]
+    public void StatsShowTheSquireAndTheGirlsAndTheJournalTheirHearts()
+    {
+        Town(3);
+        Click("Town/Places/FARM_HOUSE_ROOM/Stats");
+        Transform stats = Top<StatsUIScript>().transform;
+        Assert.Equal(new[] { "Squire", "12", "1", "0/30", "1000" }, new[] { "playerName", "charaHP", "charaStr", "strExp", "goldText" }
+            .Select(t => stats.Find("StatsPanel/" + t).GetComponent<Text>().text));
+        Click("StatsCanvas(Clone)/RelationshipTab");
+        Assert.True(stats.Find("RelationshipPanel").gameObject.activeSelf);
+        Assert.False(stats.Find("StatsPanel").gameObject.activeSelf);
+        Assert.Equal(5, stats.GetComponentsInChildren<GirlHeartScript>().Length);
+        Click("StatsCanvas(Clone)/Close");
+        Assert.True(Host.RunUntil(() => GameObject.Find("StatsCanvas(Clone)") == null, 100), "the stats stayed");
+
+        Click("Town/Places/FARM_HOUSE_ROOM/Journal");
+        Assert.Equal(5, Top<JournalUIScript>().GetComponentsInChildren<GirlHeartScript>().Length);
+        Click("JournalCanvas(Clone)/Close");
+        Assert.True(Host.RunUntil(() => GameObject.Find("JournalCanvas(Clone)") == null, 100), "the journal stayed");
+    }
 }
