@@ -217,8 +217,7 @@ public class VNTests
     [Fact]
     public void TheOtherChoiceTakesTheElseBranchAndPaysGold()
     {
-        Play.NewGame();
-        LEDataContainerManager.Instance.SetUpGame(false);
+        Menu.NewGame("Lance");
         float gold = PlayerDataContainer.Instance.Gold;
 
         List<string> lines = Play.Scene(out string next, 1);
