@@ -19,6 +19,14 @@ public class CampaignButtonPhase : TutorialPhase
         actionIndex = index;
     }
 
+    public override void InitPhase()
+    {
+        base.InitPhase();
+        CampaignController.Instance.CampaignUIController.MaskHandler.ShowMask(targetButton.gameObject, maskScale);
+        CampaignController.Instance.CampaignUIController.MaskHandler.OnMaskCircleClick += MaskHandler_OnMaskCircleClick;
+        CampaignController.Instance.OnAnyButtonPressedEvent.AddListener(ButtonPressedHandler);
+    }
+
     private void MaskHandler_OnMaskCircleClick()
     {
         CampaignController.Instance.CampaignUIController.MaskHandler.OnMaskCircleClick -= MaskHandler_OnMaskCircleClick;

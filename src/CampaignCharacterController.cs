@@ -273,7 +273,7 @@ public class CampaignCharacterController : MonoBehaviour {
                     else if (criticalhit) {
                         // Invoke event when CRITICAL HIT
                         if (CriticalHitEvent != null) {
-                            CriticalHitEvent();
+                            CriticalHitEvent(this);
                         }
                     }
                 }

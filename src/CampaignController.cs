@@ -1033,9 +1033,9 @@ public class CampaignController : MonoBehaviour
 
                     OnTurnEndEvent?.Invoke();
                 }
-            }
 
-            OnActionsQueueClearedEvent?.Invoke();
+                OnActionsQueueClearedEvent?.Invoke();
+            }
         }
     }
 

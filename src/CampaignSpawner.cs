@@ -30,7 +30,7 @@ public class CampaignSpawner : MonoBehaviour
         List<CampaignCharacterController> enemies = new List<CampaignCharacterController>();
         for (int i = 0; i < fieldPositions.Count; i++)
         {
-            LoadingMobTask loadTask = SpawnAtSlot(fieldPositions[i], BattleSide.ENEMY, i, enemyWave.units[i]);
+            LoadingMobTask loadTask = i < enemyWave.units.Count ? SpawnAtSlot(fieldPositions[i], BattleSide.ENEMY, i, enemyWave.units[i]) : null;
             CampaignCharacterController newEnemy = null;
             if (loadTask != null)
             {

@@ -168,6 +168,7 @@ public class EndScene : Fungus.Command
 
         for(int i = 0; i < rewardItems.Count; i++)
         {
+            DataContainerBase<InventoryDataContainer>.Instance.AddItem(rewardItems[i]);
             string itemRecievedText = string.Format(
                LocalizationService.Instance.GetLocalizedText("obtainedText"),
                     itemDataContainer.GetItemWithID(rewardItems[i].ItemID).name);

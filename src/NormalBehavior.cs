@@ -15,6 +15,9 @@ public class NormalBehavior : IMobBehavior
 		if(character.actions.Count <= 0)
 			return null;
 
+		if (character.CharacterData.CharacterActiveStatusEffects.FindStatusEffectObject(StatusEffect.Cheered) != null)
+			return character.actions.Find(a => a is AttackAction);
+
 		CampaignAction actionToReturn = null;
 		List<CampaignAction> c = new List<CampaignAction> ();
 

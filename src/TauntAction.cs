@@ -112,8 +112,8 @@ public class TauntAction : CampaignAction
         foreach (CampaignCharacterController t in targets)
         {
             Effect e = new Effect();
-            e.effectType = (int)EffectType.StatBuff;
-            e.stat = (int)StatusEffect.BravadoBuff;
+            e.effectType = (int)EffectType.Status;
+            e.stat = (int)StatusEffect.Protected;
             e.sourceID = m_Source.EntityID;
             e.value1 = 1;
 
@@ -121,8 +121,8 @@ public class TauntAction : CampaignAction
             {
                 e.value2 = 1;
                 Effect s = new Effect();
-                s.effectType = (int)EffectType.StatBuff;
-                s.stat = (int)StatusEffect.SpiritLink;
+                s.effectType = (int)EffectType.Status;
+                s.stat = (int)StatusEffect.Bravado;
                 s.sourceID = m_Source.EntityID;
                 m_Source.ApplyStatusEffect(s);
             }

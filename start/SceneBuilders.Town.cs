@@ -153,7 +153,7 @@ public static partial class SceneBuilders
         dialogue.m_NextMask = Child(say, "NextMask").AddComponent<Image>();
         dialogue.m_ChoicesPanel = Child(say, "Choices");
         dialogue.m_ChoicesPanel.SetActive(false);
-        dialogue.m_ChoicesContainer = dialogue.m_ChoicesPanel.transform;
+        dialogue.m_ChoicesContainer = Child(say, "ChoicesContainer").transform;
         dialogue.m_ChoiceButton = TextButton(dialogue.m_ChoicesPanel, "Choice");
         dialogue.m_ChoiceButton.gameObject.SetActive(false);
         dialogue.nullPrefab = Host.Prefab("NullCharacter").AddComponent<Character>();

@@ -23,6 +23,7 @@ public static partial class SceneBuilders
     {
         Popups();
         TownPopups();
+        CampaignPrefabs();
         Host.RegisterScene("mainMenuScene", MainMenu);
         Host.RegisterScene("campaignScene2", CampaignBattle);
         Host.RegisterScene("campaignMapTestScene", CampaignMapTest);

@@ -16,12 +16,12 @@ public class ExtrasTests
     {
         Boot.MainMenu();
         CampaignMapDataParser parser = GameLoader.Instance.CampaignMapDataParser;
-        Mob king = parser.GetMob(5);
+        Mob king = parser.GetMob(17);
         Assert.Equal("Slime King", king.name);
         Assert.Equal("SFX_Slime_Attack", king.voiceData.voiceKeys[0].fileNames[0]);
         CampaignStage stage = parser.LoadCampaignStage(0);
         Assert.False(stage.waves[0].HasBoss());
-        Assert.True(stage.waves[1].HasBoss());
+        Assert.True(stage.waves[3].HasBoss());
         Assert.Equal("Met_Amy", parser.LoadCampaignNodeDialogue(0).GetDialogueSet("boss_encounter").dialogues[1].condition);
         Assert.True(parser.LoadCampaignSpecialDialogues().HasDialogueSet("first_barrier"));
 

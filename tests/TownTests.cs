@@ -54,7 +54,7 @@ public class TownTests
     }
 
     /// <summary>Runs frames until the fades are over and the keys work again, as a player waits.</summary>
-    private static void Settle()
+    internal static void Settle()
     {
         Host.RunFrames(3);
         Assert.True(Host.RunUntil(() => !TransitionHandler.Instance.Transitioning && !TransitionHandler.Instance.HasInputBlock(), 600), "the screen stayed in a fade");
@@ -62,7 +62,7 @@ public class TownTests
     }
 
     /// <summary>Clicks the button at that path of the scene (or of the topmost popup) and waits for its fades.</summary>
-    private static void Click(string path)
+    internal static void Click(string path)
     {
         GameObject go = GameObject.Find(path);
         Assert.True(go != null, path + " is not on screen");
