@@ -22,6 +22,7 @@ public static partial class SceneBuilders
     public static void Register()
     {
         Popups();
+        MenuPopups();
         TownPopups();
         CampaignPrefabs();
         Host.RegisterScene("mainMenuScene", MainMenu);
