@@ -22,6 +22,7 @@ public static partial class SceneBuilders
     public static void Register()
     {
         Popups();
+        VNPopups();
         MenuPopups();
         TownPopups();
         CampaignPrefabs();
