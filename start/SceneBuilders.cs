@@ -25,6 +25,7 @@ public static partial class SceneBuilders
         VNPopups();
         MenuPopups();
         TownPopups();
+        CampaignPrefabs();
         Host.RegisterScene("mainMenuScene", MainMenu);
         Host.RegisterScene("campaignScene2", CampaignBattle);
         Host.RegisterScene("campaignMapTestScene", CampaignMapTest);
