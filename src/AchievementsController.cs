@@ -88,8 +88,8 @@ public class AchievementsController : MonoBehaviour
             Sprite spr = AssetService.Instance.GetRegularAsset<Sprite>("spritesnv",
                 imgString);
             m_AchievementImage.sprite = spr;
-            m_AcievementName.text = LocalizationService.Instance.GetXMLLocalizedText("ACHIEVEMENT_" + index);
-            m_DescriptionText.text = LocalizationService.Instance.GetXMLLocalizedText("ACHIEVEMENT_DESC_" + index);
+            m_AcievementName.text = LocalizationService.Instance.GetXMLLocalizedText("ACHIEVEMENT_" + achievement.id);
+            m_DescriptionText.text = LocalizationService.Instance.GetXMLLocalizedText("ACHIEVEMENT_DESC_" + achievement.id);
         }
         else
         {

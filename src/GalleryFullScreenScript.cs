@@ -75,9 +75,10 @@ public class GalleryFullScreenScript : MonoBehaviour
                 if (assetObject == null)
                 {
                     string[] splitNames = ObriTro.ObriTroUtilities.SplitNumbers(paramStrings[0]);
+                    string[] folders = splitNames[0].Split(new[] { '/' }, System.StringSplitOptions.None);
 
                     assetObject = BELRENEXSingletonBase<AssetService>.Instance.GetRegularAsset<Sprite>(
-                        "cg", splitNames[0].Split(new[] { '/' }, System.StringSplitOptions.None)[1] + paramStrings[1]);
+                        "cg", folders[folders.Length - 1] + (paramStrings.Length > 1 ? paramStrings[1] : ""));
                 }
 
                 if (assetObject != null)

@@ -10,9 +10,10 @@ public static partial class SceneBuilders
     /// starts it) and the gold pot template; CampaignUIController with the stat cards, the skill button template and its
     /// panel, the limit-break panel and button, the HP bar and info particle templates, the wave and warning transitions
     /// (their animators end them), the fade mask, the tutorial's highlight mask (its circle a button that presses what it
-    /// highlights) and the skill buttons' render texts.</summary>
+    /// highlights) and the skill buttons' render texts; the scene's debug values.</summary>
     private static void CampaignBattle()
     {
+        DebugObject<CampaignDebugController>();
         GameObject cameraObject = Inactive("Main Camera");
         cameraObject.tag = "MainCamera";
         Camera camera = cameraObject.AddComponent<Camera>();

@@ -12,6 +12,8 @@ public static partial class SceneBuilders
         Host.RegisterPrefab("Popup/LoadGameCanvas", LoadGameCanvas);
         Host.RegisterPrefab("Popup/OptionsCanvas", OptionsCanvas);
         Host.RegisterPrefab("Popup/LoadingMessageCanvas", LoadingMessageCanvas);
+        Host.RegisterPrefab("Popup/DebugInfo", DebugInfo);
+        ExtrasPopups();
     }
 
     /// <summary>The new game's name field, the Easy/Normal toggles (Easy on, in one group) and OK/Cancel, wired as the
@@ -221,6 +223,37 @@ public static partial class SceneBuilders
         GameObject button = Child(prefab, "OK");
         Child(button, "Text").AddComponent<Text>();
         Set(message, "buttonComponent1", button.AddComponent<Button>());
+        return prefab;
+    }
+
+    /// <summary>The debug panel (kept across scenes): the scene's debug values, Copy and Minimize, the minimized
+    /// view's Maximize, the debug build's rows (add a variable, load a VN scene, the campaign test map, the voice
+    /// volume) and the mod upload.</summary>
+    private static GameObject DebugInfo()
+    {
+        GameObject prefab = Host.Prefab("DebugInfo");
+        prefab.AddComponent<Canvas>();
+        var debug = prefab.AddComponent<DebugInfoController>();
+        debug.DebugPanel = Child(prefab, "DebugPanel");
+        Set(debug, "debugText", Child(debug.DebugPanel, "Text").AddComponent<Text>());
+        foreach (string note in new[] { "copiedText", "addedText", "volumeModText" })
+            Set(debug, note, Child(debug.DebugPanel, note).AddComponent<Text>());
+        AddPersistentListener(Child(debug.DebugPanel, "Copy").AddComponent<Button>().onClick, debug.CopyToClipboard);
+        AddPersistentListener(Child(debug.DebugPanel, "Minimize").AddComponent<Button>().onClick, debug.MinimizePanel);
+        debug.MaximizeButtonPanel = Child(prefab, "Maximized");
+        AddPersistentListener(debug.MaximizeButtonPanel.AddComponent<Button>().onClick, debug.MaximizePanel);
+        debug.AddVariableObject = Child(debug.DebugPanel, "AddVariable");
+        debug.variableToAdd = debug.AddVariableObject.AddComponent<InputField>();
+        AddPersistentListener(Child(debug.AddVariableObject, "Add").AddComponent<Button>().onClick, debug.AddVariableClick);
+        debug.LoadSceneObject = Child(debug.DebugPanel, "LoadScene");
+        debug.sceneToLoad = debug.LoadSceneObject.AddComponent<InputField>();
+        AddPersistentListener(Child(debug.LoadSceneObject, "Load").AddComponent<Button>().onClick, debug.LoadSceneClick);
+        debug.LoadCampaignObject = Child(debug.DebugPanel, "LoadCampaign");
+        AddPersistentListener(debug.LoadCampaignObject.AddComponent<Button>().onClick, debug.LoadCampaginClick);
+        debug.ModifyVolumeObject = Child(debug.DebugPanel, "ModifyVolume");
+        debug.volumeText = debug.ModifyVolumeObject.AddComponent<InputField>();
+        debug.SteamUploadButton = Child(debug.DebugPanel, "Upload");
+        AddPersistentListener(debug.SteamUploadButton.AddComponent<Button>().onClick, debug.UploadMod);
         return prefab;
     }
 

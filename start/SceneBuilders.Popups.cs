@@ -5,15 +5,14 @@ using UnityEngine.UI;
 public static partial class SceneBuilders
 {
     /// <summary>The popups that the running jobs open (PopupService loads them from Resources by path): the main
-    /// menu's splash screen and the opening video it plays, the loading screen of an asynchronous scene load and the
-    /// debug panel that the main menu keeps hidden (blank placeholders), the achievement notice and the new day's time
-    /// transition, and the confirmation that most screens ask with.</summary>
+    /// menu's splash screen and the opening video it plays, the loading screen of an asynchronous scene load (a blank
+    /// placeholder), the achievement notice and the new day's time transition, and the confirmation that most screens
+    /// ask with.</summary>
     private static void Popups()
     {
         Host.RegisterPrefab("Popup/SplashScreenCanvas", SplashScreen);
         Host.RegisterPrefab("Popup/VideoCanvas", Video);
         Host.RegisterPrefab("Popup/LoadingScreenCanvas", () => Host.Prefab("LoadingScreenCanvas"));
-        Host.RegisterPrefab("Popup/DebugInfo", () => Host.Prefab("DebugInfo"));
         Host.RegisterPrefab("Popup/NotifPanel", NotifPanel);
         Host.RegisterPrefab("Popup/TimeTransitionCanvas", TimeTransition);
         Host.RegisterPrefab("Popup/ConfirmationCanvas", Confirmation);

@@ -15,6 +15,7 @@ public static partial class SceneBuilders
     private static void Town()
     {
         if (HelperService.Instance == null) Helper();
+        DebugObject<TownDebugController>();
         GameObject town = Inactive("Town");
         foreach (TownLocations location in Enum.GetValues(typeof(TownLocations)))
         {

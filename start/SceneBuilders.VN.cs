@@ -17,6 +17,7 @@ public static partial class SceneBuilders
     {
         Services();
         if (LEDataContainerManager.Instance == null) DataContainers();
+        DebugObject<VNDebugController>();
 
         GameObject camera = Inactive("Main Camera");
         camera.tag = "MainCamera";

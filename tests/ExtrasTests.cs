@@ -4,11 +4,9 @@ using System.Linq;
 using System.Reflection;
 using ObriTro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 21, 23, 24 and 25: campaign data, gallery data, scene replay, achievements.</summary>
+/// <summary>Jobs 21, 23 and 25: campaign data, gallery data, achievements.</summary>
 public class ExtrasTests
 {
     [Fact]
@@ -86,34 +84,6 @@ public class ExtrasTests
         Assert.True(data.isGalleryUnlocked("Market"));
         Assert.Equal(50, ProgressTracker.GetGalleryUnlockedProgressByBatch(0));
         Assert.Equal(33, ProgressTracker.GetGalleryUnlockedProgress());
-    }
-
-    [Fact]
-    public void AChapterSceneReplaysInTheVNSceneAfterAFade()
-    {
-        Boot.MainMenu();
-        SceneDataHolder talk = SceneDataContainer.Instance.GetScenesFor(Girls.FARMER)[0];
-        Assert.Equal("Amy/AmyTalkFarm", talk.scenePath);
-        Assert.Equal(new[] { "AmyTalkFarm_Yes" }, talk.conditionRequirements);
-        Assert.Equal("Intro_Farm", SceneDataContainer.Instance.GetScenesFor(Girls.NOTGIRL)[0].blockName);
-
-        var cell = new GameObject("SceneCell");
-        cell.SetActive(false);
-        var script = cell.AddComponent<SceneCellScript>();
-        cell.AddComponent<Button>();
-        SceneBuilders.Set(script, "sceneName", SceneBuilders.Child(cell, "Name").AddComponent<Text>());
-        SceneBuilders.Set(script, "lockIcon", SceneBuilders.Child(cell, "Lock").AddComponent<Image>());
-        cell.SetActive(true);
-        script.Init(talk.blockName, !talk.IsUnlocked, talk);
-        Assert.Equal(LocalizationService.Instance.GetXMLLocalizedText("scenelist_AmyTalkFarm_Yes"), cell.GetComponentInChildren<Text>().text);
-        script.Click();
-
-        Assert.Equal("Amy/AmyTalkFarm", VNDataManager.Instance.SceneToLoad);
-        Assert.Equal(talk.conditionRequirements, VNDataManager.Instance.blockPath);
-        Assert.Equal(6, TimeDataContainer.Instance.CurrentDateTime.Hour);
-        Host.Frame();
-        Assert.Equal("mainMenuScene", SceneManager.GetActiveScene().name);
-        Assert.True(TransitionHandler.Instance.Transitioning);
     }
 
     [Fact]

@@ -20,7 +20,8 @@ public static class Menu
     public static ActionSelectionScript Ready()
     {
         var menu = Object.FindObjectOfType<ActionSelectionScript>();
-        Assert.True(Host.RunUntil(() => !menu.isFading && InputService.Instance.isKBNavActive && !TransitionHandler.Instance.Transitioning, 300), "the menu's keys stayed blocked");
+        Assert.True(Host.RunUntil(() => !menu.isFading && InputService.Instance.isKBNavActive && !TransitionHandler.Instance.Transitioning
+            && InputService.Instance.activeManager == menu.GetComponent<InputManager>(), 300), "the menu's keys stayed blocked");
         return menu;
     }
 
@@ -61,6 +62,17 @@ public static class Menu
         return question;
     }
 
+    /// <summary>What the game logs (what the user sees) while the action runs.</summary>
+    public static string Log(System.Action action)
+    {
+        var log = new StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try { action(); }
+        finally { System.Console.SetOut(console); }
+        return log.ToString();
+    }
+
     /// <summary>The options list's setting of the given pref key.</summary>
     public static T Setting<T>(OptionsController options, string prefKey) where T : SettingBase
     {
@@ -69,9 +81,9 @@ public static class Menu
     }
 
     /// <summary>Main menu → New Game → the name → Normal → OK → Yes → slot 1: the intro's scene loads.</summary>
-    public static string NewGame(string name = "Robin")
+    public static string NewGame(string name = "Robin", string dir = null)
     {
-        ActionSelectionScript menu = Up();
+        ActionSelectionScript menu = Up(dir);
         Click(menu, "NewGame");
         var edit = Screen<EditCharacterName>();
         edit.transform.Find("InputField").GetComponent<InputField>().text = name;
@@ -233,5 +245,136 @@ public class MenuTests
         Menu.Click(loading, "OK");
         Assert.True(Host.RunUntil(() => Object.FindObjectOfType<LoadingMessageCanvasScript>() == null, 50), "OK did not close the message");
         Assert.Equal("first", File.ReadAllText(Path.Combine(persistent, "Mods", "VNScenes", "amy", "AmyTalkFarm.txt")));
+    }
+
+    [Fact]
+    public void TheGalleryShowsAnUnlockedImageFullscreenAndGoesBack()
+    {
+        ActionSelectionScript menu = Menu.Up();
+        GameUtility.GetGameData().setGalleryUnlocked("FarmHouseRoom");
+        Menu.Click(menu, "Gallery");
+        var gallery = Menu.Screen<GalleryController>();
+        Menu.Click(gallery, "Categories/Category1");
+        Assert.Equal("Amy - 0%", gallery.GetComponentsInChildren<GalleryButton>().Single().transform.Find("Text").GetComponent<Text>().text);
+        Menu.Click(gallery, "Categories/Category0");
+        GalleryImage[] images = gallery.GetComponentsInChildren<GalleryImage>();
+        Assert.Equal(new[] { false, true }, images.Select(i => i.transform.Find("Padlock").gameObject.activeSelf));
+
+        Menu.Click(images[0].gameObject);
+        Assert.NotNull(Object.FindObjectOfType<GalleryFullScreenScript>());
+        Assert.True(Host.RunUntil(() => InputService.Instance.isKBNavActive, 100), "the fullscreen kept the keys");
+        Host.Press(KeyCode.Escape);
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<GalleryFullScreenScript>() == null && InputService.Instance.isKBNavActive, 100), "Esc did not close the fullscreen");
+        Menu.Click(gallery, "Back");
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<GalleryController>() == null && !menu.isFading, 100), "Back did not close the gallery");
+        Assert.Same(menu.GetComponent<InputManager>(), InputService.Instance.activeManager);
+    }
+
+    [Fact]
+    public void ExtrasListTheAchievementsUnderTheirOwnNamesAndReplayAGirlsSceneBackToExtras()
+    {
+        ActionSelectionScript menu = Menu.Up();
+        GameUtility.GetGameData().SetAchievementUnlocked("73");
+        Menu.Click(menu, "Extras");
+        var extras = Menu.Screen<ExtrasController>();
+        AchievementCellScript[] cells = extras.GetComponentsInChildren<AchievementCellScript>();
+        Assert.Equal(4, cells.Length);
+        Assert.Equal("???", extras.transform.Find("Achievements/Name").GetComponent<Text>().text);
+        Menu.Click(cells[1].gameObject);
+        Assert.Equal("Collector", extras.transform.Find("Achievements/Name").GetComponent<Text>().text);
+        Assert.Equal("Unlock the first set of achievements.", extras.transform.Find("Achievements/Description").GetComponent<Text>().text);
+
+        Menu.Click(extras, "Tabs/scenesButton");
+        Menu.Click(extras, "Scenes/NOTGIRL");
+        Assert.Equal(new[] { "A morning on the farm" }, extras.GetComponentsInChildren<SceneCellScript>().Select(c => c.GetComponentInChildren<Text>().text));
+        Menu.Click(extras, "Scenes/FARMER");
+        SceneCellScript[] scenes = extras.GetComponentsInChildren<SceneCellScript>();
+        Assert.Equal("Restless cows", scenes[0].GetComponentInChildren<Text>().text);
+        Menu.Click(scenes[0].gameObject);
+        Assert.True(Host.RunUntil(() => VNManager.Instance != null, 300), "the scene did not replay");
+        Assert.Equal("Amy/AmyTalkFarm", VNDataManager.Instance.SceneToLoad);
+        Play.Scene(out string next, 0);
+        Assert.Equal("mainMenuScene", next);
+        Menu.Screen<ExtrasController>(300);
+        Assert.NotNull(Object.FindObjectOfType<ActionSelectionScript>());
+    }
+
+    [Fact]
+    public void CreditsRunToTheirEndOrStopOnEscTheProloguePlaysAndTheMusicRoomOffersTheSoundtrack()
+    {
+        ActionSelectionScript menu = Menu.Up();
+        Menu.Click(menu, "Extras");
+        var extras = Menu.Screen<ExtrasController>();
+        Menu.Click(extras, "Tabs/Credits");
+        var credits = Menu.Screen<CreditsPoolData>();
+        Assert.True(Host.RunUntil(() => credits.mainParent.GetComponentsInChildren<Text>().Any(t => t.text == "The Writer"), 200), "the credits did not roll");
+        Assert.True(Host.RunUntil(() => credits == null, 600), "the credits did not end");
+        Menu.Click(extras, "Tabs/Credits");
+        credits = Menu.Screen<CreditsPoolData>();
+        Host.Press(KeyCode.Escape);
+        Assert.True(Host.RunUntil(() => credits == null, 100), "Esc did not end the credits");
+
+        Menu.Screen<ExtrasController>();
+        Menu.Click(extras, "Tabs/Prologue");
+        Assert.NotNull(Object.FindObjectOfType<BELRENEXVideoPlayer>());
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<BELRENEXVideoPlayer>() == null, 100), "the prologue did not end");
+
+        Menu.Click(extras, "Tabs/musicRoomButton");
+        string log = Menu.Log(() => Assert.Equal("The soundtrack is not installed. Buy it now?", Menu.Answer(true)));
+        Assert.Contains("OpenURL: https://store.steampowered.com/app/0/", log);
+    }
+
+    [Fact]
+    public void TheDebugPanelShowsTheScenesValuesAndMinimizes()
+    {
+        string dir = Boot.Fresh();
+        PlayerPrefs.SetInt(GameData.PLAYER_PREFS_VERSION + "DebugInfo", 1);
+        PlayerPrefs.Save();
+        Menu.NewGame(dir: dir);
+        Assert.True(Host.RunUntil(() => VNManager.Instance != null, 300));
+        var debug = Object.FindObjectOfType<DebugInfoController>();
+        Assert.True(Host.RunUntil(() => debug.transform.Find("DebugPanel/Text").GetComponent<Text>().text.Contains("Current VN Scene: vnScene/Intro"), 50), "the panel does not show the VN's values");
+        Assert.Contains("GameScene: vnScene", debug.transform.Find("DebugPanel/Text").GetComponent<Text>().text);
+
+        Menu.Click(debug, "DebugPanel/Copy");
+        Assert.Contains("Name: Robin", GUIUtility.systemCopyBuffer);
+        Menu.Click(debug, "DebugPanel/Minimize");
+        Assert.False(debug.DebugPanel.activeSelf);
+        Menu.Click(debug, "Maximized");
+        Assert.True(debug.DebugPanel.activeSelf);
+    }
+
+    [Fact]
+    public void TheEndDemoLinksOffersNewGamePlusInASlotOrGoesBackToTheMenu()
+    {
+        Menu.NewGame();
+        var end = EndDemo();
+        Assert.Contains("OpenURL: https://survey.example/demo-feedback", Menu.Log(() => Menu.Click(end, "SurveyLink")));
+        Menu.Click(end, "OnBackFromTYScreen");
+        Assert.Equal("Start a New Game+ that keeps your progress?", Menu.Answer(true));
+        Assert.Equal("Select a slot for your New Game+ save.", Menu.Answer(true));
+        var slots = Menu.Screen<LoadGame>();
+        Assert.Equal("Select a slot", slots.transform.Find("Title").GetComponent<Text>().text);
+        Menu.Click(Page(slots, 1).SlotObjects[1].gameObject);
+        Assert.True(Host.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "gameSceneV2", 300), "New Game+ did not start");
+        Assert.Equal("1", GameUtility.GetGameData().GetGlobalVariable("Has_Clear_Data"));
+        Assert.Equal("Robin", GameUtility.GetGameData().GetSaveData(2)["mcName"]);
+
+        end = EndDemo();
+        Menu.Click(end, "OnBack");
+        Assert.Equal("Return to the main menu?", Menu.Answer(true));
+        Assert.True(Host.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "mainMenuScene", 300), "Back did not go to the menu");
+        ActionSelectionScript menu = Menu.Ready();
+        Assert.True(menu.waifuAnimations.gameObject.activeSelf);
+    }
+
+    /// <summary>The end of the demo, as the VN's loadEndDemoScene command loads it, with its keys live.</summary>
+    private static EndDemoScript EndDemo()
+    {
+        SceneService.Instance.LoadScene("endDemoScene", null, null, true, true);
+        EndDemoScript end = null;
+        Assert.True(Host.RunUntil(() => (end = Object.FindObjectOfType<EndDemoScript>()) != null && InputService.Instance.isKBNavActive
+            && !TransitionHandler.Instance.Transitioning, 300), "the end of the demo did not come up");
+        return end;
     }
 }

@@ -24,22 +24,29 @@ public class StartTests
     }
 
     [Fact]
-    public void EscapeAsksToQuitEscapeAgainStaysAndEnterQuits()
+    public void ArrowsAndEnterPressTheMenuButtonsAndExitAsksBeforeQuitting()
     {
-        Boot.MainMenu();
-        Assert.True(Host.RunUntil(() => InputService.Instance.isKBNavActive, 200), "the keys stayed blocked");
-
-        Host.Press(KeyCode.Escape);
-        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<ConfirmationCanvasScript>() != null, 50), "Esc asked nothing");
-        Assert.Equal("Do you really want to quit the game?", Object.FindObjectOfType<ConfirmationCanvasScript>().GetComponentInChildren<UnityEngine.UI.Text>().text);
-        Host.RunFrames(2);
-        Host.Press(KeyCode.Escape);
-        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<ConfirmationCanvasScript>() == null, 50), "Esc did not say no");
+        ActionSelectionScript menu = Menu.Up();
+        Menu.Click(menu, "Exit");
+        Assert.Equal("Do you really want to quit the game?", Menu.Answer(false));
         Assert.False(Host.QuitRequested);
 
-        Host.Press(KeyCode.Escape);
-        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<ConfirmationCanvasScript>() != null, 50));
+        Menu.Ready();
+        Host.Press(KeyCode.UpArrow);
         Host.RunFrames(2);
+        Assert.Same(menu.transform.Find("NewGame").gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+        for (int i = 0; i < 5; i++)
+        {
+            Host.Press(KeyCode.DownArrow);
+            Host.RunFrames(2);
+        }
+        Assert.Same(menu.exitButton, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+        Host.Press(KeyCode.Return);
+        Menu.Screen<ConfirmationCanvasScript>();
+        Host.Press(KeyCode.Escape);
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<ConfirmationCanvasScript>() == null, 50), "Esc did not say no");
+        Host.Press(KeyCode.Escape);
+        Menu.Screen<ConfirmationCanvasScript>();
         Host.Press(KeyCode.Return);
         Assert.True(Host.RunUntil(() => Host.QuitRequested, 50), "Enter did not say yes");
     }

@@ -2,7 +2,7 @@
 // <dataPath>/Resources/<path>.<ext> (or a prefab the host built, Host.RegisterPrefab), an AssetBundle is a folder
 // whose files are its assets. A text file
 // gives a TextAsset; an image gives a blank Sprite/Texture2D and a sound a silent AudioClip (nothing is
-// decoded); an asset that has no file is null, as in Unity.
+// decoded; a WAV file's header gives the clip's length); an asset that has no file is null, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -304,7 +304,7 @@ namespace UnityEngine
             }
             else if (sounds.Contains(ext))
             {
-                if (type.IsAssignableFrom(typeof(AudioClip))) asset = new AudioClip();
+                if (type.IsAssignableFrom(typeof(AudioClip))) asset = new AudioClip { length = ext == ".wav" ? WavLength(File.ReadAllBytes(file)) : 0f };
             }
             else if (ext != ".meta" && type.IsAssignableFrom(typeof(TextAsset)))
             {
@@ -312,6 +312,12 @@ namespace UnityEngine
             }
             if (asset != null) asset.name = name;
             return asset;
+        }
+
+        /// <summary>A canonical WAV file's length in seconds: its data size over its byte rate.</summary>
+        private static float WavLength(byte[] wav)
+        {
+            return wav.Length < 44 ? 0f : BitConverter.ToInt32(wav, 40) / (float)BitConverter.ToInt32(wav, 28);
         }
 
         internal static void CallMessage(object target, string message)
