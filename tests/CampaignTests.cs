@@ -22,15 +22,27 @@ public class CampaignTests
         public int Looted;
     }
 
-    /// <summary>A new game (the intro played) in the town, then over the map to the outskirts, whose campaign
-    /// button opens the map: Hugh greets, Let's go, the first node, Yes; the battle's scene comes up.</summary>
-    private static void NewGameToTheCampaign()
+    /// <summary>A new game (the intro played) in the town, then to the campaign's next node; past the tutorial
+    /// battle, the game is as that battle leaves it (its stage cleared, the campaign open again).</summary>
+    private static void NewGameToTheCampaign(bool pastTheTutorial = false)
     {
         UnityEngine.Random.InitState(7);
         Play.NewGame();
+        if (pastTheTutorial)
+        {
+            foreach (string variable in new[] { "campafter", "campOpen" }) VNDataManager.Instance.SetData(variable, 1);
+            GameUtility.GetGamePlayer().CampaignClearedStages = 0;
+        }
         LEDataContainerManager.Instance.SetUpGame(false);
         Play.Scene(out string next, 0);
         Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 300), "the town did not open");
+        ToTheCampaign();
+    }
+
+    /// <summary>From the squire's room over the map to the outskirts, whose campaign button opens the map: Hugh
+    /// greets, Let's go, the node of the next stage, Yes; the battle's scene comes up.</summary>
+    private static void ToTheCampaign()
+    {
         TownTests.Settle();
         TownTests.Click("Town/Places/FARM_HOUSE_ROOM/Back");
         TownTests.Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
@@ -81,7 +93,11 @@ public class CampaignTests
             else if (battle.CampaignState == CampaignStates.SELECTING_ACTION && !ui.transform.Find("TransitionBlock").gameObject.activeSelf)
             {
                 if (ui.MaskHandler.Mask) Press(ui.MaskHandler.maskObject);
-                else Press(ui.SkillButtons.First(b => b.nameText.text == (turn < plan.Length ? plan[turn++] : "Attack")));
+                else
+                {
+                    string skill = turn < plan.Length ? plan[turn++] : "Attack";
+                    Press(ui.SkillButtons.First(b => b.nameText.text == skill));
+                }
             }
         }
         return seen;
@@ -113,6 +129,28 @@ public class CampaignTests
         Assert.Equal(0, GameUtility.GetGamePlayer().CampaignClearedStages);
         Assert.True(VNDataManager.Instance.GetBool("campafter"));
         Assert.Equal(gold + 10, PlayerDataContainer.Instance.Gold);
+        Assert.Equal(1, InventoryDataContainer.Instance.GetItem(3).Quantity);
+    }
+
+    [Fact]
+    public void StageOneIsWonWithEachSkillAndItsRewardsReachTheTownAndTheBag()
+    {
+        NewGameToTheCampaign(true);
+        float gold = PlayerDataContainer.Instance.Gold;
+        Seen seen = Fight("Attack", "Taunt", "Cheer", "Loot");
+        foreach (string skill in new[] { "Attack", "Taunt", "Cheer", "Loot" }) Assert.Contains("Squire: " + skill, seen.Actions);
+        Assert.True(seen.Warned);
+        Assert.Contains(StatusEffect.Protected, seen.KnightStatuses);
+        Assert.True(seen.Looted > 0);
+
+        List<string> lines = Play.Scene(out string next);
+        Assert.Contains("Stage 1 cleared!", lines);
+        Assert.Contains("Obtained Healing Herb!", lines);
+        Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 300), "the town did not open");
+        Assert.Equal((16, 0), (TimeDataContainer.Instance.CurrentDateTime.Hour, TimeDataContainer.Instance.CurrentDateTime.Mins));
+        Assert.Equal(1, GameUtility.GetGamePlayer().CampaignClearedStages);
+        Assert.Contains(lines, l => l.StartsWith("Mission reward: 200 gold"));
+        Assert.Contains("Received " + (PlayerDataContainer.Instance.Gold - gold) + " gold!", lines);
         Assert.Equal(1, InventoryDataContainer.Instance.GetItem(3).Quantity);
     }
 }
