@@ -587,6 +587,7 @@ public class TwentySecondPhase : HelperPhase {
 	public void OnRestSave() {
 		EndPhase();
 		TutorialManager.Instance.RunTutorialPhase(TUTORIAL_PHASES.ZERO);
+		GameMenuUI.Instance.skipTimePanel.SetActive(true);
 	}
 }
 #endregion

@@ -217,8 +217,8 @@ public static partial class SceneBuilders
         Set(fertility, "inputManager", prefab.AddComponent<InputManager>());
         fertility.CharaRoot = Child(prefab, "Character").transform;
         fertility.ChoicesPanel = Child(prefab, "Choices");
-        fertility.YesTxt = PopupButton(fertility.ChoicesPanel, "Yes", fertility.PlayFertilityDayScene).GetComponentInChildren<Text>();
-        fertility.NoTxt = PopupButton(fertility.ChoicesPanel, "No", fertility.Close).GetComponentInChildren<Text>();
+        fertility.YesTxt = PopupButton(fertility.ChoicesPanel, "Yes", fertility.PlayFertilityDayScene).transform.Find("Text").GetComponent<Text>();
+        fertility.NoTxt = PopupButton(fertility.ChoicesPanel, "No", fertility.Close).transform.Find("Text").GetComponent<Text>();
         GameObject amy = Host.Prefab("Amelie");
         SplitGirl(amy, "amelie");
         fertility.Characters.Add(new FertilityDayCharacterDisplay { TargetGirl = Girls.FARMER, CharacterObject = amy, AskableVariable = "Can_FertilityDay_Amy", FertilityDayScene = "amy/AmyFertilityDay" });
