@@ -16,6 +16,18 @@ public static partial class SceneBuilders
         GameObject mapObject = Child(prefab, "Map");
         Set(map, "m_Map", mapObject);
         Set(map, "m_CanpaignMapCanvasGroup", mapObject.AddComponent<CanvasGroup>());
+        Nodes(map, mapObject);
+        Set(map, "m_HomeButton", Child(mapObject, "Home").AddComponent<Button>());
+        Set(map, "m_BlockingMaskImage", Child(prefab, "BlockingMask").AddComponent<Image>());
+        Set(map, "m_SplitCharacterHolder", Child(prefab, "CharacterHolder").transform);
+        Set(map, "m_InputManager", Child(prefab, "InputManager").AddComponent<InputManager>());
+        Set(map, "characterObject", Hugh());
+        return prefab;
+    }
+
+    /// <summary>The fifteen stage nodes: each a button on its image, with its number's text (hidden).</summary>
+    private static void Nodes(CampaignMap map, GameObject mapObject)
+    {
         var nodes = new List<Button>();
         for (int i = 1; i <= 15; i++)
         {
@@ -26,12 +38,6 @@ public static partial class SceneBuilders
             nodes.Add(button);
         }
         Set(map, "m_NodeButtons", nodes);
-        Set(map, "m_HomeButton", Child(mapObject, "Home").AddComponent<Button>());
-        Set(map, "m_BlockingMaskImage", Child(prefab, "BlockingMask").AddComponent<Image>());
-        Set(map, "m_SplitCharacterHolder", Child(prefab, "CharacterHolder").transform);
-        Set(map, "m_InputManager", Child(prefab, "InputManager").AddComponent<InputManager>());
-        Set(map, "characterObject", Hugh());
-        return prefab;
     }
 
     /// <summary>Hugh as a split character: his expressions' config and his body.</summary>
@@ -53,11 +59,13 @@ public static partial class SceneBuilders
         return prefab;
     }
 
-    /// <summary>campaignMapTestScene: the services and the campaign map in its debug mode, which loads the
-    /// campaign data itself, with the map, its canvas group, blocking mask, home button and colour preview.</summary>
+    /// <summary>campaignMapTestScene: the services, the data containers and the campaign map in its debug mode, which
+    /// loads the campaign data itself, with the map and its nodes (every stage's open), its canvas group, blocking
+    /// mask, home button, colour preview and the toggle of the battle's debug background.</summary>
     private static void CampaignMapTest()
     {
         Services();
+        if (LEDataContainerManager.Instance == null) DataContainers();
         GameObject canvas = Inactive("CampaignMapCanvas");
         canvas.AddComponent<Canvas>();
         var map = canvas.AddComponent<CampaignMap>();
@@ -68,6 +76,8 @@ public static partial class SceneBuilders
         Set(map, "m_CanpaignMapCanvasGroup", mapObject.AddComponent<CanvasGroup>());
         Set(map, "m_BlockingMaskImage", Child(canvas, "BlockingMask").AddComponent<Image>());
         Set(map, "m_HomeButton", Child(canvas, "Home").AddComponent<Button>());
+        Nodes(map, mapObject);
+        map.colorBGToggle = Child(canvas, "ColorBG").AddComponent<Toggle>();
         canvas.SetActive(true);
     }
 }

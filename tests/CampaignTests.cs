@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using ObriTro;
 using UnityEngine;
@@ -17,17 +18,30 @@ public class CampaignTests
     {
         public List<string> Actions = new List<string>();
         public List<StatusEffect> KnightStatuses = new List<StatusEffect>();
+        public List<StatusEffect> SquireStatuses = new List<StatusEffect>();
+        public bool Portrait;
         public int Waves;
         public bool Warned;
         public int Looted;
     }
 
     /// <summary>A new game (the intro played) in the town, then to the campaign's next node; past the tutorial
-    /// battle, the game is as that battle leaves it (its stage cleared, the campaign open again).</summary>
-    private static void NewGameToTheCampaign(bool pastTheTutorial = false)
+    /// battle, the game is as that battle leaves it (its stage cleared, the campaign open again). A test may bring
+    /// a first stage of its own (a mod's file) and the squire's strength.</summary>
+    private static void NewGameToTheCampaign(bool pastTheTutorial = false, string stageOne = null, int strength = 1)
     {
         UnityEngine.Random.InitState(7);
-        Play.NewGame();
+        string persistent = Boot.Fresh();
+        if (stageOne != null)
+        {
+            string campaign = Path.Combine(ModTests.DataPath(persistent), "Campaign");
+            Directory.CreateDirectory(campaign);
+            File.WriteAllText(Path.Combine(campaign, "Campaign1.xml"), stageOne);
+        }
+        Boot.StartGame();
+        GameLoader.Instance.LoadGame(99999);
+        PlayerDataContainer.Instance.SquireName = "Lance";
+        PlayerDataContainer.Instance.GetStat(PlayerStats.STRENGTH).Level = strength;
         if (pastTheTutorial)
         {
             foreach (string variable in new[] { "campafter", "campOpen" }) VNDataManager.Instance.SetData(variable, 1);
@@ -72,7 +86,8 @@ public class CampaignTests
     }
 
     /// <summary>Fights the battle as a player: reads each line (Space), clicks what the tutorial highlights, else the
-    /// skill button the plan names for the next free turn (then Attack); until the battle's scene is left.</summary>
+    /// skill button the plan names for the next free turn (then Attack; "!Taunt": the limit break, then Taunt, once
+    /// the limit-break button shows); until the battle's scene is left.</summary>
     private static Seen Fight(params string[] plan)
     {
         var seen = new Seen();
@@ -80,6 +95,7 @@ public class CampaignTests
         CampaignUIController ui = battle.CampaignUIController;
         battle.OnAssignCurrentAction += a => seen.Actions.Add(a.Source.CharacterData.Name + ": " + a.Name);
         battle.knight.OnStatusEffectAppliedEvent.AddListener(s => seen.KnightStatuses.Add((StatusEffect)s));
+        battle.squire.OnStatusEffectAppliedEvent.AddListener(s => seen.SquireStatuses.Add((StatusEffect)s));
         ui.WarningTransitionController.OnTransitionEndEvent.AddListener(() => seen.Warned = true);
         battle.OnLootEvent.AddListener(() => seen.Looted = battle.CurrentRecievedGold);
         int turn = 0;
@@ -88,6 +104,7 @@ public class CampaignTests
             Host.Frame();
             if (CampaignController.Instance == null) continue;
             seen.Waves = Math.Max(seen.Waves, battle.CurrentWave);
+            seen.Portrait |= UnityEngine.Object.FindObjectOfType<CampaignPreLevel3Skill>() != null;
             if (frame % 25 != 0) continue;
             if (battle.sayDialogue.gameObject.activeSelf) Host.Press(KeyCode.Space);
             else if (battle.CampaignState == CampaignStates.SELECTING_ACTION && !ui.transform.Find("TransitionBlock").gameObject.activeSelf)
@@ -95,8 +112,12 @@ public class CampaignTests
                 if (ui.MaskHandler.Mask) Press(ui.MaskHandler.maskObject);
                 else
                 {
-                    string skill = turn < plan.Length ? plan[turn++] : "Attack";
-                    Press(ui.SkillButtons.First(b => b.nameText.text == skill));
+                    string skill = turn < plan.Length ? plan[turn] : "Attack";
+                    if (skill.StartsWith("!") && !ui.LimitBreakPanel.activeInHierarchy) skill = "Attack";
+                    else turn++;
+                    SkillButton button = ui.SkillButtons.First(b => b.nameText.text == skill.TrimStart('!'));
+                    if (skill.StartsWith("!")) Press(ui.LimitBreakButton);
+                    Press(button);
                 }
             }
         }
@@ -152,5 +173,40 @@ public class CampaignTests
         Assert.Contains(lines, l => l.StartsWith("Mission reward: 200 gold"));
         Assert.Contains("Received " + (PlayerDataContainer.Instance.Gold - gold) + " gold!", lines);
         Assert.Equal(1, InventoryDataContainer.Instance.GetItem(3).Quantity);
+    }
+
+    /// <summary>A stage of one kind of unit, in waves of the given size.</summary>
+    private static string Stage(int mobID, int waves, int units)
+    {
+        string wave = "<EnemyWave><Units>" + string.Concat(Enumerable.Repeat("<Unit mobID=\"" + mobID + "\" />", units)) + "</Units></EnemyWave>";
+        return "<CampaignStage name=\"STAGE_1\" victoryGold=\"200\" defeatGold=\"20\">" + string.Concat(Enumerable.Repeat(wave, waves)) + "</CampaignStage>";
+    }
+
+    [Fact]
+    public void AStrongSquiresFullChargeBreaksTheLimitOfHisTaunt()
+    {
+        NewGameToTheCampaign(true, Stage(3, 7, 2), 7);
+        Seen seen = Fight("!Taunt");
+        Assert.True(seen.Portrait);
+        Assert.Contains(StatusEffect.Bravado, seen.SquireStatuses);
+        Assert.Contains(StatusEffect.Protected, seen.KnightStatuses);
+        Assert.Equal(7, seen.Waves);
+        Assert.Contains("Stage 1 cleared!", Play.Scene(out string next));
+    }
+
+    [Fact]
+    public void ALostBattleEndsWithTheWelfareBonusAndTheTownAndClearsNothing()
+    {
+        NewGameToTheCampaign(true, Stage(17, 3, 3));
+        float gold = PlayerDataContainer.Instance.Gold;
+        Seen seen = Fight();
+        Assert.True(CampaignDataContainer.Instance.campaignResult == null || !CampaignDataContainer.Instance.campaignResult.isVictory);
+        List<string> lines = Play.Scene(out string next);
+        Assert.DoesNotContain("Stage 1 cleared!", lines);
+        Assert.Contains(lines, l => l.StartsWith("Welfare bonus: 20 gold"));
+        Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 300), "the town did not open");
+        Assert.Equal((16, 0), (TimeDataContainer.Instance.CurrentDateTime.Hour, TimeDataContainer.Instance.CurrentDateTime.Mins));
+        Assert.Equal(0, GameUtility.GetGamePlayer().CampaignClearedStages);
+        Assert.Equal(gold, PlayerDataContainer.Instance.Gold);
     }
 }
