@@ -199,8 +199,8 @@ public class CampaignTests
     {
         NewGameToTheCampaign(true, Stage(17, 3, 3));
         float gold = PlayerDataContainer.Instance.Gold;
-        Seen seen = Fight();
-        Assert.True(CampaignDataContainer.Instance.campaignResult == null || !CampaignDataContainer.Instance.campaignResult.isVictory);
+        Fight();
+        Assert.False(CampaignDataContainer.Instance.campaignResult.isVictory);
         List<string> lines = Play.Scene(out string next);
         Assert.DoesNotContain("Stage 1 cleared!", lines);
         Assert.Contains(lines, l => l.StartsWith("Welfare bonus: 20 gold"));
