@@ -5,7 +5,7 @@ public static partial class SceneBuilders
     /// <summary>The new game's tutorial, as the TutorialManager's phases hold it: each phase's target in the town's
     /// scene (a place's button or a map node), the helper's line over it, the targets it disables meanwhile, the
     /// narrations and the scenes it plays. Day one: the calendar, breakfast, out to the map, the tavern and its
-    /// training, home again, the stats, rest; day two opens with a narration. The phases the calendar, the stats and
+    /// training, home again, the stats, rest; day two opens with a narration, and so does a new game+'s fifth day. The phases the calendar, the stats and
     /// the training window pass through point at what those open.</summary>
     static partial void TutorialPhases(GameObject town)
     {
@@ -35,6 +35,7 @@ public static partial class SceneBuilders
         Narrate<TwentyFirstHalfPhase>(manager, "twentyFirstHalfPhase", "tutorial_stats_line1");
         Helper<TwentySecondPhase>(manager, "twentySecondPhase", Find(room, "Rest"), "tutorial_rest", roomButtons);
         Narrate<Day2StartScene>(manager, "day2StartScene", "tutorial_day2_line1");
+        Narrate<NGPlusNarrate>(manager, "ngPlusTutorial", "tutorial_ngplus_line1");
     }
 
     private static GameObject Place(GameObject town, SpecificLocations place) { return Find(town, "Places/" + place); }
