@@ -71,15 +71,13 @@ public class LoveEsquireSayDialogue : SayDialog
  
 	protected virtual void OnDisable()
 	{
-		if (VNManager.Instance != null)  //script harus doubly dipake karena di eventnya ga ada story jadi yg kena cuma gratsalyanan
+		// Both are let go whatever was taken, as the VN manager may already be gone when the scene unloads.
+		if (TransitionHandler.Instance != null)
 		{
-			if (TransitionHandler.Instance != null)
-			{
-				TransitionHandler.Instance.OnFadeOutStart -= Instance_OnFadeOutStart;
-				TransitionHandler.Instance.OnFadeInDone -= Instance_OnFadeInDone;
-			}
+			TransitionHandler.Instance.OnFadeOutStart -= Instance_OnFadeOutStart;
+			TransitionHandler.Instance.OnFadeInDone -= Instance_OnFadeInDone;
 		}
-		else if (PopupService.Instance != null)
+		if (PopupService.Instance != null)
 		{
 			PopupService.Instance.OnPopupSpawn -= Instance_OnPopupSpawn;
 		}

@@ -143,13 +143,15 @@ public class VNTests
     }
 
     [Fact]
-    public void BeatricesSceneBouncesShakesShowsItsLetterAndRunsByAutoSkipAndInstaSkip()
+    public void BeatricesSceneFromExtrasBouncesShakesShowsItsLetterAndRunsByAutoSkipAndInstaSkipBackToExtras()
     {
-        Boot.MainMenu();
-        SceneDataHolder visit = Assert.Single(SceneDataContainer.Instance.BeatriceScenes);
-        VNDataManager.Instance.SetSceneData(visit);
-        VNDataManager.Instance.LoadVNScene("Beatrice", "BeatriceVisit", false);
-        SceneService.Instance.LoadScene("vnScene");
+        Menu.Click(Menu.Up(), "Extras");
+        var extras = Menu.Screen<ExtrasController>();
+        Menu.Click(extras, "Tabs/scenesButton");
+        Menu.Click(extras, "Scenes/PRINCESS");
+        SceneCellScript tea = Assert.Single(extras.GetComponentsInChildren<SceneCellScript>());
+        Assert.Equal("Tea at the castle", tea.GetComponentInChildren<Text>().text);
+        Menu.Click(tea.gameObject);
 
         LoveEsquireSayDialogue say = Play.Line();
         Assert.Equal("The castle hall is quiet this afternoon.", say.storyText.text);
@@ -186,7 +188,8 @@ public class VNTests
         Assert.Equal("Skip this scene?", Menu.Screen<ConfirmationCanvasScript>(30).transform.Find("Text").GetComponent<Text>().text);
         Host.Press(KeyCode.Return);
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "mainMenuScene", 600), "the scene did not end");
-        Assert.Contains(BacklogManager.Instance.backlogData, line => line.StoryText == "I hope there are cakes!");
+        Assert.False(VNDataManager.Instance.HasTargetSceneData);
+        Menu.Screen<ExtrasController>(300);
     }
 
     [Fact]
