@@ -187,7 +187,7 @@ public class GiftController : MonoBehaviour {
     private void ResetGiftsPanel() {
 
         if (!this.gifts.IsNullOrEmpty()) {
-            this.topicsController.inpManager.DeInit();
+            this.inpManager.DeInit();
             foreach (var cell in this.cells) {
                 DestroyImmediate(cell);
             }
@@ -222,7 +222,7 @@ public class GiftController : MonoBehaviour {
         DataContainerBase<GirlsDataContainer>.Instance.SetGiftedTodayFlag(selectedGrill, true);
         DataContainerBase<InventoryDataContainer>.Instance.RemoveItem(gift.ItemID, 1);
 
-        if (responseType == GiftResponseTypes.VERY_LOVE) {
+        if (responseType == GiftResponseTypes.VERY_LOVE && controller.GiftResponsesCollection.IsFirstLove()) {
             controller.SetGift(gift.GetItem());
             this.LoadVNScene(controller.GirlID, controller.GiftResponsesCollection.FirstLoveScene);
         } else {

@@ -123,7 +123,6 @@ public class PlaceGirlController : MonoBehaviour
 		}
 		else
 		{
-			PlaceGirl selectedGirl = _placeGirls[girlSelected];
 			this.selectedGirl = (Girls)girlSelected;
 			OnTalkClick();
 		}

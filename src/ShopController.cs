@@ -91,6 +91,7 @@ public class ShopController : MonoBehaviour
             return;
         }
         shop.Init();
+        ParseResponses();
         Debug.Log(shop.itemObjects.Count);
         InitShopUI();
 

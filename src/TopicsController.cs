@@ -130,6 +130,7 @@ public class TopicsController : MonoBehaviour
             characters[i].LoadGreetings();
 
         townSayDialogue = TownController.Instance.townSayDialogue;
+        tutInputManager = townSayDialogue.m_InputManager;
     }
 
     private void OnDisable()
@@ -359,7 +360,7 @@ public class TopicsController : MonoBehaviour
         {
             normalPanel.SetActive(true);
             scrollablePanel.SetActive(false);
-            for (int i = 0; i < topicButtons.Length; i++)
+            for (int i = 0; i < m_Topics.Count; i++)
             {
                 topicButtons[i].gameObject.SetActive(true);
                 topicButtons[i].Init(

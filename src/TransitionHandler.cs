@@ -86,7 +86,7 @@ public class TransitionHandler : MonoBehaviour
 
 	public void SetSceneToBlack(bool block = false)
 	{
-		if (block) CreateInputBlock();
+		if (block && !InputService.Instance.blockObject) CreateInputBlock();
 
 		TransitionMaterial.SetFloat("_Cutoff", 1f);
 		TransitionMaterial.SetFloat("_Fade", 1f);

@@ -90,7 +90,7 @@ public static partial class SceneBuilders
         Set(menu, "menuInputMan", menuButton.AddComponent<InputManager>());
         UnityEventTools.AddPersistentListener(menuButton.GetComponent<Button>().onClick, menu.ShowMenuChoices);
         GameObject choices = Child(ui, "Choices");
-        Set(menu, "choicesPanel", choices.AddComponent<RectTransform>());
+        Set(menu, "choicesPanel", (RectTransform)choices.transform);
         menu.choicesInputMan = choices.AddComponent<InputManager>();
         foreach (var choice in new (string, UnityAction)[] { ("Load", menu.OnClickLoadGame), ("Options", menu.OnClickOptions), ("MainMenu", menu.OnClickReturnToMainMenu), ("Quit", menu.OnClickQuitGame) })
             UnityEventTools.AddPersistentListener(TextButton(choices, choice.Item1).onClick, choice.Item2);
@@ -133,16 +133,14 @@ public static partial class SceneBuilders
         say.AddComponent<CanvasGroup>();
         var dialogue = say.AddComponent<TownSayDialogue>();
         dialogue.m_InputManager = say.AddComponent<InputManager>();
-        dialogue.storyTextPanel = Child(say, "StoryPanel").AddComponent<RectTransform>();
+        dialogue.storyTextPanel = (RectTransform)Child(say, "StoryPanel").transform;
         dialogue.storyText = Child(dialogue.storyTextPanel.gameObject, "StoryText").AddComponent<Text>();
         foreach (string rect in new[] { "textTopRect", "textBotRect", "nameTopRect", "nameBotRect" })
-            Set(dialogue, rect, Child(say, rect).AddComponent<RectTransform>());
+            Set(dialogue, rect, (RectTransform)Child(say, rect).transform);
         GameObject namePanel = Child(dialogue.nameBotRect.gameObject, "NamePanel");
-        namePanel.AddComponent<RectTransform>();
         dialogue.nameText = Child(namePanel, "NameText").AddComponent<Text>();
         Set(dialogue, "NormalNamePanel", namePanel);
         GameObject waifuPanel = Child(dialogue.nameBotRect.gameObject, "WaifuNamePanel");
-        waifuPanel.AddComponent<RectTransform>();
         waifuPanel.SetActive(false);
         Set(waifuPanel.AddComponent<WaifuNamePanelScript>(), "heartContainer", Child(waifuPanel, "Heart"));
         Set(dialogue, "WaifuNamePanel", waifuPanel);

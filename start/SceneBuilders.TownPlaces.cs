@@ -151,7 +151,7 @@ public static partial class SceneBuilders
 
         foreach (string text in new[] { "trainingDescription", "statShortText", "timeEndText", "durationText", "windowCostText", "playerGoldText", "prevStatText", "projStatText" })
             Set(window, text, Child(go, text).AddComponent<Text>());
-        window.expBar = new EXPBar { ExpText = Child(go, "Exp").AddComponent<Text>() };
+        window.expBar = new EXPBar { ExpText = Child(go, "Exp").AddComponent<Text>(), CurrentExpBar = new BarSet(), ProjectedExpBar = new BarSet() };
         Button start = TextButton(go, "Start");
         window.startTrainButton = start.gameObject;
         UnityEventTools.AddPersistentListener(start.onClick, window.Train);
@@ -181,7 +181,7 @@ public static partial class SceneBuilders
         Button ok = TextButton(result, "OK");
         ok.gameObject.AddComponent<InputManager>();
         UnityEventTools.AddPersistentListener(ok.onClick, window.CloseTrainResultWindow);
-        window.resultExpBar = new EXPBar { ExpText = Child(result, "Exp").AddComponent<Text>() };
+        window.resultExpBar = new EXPBar { ExpText = Child(result, "Exp").AddComponent<Text>(), CurrentExpBar = new BarSet(), ProjectedExpBar = new BarSet() };
         foreach (string text in new[] { "resultHeader", "resultIncreaseReport", "resultSubText" })
             Set(window, text, Child(result, text).AddComponent<Text>());
         window.resultLvlPanel = Child(result, "Level");

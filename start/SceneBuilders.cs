@@ -24,6 +24,7 @@ public static partial class SceneBuilders
         Popups();
         VNPopups();
         MenuPopups();
+        TownScreens();
         TownPopups();
         CampaignPrefabs();
         Host.RegisterScene("mainMenuScene", MainMenu);

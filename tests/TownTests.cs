@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using ObriTro;
 using UnityEngine;
@@ -42,15 +43,39 @@ public class TownTests
 
     private static (int, int, int, int) When(MedivalDateTime t) { return (t.Month, t.Day, t.Hour, t.Mins); }
 
-    /// <summary>A new game: the intro played with its first choice (Amy met, milk given), then the town as it opens
-    /// after it, in the squire's room.</summary>
-    private static void NewGameInTown()
+    /// <summary>A game continued on slot 1 on the given day (from 0) at 6:00, as a game that has played its intro
+    /// saves it (Lance has met Amy; the given items are in the bag): the main menu, the slot's data, then the new day
+    /// that opens in the squire's room.</summary>
+    private static string Continued(int day, params int[] items)
     {
-        global::Play.NewGame();
-        LEDataContainerManager.Instance.SetUpGame(false);
-        global::Play.Scene(out string next, 0);
-        Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 300), "the town did not open");
+        Menu.Up();
+        string dir = Application.persistentDataPath;
+        PlayerPrefs.SetInt(GameData.PLAYER_PREFS_VERSION + "saveSlotLoaded", 1);
+        GameLoader.Instance.LoadGame(1);
+        LEDataContainerManager.Instance.ManualLoad();
+        PlayerDataContainer.Instance.SquireName = "Lance";
+        VNDataManager.Instance.SetData("Met_Amy", 1);
+        foreach (int item in items) InventoryDataContainer.Instance.AddItem(item, 1);
+        TimeDataContainer.Instance.SetDateTime(new MedivalDateTime(0, day, 6, 0));
+        LEDataContainerManager.Instance.SetUpGame();
+        BackInTown();
+        return dir;
+    }
+
+    /// <summary>Waits for the town's place screen (after a scene or a new day) and its fades.</summary>
+    private static void BackInTown()
+    {
+        Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null && !PopupService.Instance.CheckIfHasPopup(), 1000), "the town did not open");
         Settle();
+    }
+
+    /// <summary>The lines of the VN scene that plays now (the given choices taken), then the town again.</summary>
+    private static List<string> Scene(params int[] choices)
+    {
+        Assert.True(Host.RunUntil(() => VNManager.Instance != null, 300), "no scene plays");
+        List<string> lines = global::Play.Scene(out string next, choices);
+        BackInTown();
+        return lines;
     }
 
     /// <summary>Runs frames until the fades are over and the keys work again, as a player waits.</summary>
@@ -61,23 +86,70 @@ public class TownTests
         Host.RunFrames(3);
     }
 
-    /// <summary>Clicks the button at that path of the scene (or of the topmost popup) and waits for its fades.</summary>
+    /// <summary>Clicks the button (or toggle) at that path of the scene or of a popup and waits for its fades.</summary>
     internal static void Click(string path)
     {
         GameObject go = GameObject.Find(path);
         Assert.True(go != null, path + " is not on screen");
-        go.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+        Click(go);
+    }
+
+    private static void Click(GameObject go)
+    {
+        Assert.True(go.GetComponent<Selectable>().interactable, go.name + " cannot be clicked");
+        ((IPointerClickHandler)go.GetComponent<Selectable>()).OnPointerClick(new PointerEventData(EventSystem.current));
         Settle();
     }
 
-    /// <summary>The confirmation's question, answered with its first button.</summary>
-    private static string Confirm()
+    /// <summary>The texts under that path.</summary>
+    private static string[] Texts(string path)
+    {
+        return GameObject.Find(path).GetComponentsInChildren<Text>().Select(t => t.text).Where(t => t != "").ToArray();
+    }
+
+    /// <summary>The confirmation's question (and sub-question), answered with its first button (or the second).</summary>
+    private static string Confirm(bool yes = true)
     {
         var confirmation = Object.FindObjectOfType<ConfirmationCanvasScript>();
         Assert.True(confirmation != null, "nothing asked");
-        string question = confirmation.transform.Find("Text").GetComponent<Text>().text + " " + confirmation.transform.Find("SubText").GetComponent<Text>().text;
-        Click("ConfirmationCanvas(Clone)/buttonComponent1");
+        string question = (confirmation.transform.Find("Text").GetComponent<Text>().text + " " + confirmation.transform.Find("SubText").GetComponent<Text>().text).Trim();
+        Click("ConfirmationCanvas(Clone)/buttonComponent" + (yes ? 1 : 2));
         return question;
+    }
+
+    /// <summary>From the map: the time panel's skip button, the hours, OK.</summary>
+    private static void SkipHours(int hours)
+    {
+        Click("Town/TimeUI/SkipTime/Skip");
+        for (int i = 1; i < hours; i++) Click("SkipTimeCanvas(Clone)/Plus");
+        Click("SkipTimeCanvas(Clone)/OK");
+    }
+
+    /// <summary>From the map: home, inside, the squire's room.</summary>
+    private static void GoToRoom()
+    {
+        Click("Town/Map/FARM_HOUSE");
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/FARM_HOUSE_LIVINGROOM");
+        Click("Town/Places/FARM_HOUSE_LIVINGROOM/FARM_HOUSE_ROOM");
+    }
+
+    /// <summary>From the squire's room: out to the map.</summary>
+    private static void GoToMap()
+    {
+        Click("Town/Places/FARM_HOUSE_ROOM/Back");
+        Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Back");
+    }
+
+    /// <summary>The say dialogue's line, then a click that goes on.</summary>
+    private static string Line()
+    {
+        TownSayDialogue say = TownController.Instance.townSayDialogue;
+        Assert.True(say.gameObject.activeInHierarchy, "nothing is said");
+        string text = say.storyText.text;
+        Host.Press(KeyCode.Mouse0);
+        Host.RunFrames(3);
+        return text;
     }
 
     private static SpecificLocations Place { get { return NewTownPlacesController.Instance.CurrentSpecificLocation; } }
@@ -89,20 +161,35 @@ public class TownTests
     // 13. Time and days
 
     [Fact]
-    public void TimeRunsIntoANewDayThatIsSaved()
+    public void RestWaitsForTheAfternoonAsksBeforeSleepingUnsavedAndRestAndSaveOpensASavedDay()
     {
-        Town();
-        Amy.alreadySpokeToday = true;
+        string dir = Continued(2);
+        Assert.Equal(SpecificLocations.FARM_HOUSE_ROOM, Place);
+        Click("Town/Places/FARM_HOUSE_ROOM/Rest");
+        Assert.Equal("It is too early to sleep.", Line());
+        Assert.Null(Object.FindObjectOfType<RestSelectionController>());
 
-        TimeDataContainer.Instance.AddTime(20 * 60);
-        LEDataContainerManager.Instance.UpdateSaveDataOnNewDay(new object[] { true });
-        Host.RunFrames(5);
+        GoToMap();
+        SkipHours(8);
+        GoToRoom();
+        Assert.Equal((2, 14), (Now.Day, Now.Hour));
+        Click("Town/Places/FARM_HOUSE_ROOM/Rest");
+        Assert.Equal("What will you do?", TownController.Instance.townSayDialogue.storyText.text);
+        Click("RestSelectionCanvas(Clone)/Rest");
+        Assert.Equal("Go to sleep?", Confirm(false));
+        Assert.Equal((2, 14), (Now.Day, Now.Hour));
+        Click("RestSelectionCanvas(Clone)/RestAndSave");
+        BackInTown();
+        Assert.Equal((SpecificLocations.FARM_HOUSE_ROOM, 3, 6), (Place, Now.Day, Now.Hour));
+        Assert.Equal(3, ((GamePlayer)new GamePlayerHandler().GetPlayer(1)).DateData["Day"]);
 
-        Assert.Equal((0, 2, 2, 0), When(TimeDataContainer.Instance.CurrentDateTime));
-        Assert.True(TimeDataContainer.Instance.IsDayEnded);
-        Assert.False(Amy.alreadySpokeToday);
-        Assert.Equal("2", LEDataContainerManager.Instance.SaveDataContainer.day);
-        Assert.Equal(2, ((GamePlayer)new GamePlayerHandler().GetPlayer(1)).DateData["Day"]);
+        ActionSelectionScript menu = Menu.Up(dir);
+        Menu.Click(menu, "LoadGame");
+        Menu.Click(Menu.Screen<LoadGame>().GetComponentInChildren<SlotComponentsHolder>().gameObject);
+        Assert.Equal("Load the save in slot 1?", Menu.Answer(true));
+        BackInTown();
+        Assert.Equal((SpecificLocations.FARM_HOUSE_ROOM, 3, 6), (Place, Now.Day, Now.Hour));
+        Assert.True(GameObject.Find("Town/Places/FARM_HOUSE_ROOM/Rest").GetComponent<Button>().interactable);
     }
 
     [Fact]
@@ -161,23 +248,16 @@ public class TownTests
     [Fact]
     public void TravelOverTheMapTakesTheRoadsTimeAndSerenaOpensTheMarket()
     {
-        NewGameInTown();
-        Assert.Equal(SpecificLocations.FARM_HOUSE_ROOM, Place);
-        Click("Town/Places/FARM_HOUSE_ROOM/Back");
-        Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
-        Assert.Equal(SpecificLocations.FARM_HOUSE_EXTERIOR, Place);
-        Click("Town/Places/FARM_HOUSE_EXTERIOR/Back");
+        Continued(2);
+        GoToMap();
         Assert.Equal(SpecificLocations.NONE, Place);
-
         Click("Town/Map/PLAZA");
-        Assert.Equal("goToText <color=cyan>plazaText</color>? (arrivalTimeText: 07:15 AM)", Confirm());
-        Assert.Equal("vnScene", SceneManager.GetActiveScene().name);
-        Assert.Contains("Welcome to town, Lance! I am Serena, and my shop is in the market, just past the plaza.", global::Play.Scene(out string next));
-        Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 300));
-        Settle();
+        Assert.Equal("Go to <color=cyan>Plaza</color>? (Arrival: 07:15 AM)", Confirm());
+        Assert.Contains("Welcome to town, Lance! I am Serena, and my shop is in the market, just past the plaza.", Scene());
         Assert.Equal((SpecificLocations.PLAZA, 7, 15), (Place, Now.Hour, Now.Mins));
 
         Click("Town/Places/PLAZA/MARKET");
+        Assert.Contains("Maybe next time, then.", Scene(1));
         Assert.Equal(SpecificLocations.MARKET, Place);
         Click("Town/Places/MARKET/Back");
         Click("Town/Places/PLAZA/Back");
@@ -206,20 +286,20 @@ public class TownTests
     // 15. Talk topics
 
     [Fact]
-    public void MeetingAmyUnlocksHerTopicWhichOpensItsScene()
+    public void AmysTalkEventComesFirstThenTheTopicScreenOpensATopic()
     {
-        Town();
-        VNDataManager.Instance.SetData("Met_Amy", 1);
+        Continued(2);
+        Click("Town/Places/FARM_HOUSE_ROOM/Back");
+        Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Girls/FARMER");
+        Assert.Equal(new[] { "The cows have been restless lately.", "Thanks for listening. It means a lot.", "Amy's affection changed by 3. \n", "New topics to talk about with Amelie!" }, Scene());
+        Assert.Equal((SpecificLocations.FARM_HOUSE_EXTERIOR, 7), (Place, Now.Hour));
 
-        TopicGirlTopics unlocked = Assert.Single(VNDataManager.Instance.unlockedTopics);
-        Assert.Equal((int)Girls.FARMER, unlocked.grillID);
-        Topic topic = Assert.Single(unlocked.topics);
-        Assert.Equal("amy_farm", topic.id);
-
-        VNDataManager.Instance.LoadVNScene(Amy.GreetingCollection.TalksRoot, topic.assetName, false);
-        Assert.Equal("Amy/AmyTalkFarm", VNDataManager.Instance.SceneToLoad);
-        var script = AssetService.Instance.GetRegularAsset<TextAsset>(AssetBundleConstants.VN_SCENES + "/amy", topic.assetName);
-        Assert.StartsWith("AmyTalkFarm", script.text);
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Girls/FARMER");
+        Assert.Equal("Hello, Lance!", TownController.Instance.townSayDialogue.storyText.text);
+        Assert.Equal(new[] { "The farm" }, Texts("TopicSelectionCanvas(Clone)/Topics"));
+        Click("TopicSelectionCanvas(Clone)/Topics/Normal/Topic0");
+        Assert.Equal(new[] { "The cows have been restless lately.", "You have heard this story before, have you not?" }, Scene());
     }
 
     [Fact]
@@ -236,6 +316,56 @@ public class TownTests
     }
 
     // 16. Gifts
+
+    /// <summary>From the farm's yard, Amy there: her topic screen, Gift, the item's cell; the scene it plays.</summary>
+    private static List<string> GiveAmy(string item, params int[] choices)
+    {
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Girls/FARMER");
+        Assert.Equal("Gift", TownController.Instance.townSayDialogue.m_ActionButton.GetComponentInChildren<Text>().text);
+        Click("Town/TownSayDialogue/Action");
+        Transform cells = GameObject.Find("TopicSelectionCanvas(Clone)/Gifts/Scroll/Content").transform;
+        Click(cells.Cast<Transform>().Single(c => c.Find("Name").GetComponent<Text>().text == item).gameObject);
+        return Scene(choices);
+    }
+
+    /// <summary>From the farm's yard: out, the afternoon, home to the squire's room, rest and save, out again.</summary>
+    private static void NextDayInTheYard()
+    {
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Back");
+        SkipHours(8);
+        GoToRoom();
+        Click("Town/Places/FARM_HOUSE_ROOM/Rest");
+        Click("RestSelectionCanvas(Clone)/RestAndSave");
+        BackInTown();
+        Click("Town/Places/FARM_HOUSE_ROOM/Back");
+        Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
+    }
+
+    [Fact]
+    public void GiftsChangeAffectionByHerLikingAndTheFirstLoveScenePlaysOnce()
+    {
+        Continued(2, 1, 4, 2, 2);
+        VNDataManager.Instance.SetData("AmyTalkFarm_Done", 1);
+        Click("Town/Places/FARM_HOUSE_ROOM/Back");
+        Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
+        Assert.Contains("Milk! You know me too well.", GiveAmy("Fresh Milk"));
+        Assert.Equal(4f, Amy.Affection);
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Girls/FARMER");
+        Click("Town/TownSayDialogue/Action");
+        Assert.Equal("You already gave her a gift today.", Confirm());
+        Click("Town/TownSayDialogue/LeavePanel/Leave");
+
+        NextDayInTheYard();
+        Assert.Contains("Oh... I am not really fond of these.", GiveAmy("Sweet Bun"));
+        Assert.Equal(4f, Amy.Affection);
+        NextDayInTheYard();
+        Assert.Contains("Thank you. I will keep them by my window.", GiveAmy("Wildflower Bouquet", 0));
+        Assert.Equal(15f, Amy.Affection);
+        NextDayInTheYard();
+        Assert.Contains("Another one? Well, thank you anyway.", GiveAmy("Wildflower Bouquet"));
+        Assert.Equal(70f, Amy.Affection);
+        Assert.Empty(InventoryDataContainer.Instance.m_Items);
+    }
 
     [Fact]
     public void AmyAnswersMilkWithTheLineItsConditionPicks()
@@ -268,43 +398,48 @@ public class TownTests
         Assert.False(Amy.GiftResponsesCollection.IsFirstLove());
     }
 
-    [Fact]
-    public void AGiftChangesAffectionByHerPreferenceAndLeavesTheBag()
-    {
-        Town();
-        InventoryDataContainer.Instance.AddItem(3, 1);
-        InventoryDataContainer.Instance.AddItem(4, 1);
-        GiftActivity gift = GirlsDataContainer.Instance.GetGiftActivity(Girls.FARMER);
-
-        gift.Gift = new ItemObject(3, 1);
-        gift.Do();
-        Assert.Equal(11f, Amy.Affection);
-        gift.Gift = new ItemObject(4, 1);
-        gift.Do();
-        Assert.Equal(8f, Amy.Affection);
-
-        Assert.Empty(InventoryDataContainer.Instance.m_Items);
-        Assert.Equal((0, 1, 7, 0), When(TimeDataContainer.Instance.CurrentDateTime));
-        Assert.Equal("Farmer/AmyGiftThanks", VNDataManager.Instance.SceneToLoad);
-    }
-
     // 17. Shop and inventory
 
     [Fact]
-    public void TheMarketShopStocksItsXmlAndABuyTradesGoldForTheItem()
+    public void SerenasShopSellsForGoldAndBuysBackAtHalfPriceByTheQuantityChosen()
     {
-        Town();
-        Shop shop = ShopsManager.Instance.GetShop("MarketShop");
-        Assert.Equal(new[] { 1, 2, 3, 4 }, shop.itemObjects.Select(i => i.ItemID));
+        Continued(2);
+        GoToMap();
+        Click("Town/Map/PLAZA");
+        Confirm();
+        Scene();
+        Click("Town/Places/PLAZA/MARKET");
+        Scene(1);
+        Click("Town/Places/MARKET/Shop");
+        TownSayDialogue say = TownController.Instance.townSayDialogue;
+        Assert.Equal("Serena", say.nameText.text);
+        Assert.Contains(say.storyText.text, new[] { "Welcome to my shop! Take a look around.", "Back again? I have just the thing for you." });
+        Transform items = GameObject.Find("ShopCanvas(Clone)/Items/Content").transform;
+        Assert.Equal(new[] { "Fresh Milk", "Wildflower Bouquet", "Healing Herb", "Sweet Bun" }, items.Cast<Transform>().Select(i => i.Find("m_NameText").GetComponent<Text>().text));
 
-        Item milk = shop.GetItemObject(1).GetItem();
-        PlayerDataContainer.Instance.RemoveGold(milk.itemPrice);
-        InventoryDataContainer.Instance.AddItemFromShop(milk.id, 1);
-        PlayerDataContainer.Instance.RemoveGold(milk.itemPrice);
-        InventoryDataContainer.Instance.AddItemFromShop(milk.id, 1);
-
+        for (int i = 0; i < 2; i++)
+        {
+            Click(items.GetChild(0).Find("Buy").gameObject);
+            Assert.Equal("Buy Fresh Milk?", Confirm());
+        }
+        Assert.Contains(say.storyText.text, new[] { "Thank you kindly!", "A fine choice." });
         Assert.Equal(960f, PlayerDataContainer.Instance.Gold);
-        Assert.Equal(2, Assert.Single(InventoryDataContainer.Instance.m_Items).Quantity);
+        Assert.Equal(2, InventoryDataContainer.Instance.GetItem(1).Quantity);
+
+        Click("ShopCanvas(Clone)/Tabs/Sell");
+        Assert.Equal(new[] { "Fresh Milk", "A bottle of milk from the farm.", "10", "x 2", "Sell" }, Texts("ShopCanvas(Clone)/Items/Content"));
+        Click(items.GetChild(0).Find("Buy").gameObject);
+        Assert.Equal(new[] { "1", "10", "Held: 2" }, Texts("SellItemCanvas(Clone)").Take(3));
+        Click("SellItemCanvas(Clone)/NextButton");
+        Assert.Equal(new[] { "2", "20", "Held: 2" }, Texts("SellItemCanvas(Clone)").Take(3));
+        Click("SellItemCanvas(Clone)/Sell");
+        Assert.Equal("Sell 2 Fresh Milk?", Confirm());
+        Assert.Equal(980f, PlayerDataContainer.Instance.Gold);
+        Assert.Null(InventoryDataContainer.Instance.GetItem(1));
+        Assert.Equal("Thanks for the item.", say.storyText.text);
+        Click("Town/TownSayDialogue/LeavePanel/Leave");
+        Assert.Null(Object.FindObjectOfType<ShopController>());
+        Assert.Equal(SpecificLocations.MARKET, Place);
     }
 
     [Fact]
@@ -343,17 +478,36 @@ public class TownTests
     // 18. Training and stats
 
     [Fact]
-    public void TrainingAtTheBarracksTakesTimeAndRaisesStrength()
+    public void LightTrainingLevelsStrengthUpWhichUnlocksTheHeavyOne()
     {
-        Town();
-        TrainingActivity barracks = Object.FindObjectsOfType<TrainingActivity>().Single(a => a.StatToTrain == PlayerStats.STRENGTH);
-        barracks.selectedTrainingType = TrainingTypes.LIGHT;
-
-        for (int i = 0; i < 3; i++) barracks.Do();
-
-        Assert.Equal((0, 1, 9, 0), When(TimeDataContainer.Instance.CurrentDateTime));
+        Continued(2);
         PlayerStat strength = PlayerDataContainer.Instance.GetStat(PlayerStats.STRENGTH);
-        Assert.Equal((2, 0f), (strength.Level, strength.CurrentExp));
+        strength.Level = 6;
+        strength.CurrentExp = 190;
+        GoToMap();
+        Click("Town/Map/BARRACKS");
+        Confirm();
+        Click("Town/Places/BARRACKS/Train");
+        Assert.True(GameObject.Find("Town/TrainingWindow/Kinds/Light").GetComponent<Toggle>().isOn);
+        Assert.False(GameObject.Find("Town/TrainingWindow/Kinds/Heavy").GetComponent<Toggle>().interactable);
+        Assert.Equal("Training ends at <color=cyan>08:45 AM</color>", GameObject.Find("Town/TrainingWindow/timeEndText").GetComponent<Text>().text);
+
+        Click("Town/TrainingWindow/Start");
+        Assert.True(Host.RunUntil(() => GameObject.Find("Town/TrainingWindow/Result") != null, 600), "no result");
+        Assert.Equal("CONGRATULATIONS!", GameObject.Find("Town/TrainingWindow/Result/resultHeader").GetComponent<Text>().text);
+        Assert.Equal((7, 0f, 950f, 8, 45), (strength.Level, strength.CurrentExp, PlayerDataContainer.Instance.Gold, Now.Hour, Now.Mins));
+        Click("Town/TrainingWindow/Result/OK");
+
+        Click("Town/TrainingWindow/Kinds/Heavy");
+        Assert.Equal("200", GameObject.Find("Town/TrainingWindow/windowCostText").GetComponent<Text>().text);
+        Click("Town/TrainingWindow/Start");
+        Assert.True(Host.RunUntil(() => GameObject.Find("Town/TrainingWindow/Result") != null, 600), "no result");
+        Assert.Equal("NOTHING HAPPENED.", GameObject.Find("Town/TrainingWindow/Result/resultHeader").GetComponent<Text>().text);
+        Assert.Equal((7, 50f, 750f, 11, 45), (strength.Level, strength.CurrentExp, PlayerDataContainer.Instance.Gold, Now.Hour, Now.Mins));
+        Click("Town/TrainingWindow/Result/OK");
+        Click("Town/TrainingWindow/Close");
+        Assert.Null(GameObject.Find("Town/TrainingWindow"));
+        Assert.Equal(SpecificLocations.BARRACKS, Place);
     }
 
     [Fact]
