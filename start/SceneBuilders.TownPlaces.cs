@@ -88,6 +88,7 @@ public static partial class SceneBuilders
                 UnityEventTools.AddPersistentListener(campaign.onClick, place.OpenCampaign);
             }
             input.navButtons = buttons.ConvertAll(b => new NavigatableButton { buttonObj = b.gameObject });
+            input.navProfile = new NavStartProfile(place.backButton, place.backButton, place.backButton, place.backButton);
             places[(int)location] = go;
         }
         return places;

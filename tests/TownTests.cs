@@ -249,7 +249,14 @@ public class TownTests
     public void TravelOverTheMapTakesTheRoadsTimeAndSerenaOpensTheMarket()
     {
         Continued(2);
-        GoToMap();
+        Host.Press(KeyCode.DownArrow);
+        Host.RunFrames(3);
+        Assert.Equal("Back", EventSystem.current.currentSelectedGameObject.name);
+        Host.Press(KeyCode.Return);
+        Settle();
+        Assert.Equal(SpecificLocations.FARM_HOUSE_LIVINGROOM, Place);
+        Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Back");
         Assert.Equal(SpecificLocations.NONE, Place);
         Click("Town/Map/PLAZA");
         Assert.Equal("Go to <color=cyan>Plaza</color>? (Arrival: 07:15 AM)", Confirm());
@@ -353,7 +360,9 @@ public class TownTests
         Click("Town/Places/FARM_HOUSE_EXTERIOR/Girls/FARMER");
         Click("Town/TownSayDialogue/Action");
         Assert.Equal("You already gave her a gift today.", Confirm());
-        Click("Town/TownSayDialogue/LeavePanel/Leave");
+        Host.Press(KeyCode.Escape);
+        Settle();
+        Assert.Null(Object.FindObjectOfType<TopicsController>());
 
         NextDayInTheYard();
         Assert.Contains("Oh... I am not really fond of these.", GiveAmy("Sweet Bun"));
