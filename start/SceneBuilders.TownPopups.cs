@@ -207,8 +207,7 @@ public static partial class SceneBuilders
     }
 
     /// <summary>The fertility day's question to a girl: where she stands, the yes and no choices, its input manager;
-    /// Amy (the one girl with a split character here) with the variable that says she can be asked and her scene
-    /// (not shipped).</summary>
+    /// each girl as she stands, with the variable that says she can be asked and her scene (not shipped).</summary>
     private static GameObject Fertility()
     {
         GameObject prefab = Host.Prefab("FertilityPopupCanvas");
@@ -219,9 +218,9 @@ public static partial class SceneBuilders
         fertility.ChoicesPanel = Child(prefab, "Choices");
         fertility.YesTxt = PopupButton(fertility.ChoicesPanel, "Yes", fertility.PlayFertilityDayScene).transform.Find("Text").GetComponent<Text>();
         fertility.NoTxt = PopupButton(fertility.ChoicesPanel, "No", fertility.Close).transform.Find("Text").GetComponent<Text>();
-        GameObject amy = Host.Prefab("Amelie");
-        SplitGirl(amy, "amelie");
-        fertility.Characters.Add(new FertilityDayCharacterDisplay { TargetGirl = Girls.FARMER, CharacterObject = amy, AskableVariable = "Can_FertilityDay_Amy", FertilityDayScene = "amy/AmyFertilityDay" });
+        foreach (var girl in new[] { (Girls.FARMER, "Amelie", "Amy"), (Girls.PRINCESS, "Beatrice", "Beatrice"), (Girls.NURSE, "Giselle", "Giselle"), (Girls.WARRIOR, "Vel", "Vel"), (Girls.HANDMAIDEN, "Kamala", "Kamala") })
+            fertility.Characters.Add(new FertilityDayCharacterDisplay { TargetGirl = girl.Item1, CharacterObject = TownCharacter(girl.Item2).gameObject,
+                AskableVariable = "Can_FertilityDay_" + girl.Item3, FertilityDayScene = girl.Item3 + "/" + girl.Item3 + "FertilityDay" });
         return prefab;
     }
 }

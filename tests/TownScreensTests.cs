@@ -104,4 +104,90 @@ public class TownScreensTests
         Click("JournalCanvas(Clone)/Close");
         Assert.True(Host.RunUntil(() => GameObject.Find("JournalCanvas(Clone)") == null, 100), "the journal stayed");
     }
+
+    /// <summary>Clicks what the tutorial highlights (its circle mask's target, the one at that path) and waits.</summary>
+    private static void Follow(string path)
+    {
+        Assert.True(CircleMaskHandler.Instance.Mask, "nothing is highlighted");
+        Assert.Equal(GameObject.Find(path), CircleMaskHandler.Instance._target);
+        Click(path);
+    }
+
+    /// <summary>Plays the scene a tutorial phase opened and waits for the town it returns to.</summary>
+    private static void SceneBackToTown()
+    {
+        Assert.Equal("vnScene", SceneManager.GetActiveScene().name);
+        global::Play.Scene(out string next);
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "gameSceneV2" && NewTownPlacesController.Instance != null, 300), "the town did not come back");
+        Settle();
+    }
+
+    private static void NextLine()
+    {
+        Host.Press(KeyCode.Mouse0);
+        Settle();
+    }
+
+    private static TUTORIAL_PHASES Phase { get { return TutorialManager.Instance.CurrentTutorialPhase; } }
+
+    [Fact]
+    public void ANewGamesTutorialIsFollowedByClickingWhatItHighlightsAndResumedAfterEachScene()
+    {
+        global::Play.NewGame();
+        LEDataContainerManager.Instance.SetUpGame(false);
+        global::Play.Scene(out string next, 1);
+        Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 300), "the town did not open");
+        Settle();
+        Assert.Equal("Your calendar hangs by the bed. Open it to see what the month holds.", TownController.Instance.townSayDialogue.storyText.text);
+        Assert.False(GameObject.Find("Town/Places/FARM_HOUSE_ROOM/Rest").GetComponent<Button>().interactable);
+        Follow("Town/Places/FARM_HOUSE_ROOM/Calendar");
+        Assert.Equal("18", CircleMaskHandler.Instance._target.GetComponent<CalendarCellUI>().date.text);
+        CircleMaskHandler.Instance._target.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+        Settle();
+        Assert.Equal(TUTORIAL_PHASES.SECONDFIRST, Phase);
+        NextLine();
+        Assert.Null(GameObject.Find("CalendarCanvas(Clone)"));
+
+        TutorialManager first = TutorialManager.Instance;
+        Follow("Town/Places/FARM_HOUSE_ROOM/Back");
+        SceneBackToTown();
+        Assert.NotEqual(first, TutorialManager.Instance);
+        Assert.Equal((TUTORIAL_PHASES.FIFTH, 5), (Phase, GameUtility.GetGamePlayer().TutorialPhase));
+        Follow("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
+        Follow("Town/Places/FARM_HOUSE_EXTERIOR/Back");
+        Assert.False(GameObject.Find("Town/Map/PLAZA").GetComponent<Button>().interactable);
+        Follow("Town/Map/TAVERN");
+        Click("ConfirmationCanvas(Clone)/buttonComponent1");
+        SceneBackToTown();
+        Assert.Equal((TUTORIAL_PHASES.TWELFTH, SpecificLocations.TAVERN), (Phase, NewTownPlacesController.Instance.CurrentSpecificLocation));
+
+        Follow("Town/Places/TAVERN/Train");
+        Follow("Town/TrainingWindow/Start");
+        Assert.True(Host.RunUntil(() => Phase == TUTORIAL_PHASES.FIFTEENTH, 600), "the training did not end");
+        Settle();
+        Follow("Town/TrainingWindow/Result/OK");
+        SceneBackToTown();
+        Assert.Equal(TUTORIAL_PHASES.SEVENTEENTH, Phase);
+        Follow("Town/Places/TAVERN/Back");
+        Follow("Town/Map/FARM_HOUSE");
+        Click("ConfirmationCanvas(Clone)/buttonComponent1");
+        Follow("Town/Places/FARM_HOUSE_EXTERIOR/FARM_HOUSE_LIVINGROOM");
+        Follow("Town/Places/FARM_HOUSE_LIVINGROOM/FARM_HOUSE_ROOM");
+        Follow("Town/Places/FARM_HOUSE_ROOM/Stats");
+        Assert.Equal("Your stats grow as you train. Close them when you are done.", TownController.Instance.townSayDialogue.storyText.text);
+        NextLine();
+        Click("StatsCanvas(Clone)/Close");
+        Assert.Equal(15, TimeDataContainer.Instance.CurrentDateTime.Hour);
+        Follow("Town/Places/FARM_HOUSE_ROOM/Rest");
+        Assert.False(GameObject.Find("RestSelectionCanvas(Clone)/Rest").GetComponent<Button>().interactable);
+        Click("RestSelectionCanvas(Clone)/RestAndSave");
+        Assert.True(Host.RunUntil(() => Phase == TUTORIAL_PHASES.DAY_2_START_SCENE, 900), "day two did not open");
+        Settle();
+        Assert.Equal("A new day. The town is yours to explore.", TownController.Instance.townSayDialogue.storyText.text);
+        NextLine();
+        Assert.Equal(TUTORIAL_PHASES.ZERO, Phase);
+        Assert.False(CircleMaskHandler.Instance.Mask);
+        Assert.True(GameObject.Find("Town/TimeUI/SkipTime/Skip").GetComponent<Button>().interactable);
+        Assert.Equal(1, ((GamePlayer)new GamePlayerHandler().GetPlayer(PlayerPrefs.GetInt(GameData.PLAYER_PREFS_VERSION + "saveSlotLoaded"))).DateData["Day"]);
+    }
 }
