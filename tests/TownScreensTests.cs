@@ -96,8 +96,9 @@ public class TownScreensTests
         Assert.True(stats.Find("RelationshipPanel").gameObject.activeSelf);
         Assert.False(stats.Find("StatsPanel").gameObject.activeSelf);
         Assert.Equal(5, stats.GetComponentsInChildren<GirlHeartScript>().Length);
-        Click("StatsCanvas(Clone)/Close");
-        Assert.True(Host.RunUntil(() => GameObject.Find("StatsCanvas(Clone)") == null, 100), "the stats stayed");
+        Assert.True(Host.RunUntil(() => InputService.Instance.isKBNavActive, 100), "the keys stayed blocked");
+        Host.Press(KeyCode.Escape);
+        Assert.True(Host.RunUntil(() => GameObject.Find("StatsCanvas(Clone)") == null, 100), "Esc did not close the stats");
 
         Click("Town/Places/FARM_HOUSE_ROOM/Journal");
         Assert.Equal(5, Top<JournalUIScript>().GetComponentsInChildren<GirlHeartScript>().Length);
