@@ -555,7 +555,7 @@ public class TownTests
 
         LoadSlot1(dir);
         Assert.Equal(TUTORIAL_PHASES.GIFT_FARM_VN_SCENE, LEDataContainerManager.Instance.currentTutorialPhase);
-        SceneService.Instance.LoadScene("gameSceneV2");
+        LEDataContainerManager.Instance.SetUpGame();
         Assert.True(Host.RunUntil(() => TutorialManager.Instance != null && TutorialManager.Instance.ActivePhase is GiftPlayFarmScene, 300));
         Assert.True(TutorialManager.Instance.IsTutorial);
     }
