@@ -316,10 +316,28 @@ namespace UnityEngine.UI
             if (EventSystem.current != null && !EventSystem.current.alreadySelecting) EventSystem.current.SetSelectedGameObject(gameObject);
         }
 
-        public virtual Selectable FindSelectableOnUp() { return navigation.mode == Navigation.Mode.Explicit ? navigation.selectOnUp : null; }
-        public virtual Selectable FindSelectableOnDown() { return navigation.mode == Navigation.Mode.Explicit ? navigation.selectOnDown : null; }
-        public virtual Selectable FindSelectableOnLeft() { return navigation.mode == Navigation.Mode.Explicit ? navigation.selectOnLeft : null; }
-        public virtual Selectable FindSelectableOnRight() { return navigation.mode == Navigation.Mode.Explicit ? navigation.selectOnRight : null; }
+        public virtual Selectable FindSelectableOnUp() { return navigation.mode == Navigation.Mode.Explicit ? navigation.selectOnUp : (navigation.mode & Navigation.Mode.Vertical) != 0 ? FindSelectable(Vector3.up) : null; }
+        public virtual Selectable FindSelectableOnDown() { return navigation.mode == Navigation.Mode.Explicit ? navigation.selectOnDown : (navigation.mode & Navigation.Mode.Vertical) != 0 ? FindSelectable(Vector3.down) : null; }
+        public virtual Selectable FindSelectableOnLeft() { return navigation.mode == Navigation.Mode.Explicit ? navigation.selectOnLeft : (navigation.mode & Navigation.Mode.Horizontal) != 0 ? FindSelectable(Vector3.left) : null; }
+        public virtual Selectable FindSelectableOnRight() { return navigation.mode == Navigation.Mode.Explicit ? navigation.selectOnRight : (navigation.mode & Navigation.Mode.Horizontal) != 0 ? FindSelectable(Vector3.right) : null; }
+
+        /// <summary>Automatic navigation: of the other active, interactable selectables that navigate, the one in that
+        /// direction whose distance along it, over its squared distance, is the greatest (by their transforms' positions).</summary>
+        public Selectable FindSelectable(Vector3 dir)
+        {
+            Selectable best = null;
+            float bestScore = float.NegativeInfinity;
+            foreach (Selectable sel in FindObjectsOfType<Selectable>())
+            {
+                if (sel == this || !sel.IsInteractable() || sel.navigation.mode == Navigation.Mode.None) continue;
+                Vector3 v = sel.transform.position - transform.position;
+                float dot = Vector3.Dot(dir, v);
+                if (dot <= 0f) continue;
+                float score = dot / v.sqrMagnitude;
+                if (score > bestScore) { bestScore = score; best = sel; }
+            }
+            return best;
+        }
 
         /// <summary>An arrow key: the selection moves to the selectable that the navigation names in that direction.</summary>
         public virtual void OnMove(AxisEventData eventData)
