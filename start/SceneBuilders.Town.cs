@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Fungus;
 using UnityEngine;
 using UnityEngine.Events;
@@ -94,9 +95,18 @@ public static partial class SceneBuilders
         menu.choicesInputMan = choices.AddComponent<InputManager>();
         foreach (var choice in new (string, UnityAction)[] { ("Load", menu.OnClickLoadGame), ("Options", menu.OnClickOptions), ("MainMenu", menu.OnClickReturnToMainMenu), ("Quit", menu.OnClickQuitGame) })
             UnityEventTools.AddPersistentListener(TextButton(choices, choice.Item1).onClick, choice.Item2);
+        Column(choices);
         menu.skipTimePanel = Child(ui, "SkipTime");
         UnityEventTools.AddPersistentListener(TextButton(menu.skipTimePanel, "Skip").onClick, menu.OnDateTimeClick);
         return ui;
+    }
+
+    /// <summary>Sets the buttons and toggles under the root in a column, in their order (automatic navigation goes
+    /// by position).</summary>
+    private static void Column(GameObject root)
+    {
+        Selectable[] all = root.GetComponentsInChildren<Selectable>(true);
+        for (int i = 0; i < all.Length; i++) all[i].transform.position = new Vector3(0, -i);
     }
 
     /// <summary>A button named so, with its label.</summary>
@@ -123,8 +133,9 @@ public static partial class SceneBuilders
     }
 
     /// <summary>The say dialogue that the town's screens share: story and name texts, the name panels and their
-    /// top and bottom places, the action and leave buttons, the next-line mask, the nameless speaker, the choices
-    /// that the campaign map offers, and its input manager.</summary>
+    /// top and bottom places, the action and leave buttons, the next-line mask, the nameless speaker, the girls'
+    /// characters (a girl speaks with her name panel and heart), the choices that the campaign map offers, and its
+    /// input manager.</summary>
     private static TownSayDialogue TownSayDialogue(GameObject town)
     {
         GameObject say = Child(town, "TownSayDialogue");
@@ -155,7 +166,9 @@ public static partial class SceneBuilders
         dialogue.m_ChoicesContainer = Child(say, "ChoicesContainer").transform;
         dialogue.m_ChoiceButton = TextButton(dialogue.m_ChoicesPanel, "Choice");
         dialogue.m_ChoiceButton.gameObject.SetActive(false);
+        Column(say);
         dialogue.nullPrefab = Host.Prefab("NullCharacter").AddComponent<Character>();
+        Set(dialogue, "Girls", Array.ConvertAll(townGirls, g => new AssignedCharacterObj { name = g.Item2, girlChara = TownCharacter(g.Item2), girlID = g.Item1 }).ToList());
         return dialogue;
     }
 
@@ -180,8 +193,9 @@ public static partial class SceneBuilders
     }
 
     /// <summary>The five girls under GirlsDataContainer, with what their controllers read: id, name, a week's
-    /// schedule, gift responses, topic display and the variables they keep. Amy's texts ship in Resources; her
-    /// gift activity (the place screen's gift button) answers the gifts it knows with a shipped scene.</summary>
+    /// schedule, gift responses, topic display, the variable her route's end sets and the variables they keep. Amy's
+    /// texts ship in Resources; her gift activity (the place screen's gift button) answers the gifts it knows with a
+    /// shipped scene.</summary>
     internal static void GirlsUnder(GameObject parent)
     {
         GirlController amy = Girl(parent, Girls.FARMER, "Amelie", "Amy", (6, 12, SpecificLocations.FARM_HOUSE_EXTERIOR), (12, 21, SpecificLocations.MARKET));
@@ -216,6 +230,7 @@ public static partial class SceneBuilders
         Set(girl.GiftResponsesCollection, "giftResponsesText", new TextAsset());
         Set(girl.GreetingCollection, "girlID", id);
         Set(girl.GreetingCollection, "talksRoot", root);
+        Set(girl, "_clearVariable", root.ToLowerInvariant() + "_clear");
         Set(girl, "variablesToKeepTxt", new TextAsset());
         return girl;
     }

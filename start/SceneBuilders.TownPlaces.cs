@@ -29,10 +29,11 @@ public static partial class SceneBuilders
     };
 
     /// <summary>The thirteen place screens (indexed by SpecificLocations, 0 empty), hidden until opened. Each has its
-    /// controller, input manager, time-of-day objects, the girls' slots and the way back; the squire's room its
-    /// Rest, Stats, Journal and Calendar buttons; the farm house, castle hall and plaza the doors to their inner
-    /// places (the plaza's to the market, shown once Serena has opened her shop); the market the shop; the
-    /// barracks, archives and tavern their training; the outskirts the campaign.</summary>
+    /// controller, input manager (its buttons in a column, the arrows going from one to the next), time-of-day
+    /// objects, the girls' slots and the way back; the squire's room its Rest, Stats, Journal and Calendar buttons;
+    /// the farm house, castle hall and plaza the doors to their inner places (the plaza's to the market, shown once
+    /// Serena has opened her shop); the market the shop; the barracks, archives and tavern their training; the
+    /// outskirts the campaign.</summary>
     private static GameObject[] Places(GameObject town)
     {
         GameObject root = Child(town, "Places");
@@ -87,11 +88,20 @@ public static partial class SceneBuilders
                 Set(place, "CampaignButton", campaign);
                 UnityEventTools.AddPersistentListener(campaign.onClick, place.OpenCampaign);
             }
-            input.navButtons = buttons.ConvertAll(b => new NavigatableButton { buttonObj = b.gameObject });
+            Column(go);
+            input.navButtons = buttons.ConvertAll(AutoNav);
             input.navProfile = new NavStartProfile(place.backButton, place.backButton, place.backButton, place.backButton);
             places[(int)location] = go;
         }
         return places;
+    }
+
+    /// <summary>A button of a place's input manager whose four ways go to its neighbours by position.</summary>
+    private static NavigatableButton AutoNav(Button button)
+    {
+        var nav = new NavigatableButton { buttonObj = button.gameObject };
+        foreach (AutoSelectable way in new[] { nav.objSelectUp, nav.objSelectDown, nav.objSelectLeft, nav.objSelectRight }) way.isAuto = true;
+        return nav;
     }
 
     private static Button PlaceButton(GameObject place, string name, List<Button> buttons)
@@ -195,6 +205,7 @@ public static partial class SceneBuilders
             Set(window, field + "PrevStat", Child(p, "Prev").AddComponent<Text>());
             Set(window, field + "ProjStat", Child(p, "Proj").AddComponent<Text>());
         }
+        Column(go);
         return window;
     }
 }

@@ -13,13 +13,20 @@ public static partial class SceneBuilders
         Host.RegisterPrefab("Popup/ShopCanvas", Shop);
         Host.RegisterPrefab("Popup/SellItemCanvas", SellItem);
         Host.RegisterPrefab("Popup/RestSelectionCanvas", RestSelection);
+        townCharacters.Clear();
     }
 
-    /// <summary>A split character as the town's screens show one (her expressions' config shipped in
-    /// Resources/SceneData).</summary>
+    /// <summary>The girls the town's screens show: who she is, her character's name, the folder of her talks.</summary>
+    private static readonly (Girls, string, string)[] townGirls = { (Girls.FARMER, "Amelie", "Amy"), (Girls.PRINCESS, "Beatrice", "Beatrice"), (Girls.NURSE, "Giselle", "Giselle"), (Girls.WARRIOR, "Vel", "Vel"), (Girls.HANDMAIDEN, "Kamala", "Kamala") };
+
+    private static readonly Dictionary<string, SplitCharacter> townCharacters = new Dictionary<string, SplitCharacter>();
+
+    /// <summary>A split character asset as the town's screens show it (her expressions' config shipped in
+    /// Resources/SceneData), one per name, so the screens and the say dialogue refer to the same one.</summary>
     private static SplitCharacter TownCharacter(string name)
     {
-        return SplitGirl(Host.Prefab(name), name.ToLowerInvariant());
+        if (!townCharacters.TryGetValue(name, out SplitCharacter character)) townCharacters[name] = character = SplitGirl(Host.Prefab(name), name.ToLowerInvariant());
+        return character;
     }
 
     /// <summary>The topic screen: the girl as she stands (one display per girl, her greeting when none ships, the
@@ -34,7 +41,7 @@ public static partial class SceneBuilders
         topics.inpManager = prefab.AddComponent<InputManager>();
         topics.splitCharacterHolder = Child(prefab, "Character").transform;
         var characters = new List<TopicCharacterDisplay>();
-        foreach (var girl in new[] { (Girls.FARMER, "Amelie", "Amy"), (Girls.PRINCESS, "Beatrice", "Beatrice"), (Girls.NURSE, "Giselle", "Giselle"), (Girls.WARRIOR, "Vel", "Vel"), (Girls.HANDMAIDEN, "Kamala", "Kamala") })
+        foreach (var girl in townGirls)
         {
             var display = new TopicCharacterDisplay { name = girl.Item3 };
             Set(display, "girlID", girl.Item1);
@@ -82,6 +89,7 @@ public static partial class SceneBuilders
         handler.button = click;
         UnityEventTools.AddPersistentListener(click.onClick, handler.OnClick);
         Set(gifts, "giftCellTemplate", cell);
+        Column(prefab);
         return prefab;
     }
 
@@ -166,6 +174,7 @@ public static partial class SceneBuilders
         }
         UnityEventTools.AddPersistentListener(TextButton(prefab, "Sell").onClick, sell.Sell);
         UnityEventTools.AddPersistentListener(TextButton(prefab, "Cancel").onClick, sell.Cancel);
+        Column(prefab);
         return prefab;
     }
 
@@ -182,6 +191,7 @@ public static partial class SceneBuilders
             UnityEventTools.AddPersistentListener(button.onClick, choice.Item3);
             Set(rest, choice.Item2, button);
         }
+        Column(prefab);
         return prefab;
     }
 }

@@ -30,25 +30,20 @@ public class TownScreensTests
 
     private static (int, int, int) When() { var t = TimeDataContainer.Instance.CurrentDateTime; return (t.Month, t.Day, t.Hour); }
 
-    /// <summary>The main menu, then a game on slot 1 continued at the given day, 6:00, in the squire's room, with
-    /// these variables set.</summary>
-    private static void Town(int day, params string[] variables)
-    {
-        Boot.MainMenu();
-        PlayerPrefs.SetInt(GameData.PLAYER_PREFS_VERSION + "saveSlotLoaded", 1);
-        GameLoader.Instance.LoadGame(1);
-        LEDataContainerManager.Instance.ManualLoad();
-        foreach (string variable in variables) VNDataManager.Instance.SetData(variable, 1);
-        TimeDataContainer.Instance.SetDateTime(new MedivalDateTime(0, day, 6, 0));
-        LEDataContainerManager.Instance.SetUpGame();
-        Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 300), "the town did not open");
-        Settle();
-    }
-
     [Fact]
     public void TheCalendarTurnsItsMonthsShowsADaysEventsAndSkipsToIt()
     {
-        Town(5, "amy_clear", "Met_Amy");
+        TownTests.SecondMorning();
+        // Set in code: Amy's route cleared, the game's end, which no shipped scene reaches. With it the squire may sleep
+        // before the afternoon, and from the fourth day a save that has it lets the calendar skip to a date.
+        VNDataManager.Instance.SetData("amy_clear", 1);
+        for (int next = 2; next <= 4; next++)
+        {
+            Click("Town/Places/FARM_HOUSE_ROOM/Rest");
+            Click("RestSelectionCanvas(Clone)/RestAndSave");
+            Assert.True(Host.RunUntil(() => When() == (0, next, 6) && NewTownPlacesController.Instance != null, 900), "the next day did not open");
+            Settle();
+        }
         Click("Town/Places/FARM_HOUSE_ROOM/Calendar");
         CalendarUIScript calendar = Top<CalendarUIScript>();
         Assert.Equal("I", calendar.monthText.text);
@@ -70,7 +65,7 @@ public class TownScreensTests
     [Fact]
     public void SkipTimeOnTheMapPassesTheHoursChosen()
     {
-        Town(3);
+        TownTests.NewGame();
         Click("Town/Places/FARM_HOUSE_ROOM/Back");
         Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
         Click("Town/Places/FARM_HOUSE_EXTERIOR/Back");
@@ -80,17 +75,17 @@ public class TownScreensTests
         Assert.Equal("3", GameObject.Find("SkipTimeCanvas(Clone)/Hours").GetComponent<Text>().text);
         Click("SkipTimeCanvas(Clone)/OK");
         Assert.True(Host.RunUntil(() => GameObject.Find("SkipTimeCanvas(Clone)") == null, 600), "the skip-time popup stayed");
-        Assert.Equal((0, 3, 9), When());
+        Assert.Equal((0, 0, 9), When());
         Assert.Equal(SpecificLocations.NONE, NewTownPlacesController.Instance.CurrentSpecificLocation);
     }
 
     [Fact]
     public void StatsShowTheSquireAndTheGirlsAndTheJournalTheirHearts()
     {
-        Town(3);
+        TownTests.NewGame();
         Click("Town/Places/FARM_HOUSE_ROOM/Stats");
         Transform stats = Top<StatsUIScript>().transform;
-        Assert.Equal(new[] { "Squire", "12", "1", "0/30", "1000" }, new[] { "playerName", "charaHP", "charaStr", "strExp", "goldText" }
+        Assert.Equal(new[] { "Lance", "12", "1", "0/30", "1000" }, new[] { "playerName", "charaHP", "charaStr", "strExp", "goldText" }
             .Select(t => stats.Find("StatsPanel/" + t).GetComponent<Text>().text));
         Click("StatsCanvas(Clone)/RelationshipTab");
         Assert.True(stats.Find("RelationshipPanel").gameObject.activeSelf);
@@ -134,8 +129,7 @@ public class TownScreensTests
     [Fact]
     public void ANewGamesTutorialIsFollowedByClickingWhatItHighlightsAndResumedAfterEachScene()
     {
-        global::Play.NewGame();
-        LEDataContainerManager.Instance.SetUpGame(false);
+        Menu.NewGame("Lance");
         global::Play.Scene(out string next, 1);
         Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 300), "the town did not open");
         Settle();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using ObriTro;
 using UnityEngine;
@@ -10,25 +11,65 @@ using Xunit;
 /// <summary>The town's jobs: time and days, girls and places, talk topics, gifts, shop, training, tutorials, calendar.</summary>
 public class TownTests
 {
-    /// <summary>The main menu, then a game on slot 1 on its second day, 6:00: SetUpGame takes it to the town.</summary>
-    private static string Town()
+    /// <summary>Main menu → New Game (Lance) → the intro, to the farm (a walk into town would start the tutorial):
+    /// the squire's room on the first morning at 6:00, Amy met, her milk in the bag. The save folder.</summary>
+    internal static string NewGame()
     {
-        string dir = Boot.MainMenu();
-        PlayerPrefs.SetInt(GameData.PLAYER_PREFS_VERSION + "saveSlotLoaded", 1);
-        GameLoader.Instance.LoadGame(1);
-        LEDataContainerManager.Instance.ManualLoad();
-        TimeDataContainer.Instance.SetDateTime(new MedivalDateTime(0, 1, 6, 0));
-        LEDataContainerManager.Instance.SetUpGame();
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "gameSceneV2", 300), "the town did not load");
+        string dir = Menu.NewGame("Lance");
+        Scene(0);
         return dir;
     }
 
-    /// <summary>A fresh engine on the same save folder: the main menu, then slot 1 loaded as Continue does.</summary>
-    private static void LoadSlot1(string dir)
+    /// <summary>A fresh engine on the save folder: the main menu, Continue, the town of the last slot played.</summary>
+    private static void Continue(string dir)
     {
-        Boot.MainMenu(dir);
-        GameLoader.Instance.LoadGame(1);
-        LEDataContainerManager.Instance.ManualLoad();
+        Menu.Click(Menu.Up(dir), "Continue");
+        BackInTown();
+    }
+
+    /// <summary>The save folder of the second morning, played once.</summary>
+    private static string secondMorning;
+
+    /// <summary>A game continued (main menu → Continue) on its second morning, 6:00 in the squire's room, its opening
+    /// line read, from a copy of its own of a save folder played once by clicks: a new game, out to the map, the
+    /// afternoon skipped, home, rest and save. The day's events are pooled at its start, so Amy's talk and market
+    /// events, which wait for her first meeting in the intro, play from this day on. The copy's folder.</summary>
+    internal static string SecondMorning()
+    {
+        if (secondMorning == null)
+        {
+            NewGame();
+            GoToMap();
+            SkipHours(8);
+            GoToRoom();
+            Click("Town/Places/FARM_HOUSE_ROOM/Rest");
+            Click("RestSelectionCanvas(Clone)/RestAndSave");
+            BackInTown();
+            secondMorning = Copy(Application.persistentDataPath);
+        }
+        string dir = Copy(secondMorning);
+        Continue(dir);
+        SecondDaysLine();
+        return dir;
+    }
+
+    /// <summary>The line that opens the second day (the squire's room waits for it to be read), read.</summary>
+    private static void SecondDaysLine()
+    {
+        Assert.Equal("A new day. The town is yours to explore.", Line());
+        Settle();
+    }
+
+    /// <summary>A copy of the folder (its files and sub-folders) in a new temporary one.</summary>
+    private static string Copy(string folder)
+    {
+        string copy = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(copy);
+        foreach (string sub in Directory.GetDirectories(folder, "*", SearchOption.AllDirectories))
+            Directory.CreateDirectory(Path.Combine(copy, Path.GetRelativePath(folder, sub)));
+        foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+            File.Copy(file, Path.Combine(copy, Path.GetRelativePath(folder, file)));
+        return copy;
     }
 
     /// <summary>Plays scene-script lines through the game's parser and its commands, as a VN scene's flowchart does.</summary>
@@ -42,25 +83,6 @@ public class TownTests
     }
 
     private static (int, int, int, int) When(MedivalDateTime t) { return (t.Month, t.Day, t.Hour, t.Mins); }
-
-    /// <summary>A game continued on slot 1 on the given day (from 0) at 6:00, as a game that has played its intro
-    /// saves it (Lance has met Amy; the given items are in the bag): the main menu, the slot's data, then the new day
-    /// that opens in the squire's room.</summary>
-    private static string Continued(int day, params int[] items)
-    {
-        Menu.Up();
-        string dir = Application.persistentDataPath;
-        PlayerPrefs.SetInt(GameData.PLAYER_PREFS_VERSION + "saveSlotLoaded", 1);
-        GameLoader.Instance.LoadGame(1);
-        LEDataContainerManager.Instance.ManualLoad();
-        PlayerDataContainer.Instance.SquireName = "Lance";
-        VNDataManager.Instance.SetData("Met_Amy", 1);
-        foreach (int item in items) InventoryDataContainer.Instance.AddItem(item, 1);
-        TimeDataContainer.Instance.SetDateTime(new MedivalDateTime(0, day, 6, 0));
-        LEDataContainerManager.Instance.SetUpGame();
-        BackInTown();
-        return dir;
-    }
 
     /// <summary>Waits for the town's place screen (after a scene or a new day) and its fades.</summary>
     private static void BackInTown()
@@ -152,6 +174,17 @@ public class TownTests
         return text;
     }
 
+    /// <summary>Presses the key once the keys work, as a player waits, and waits for what it opened; the selected
+    /// button's name after it.</summary>
+    private static string Key(KeyCode key)
+    {
+        Assert.True(Host.RunUntil(() => InputService.Instance.isKBNavActive, 300), "the keys stayed blocked");
+        Host.Press(key);
+        Settle();
+        GameObject selected = EventSystem.current.currentSelectedGameObject;
+        return selected == null ? null : selected.name;
+    }
+
     private static SpecificLocations Place { get { return NewTownPlacesController.Instance.CurrentSpecificLocation; } }
 
     private static MedivalDateTime Now { get { return TimeDataContainer.Instance.CurrentDateTime; } }
@@ -163,8 +196,8 @@ public class TownTests
     [Fact]
     public void RestWaitsForTheAfternoonAsksBeforeSleepingUnsavedAndRestAndSaveOpensASavedDay()
     {
-        string dir = Continued(2);
-        Assert.Equal(SpecificLocations.FARM_HOUSE_ROOM, Place);
+        string dir = NewGame();
+        Assert.Equal((SpecificLocations.FARM_HOUSE_ROOM, 0, 6), (Place, Now.Day, Now.Hour));
         Click("Town/Places/FARM_HOUSE_ROOM/Rest");
         Assert.Equal("It is too early to sleep.", Line());
         Assert.Null(Object.FindObjectOfType<RestSelectionController>());
@@ -172,23 +205,23 @@ public class TownTests
         GoToMap();
         SkipHours(8);
         GoToRoom();
-        Assert.Equal((2, 14), (Now.Day, Now.Hour));
+        Assert.Equal((0, 14), (Now.Day, Now.Hour));
         Click("Town/Places/FARM_HOUSE_ROOM/Rest");
         Assert.Equal("What will you do?", TownController.Instance.townSayDialogue.storyText.text);
         Click("RestSelectionCanvas(Clone)/Rest");
         Assert.Equal("Go to sleep?", Confirm(false));
-        Assert.Equal((2, 14), (Now.Day, Now.Hour));
+        Assert.Equal((0, 14), (Now.Day, Now.Hour));
         Click("RestSelectionCanvas(Clone)/RestAndSave");
         BackInTown();
-        Assert.Equal((SpecificLocations.FARM_HOUSE_ROOM, 3, 6), (Place, Now.Day, Now.Hour));
-        Assert.Equal(3, ((GamePlayer)new GamePlayerHandler().GetPlayer(1)).DateData["Day"]);
+        Assert.Equal((SpecificLocations.FARM_HOUSE_ROOM, 1, 6), (Place, Now.Day, Now.Hour));
+        Assert.Equal(1, ((GamePlayer)new GamePlayerHandler().GetPlayer(1)).DateData["Day"]);
 
         ActionSelectionScript menu = Menu.Up(dir);
         Menu.Click(menu, "LoadGame");
         Menu.Click(Menu.Screen<LoadGame>().GetComponentInChildren<SlotComponentsHolder>().gameObject);
         Assert.Equal("Load the save in slot 1?", Menu.Answer(true));
         BackInTown();
-        Assert.Equal((SpecificLocations.FARM_HOUSE_ROOM, 3, 6), (Place, Now.Day, Now.Hour));
+        Assert.Equal((SpecificLocations.FARM_HOUSE_ROOM, 1, 6), (Place, Now.Day, Now.Hour));
         Assert.True(GameObject.Find("Town/Places/FARM_HOUSE_ROOM/Rest").GetComponent<Button>().interactable);
     }
 
@@ -207,7 +240,7 @@ public class TownTests
     [Fact]
     public void OnlyAChangedDayIsANewDayAndARefusedSaveWritesNothing()
     {
-        Town();
+        SecondMorning();
         int newDays = 0;
         TimeDataContainer.Instance.OnNewDayFound += () => newDays++;
         TimeDataContainer.Instance.IsDayEnded = false;
@@ -228,7 +261,7 @@ public class TownTests
     [Fact]
     public void GirlsKeepTheirScheduleAndTheScenesMoveThemAndThePlayer()
     {
-        Town();
+        SecondMorning();
         Assert.Equal(SpecificLocations.FARM_HOUSE_EXTERIOR, Amy._CurrentLocation);
 
         TimeDataContainer.Instance.AddTime(6 * 60);
@@ -248,14 +281,19 @@ public class TownTests
     [Fact]
     public void TravelOverTheMapTakesTheRoadsTimeAndSerenaOpensTheMarket()
     {
-        Continued(2);
-        Host.Press(KeyCode.DownArrow);
-        Host.RunFrames(3);
-        Assert.Equal("Back", EventSystem.current.currentSelectedGameObject.name);
-        Host.Press(KeyCode.Return);
-        Settle();
+        SecondMorning();
+        Assert.Equal("Back", Key(KeyCode.UpArrow));
+        Assert.Equal("Rest", Key(KeyCode.DownArrow));
+        Assert.Equal("Stats", Key(KeyCode.DownArrow));
+        Assert.Equal("Rest", Key(KeyCode.UpArrow));
+        Assert.Equal("Back", Key(KeyCode.UpArrow));
+        Key(KeyCode.Return);
         Assert.Equal(SpecificLocations.FARM_HOUSE_LIVINGROOM, Place);
-        Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
+        Assert.Equal("Back", Key(KeyCode.UpArrow));
+        Assert.Equal("FARM_HOUSE_ROOM", Key(KeyCode.DownArrow));
+        Assert.Equal("Back", Key(KeyCode.UpArrow));
+        Key(KeyCode.Return);
+        Assert.Equal(SpecificLocations.FARM_HOUSE_EXTERIOR, Place);
         Click("Town/Places/FARM_HOUSE_EXTERIOR/Back");
         Assert.Equal(SpecificLocations.NONE, Place);
         Click("Town/Map/PLAZA");
@@ -277,7 +315,7 @@ public class TownTests
     [Fact]
     public void FertilityDayGathersTheGirlsUntilOneIsChosenAndNightFindsNoSchedule()
     {
-        Town();
+        SecondMorning();
         TimeDataContainer.Instance.SetDateTime(new MedivalDateTime(2, 13, 6, 0));
         Assert.All(GirlsDataContainer.Instance.GirlsList, g => Assert.Equal(SpecificLocations.PLAZA, g._CurrentLocation));
 
@@ -295,15 +333,20 @@ public class TownTests
     [Fact]
     public void AmysTalkEventComesFirstThenTheTopicScreenOpensATopic()
     {
-        Continued(2);
+        SecondMorning();
         Click("Town/Places/FARM_HOUSE_ROOM/Back");
         Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
         Click("Town/Places/FARM_HOUSE_EXTERIOR/Girls/FARMER");
-        Assert.Equal(new[] { "The cows have been restless lately.", "Thanks for listening. It means a lot.", "Amy's affection changed by 3. \n", "New topics to talk about with Amelie!" }, Scene());
-        Assert.Equal((SpecificLocations.FARM_HOUSE_EXTERIOR, 7), (Place, Now.Hour));
+        Assert.Equal(new[] { "The cows have been restless lately.", "Thanks for listening. It means a lot.", "Amy's affection changed by 3. \n" }, Scene());
+        Assert.Equal((SpecificLocations.FARM_HOUSE_EXTERIOR, 7, 8f), (Place, Now.Hour, Amy.Affection));
 
         Click("Town/Places/FARM_HOUSE_EXTERIOR/Girls/FARMER");
-        Assert.Equal("Hello, Lance!", TownController.Instance.townSayDialogue.storyText.text);
+        TownSayDialogue say = TownController.Instance.townSayDialogue;
+        Assert.Equal("Hello, Lance!", say.storyText.text);
+        GameObject amyPanel = say.transform.Find("nameBotRect/WaifuNamePanel").gameObject;
+        Assert.True(amyPanel.activeSelf);
+        Assert.Equal("Amelie", amyPanel.transform.Find("NameText").GetComponent<Text>().text);
+        Assert.NotNull(amyPanel.GetComponentInChildren<GirlHeartScript>());
         Assert.Equal(new[] { "The farm" }, Texts("TopicSelectionCanvas(Clone)/Topics"));
         Click("TopicSelectionCanvas(Clone)/Topics/Normal/Topic0");
         Assert.Equal(new[] { "The cows have been restless lately.", "You have heard this story before, have you not?" }, Scene());
@@ -312,7 +355,7 @@ public class TownTests
     [Fact]
     public void ATopicUnlocksOnceAndOnlyWhenItsVariableTurnsTrue()
     {
-        Town();
+        SecondMorning();
         VNDataManager.Instance.SetData("Met_Amy", 0);
         VNDataManager.Instance.SetData("AmyTalkFarm_Done", 1);
         Assert.Empty(VNDataManager.Instance.unlockedTopics);
@@ -344,6 +387,7 @@ public class TownTests
         Click("Town/Places/FARM_HOUSE_ROOM/Rest");
         Click("RestSelectionCanvas(Clone)/RestAndSave");
         BackInTown();
+        if (Now.Day == 1) SecondDaysLine();
         Click("Town/Places/FARM_HOUSE_ROOM/Back");
         Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
     }
@@ -351,12 +395,22 @@ public class TownTests
     [Fact]
     public void GiftsChangeAffectionByHerLikingAndTheFirstLoveScenePlaysOnce()
     {
-        Continued(2, 1, 4, 2, 2);
-        VNDataManager.Instance.SetData("AmyTalkFarm_Done", 1);
-        Click("Town/Places/FARM_HOUSE_ROOM/Back");
-        Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
-        Assert.Contains("Milk! You know me too well.", GiveAmy("Fresh Milk"));
-        Assert.Equal(4f, Amy.Affection);
+        NewGame();
+        GoToMap();
+        ToTheShop();
+        foreach (int item in new[] { 1, 1, 3 })
+        {
+            Click(GameObject.Find("ShopCanvas(Clone)/Items/Content").transform.GetChild(item).Find("Buy").gameObject);
+            Confirm();
+        }
+        Click("Town/TownSayDialogue/LeavePanel/Leave");
+        Click("Town/Places/MARKET/Back");
+        Click("Town/Places/PLAZA/Back");
+        Click("Town/Map/FARM_HOUSE");
+        Confirm();
+        Assert.Equal(5f, Amy.Affection);
+        Assert.Contains("Thank you. I will keep them by my window.", GiveAmy("Wildflower Bouquet", 0));
+        Assert.Equal(16f, Amy.Affection);
         Click("Town/Places/FARM_HOUSE_EXTERIOR/Girls/FARMER");
         Click("Town/TownSayDialogue/Action");
         Assert.Equal("You already gave her a gift today.", Confirm());
@@ -365,21 +419,21 @@ public class TownTests
         Assert.Null(Object.FindObjectOfType<TopicsController>());
 
         NextDayInTheYard();
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Girls/FARMER");
+        Assert.Contains("The cows have been restless lately.", Scene());
+        Assert.Equal(19f, Amy.Affection);
         Assert.Contains("Oh... I am not really fond of these.", GiveAmy("Sweet Bun"));
-        Assert.Equal(4f, Amy.Affection);
+        Assert.Equal(19f, Amy.Affection);
         NextDayInTheYard();
-        Assert.Contains("Thank you. I will keep them by my window.", GiveAmy("Wildflower Bouquet", 0));
-        Assert.Equal(15f, Amy.Affection);
-        NextDayInTheYard();
-        Assert.Contains("Another one? Well, thank you anyway.", GiveAmy("Wildflower Bouquet"));
-        Assert.Equal(70f, Amy.Affection);
-        Assert.Empty(InventoryDataContainer.Instance.m_Items);
+        Assert.Contains("Flowers again? You really do spoil me, Lance.", GiveAmy("Wildflower Bouquet"));
+        Assert.Equal(129f, Amy.Affection);
+        Assert.Equal(1, Assert.Single(InventoryDataContainer.Instance.m_Items).ItemID);
     }
 
     [Fact]
     public void AmyAnswersMilkWithTheLineItsConditionPicks()
     {
-        Town();
+        SecondMorning();
         GiftResponsSet response = Amy.GiftResponsesCollection.GetGiftResponse(new ItemObject(1, 1));
 
         Assert.Equal(GiftResponseTypes.LIKE, response.ForResponseType);
@@ -390,7 +444,7 @@ public class TownTests
     [Fact]
     public void ASecondGiftOfTheSameKindIsADupeAndFirstLoveWaitsForItsScene()
     {
-        Town();
+        SecondMorning();
         var bun = new ItemObject(4, 1);
         Assert.Equal("Oh... I am not really fond of these.", Amy.GiftResponsesCollection.GetGiftResponse(bun).ResponseText);
 
@@ -409,17 +463,22 @@ public class TownTests
 
     // 17. Shop and inventory
 
-    [Fact]
-    public void SerenasShopSellsForGoldAndBuysBackAtHalfPriceByTheQuantityChosen()
+    /// <summary>From the map: the plaza (Serena's greeting, which opens the market), the market, the shop.</summary>
+    private static void ToTheShop()
     {
-        Continued(2);
-        GoToMap();
         Click("Town/Map/PLAZA");
         Confirm();
         Scene();
         Click("Town/Places/PLAZA/MARKET");
-        Scene(1);
         Click("Town/Places/MARKET/Shop");
+    }
+
+    [Fact]
+    public void SerenasShopSellsForGoldAndBuysBackAtHalfPriceByTheQuantityChosen()
+    {
+        NewGame();
+        GoToMap();
+        ToTheShop();
         TownSayDialogue say = TownController.Instance.townSayDialogue;
         Assert.Equal("Serena", say.nameText.text);
         Assert.Contains(say.storyText.text, new[] { "Welcome to my shop! Take a look around.", "Back again? I have just the thing for you." });
@@ -433,18 +492,18 @@ public class TownTests
         }
         Assert.Contains(say.storyText.text, new[] { "Thank you kindly!", "A fine choice." });
         Assert.Equal(960f, PlayerDataContainer.Instance.Gold);
-        Assert.Equal(2, InventoryDataContainer.Instance.GetItem(1).Quantity);
+        Assert.Equal(3, InventoryDataContainer.Instance.GetItem(1).Quantity);
 
         Click("ShopCanvas(Clone)/Tabs/Sell");
-        Assert.Equal(new[] { "Fresh Milk", "A bottle of milk from the farm.", "10", "x 2", "Sell" }, Texts("ShopCanvas(Clone)/Items/Content"));
+        Assert.Equal(new[] { "Fresh Milk", "A bottle of milk from the farm.", "10", "x 3", "Sell" }, Texts("ShopCanvas(Clone)/Items/Content"));
         Click(items.GetChild(0).Find("Buy").gameObject);
-        Assert.Equal(new[] { "1", "10", "Held: 2" }, Texts("SellItemCanvas(Clone)").Take(3));
+        Assert.Equal(new[] { "1", "10", "Held: 3" }, Texts("SellItemCanvas(Clone)").Take(3));
         Click("SellItemCanvas(Clone)/NextButton");
-        Assert.Equal(new[] { "2", "20", "Held: 2" }, Texts("SellItemCanvas(Clone)").Take(3));
+        Assert.Equal(new[] { "2", "20", "Held: 3" }, Texts("SellItemCanvas(Clone)").Take(3));
         Click("SellItemCanvas(Clone)/Sell");
         Assert.Equal("Sell 2 Fresh Milk?", Confirm());
         Assert.Equal(980f, PlayerDataContainer.Instance.Gold);
-        Assert.Null(InventoryDataContainer.Instance.GetItem(1));
+        Assert.Equal(1, InventoryDataContainer.Instance.GetItem(1).Quantity);
         Assert.Equal("Thanks for the item.", say.storyText.text);
         Click("Town/TownSayDialogue/LeavePanel/Leave");
         Assert.Null(Object.FindObjectOfType<ShopController>());
@@ -454,8 +513,9 @@ public class TownTests
     [Fact]
     public void ItemsLeaveTheBagOneByOneAndAShopIsKeptOnce()
     {
-        Town();
-        InventoryDataContainer.Instance.AddItem(1, 2);
+        SecondMorning();
+        InventoryDataContainer.Instance.AddItem(1, 1);
+        Assert.Equal(2, InventoryDataContainer.Instance.GetItem(1).Quantity);
         InventoryDataContainer.Instance.RemoveItem(1, 1);
         Assert.Equal(1, InventoryDataContainer.Instance.GetItem(1).Quantity);
         InventoryDataContainer.Instance.RemoveItem(2, 1);
@@ -474,7 +534,7 @@ public class TownTests
     [Fact]
     public void ASavedBagDropsAnItemTheDataDoesNotKnow()
     {
-        Town();
+        SecondMorning();
         var saved = new System.Collections.Generic.Dictionary<string, object>
         {
             ["0"] = new ItemObject(2, 3).ToDict(),
@@ -489,7 +549,8 @@ public class TownTests
     [Fact]
     public void LightTrainingLevelsStrengthUpWhichUnlocksTheHeavyOne()
     {
-        Continued(2);
+        NewGame();
+        // Set in code: strength 6 with 190 experience is 56 light trainings (10 experience each) past the new game's 1.
         PlayerStat strength = PlayerDataContainer.Instance.GetStat(PlayerStats.STRENGTH);
         strength.Level = 6;
         strength.CurrentExp = 190;
@@ -535,7 +596,7 @@ public class TownTests
     [Fact]
     public void TrainingWithoutAKindOnlyPassesTime()
     {
-        Town();
+        SecondMorning();
         TrainingActivity archives = Object.FindObjectsOfType<TrainingActivity>().Single(a => a.StatToTrain == PlayerStats.INTELIGENCE);
         archives.Do();
         Assert.Equal((0, 1, 7, 0), When(TimeDataContainer.Instance.CurrentDateTime));
@@ -547,15 +608,14 @@ public class TownTests
     [Fact]
     public void ATutorialPhaseIsSavedAndResumedInTheTown()
     {
-        string dir = Town();
+        string dir = SecondMorning();
         TutorialManager.Instance.RunTutorialPhase(TUTORIAL_PHASES.GIFT_FARM_VN_SCENE);
         Assert.IsType<GiftPlayFarmScene>(TutorialManager.Instance.ActivePhase);
         LEDataContainerManager.Instance.UpdateSaveDataOnNewDay(null);
         Host.RunFrames(5);
 
-        LoadSlot1(dir);
+        Menu.Click(Menu.Up(dir), "Continue");
         Assert.Equal(TUTORIAL_PHASES.GIFT_FARM_VN_SCENE, LEDataContainerManager.Instance.currentTutorialPhase);
-        LEDataContainerManager.Instance.SetUpGame();
         Assert.True(Host.RunUntil(() => TutorialManager.Instance != null && TutorialManager.Instance.ActivePhase is GiftPlayFarmScene, 300));
         Assert.True(TutorialManager.Instance.IsTutorial);
     }
@@ -563,7 +623,7 @@ public class TownTests
     [Fact]
     public void APhasePastTheTutorialIsKeptButIsNoTutorial()
     {
-        Town();
+        SecondMorning();
         TutorialManager.Instance.RunTutorialPhase(TUTORIAL_PHASES.GIFT_RECIEVE_GIFT_VN_SCENE);
         Assert.True(TutorialManager.Instance.IsTutorial);
 
@@ -579,29 +639,29 @@ public class TownTests
     [Fact]
     public void ASetVariableMarksItsDayOnTheCalendar()
     {
-        Town();
-        Play("setVariable\tMet_Amy\t\t1");
-
+        SecondMorning();
         var calendar = CalendarDataContainer.Instance;
-        Assert.Equal(new[] { "Met_Amy" }, calendar.GetEventsForDate(TimeDataContainer.Instance.CurrentDateTime));
-        Assert.Equal("event_amy", GameLoader.Instance.CalendarData.DSEvents.Single(e => e.vnVariable == "Met_Amy").eventIcon);
         DSUnlockedEvent lake = GameLoader.Instance.CalendarData.DSUnlockedEvents.Single(e => e.date == "1|10");
         Assert.True(calendar.IsUnlocked(lake.variableUnlock));
         Assert.False(calendar.IsChanged(lake.variableChange));
+
+        Play("setVariable\tAmyMarketEvent_Done\t\t1");
+        Assert.Equal(new[] { "AmyMarketEvent_Done" }, calendar.GetEventsForDate(Now));
+        Assert.Equal("event_amy", GameLoader.Instance.CalendarData.DSEvents.Single(e => e.vnVariable == "AmyMarketEvent_Done").eventIcon);
+        Assert.True(calendar.IsChanged(lake.variableChange));
     }
 
     [Fact]
     public void AnEventKeepsItsFirstDateThroughASave()
     {
-        string dir = Town();
-        CalendarDataContainer.Instance.UnlockCalendarDesc("Met_Amy");
+        string dir = SecondMorning();
         TimeDataContainer.Instance.SetDateTime(new MedivalDateTime(0, 4, 6, 0));
         CalendarDataContainer.Instance.UnlockCalendarDesc("Met_Amy");
         LEDataContainerManager.Instance.UpdateSaveDataOnNewDay(null);
         Host.RunFrames(5);
 
-        LoadSlot1(dir);
-        Assert.True(CalendarDataContainer.Instance.IsUnlocked("Met_Amy", new MedivalDateTime(0, 1, 6, 0)));
+        Continue(dir);
+        Assert.True(CalendarDataContainer.Instance.IsUnlocked("Met_Amy", new MedivalDateTime(0, 0, 6, 0)));
         Assert.True(CalendarDataContainer.Instance.IsChanged("AmyMarketEvent_Done|Met_Amy"));
     }
 }
