@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 21 and 22: the campaign map and the battle, from a new game's town by clicks and keys.</summary>
+/// <summary>Jobs 21 and 22: the campaign map and the battle, from a new game started at the main menu, by clicks and keys.</summary>
 public class CampaignTests
 {
     /// <summary>What a battle showed: the actions taken (source: action), the knight's statuses, the waves, whether
@@ -25,32 +25,91 @@ public class CampaignTests
         public int Looted;
     }
 
-    /// <summary>A new game (the intro played) in the town, then to the campaign's next node; past the tutorial
-    /// battle, the game is as that battle leaves it (its stage cleared, the campaign open again). A test may bring
-    /// a first stage of its own (a mod's file) and the squire's strength.</summary>
-    private static void NewGameToTheCampaign(bool pastTheTutorial = false, string stageOne = null, int strength = 1)
+    /// <summary>Main menu → New Game → the intro, to the farm (a walk into town would start the town's tutorial):
+    /// the squire's room on the first morning.</summary>
+    private static void NewGame()
     {
         UnityEngine.Random.InitState(7);
-        string persistent = Boot.Fresh();
+        Menu.NewGame("Lance");
+        Play.Scene(out string next, 0);
+        InTown();
+    }
+
+    /// <summary>Waits for the town's place screen (after a scene, a load or a new day) and its fades.</summary>
+    private static void InTown()
+    {
+        Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null && !PopupService.Instance.CheckIfHasPopup(), 1000), "the town did not open");
+        TownTests.Settle();
+    }
+
+    /// <summary>The save folder (slot files and PlayerPrefs) of the day stage 1 opens, played once.</summary>
+    private static string stageOneOpen;
+
+    /// <summary>A game continued (main menu → Continue) in the squire's room on the morning stage 1 opens, from a
+    /// copy of its own of a save folder played once by clicks and keys: a new game, the tutorial battle and its scene,
+    /// home to rest and save; the next day's line, the afternoon skipped on the map, home to rest and save again. The
+    /// first night puts the campaign on its cooldown (`campafter`), the second opens it (`campOpen`, TownController's
+    /// ProcessEndDay). A test may bring a first stage of its own (a mod's file).</summary>
+    private static void ContinueOnTheDayStageOneOpens(string stageOne = null)
+    {
+        if (stageOneOpen == null)
+        {
+            NewGame();
+            ToTheCampaign();
+            Fight("Taunt");
+            Play.Scene(out string next);
+            InTown();
+            TownTests.Click("Town/Places/OUTSKIRTS/Back");
+            TownTests.Click("Town/Map/FARM_HOUSE");
+            TownTests.Click("ConfirmationCanvas(Clone)/buttonComponent1");
+            RestAndSave();
+            Assert.Equal("A new day. The town is yours to explore.", TownController.Instance.townSayDialogue.storyText.text);
+            Host.Press(KeyCode.Mouse0);
+            TownTests.Settle();
+            TownTests.Click("Town/Places/FARM_HOUSE_ROOM/Back");
+            TownTests.Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
+            TownTests.Click("Town/Places/FARM_HOUSE_EXTERIOR/Back");
+            TownTests.Click("Town/TimeUI/SkipTime/Skip");
+            for (int i = 1; i < 8; i++) TownTests.Click("SkipTimeCanvas(Clone)/Plus");
+            TownTests.Click("SkipTimeCanvas(Clone)/OK");
+            TownTests.Click("Town/Map/FARM_HOUSE");
+            RestAndSave();
+            stageOneOpen = Copy(Application.persistentDataPath);
+        }
+        string dir = Boot.Fresh(Copy(stageOneOpen));
         if (stageOne != null)
         {
-            string campaign = Path.Combine(ModTests.DataPath(persistent), "Campaign");
+            string campaign = Path.Combine(ModTests.DataPath(dir), "Campaign");
             Directory.CreateDirectory(campaign);
             File.WriteAllText(Path.Combine(campaign, "Campaign1.xml"), stageOne);
         }
         Boot.StartGame();
-        GameLoader.Instance.LoadGame(99999);
-        PlayerDataContainer.Instance.SquireName = "Lance";
-        PlayerDataContainer.Instance.GetStat(PlayerStats.STRENGTH).Level = strength;
-        if (pastTheTutorial)
-        {
-            foreach (string variable in new[] { "campafter", "campOpen" }) VNDataManager.Instance.SetData(variable, 1);
-            GameUtility.GetGamePlayer().CampaignClearedStages = 0;
-        }
-        LEDataContainerManager.Instance.SetUpGame(false);
-        Play.Scene(out string next, 0);
-        Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 300), "the town did not open");
-        ToTheCampaign();
+        Menu.Click(Menu.Ready(), "Continue");
+        InTown();
+        Assert.Equal((2, 6), (TimeDataContainer.Instance.CurrentDateTime.Day, TimeDataContainer.Instance.CurrentDateTime.Hour));
+        UnityEngine.Random.InitState(7);
+    }
+
+    /// <summary>From the farm's yard: the squire's room, Rest, rest and save; the next morning in the room.</summary>
+    private static void RestAndSave()
+    {
+        TownTests.Click("Town/Places/FARM_HOUSE_EXTERIOR/FARM_HOUSE_LIVINGROOM");
+        TownTests.Click("Town/Places/FARM_HOUSE_LIVINGROOM/FARM_HOUSE_ROOM");
+        TownTests.Click("Town/Places/FARM_HOUSE_ROOM/Rest");
+        TownTests.Click("RestSelectionCanvas(Clone)/RestAndSave");
+        InTown();
+    }
+
+    /// <summary>A copy of the folder (its files and sub-folders) in a new temporary one.</summary>
+    private static string Copy(string folder)
+    {
+        string copy = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(copy);
+        foreach (string sub in Directory.GetDirectories(folder, "*", SearchOption.AllDirectories))
+            Directory.CreateDirectory(Path.Combine(copy, Path.GetRelativePath(folder, sub)));
+        foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+            File.Copy(file, Path.Combine(copy, Path.GetRelativePath(folder, file)));
+        return copy;
     }
 
     /// <summary>From the squire's room over the map to the outskirts, whose campaign button opens the map: Hugh
@@ -129,7 +188,8 @@ public class CampaignTests
     [Fact]
     public void ANewGamesTutorialBattleFollowsItsPhasesToHughsFallAndTheSceneAfterIt()
     {
-        NewGameToTheCampaign();
+        NewGame();
+        ToTheCampaign();
         float gold = PlayerDataContainer.Instance.Gold;
         Assert.Equal(new[] { "Taunt", "Loot", "Heal", "Cheer", "Attack" }, CampaignController.Instance.CampaignUIController.SkillButtons.Select(b => b.nameText.text));
 
@@ -156,7 +216,8 @@ public class CampaignTests
     [Fact]
     public void StageOneIsWonWithEachSkillAndItsRewardsReachTheTownAndTheBag()
     {
-        NewGameToTheCampaign(true);
+        ContinueOnTheDayStageOneOpens();
+        ToTheCampaign();
         float gold = PlayerDataContainer.Instance.Gold;
         Seen seen = Fight("Attack", "Taunt", "Cheer", "Loot");
         foreach (string skill in new[] { "Attack", "Taunt", "Cheer", "Loot" }) Assert.Contains("Squire: " + skill, seen.Actions);
@@ -172,7 +233,7 @@ public class CampaignTests
         Assert.Equal(1, GameUtility.GetGamePlayer().CampaignClearedStages);
         Assert.Contains(lines, l => l.StartsWith("Mission reward: 200 gold"));
         Assert.Contains("Received " + (PlayerDataContainer.Instance.Gold - gold) + " gold!", lines);
-        Assert.Equal(1, InventoryDataContainer.Instance.GetItem(3).Quantity);
+        Assert.Equal(2, InventoryDataContainer.Instance.GetItem(3).Quantity);
     }
 
     /// <summary>A stage of one kind of unit, in waves of the given size.</summary>
@@ -185,7 +246,10 @@ public class CampaignTests
     [Fact]
     public void AStrongSquiresFullChargeBreaksTheLimitOfHisTaunt()
     {
-        NewGameToTheCampaign(true, Stage(3, 7, 2), 7);
+        ContinueOnTheDayStageOneOpens(Stage(3, 7, 2));
+        // Set in code: training strength from 1 to 7 takes many days of play.
+        PlayerDataContainer.Instance.GetStat(PlayerStats.STRENGTH).Level = 7;
+        ToTheCampaign();
         Seen seen = Fight("!Taunt");
         Assert.True(seen.Portrait);
         Assert.Contains(StatusEffect.Bravado, seen.SquireStatuses);
@@ -197,7 +261,8 @@ public class CampaignTests
     [Fact]
     public void ALostBattleEndsWithTheWelfareBonusAndTheTownAndClearsNothing()
     {
-        NewGameToTheCampaign(true, Stage(17, 3, 3));
+        ContinueOnTheDayStageOneOpens(Stage(17, 3, 3));
+        ToTheCampaign();
         float gold = PlayerDataContainer.Instance.Gold;
         Fight();
         Assert.False(CampaignDataContainer.Instance.campaignResult.isVictory);
