@@ -25,6 +25,19 @@ public static class Boot
         return dir;
     }
 
+    /// <summary>A copy of a save folder (its files and sub-folders) in a new temporary one, for a game played once
+    /// and continued by several tests.</summary>
+    public static string Copy(string folder)
+    {
+        string copy = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(copy);
+        foreach (string sub in Directory.GetDirectories(folder, "*", SearchOption.AllDirectories))
+            Directory.CreateDirectory(Path.Combine(copy, Path.GetRelativePath(folder, sub)));
+        foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+            File.Copy(file, Path.Combine(copy, Path.GetRelativePath(folder, file)));
+        return copy;
+    }
+
     /// <summary>Fresh, then the main menu up.</summary>
     public static string MainMenu(string dir = null)
     {

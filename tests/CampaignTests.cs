@@ -74,9 +74,9 @@ public class CampaignTests
             TownTests.Click("SkipTimeCanvas(Clone)/OK");
             TownTests.Click("Town/Map/FARM_HOUSE");
             RestAndSave();
-            stageOneOpen = Copy(Application.persistentDataPath);
+            stageOneOpen = Boot.Copy(Application.persistentDataPath);
         }
-        string dir = Boot.Fresh(Copy(stageOneOpen));
+        string dir = Boot.Fresh(Boot.Copy(stageOneOpen));
         if (stageOne != null)
         {
             string campaign = Path.Combine(ModTests.DataPath(dir), "Campaign");
@@ -98,18 +98,6 @@ public class CampaignTests
         TownTests.Click("Town/Places/FARM_HOUSE_ROOM/Rest");
         TownTests.Click("RestSelectionCanvas(Clone)/RestAndSave");
         InTown();
-    }
-
-    /// <summary>A copy of the folder (its files and sub-folders) in a new temporary one.</summary>
-    private static string Copy(string folder)
-    {
-        string copy = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(copy);
-        foreach (string sub in Directory.GetDirectories(folder, "*", SearchOption.AllDirectories))
-            Directory.CreateDirectory(Path.Combine(copy, Path.GetRelativePath(folder, sub)));
-        foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
-            File.Copy(file, Path.Combine(copy, Path.GetRelativePath(folder, file)));
-        return copy;
     }
 
     /// <summary>From the squire's room over the map to the outskirts, whose campaign button opens the map: Hugh

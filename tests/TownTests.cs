@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using ObriTro;
 using UnityEngine;
@@ -45,9 +44,9 @@ public class TownTests
             Click("Town/Places/FARM_HOUSE_ROOM/Rest");
             Click("RestSelectionCanvas(Clone)/RestAndSave");
             BackInTown();
-            secondMorning = Copy(Application.persistentDataPath);
+            secondMorning = Boot.Copy(Application.persistentDataPath);
         }
-        string dir = Copy(secondMorning);
+        string dir = Boot.Copy(secondMorning);
         Continue(dir);
         SecondDaysLine();
         return dir;
@@ -58,18 +57,6 @@ public class TownTests
     {
         Assert.Equal("A new day. The town is yours to explore.", Line());
         Settle();
-    }
-
-    /// <summary>A copy of the folder (its files and sub-folders) in a new temporary one.</summary>
-    private static string Copy(string folder)
-    {
-        string copy = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(copy);
-        foreach (string sub in Directory.GetDirectories(folder, "*", SearchOption.AllDirectories))
-            Directory.CreateDirectory(Path.Combine(copy, Path.GetRelativePath(folder, sub)));
-        foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
-            File.Copy(file, Path.Combine(copy, Path.GetRelativePath(folder, file)));
-        return copy;
     }
 
     /// <summary>Plays scene-script lines through the game's parser and its commands, as a VN scene's flowchart does.</summary>
