@@ -40,20 +40,9 @@ public static partial class SceneBuilders
             Set(edit, name, toggle);
             input.navButtons.Add(NavButton(toggleObject));
         }
-        Set(edit, "okButton", LabelledButton(prefab, "OK", edit.SaveName));
-        Set(edit, "cancelButton", LabelledButton(prefab, "Cancel", edit.Close));
+        Set(edit, "okButton", TextButton(prefab, "OK", edit.SaveName));
+        Set(edit, "cancelButton", TextButton(prefab, "Cancel", edit.Close));
         return prefab;
-    }
-
-    /// <summary>A button with its image and label, its click wired to the given handler.</summary>
-    private static Button LabelledButton(GameObject parent, string name, UnityEngine.Events.UnityAction onClick)
-    {
-        GameObject go = Child(parent, name);
-        go.AddComponent<Image>();
-        Child(go, "Text").AddComponent<Text>();
-        var button = go.AddComponent<Button>();
-        AddPersistentListener(button.onClick, onClick);
-        return button;
     }
 
     /// <summary>The slot screen (new game, load, New Game+): its title, the close button, nine page tabs with their
@@ -220,9 +209,7 @@ public static partial class SceneBuilders
         GameObject sub = Child(prefab, "SubText");
         sub.SetActive(false);
         Set(message, "subTextComponent", sub.AddComponent<Text>());
-        GameObject button = Child(prefab, "OK");
-        Child(button, "Text").AddComponent<Text>();
-        Set(message, "buttonComponent1", button.AddComponent<Button>());
+        Set(message, "buttonComponent1", TextButton(prefab, "OK"));
         return prefab;
     }
 

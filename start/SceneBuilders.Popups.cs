@@ -30,12 +30,7 @@ public static partial class SceneBuilders
         GameObject sub = Child(prefab, "SubText");
         sub.SetActive(false);
         Set(confirmation, "subTextComponent", sub.AddComponent<Text>());
-        foreach (string button in new[] { "buttonComponent1", "buttonComponent2" })
-        {
-            GameObject b = Child(prefab, button);
-            Child(b, "Text").AddComponent<Text>();
-            Set(confirmation, button, b.AddComponent<Button>());
-        }
+        foreach (string button in new[] { "buttonComponent1", "buttonComponent2" }) Set(confirmation, button, TextButton(prefab, button));
         return prefab;
     }
 

@@ -94,10 +94,10 @@ public static partial class SceneBuilders
         Set(menu, "choicesPanel", (RectTransform)choices.transform);
         menu.choicesInputMan = choices.AddComponent<InputManager>();
         foreach (var choice in new (string, UnityAction)[] { ("Load", menu.OnClickLoadGame), ("Options", menu.OnClickOptions), ("MainMenu", menu.OnClickReturnToMainMenu), ("Quit", menu.OnClickQuitGame) })
-            UnityEventTools.AddPersistentListener(TextButton(choices, choice.Item1).onClick, choice.Item2);
+            TextButton(choices, choice.Item1, choice.Item2);
         Column(choices);
         menu.skipTimePanel = Child(ui, "SkipTime");
-        UnityEventTools.AddPersistentListener(TextButton(menu.skipTimePanel, "Skip").onClick, menu.OnDateTimeClick);
+        TextButton(menu.skipTimePanel, "Skip", menu.OnDateTimeClick);
         return ui;
     }
 
@@ -107,16 +107,6 @@ public static partial class SceneBuilders
     {
         Selectable[] all = root.GetComponentsInChildren<Selectable>(true);
         for (int i = 0; i < all.Length; i++) all[i].transform.position = new Vector3(0, -i);
-    }
-
-    /// <summary>A button named so, with its label.</summary>
-    private static Button TextButton(GameObject parent, string name)
-    {
-        GameObject go = Child(parent, name);
-        Child(go, "Text").AddComponent<Text>();
-        var button = go.AddComponent<Button>();
-        button.targetGraphic = go.AddComponent<Image>();
-        return button;
     }
 
     /// <summary>The tutorial's dark cover with the circle cut where a phase points (hidden until then).</summary>

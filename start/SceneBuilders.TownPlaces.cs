@@ -166,7 +166,7 @@ public static partial class SceneBuilders
         Button start = TextButton(go, "Start");
         window.startTrainButton = start.gameObject;
         UnityEventTools.AddPersistentListener(start.onClick, window.Train);
-        UnityEventTools.AddPersistentListener(TextButton(go, "Close").onClick, window.CloseTraining);
+        TextButton(go, "Close", window.CloseTraining);
         GameObject kinds = Child(go, "Kinds");
         var group = kinds.AddComponent<ToggleGroup>();
         int cost = 50;

@@ -20,15 +20,6 @@ public static partial class SceneBuilders
 
     private static readonly string[] HeartFields = { "aHeart", "bHeart", "gHeart", "vHeart", "kHeart" };
 
-    private static Button PopupButton(GameObject parent, string name, UnityAction click)
-    {
-        GameObject b = Child(parent, name);
-        Child(b, "Text").AddComponent<Text>();
-        var button = b.AddComponent<Button>();
-        if (click != null) UnityEventTools.AddPersistentListener(button.onClick, click);
-        return button;
-    }
-
     /// <summary>The squire's stats (his and Hugh's numbers, experience bars, gold, the bag's items) and the
     /// relationship panel (a beating heart, a progress bar, a lock-in mark and a reset button per girl, in the order
     /// of the Girls enum); the tabs, close and reset buttons; Esc closes (code-wired). Each girl's progress tracker
@@ -43,9 +34,9 @@ public static partial class SceneBuilders
         GameObject relationship = Child(prefab, "RelationshipPanel");
         Set(stats, "statsPanel", statsPanel);
         Set(stats, "relationshipPanel", relationship);
-        UnityEventTools.AddIntPersistentListener(PopupButton(prefab, "StatsTab", null).onClick, stats.OpenPanel, 0);
-        UnityEventTools.AddIntPersistentListener(PopupButton(prefab, "RelationshipTab", null).onClick, stats.OpenPanel, 1);
-        PopupButton(prefab, "Close", stats.OnClickClose);
+        UnityEventTools.AddIntPersistentListener(TextButton(prefab, "StatsTab").onClick, stats.OpenPanel, 0);
+        UnityEventTools.AddIntPersistentListener(TextButton(prefab, "RelationshipTab").onClick, stats.OpenPanel, 1);
+        TextButton(prefab, "Close", stats.OnClickClose);
 
         Set(stats, "itemGrid", Child(statsPanel, "Items").transform);
         Set(stats, "itemCell", StatsItemCell());
@@ -67,7 +58,7 @@ public static partial class SceneBuilders
             Image lockIn = Child(girl, "LockIn").AddComponent<Image>();
             lockIn.enabled = false;
             Set(stats, letter + "LockInImg", lockIn);
-            Button reset = PopupButton(girl, "Reset", null);
+            Button reset = TextButton(girl, "Reset");
             UnityEventTools.AddIntPersistentListener(reset.onClick, stats.ResetGrill, i);
             resets[i] = reset.gameObject;
             trackers.Add(new RelationshipProgTrack { trackedGirl = (Girls)i, arcTrackers = new List<ArcTracker> { new ArcTracker { trackedScenes = new List<TrackedScene>() } } });
@@ -101,7 +92,7 @@ public static partial class SceneBuilders
         var journal = prefab.AddComponent<JournalUIScript>();
         for (int i = 0; i < 5; i++) Set(journal, HeartFields[i], (RectTransform)Child(prefab, ((Girls)i) + "Heart").transform);
         Set(journal, "ResetButtons", new GameObject[0]);
-        PopupButton(prefab, "Close", journal.CloseJournal);
+        TextButton(prefab, "Close", journal.CloseJournal);
         return prefab;
     }
 
@@ -125,9 +116,9 @@ public static partial class SceneBuilders
         calendar.monthText = Child(prefab, "Month").AddComponent<Text>();
         calendar.cellParent = Child(prefab, "Cells").transform;
         calendar.calendarCell = CalendarCell();
-        calendar.backButton = PopupButton(prefab, "Back", calendar.OnClickBack);
-        calendar.nextMonthButton = PopupButton(prefab, "NextMonth", calendar.OnClickNextMonth);
-        calendar.prevMonthButton = PopupButton(prefab, "PrevMonth", calendar.OnClickPrevMonth);
+        calendar.backButton = TextButton(prefab, "Back", calendar.OnClickBack);
+        calendar.nextMonthButton = TextButton(prefab, "NextMonth", calendar.OnClickNextMonth);
+        calendar.prevMonthButton = TextButton(prefab, "PrevMonth", calendar.OnClickPrevMonth);
         calendar.tutInputManager = Child(prefab, "Tutorial").AddComponent<InputManager>();
         return prefab;
     }
@@ -183,8 +174,8 @@ public static partial class SceneBuilders
             text.SetActive(false);
             Set(desc, empty, text);
         }
-        Set(desc, "skipButton", PopupButton(prefab, "Skip", desc.SkipTimeToThisDate).gameObject);
-        PopupButton(prefab, "Close", desc.Close);
+        Set(desc, "skipButton", TextButton(prefab, "Skip", desc.SkipTimeToThisDate).gameObject);
+        TextButton(prefab, "Close", desc.Close);
         return prefab;
     }
 
@@ -199,10 +190,10 @@ public static partial class SceneBuilders
         Set(skip, "inputManager", prefab.AddComponent<InputManager>());
         Set(skip, "hourText", Child(prefab, "Hours").AddComponent<Text>());
         Set(skip, "resultText", Child(prefab, "Result").AddComponent<Text>());
-        skip.minusTimeButton = PopupButton(prefab, "Minus", skip.MinusSkipTime);
-        skip.addTimeButton = PopupButton(prefab, "Plus", skip.PlusSkipTime);
-        skip.okButton = PopupButton(prefab, "OK", skip.SkipTime);
-        skip.cancelButton = PopupButton(prefab, "Cancel", skip.Close);
+        skip.minusTimeButton = TextButton(prefab, "Minus", skip.MinusSkipTime);
+        skip.addTimeButton = TextButton(prefab, "Plus", skip.PlusSkipTime);
+        skip.okButton = TextButton(prefab, "OK", skip.SkipTime);
+        skip.cancelButton = TextButton(prefab, "Cancel", skip.Close);
         return prefab;
     }
 
@@ -216,8 +207,8 @@ public static partial class SceneBuilders
         Set(fertility, "inputManager", prefab.AddComponent<InputManager>());
         fertility.CharaRoot = Child(prefab, "Character").transform;
         fertility.ChoicesPanel = Child(prefab, "Choices");
-        fertility.YesTxt = PopupButton(fertility.ChoicesPanel, "Yes", fertility.PlayFertilityDayScene).transform.Find("Text").GetComponent<Text>();
-        fertility.NoTxt = PopupButton(fertility.ChoicesPanel, "No", fertility.Close).transform.Find("Text").GetComponent<Text>();
+        fertility.YesTxt = TextButton(fertility.ChoicesPanel, "Yes", fertility.PlayFertilityDayScene).transform.Find("Text").GetComponent<Text>();
+        fertility.NoTxt = TextButton(fertility.ChoicesPanel, "No", fertility.Close).transform.Find("Text").GetComponent<Text>();
         foreach (var girl in new[] { (Girls.FARMER, "Amelie", "Amy"), (Girls.PRINCESS, "Beatrice", "Beatrice"), (Girls.NURSE, "Giselle", "Giselle"), (Girls.WARRIOR, "Vel", "Vel"), (Girls.HANDMAIDEN, "Kamala", "Kamala") })
             fertility.Characters.Add(new FertilityDayCharacterDisplay { TargetGirl = girl.Item1, CharacterObject = TownCharacter(girl.Item2).gameObject,
                 AskableVariable = "Can_FertilityDay_" + girl.Item3, FertilityDayScene = girl.Item3 + "/" + girl.Item3 + "FertilityDay" });

@@ -172,8 +172,8 @@ public static partial class SceneBuilders
             UnityEventTools.AddPersistentListener(button.onClick, step.Item2);
             Set(sell, step.Item1, button);
         }
-        UnityEventTools.AddPersistentListener(TextButton(prefab, "Sell").onClick, sell.Sell);
-        UnityEventTools.AddPersistentListener(TextButton(prefab, "Cancel").onClick, sell.Cancel);
+        TextButton(prefab, "Sell", sell.Sell);
+        TextButton(prefab, "Cancel", sell.Cancel);
         Column(prefab);
         return prefab;
     }

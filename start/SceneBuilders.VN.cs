@@ -138,9 +138,9 @@ public static partial class SceneBuilders
         UnityEventTools.AddPersistentListener(extra.skipButton.onClick, handler.ToggleSkip);
         extra.autoToggle = Child(buttons, "Auto").AddComponent<Toggle>();
         UnityEventTools.AddVoidPersistentListener(extra.autoToggle.onValueChanged, handler.ToggleAutoNext);
-        UnityEventTools.AddPersistentListener(TextButton(buttons, "InstaSkip").onClick, handler.ToogleInstaSkip);
-        UnityEventTools.AddPersistentListener(TextButton(buttons, "Backlog").onClick, extra.ShowBacklog);
-        UnityEventTools.AddPersistentListener(TextButton(buttons, "Hide").onClick, dialog.PublicHideUI);
+        TextButton(buttons, "InstaSkip", handler.ToogleInstaSkip);
+        TextButton(buttons, "Backlog", extra.ShowBacklog);
+        TextButton(buttons, "Hide", dialog.PublicHideUI);
         return prefab;
     }
 }

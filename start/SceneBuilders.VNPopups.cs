@@ -26,7 +26,7 @@ public static partial class SceneBuilders
         var backlog = prefab.AddComponent<BacklogUIScript>();
         backlog.scrollRect = Child(prefab, "Scroll").AddComponent<ScrollRect>();
         backlog.backlogPartsHolder = Child(backlog.scrollRect.gameObject, "Content").transform;
-        UnityEventTools.AddPersistentListener(TextButton(prefab, "Close").onClick, backlog.HideBacklog);
+        TextButton(prefab, "Close", backlog.HideBacklog);
 
         GameObject part = Host.Prefab("BacklogPart");
         part.AddComponent<HorizontalLayoutGroup>();

@@ -119,6 +119,17 @@ public static partial class SceneBuilders
         return go;
     }
 
+    /// <summary>A button named so, with its image and label, its click wired to the handler if one is given.</summary>
+    public static Button TextButton(GameObject parent, string name, UnityEngine.Events.UnityAction onClick = null)
+    {
+        GameObject go = Child(parent, name);
+        Child(go, "Text").AddComponent<Text>();
+        var button = go.AddComponent<Button>();
+        button.targetGraphic = go.AddComponent<Image>();
+        if (onClick != null) UnityEngine.Events.UnityEventTools.AddPersistentListener(button.onClick, onClick);
+        return button;
+    }
+
     /// <summary>Sets a serialized field, as the scene file would.</summary>
     public static void Set(object target, string field, object value)
     {
