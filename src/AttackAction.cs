@@ -174,6 +174,11 @@ public class AttackAction : CampaignAction
             // Charge is added before any hits land.
             m_Source.AddCharge(m_ChargeIncrease);
 
+            // Completion waits for the target's damage animation. This hooks only `m_Target`, even
+            // when a cheered attack hits the whole side; it is hooked before the hit, since an
+            // invulnerable target reports the end at once.
+            m_Target.DamageRecievedAnimationEndEvent += OnEndHandler;
+
             //attack all enemy is attacker cheered
             if (cheerStatus != null)
             {
@@ -223,10 +228,6 @@ public class AttackAction : CampaignAction
                     m_Source.Attack(m_Target, damageDone);
                 }
             }
-
-            // Completion waits for the target's damage animation. This hooks only `m_Target`, even
-            // when a cheered attack hit the whole side.
-            m_Target.DamageRecievedAnimationEndEvent += OnEndHandler;
         }
     }
 

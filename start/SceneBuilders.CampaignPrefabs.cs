@@ -19,7 +19,10 @@ public static partial class SceneBuilders
         });
         MobAnimations("Slime");
         MobAnimations("Wolf");
+        MobAnimations("Bandit");
         MobAnimations("SlimeKing", S.ABILITY);
+        MobAnimations("WolfLeader", S.ABILITY);
+        MobAnimations("BanditChief", S.ABILITY);
         MobAnimations("Hugh", S.ATTACK2, S.ABILITY, S.CHARGE, S.CHARGEJUMP);
         MobAnimations("Squire", S.ENDURE, S.CHARGE, S.LOOT, S.CHEER1, S.CHEER2, S.CHEER3, S.HEAL, S.TAUNT1, S.TAUNT2, S.JUMP, S.JUMP_IN,
             S.JUMP_OUT, S.LIMITBREAK_JUMP, S.LIMITBREAK_HEAL1, S.LIMITBREAK_HEAL2, S.LIMITBREAK_LOOT1, S.LIMITBREAK_LOOT2, S.LIMITBREAK_LOOT3);

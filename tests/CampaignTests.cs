@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using ObriTro;
 using UnityEngine;
@@ -13,7 +12,7 @@ using Xunit;
 public class CampaignTests
 {
     /// <summary>What a battle showed: the actions taken (source: action), the knight's statuses, the waves, whether
-    /// the boss wave's warning played.</summary>
+    /// the boss wave's warning played, the lines said, the enemies seen invulnerable.</summary>
     private class Seen
     {
         public List<string> Actions = new List<string>();
@@ -23,6 +22,8 @@ public class CampaignTests
         public int Waves;
         public bool Warned;
         public int Looted;
+        public List<string> Lines = new List<string>();
+        public HashSet<string> Invulnerable = new HashSet<string>();
     }
 
     /// <summary>Main menu → New Game → the intro, to the farm (a walk into town would start the town's tutorial):
@@ -42,15 +43,15 @@ public class CampaignTests
         TownTests.Settle();
     }
 
-    /// <summary>The save folder (slot files and PlayerPrefs) of the day stage 1 opens, played once.</summary>
-    private static string stageOneOpen;
+    /// <summary>The save folders (slot files and PlayerPrefs) of the days stage 1 and stage 2 open, each played once.</summary>
+    private static string stageOneOpen, stageTwoOpen;
 
     /// <summary>A game continued (main menu → Continue) in the squire's room on the morning stage 1 opens, from a
     /// copy of its own of a save folder played once by clicks and keys: a new game, the tutorial battle and its scene,
     /// home to rest and save; the next day's line, the afternoon skipped on the map, home to rest and save again. The
     /// first night puts the campaign on its cooldown (`campafter`), the second opens it (`campOpen`, TownController's
-    /// ProcessEndDay). A test may bring a first stage of its own (a mod's file).</summary>
-    private static void ContinueOnTheDayStageOneOpens(string stageOne = null)
+    /// ProcessEndDay).</summary>
+    private static void ContinueOnTheDayStageOneOpens()
     {
         if (stageOneOpen == null)
         {
@@ -59,10 +60,7 @@ public class CampaignTests
             Fight("Taunt");
             Play.Scene(out string next);
             InTown();
-            TownTests.Click("Town/Places/OUTSKIRTS/Back");
-            TownTests.Click("Town/Map/FARM_HOUSE");
-            TownTests.Click("ConfirmationCanvas(Clone)/buttonComponent1");
-            RestAndSave();
+            HomeToRest();
             Assert.Equal("A new day. The town is yours to explore.", TownController.Instance.townSayDialogue.storyText.text);
             Host.Press(KeyCode.Mouse0);
             TownTests.Settle();
@@ -76,18 +74,45 @@ public class CampaignTests
             RestAndSave();
             stageOneOpen = Boot.Copy(Application.persistentDataPath);
         }
-        string dir = Boot.Fresh(Boot.Copy(stageOneOpen));
-        if (stageOne != null)
+        Continue(stageOneOpen, 2);
+    }
+
+    /// <summary>A game continued in the squire's room on the morning stage 2 opens: the game of the day stage 1
+    /// opens, stage 1 won by Attack, home to rest and save.</summary>
+    private static void ContinueOnTheDayStageTwoOpens()
+    {
+        if (stageTwoOpen == null)
         {
-            string campaign = Path.Combine(ModTests.DataPath(dir), "Campaign");
-            Directory.CreateDirectory(campaign);
-            File.WriteAllText(Path.Combine(campaign, "Campaign1.xml"), stageOne);
+            ContinueOnTheDayStageOneOpens();
+            ToTheCampaign();
+            Fight();
+            Play.Scene(out string next);
+            InTown();
+            HomeToRest();
+            stageTwoOpen = Boot.Copy(Application.persistentDataPath);
         }
+        Continue(stageTwoOpen, 3);
+    }
+
+    /// <summary>The game started again on a copy of the save folder, main menu → Continue: the town on that day's
+    /// morning.</summary>
+    private static void Continue(string saved, int day)
+    {
+        Boot.Fresh(Boot.Copy(saved));
         Boot.StartGame();
         Menu.Click(Menu.Ready(), "Continue");
         InTown();
-        Assert.Equal((2, 6), (TimeDataContainer.Instance.CurrentDateTime.Day, TimeDataContainer.Instance.CurrentDateTime.Hour));
+        Assert.Equal((day, 6), (TimeDataContainer.Instance.CurrentDateTime.Day, TimeDataContainer.Instance.CurrentDateTime.Hour));
         UnityEngine.Random.InitState(7);
+    }
+
+    /// <summary>From the outskirts back over the map to the farm, where the squire rests and saves.</summary>
+    private static void HomeToRest()
+    {
+        TownTests.Click("Town/Places/OUTSKIRTS/Back");
+        TownTests.Click("Town/Map/FARM_HOUSE");
+        TownTests.Click("ConfirmationCanvas(Clone)/buttonComponent1");
+        RestAndSave();
     }
 
     /// <summary>From the farm's yard: the squire's room, Rest, rest and save; the next morning in the room.</summary>
@@ -100,9 +125,8 @@ public class CampaignTests
         InTown();
     }
 
-    /// <summary>From the squire's room over the map to the outskirts, whose campaign button opens the map: Hugh
-    /// greets, Let's go, the node of the next stage, Yes; the battle's scene comes up.</summary>
-    private static void ToTheCampaign()
+    /// <summary>From the squire's room over the map to the outskirts.</summary>
+    private static void ToTheOutskirts()
     {
         TownTests.Settle();
         TownTests.Click("Town/Places/FARM_HOUSE_ROOM/Back");
@@ -111,7 +135,20 @@ public class CampaignTests
         TownTests.Click("Town/Map/OUTSKIRTS");
         TownTests.Click("ConfirmationCanvas(Clone)/buttonComponent1");
         Assert.Equal(SpecificLocations.OUTSKIRTS, NewTownPlacesController.Instance.CurrentSpecificLocation);
+    }
 
+    /// <summary>From the squire's room to the outskirts, whose campaign button opens the map, and on to the battle
+    /// of the next stage.</summary>
+    private static void ToTheCampaign()
+    {
+        ToTheOutskirts();
+        ToTheBattle(1);
+    }
+
+    /// <summary>The outskirts' campaign button opens the map: Hugh greets, Let's go, the node of the stage (the
+    /// next one locked), Yes; the battle's scene comes up.</summary>
+    private static void ToTheBattle(int stage)
+    {
         TownTests.Click("Town/Places/OUTSKIRTS/Campaign");
         TownSayDialogue say = TownController.Instance.townSayDialogue;
         Assert.Equal("Ready to rake in some gold, kiddo?", say.storyText.text);
@@ -124,12 +161,25 @@ public class CampaignTests
         Assert.Equal("That is the spirit!", say.storyText.text);
         Host.Press(KeyCode.Space);
         TownTests.Settle();
-        Button node = GameObject.Find("CampaignMapCanvas(Clone)/Map/Node1").GetComponent<Button>();
-        Assert.False(GameObject.Find("CampaignMapCanvas(Clone)/Map/Node2").GetComponent<Button>().interactable);
+        Button node = GameObject.Find("CampaignMapCanvas(Clone)/Map/Node" + stage).GetComponent<Button>();
+        Assert.False(GameObject.Find("CampaignMapCanvas(Clone)/Map/Node" + (stage + 1)).GetComponent<Button>().interactable);
         node.OnPointerClick(new PointerEventData(EventSystem.current));
         Host.RunFrames(3);
         TownTests.Click("ConfirmationCanvas(Clone)/buttonComponent1");
         Assert.True(Host.RunUntil(() => CampaignController.Instance != null && CampaignController.Instance.squire != null, 600), "the battle did not load");
+    }
+
+    /// <summary>On the morning stage 2 opens, the outskirts' campaign button first plays the scene before stage 2
+    /// (its lines), back to the outskirts; then the map and the battle of stage 2.</summary>
+    private static List<string> ToStageTwo()
+    {
+        ToTheOutskirts();
+        TownTests.Click("Town/Places/OUTSKIRTS/Campaign");
+        List<string> lines = Play.Scene(out string next);
+        InTown();
+        Assert.Equal(SpecificLocations.OUTSKIRTS, NewTownPlacesController.Instance.CurrentSpecificLocation);
+        ToTheBattle(2);
+        return lines;
     }
 
     /// <summary>Fights the battle as a player: reads each line (Space), clicks what the tutorial highlights, else the
@@ -153,7 +203,13 @@ public class CampaignTests
             seen.Waves = Math.Max(seen.Waves, battle.CurrentWave);
             seen.Portrait |= UnityEngine.Object.FindObjectOfType<CampaignPreLevel3Skill>() != null;
             if (frame % 25 != 0) continue;
-            if (battle.sayDialogue.gameObject.activeSelf) Host.Press(KeyCode.Space);
+            seen.Invulnerable.UnionWith(battle.GetCharactersOfSide(BattleSide.ENEMY).Where(e => e.CharacterData.CharacterActiveStatusEffects
+                .FindStatusEffectObject(StatusEffect.Invulnerable) != null).Select(e => e.CharacterData.Name));
+            if (battle.sayDialogue.gameObject.activeSelf)
+            {
+                if (!seen.Lines.Contains(battle.sayDialogue.m_textbox.text)) seen.Lines.Add(battle.sayDialogue.m_textbox.text);
+                Host.Press(KeyCode.Space);
+            }
             else if (battle.CampaignState == CampaignStates.SELECTING_ACTION && !ui.transform.Find("TransitionBlock").gameObject.activeSelf)
             {
                 if (ui.MaskHandler.Mask) Press(ui.MaskHandler.maskObject);
@@ -224,42 +280,46 @@ public class CampaignTests
         Assert.Equal(2, InventoryDataContainer.Instance.GetItem(3).Quantity);
     }
 
-    /// <summary>A stage of one kind of unit, in waves of the given size.</summary>
-    private static string Stage(int mobID, int waves, int units)
-    {
-        string wave = "<EnemyWave><Units>" + string.Concat(Enumerable.Repeat("<Unit mobID=\"" + mobID + "\" />", units)) + "</Units></EnemyWave>";
-        return "<CampaignStage name=\"STAGE_1\" victoryGold=\"200\" defeatGold=\"20\">" + string.Concat(Enumerable.Repeat(wave, waves)) + "</CampaignStage>";
-    }
-
     [Fact]
-    public void AStrongSquiresFullChargeBreaksTheLimitOfHisTaunt()
+    public void AStrongSquiresFullChargeBreaksTheLimitOfHisTauntAndWinsStageTwoOnceTheWolfLeaderHasCalledItsPack()
     {
-        ContinueOnTheDayStageOneOpens(Stage(3, 7, 2));
+        ContinueOnTheDayStageTwoOpens();
         // Set in code: training strength from 1 to 7 takes many days of play.
         PlayerDataContainer.Instance.GetStat(PlayerStats.STRENGTH).Level = 7;
-        ToTheCampaign();
+        ToStageTwo();
         Seen seen = Fight("!Taunt");
         Assert.True(seen.Portrait);
         Assert.Contains(StatusEffect.Bravado, seen.SquireStatuses);
         Assert.Contains(StatusEffect.Protected, seen.KnightStatuses);
-        Assert.Equal(7, seen.Waves);
-        Assert.Contains("Stage 1 cleared!", Play.Scene(out string next));
+        Assert.True(seen.Actions.Count(a => a == "Wolf Leader: Summon") >= 3);
+        Assert.Equal(new[] { "Wolf Leader" }, seen.Invulnerable);
+        Assert.True(CampaignDataContainer.Instance.campaignResult.isVictory);
+        Assert.Contains("Stage 2 cleared!", Play.Scene(out string next));
+        Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 300), "the town did not open");
+        Assert.Equal(2, GameUtility.GetGamePlayer().CampaignClearedStages);
     }
 
     [Fact]
-    public void ALostBattleEndsWithTheWelfareBonusAndTheTownAndClearsNothing()
+    public void AFreshSquireLosesStageTwoBetweenItsScenesWithTheWelfareBonusAndTheTownAndClearsNothing()
     {
-        ContinueOnTheDayStageOneOpens(Stage(17, 3, 3));
-        ToTheCampaign();
+        ContinueOnTheDayStageTwoOpens();
+        Assert.Equal(new[] { "Hugh waits at the edge of the woods, frowning at the north road.",
+            "Wolves, he says. A whole pack, and a leader that lets the others bleed for it." }, ToStageTwo());
         float gold = PlayerDataContainer.Instance.Gold;
-        Fight();
+        Seen seen = Fight("Taunt", "Heal", "Cheer", "Loot");
+        Assert.Contains("Wolf Leader: Summon", seen.Actions);
+        Assert.Contains("Wolf Leader", seen.Invulnerable);
+        Assert.Equal("Fall back! We will try again.", seen.Lines.Last());
         Assert.False(CampaignDataContainer.Instance.campaignResult.isVictory);
+
         List<string> lines = Play.Scene(out string next);
-        Assert.DoesNotContain("Stage 1 cleared!", lines);
-        Assert.Contains(lines, l => l.StartsWith("Welfare bonus: 20 gold"));
+        Assert.Equal(new[] { "Hugh limps back to town beside you, his shield arm hanging.",
+            "That leader will not fall to a green squire, he says. Train first, then we go back." }, lines.Take(2));
+        Assert.DoesNotContain("Stage 2 cleared!", lines);
+        Assert.Contains(lines, l => l.StartsWith("Welfare bonus: 30 gold"));
         Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 300), "the town did not open");
         Assert.Equal((16, 0), (TimeDataContainer.Instance.CurrentDateTime.Hour, TimeDataContainer.Instance.CurrentDateTime.Mins));
-        Assert.Equal(0, GameUtility.GetGamePlayer().CampaignClearedStages);
+        Assert.Equal(1, GameUtility.GetGamePlayer().CampaignClearedStages);
         Assert.Equal(gold, PlayerDataContainer.Instance.Gold);
     }
 }

@@ -50,7 +50,7 @@ public class ExtrasTests
         Assert.False(banter.IsStoryDialoguePlayable("no_such_point"));
         VNDataManager.Instance.SetData("Campaign0_Start_Seen", true);
         Assert.False(banter.IsStoryDialoguePlayable("start"));
-        Assert.Null(GameLoader.Instance.CampaignMapDataParser.LoadCampaignStage(3));
+        Assert.Null(GameLoader.Instance.CampaignMapDataParser.LoadCampaignStage(16));
         Assert.Null(GameLoader.Instance.CampaignMapDataParser.GetMob(99));
     }
 

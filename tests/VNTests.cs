@@ -385,7 +385,7 @@ public class VNTests
             "sceneName,file,timing,hasPlayedVariable,condition,date,hours,location,girl,overridePosition,affection,campaignID,campaignEndStatus,trainingStat,trainingLevel",
             "Dawn,Amy/Dawn,START_DAY,,,1/3,,,,,,,,,",
             "Shop,Amy/Shop,SHOP_START,Shop_Done,,,,,,,,,,,",
-            "Stage2,Amy/Stage2,CAMPAIGN_START,,,,,,,,,2,,,",
+            "Stage3,Amy/Stage3,CAMPAIGN_START,,,,,,,,,3,,,",
             "Won,Amy/Won,CAMPAIGN_END,,,,,,,,,,WIN,,",
             "Trained,Amy/Trained,TRAINING_END,,,,,,,,,,,STR,2",
         });
@@ -404,9 +404,9 @@ public class VNTests
 
         events.GetPossibleStartCampaignScenes(1);
         Assert.False(events.HasPossibleScenes);
-        CampaignDataContainer.Instance.campaignResult = new CampaignResult { stageID = 2 };
-        events.GetPossibleStartCampaignScenes(2);
-        Assert.Equal("Amy/Stage2", played());
+        CampaignDataContainer.Instance.campaignResult = new CampaignResult { stageID = 3 };
+        events.GetPossibleStartCampaignScenes(3);
+        Assert.Equal("Amy/Stage3", played());
 
         events.GetPossibleEndCampaignScenes();
         Assert.False(events.HasPossibleScenes);
