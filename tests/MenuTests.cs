@@ -347,34 +347,17 @@ public class MenuTests
     [Fact]
     public void TheEndDemoLinksOffersNewGamePlusInASlotOrGoesBackToTheMenu()
     {
-        Menu.NewGame();
-        var end = EndDemo();
+        var end = TownTests.EndOfTheDemo();
         Assert.Contains("OpenURL: https://survey.example/demo-feedback", Menu.Log(() => Menu.Click(end, "SurveyLink")));
-        Menu.Click(end, "OnBackFromTYScreen");
-        Assert.Equal("Start a New Game+ that keeps your progress?", Menu.Answer(true));
-        Assert.Equal("Select a slot for your New Game+ save.", Menu.Answer(true));
-        var slots = Menu.Screen<LoadGame>();
-        Assert.Equal("Select a slot", slots.transform.Find("Title").GetComponent<Text>().text);
-        Menu.Click(Page(slots, 1).SlotObjects[1].gameObject);
-        Assert.True(Host.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "gameSceneV2", 300), "New Game+ did not start");
+        TownTests.NewGamePlus(end);
         Assert.Equal("1", GameUtility.GetGameData().GetGlobalVariable("Has_Clear_Data"));
-        Assert.Equal("Robin", GameUtility.GetGameData().GetSaveData(2)["mcName"]);
+        Assert.Equal("Lance", GameUtility.GetGameData().GetSaveData(2)["mcName"]);
 
-        end = EndDemo();
+        end = TownTests.EndOfTheDemo();
         Menu.Click(end, "OnBack");
         Assert.Equal("Return to the main menu?", Menu.Answer(true));
         Assert.True(Host.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "mainMenuScene", 300), "Back did not go to the menu");
         ActionSelectionScript menu = Menu.Ready();
         Assert.True(menu.waifuAnimations.gameObject.activeSelf);
-    }
-
-    /// <summary>The end of the demo, as the VN's loadEndDemoScene command loads it, with its keys live.</summary>
-    private static EndDemoScript EndDemo()
-    {
-        SceneService.Instance.LoadScene("endDemoScene", null, null, true, true);
-        EndDemoScript end = null;
-        Assert.True(Host.RunUntil(() => (end = Object.FindObjectOfType<EndDemoScript>()) != null && InputService.Instance.isKBNavActive
-            && !TransitionHandler.Instance.Transitioning, 300), "the end of the demo did not come up");
-        return end;
     }
 }

@@ -33,17 +33,8 @@ public class TownScreensTests
     [Fact]
     public void TheCalendarTurnsItsMonthsShowsADaysEventsAndSkipsToIt()
     {
-        TownTests.SecondMorning();
-        // Set in code: Amy's route cleared, the game's end, which no shipped scene reaches. With it the squire may sleep
-        // before the afternoon, and from the fourth day a save that has it lets the calendar skip to a date.
-        VNDataManager.Instance.SetData("amy_clear", 1);
-        for (int next = 2; next <= 4; next++)
-        {
-            Click("Town/Places/FARM_HOUSE_ROOM/Rest");
-            Click("RestSelectionCanvas(Clone)/RestAndSave");
-            Assert.True(Host.RunUntil(() => When() == (0, next, 6) && NewTownPlacesController.Instance != null, 900), "the next day did not open");
-            Settle();
-        }
+        // The next game of a New Game+ opens on 1/5 with the clear data that lets its calendar skip to a later date.
+        TownTests.NewGamePlus(TownTests.EndOfTheDemo());
         Click("Town/Places/FARM_HOUSE_ROOM/Calendar");
         CalendarUIScript calendar = Top<CalendarUIScript>();
         Assert.Equal("I", calendar.monthText.text);

@@ -52,6 +52,54 @@ public class TownTests
         return dir;
     }
 
+    /// <summary>The save folder of the demo's last morning, played once.</summary>
+    private static string lastDay;
+
+    /// <summary>The end of the demo, its keys live, reached by play: the morning of the demo's last day (the eighth,
+    /// 1/8) plays its scene, whose last line loads endDemoScene. The game is played once from its second morning, each
+    /// day out to the map, the afternoon skipped, home to rest and save; later calls continue (main menu → Continue)
+    /// a copy of that folder, whose last save is that morning.</summary>
+    internal static EndDemoScript EndOfTheDemo()
+    {
+        if (lastDay == null)
+        {
+            SecondMorning();
+            for (int day = 1; day < 7; day++)
+            {
+                GoToMap();
+                SkipHours(8);
+                GoToRoom();
+                Click("Town/Places/FARM_HOUSE_ROOM/Rest");
+                Click("RestSelectionCanvas(Clone)/RestAndSave");
+                if (day < 6) BackInTown();
+            }
+        }
+        else Menu.Click(Menu.Up(Boot.Copy(lastDay)), "Continue");
+        Assert.True(Host.RunUntil(() => VNManager.Instance != null, 1000), "the last morning's scene did not play");
+        lastDay = lastDay ?? Boot.Copy(Application.persistentDataPath);
+        Assert.Equal((0, 7), (TimeDataContainer.Instance.CurrentDateTime.Month, TimeDataContainer.Instance.CurrentDateTime.Day));
+        Assert.Equal("A week has passed since you came to the farm. Here the demo ends: thank you for playing!", global::Play.Scene(out string next).Last());
+        Assert.Equal("endDemoScene", next);
+        EndDemoScript end = null;
+        Assert.True(Host.RunUntil(() => (end = Object.FindObjectOfType<EndDemoScript>()) != null && InputService.Instance.isKBNavActive
+            && !TransitionHandler.Instance.Transitioning, 300), "the end of the demo did not come up");
+        return end;
+    }
+
+    /// <summary>New Game+ from the end of the demo: the thank-you screen's Back, Yes to New Game+, OK to the slot
+    /// reminder, slot 2; the next game's first morning (1/5) in the squire's room, the New Game+ tutorial's line read.</summary>
+    internal static void NewGamePlus(EndDemoScript end)
+    {
+        Menu.Click(end, "OnBackFromTYScreen");
+        Assert.Equal("Start a New Game+ that keeps your progress?", Menu.Answer(true));
+        Assert.Equal("Select a slot for your New Game+ save.", Menu.Answer(true));
+        Menu.Click(Menu.Screen<LoadGame>().GetComponentsInChildren<SlotComponentsHolder>()[1].gameObject);
+        BackInTown();
+        Assert.Equal((0, 4, 6, 0), When(TimeDataContainer.Instance.CurrentDateTime));
+        Assert.Equal("A new game+: what you saw before stays on your calendar.", Line());
+        Settle();
+    }
+
     /// <summary>The line that opens the second day (the squire's room waits for it to be read), read.</summary>
     private static void SecondDaysLine()
     {
