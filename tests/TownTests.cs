@@ -39,10 +39,7 @@ public class TownTests
         {
             NewGame();
             GoToMap();
-            SkipHours(8);
-            GoToRoom();
-            Click("Town/Places/FARM_HOUSE_ROOM/Rest");
-            Click("RestSelectionCanvas(Clone)/RestAndSave");
+            ToTheNextMorning();
             BackInTown();
             secondMorning = Boot.Copy(Application.persistentDataPath);
         }
@@ -142,6 +139,15 @@ public class TownTests
         Click("Town/Places/FARM_HOUSE_LIVINGROOM/FARM_HOUSE_ROOM");
     }
 
+    /// <summary>From the map: the afternoon skipped, home to the squire's room, rest and save.</summary>
+    private static void ToTheNextMorning()
+    {
+        SkipHours(8);
+        GoToRoom();
+        Click("Town/Places/FARM_HOUSE_ROOM/Rest");
+        Click("RestSelectionCanvas(Clone)/RestAndSave");
+    }
+
     /// <summary>From the squire's room: out to the map.</summary>
     private static void GoToMap()
     {
@@ -177,6 +183,58 @@ public class TownTests
     private static MedivalDateTime Now { get { return TimeDataContainer.Instance.CurrentDateTime; } }
 
     private static GirlController Amy { get { return GirlsDataContainer.Instance.GetGirl(Girls.FARMER); } }
+
+    // 12. Event scenes
+
+    [Fact]
+    public void AmysMorningVisitWaitsForHerMarketEventThenOpensTheNextDay()
+    {
+        SecondMorning();
+        GoToMap();
+        ToTheNextMorning();
+        BackInTown();
+        // Her visit's date has come, but its condition (her market event played) is false: the day opens with no scene.
+        Assert.Equal((SpecificLocations.FARM_HOUSE_ROOM, 2, 6), (Place, Now.Day, Now.Hour));
+
+        GoToMap();
+        ToTheMarket();
+        Click("Town/Places/MARKET/Back");
+        Click("Town/Places/PLAZA/Back");
+        Click("Town/Map/FARM_HOUSE");
+        Confirm();
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Back");
+        ToTheNextMorning();
+        Assert.True(Host.RunUntil(() => VNManager.Instance != null, 900), "the morning's scene did not play");
+        Assert.Equal(new[] { "Someone knocks at your door before the rooster is done.", "I had fun at the market, Lance. Come and find me on the farm today!" }, Scene());
+        Assert.Equal((SpecificLocations.FARM_HOUSE_ROOM, 3, 6), (Place, Now.Day, Now.Hour));
+    }
+
+    [Fact]
+    public void SerenasShopOpensWithHerSceneOnceFromTheSecondDay()
+    {
+        SecondMorning();
+        GoToMap();
+        ToTheShop();
+        Assert.Equal(new[] { "You are early! Give me a moment to set out my wares.", "She lays out milk, flowers, herbs and buns on the counter." }, Scene());
+        Assert.Equal(SpecificLocations.MARKET, Place);
+        Click("Town/Places/MARKET/Shop");
+        Assert.NotNull(Object.FindObjectOfType<ShopController>());
+    }
+
+    [Fact]
+    public void ATrainingAtTheArchivesEndsWithTheArchivistsScene()
+    {
+        NewGame();
+        GoToMap();
+        Click("Town/Map/ARCHIVES");
+        Confirm();
+        Click("Town/Places/ARCHIVES/Train");
+        Click("Town/TrainingWindow/Start");
+        Assert.True(Host.RunUntil(() => GameObject.Find("Town/TrainingWindow/Result") != null, 600), "no result");
+        Click("Town/TrainingWindow/Result/OK");
+        Assert.Equal(new[] { "The old archivist looks over your notes and nods.", "He tells you to come back whenever you like: the books will wait." }, Scene());
+        Assert.Equal(SpecificLocations.ARCHIVES, Place);
+    }
 
     // 13. Time and days
 
@@ -450,13 +508,21 @@ public class TownTests
 
     // 17. Shop and inventory
 
-    /// <summary>From the map: the plaza (Serena's greeting, which opens the market), the market, the shop.</summary>
-    private static void ToTheShop()
+    /// <summary>From the map: the plaza (Serena's greeting, which opens the market), the market (from the second day
+    /// Amy's market event first, her flowers not bought).</summary>
+    private static void ToTheMarket()
     {
         Click("Town/Map/PLAZA");
         Confirm();
         Scene();
         Click("Town/Places/PLAZA/MARKET");
+        if (Now.Day > 0) Assert.Contains("Maybe next time, then.", Scene(1));
+    }
+
+    /// <summary>From the map: the market, the shop.</summary>
+    private static void ToTheShop()
+    {
+        ToTheMarket();
         Click("Town/Places/MARKET/Shop");
     }
 

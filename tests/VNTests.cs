@@ -25,6 +25,18 @@ public static class Play
         return dir;
     }
 
+    /// <summary>Main menu → Extras → Scenes → the girl's tab: its one scene, of that name, clicked to replay it.</summary>
+    public static void Replay(string tab, string name)
+    {
+        Menu.Click(Menu.Up(), "Extras");
+        var extras = Menu.Screen<ExtrasController>();
+        Menu.Click(extras, "Tabs/scenesButton");
+        Menu.Click(extras, "Scenes/" + tab);
+        SceneCellScript scene = Assert.Single(extras.GetComponentsInChildren<SceneCellScript>());
+        Assert.Equal(name, scene.GetComponentInChildren<Text>().text);
+        Menu.Click(scene.gameObject);
+    }
+
     public static List<string> Scene(out string next, params int[] choices)
     {
         string asked = null;
@@ -145,13 +157,7 @@ public class VNTests
     [Fact]
     public void BeatricesSceneFromExtrasBouncesShakesShowsItsLetterAndRunsByAutoSkipAndInstaSkipBackToExtras()
     {
-        Menu.Click(Menu.Up(), "Extras");
-        var extras = Menu.Screen<ExtrasController>();
-        Menu.Click(extras, "Tabs/scenesButton");
-        Menu.Click(extras, "Scenes/PRINCESS");
-        SceneCellScript tea = Assert.Single(extras.GetComponentsInChildren<SceneCellScript>());
-        Assert.Equal("Tea at the castle", tea.GetComponentInChildren<Text>().text);
-        Menu.Click(tea.gameObject);
+        Play.Replay("PRINCESS", "Tea at the castle");
 
         LoveEsquireSayDialogue say = Play.Line();
         Assert.Equal("The castle hall is quiet this afternoon.", say.storyText.text);
@@ -266,15 +272,11 @@ public class VNTests
     [Fact]
     public void AReplayFollowsItsRecordedPathAndGoesBackToTheMenu()
     {
-        Play.NewGame();
-        var replay = new SceneDataHolder();
-        replay.conditionRequirements.Add("Intro_Thanks");
-        VNDataManager.Instance.SetSceneData(replay);
-        VNDataManager.Instance.LoadVNScene("vnScene", "Intro");
+        Play.Replay("NOTGIRL", "A morning on the farm");
 
-        List<string> lines = Play.Scene(out string next, 1);
+        List<string> lines = Play.Scene(out string next, 0);
 
-        Assert.Contains("Here is some pocket money. Do not spend it all in one place.", lines);
+        Assert.Contains("Wonderful! Take this, it is fresh from the barn.", lines);
         Assert.Equal("Thank you for the help today!", lines[lines.Count - 1]);
         Assert.Equal("mainMenuScene", next);
         Assert.False(VNDataManager.Instance.HasTargetSceneData);
