@@ -238,7 +238,6 @@ public static partial class SceneBuilders
         credits.pooledCreditsRole = new List<GameObject> { role };
 
         GameObject backers = Child(prefab, "Backers");
-        backers.SetActive(false);
         var columns = backers.AddComponent<CreditsBackersContents>();
         columns.Column1 = Child(backers, "Column1");
         columns.Column2 = Child(backers, "Column2");

@@ -1,3 +1,4 @@
+using ObriTro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -8,9 +9,9 @@ public static partial class SceneBuilders
     /// <summary>mainMenuScene: the services, the data containers, the waifu (she hides herself on waking, before the
     /// menu looks at her, and the splash or the menu's next load plays her), the debug values, and
     /// ActionSelectionScript with its logo and its seven buttons top to bottom (Continue first, Exit last), each wired
-    /// to its handler. The input manager sits on the menu object ahead of the script, so it is awake when a second
-    /// load's Awake inits it; it lists the buttons for the arrow keys (the first press selects Continue, or New Game
-    /// while Continue is greyed out).</summary>
+    /// to its handler and labelled by its token (continueText ... exitText). The input manager sits on the menu object
+    /// ahead of the script, so it is awake when a second load's Awake inits it; it lists the buttons for the arrow keys
+    /// (the first press selects Continue, or New Game while Continue is greyed out).</summary>
     private static void MainMenu()
     {
         Services();
@@ -35,7 +36,9 @@ public static partial class SceneBuilders
             button.transform.localPosition = new Vector3(0, -40 * i, 0);
             var b = button.AddComponent<Button>();
             AddPersistentListener(b.onClick, handlers[i]);
-            Child(button, "Text").AddComponent<Text>();
+            GameObject label = Child(button, "Text");
+            label.AddComponent<Text>();
+            label.AddComponent<LocalizeText>().Key = char.ToLower(names[i][0]) + names[i].Substring(1) + "Text";
             script.mainMenuButtonsGroup.Add(b);
             input.navButtons.Add(NavButton(button));
         }

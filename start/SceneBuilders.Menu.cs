@@ -169,7 +169,8 @@ public static partial class SceneBuilders
         return panel;
     }
 
-    /// <summary>The Mods tab: the mods' rows (a row template with its install toggle and priority arrows), the chosen
+    /// <summary>The Mods tab: the mods' rows (a row template with its install toggle and priority arrows; the rows
+    /// list the mods from the last, so Up swaps with the next mod and Down with the one before), the chosen
     /// mod's description, and Apply, Toggle all, Refresh and Upload.</summary>
     private static GameObject ModsSettings()
     {
@@ -180,9 +181,9 @@ public static partial class SceneBuilders
         item.toggleBox.isOn = true;
         AddObjectPersistentListener(item.toggleBox.onValueChanged, item.OnCheckBoxClick, item.toggleBox);
         item.upPrioButton = Child(row, "Up").AddComponent<Button>();
-        AddIntPersistentListener(item.upPrioButton.onClick, item.SetPriority, -1);
+        AddIntPersistentListener(item.upPrioButton.onClick, item.SetPriority, 1);
         item.downPrioButton = Child(row, "Down").AddComponent<Button>();
-        AddIntPersistentListener(item.downPrioButton.onClick, item.SetPriority, 1);
+        AddIntPersistentListener(item.downPrioButton.onClick, item.SetPriority, -1);
         item.priorityText = Child(row, "Priority").AddComponent<Text>();
         item.modNameText = Child(row, "Name").AddComponent<Text>();
 

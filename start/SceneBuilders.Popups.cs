@@ -18,19 +18,27 @@ public static partial class SceneBuilders
         Host.RegisterPrefab("Popup/ConfirmationCanvas", Confirmation);
     }
 
-    /// <summary>The question, its sub-question (shown when there is one), the two buttons with their labels and the
-    /// input manager: the code wires the buttons and binds Esc and Enter.</summary>
+    /// <summary>The question, its sub-question (shown when there is one), the two buttons side by side with their
+    /// labels and the input manager, which lists them for the arrow keys (the first press selects the first): the code
+    /// wires the buttons and binds Esc and Enter.</summary>
     private static GameObject Confirmation()
     {
         GameObject prefab = Host.Prefab("ConfirmationCanvas");
         prefab.AddComponent<Canvas>();
-        prefab.AddComponent<InputManager>();
+        var input = prefab.AddComponent<InputManager>();
         var confirmation = prefab.AddComponent<ConfirmationCanvasScript>();
         Set(confirmation, "textComponent", Child(prefab, "Text").AddComponent<Text>());
         GameObject sub = Child(prefab, "SubText");
         sub.SetActive(false);
         Set(confirmation, "subTextComponent", sub.AddComponent<Text>());
-        foreach (string button in new[] { "buttonComponent1", "buttonComponent2" }) Set(confirmation, button, TextButton(prefab, button));
+        var buttons = new[] { TextButton(prefab, "buttonComponent1"), TextButton(prefab, "buttonComponent2") };
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            buttons[i].transform.localPosition = new Vector3(200 * i, -100, 0);
+            Set(confirmation, buttons[i].name, buttons[i]);
+            input.navButtons.Add(NavButton(buttons[i].gameObject));
+        }
+        input.navProfile = new NavStartProfile(buttons[0], buttons[0], buttons[0], buttons[0]);
         return prefab;
     }
 

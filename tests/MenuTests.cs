@@ -201,6 +201,7 @@ public class MenuTests
         Host.RunFrames(2);
         Menu.Click(options, "BottomButtons/Apply");
 
+        Assert.Equal("Neues Spiel", menu.transform.Find("NewGame/Text").GetComponent<Text>().text);
         Assert.Equal(0.7f, PlayerPrefs.GetFloat(GameData.PLAYER_PREFS_VERSION + "TextSpeed"), 3);
         Assert.Equal(0.3f, PlayerPrefs.GetFloat(GameData.PLAYER_PREFS_VERSION + "SFXVolume"), 3);
         Assert.Equal("Mo", LocalizationService.Instance.GetLocalizedText("abbrMondayText"));
@@ -231,6 +232,14 @@ public class MenuTests
         Assert.False(options.transform.Find("BottomButtons").gameObject.activeSelf);
         var rows = options.GetComponentsInChildren<ModItemHandler>();
         Assert.Equal(3, rows.Length);
+        string[] order = rows.Select(r => r.modNameText.text).ToArray();
+        Menu.Click(rows[1].upPrioButton.gameObject);
+        Host.RunFrames(2);
+        Assert.Equal(new[] { order[1], order[0], order[2] }, options.GetComponentsInChildren<ModItemHandler>().Select(r => r.modNameText.text));
+        Menu.Click(options.GetComponentsInChildren<ModItemHandler>()[0].downPrioButton.gameObject);
+        Host.RunFrames(2);
+        Assert.Equal(order, options.GetComponentsInChildren<ModItemHandler>().Select(r => r.modNameText.text));
+        rows = options.GetComponentsInChildren<ModItemHandler>();
         ModItemHandler second = rows.First(r => r.modNameText.text == "Second");
         Assert.True(second.toggleBox.isOn);
         Menu.Click(second.toggleBox.gameObject);
@@ -261,7 +270,7 @@ public class MenuTests
         Assert.Equal(new[] { false, true }, images.Select(i => i.transform.Find("Padlock").gameObject.activeSelf));
 
         Menu.Click(images[0].gameObject);
-        Assert.NotNull(Object.FindObjectOfType<GalleryFullScreenScript>());
+        Assert.NotNull(Object.FindObjectOfType<GalleryFullScreenScript>().transform.Find("Canvas").GetComponentInChildren<SpriteRenderer>().sprite);
         Assert.True(Host.RunUntil(() => InputService.Instance.isKBNavActive, 100), "the fullscreen kept the keys");
         Host.Press(KeyCode.Escape);
         Assert.True(Host.RunUntil(() => Object.FindObjectOfType<GalleryFullScreenScript>() == null && InputService.Instance.isKBNavActive, 100), "Esc did not close the fullscreen");
@@ -278,7 +287,7 @@ public class MenuTests
         Menu.Click(menu, "Extras");
         var extras = Menu.Screen<ExtrasController>();
         AchievementCellScript[] cells = extras.GetComponentsInChildren<AchievementCellScript>();
-        Assert.Equal(4, cells.Length);
+        Assert.Equal(49, cells.Length);
         Assert.Equal("???", extras.transform.Find("Achievements/Name").GetComponent<Text>().text);
         Menu.Click(cells[1].gameObject);
         Assert.Equal("Collector", extras.transform.Find("Achievements/Name").GetComponent<Text>().text);
@@ -308,6 +317,7 @@ public class MenuTests
         Menu.Click(extras, "Tabs/Credits");
         var credits = Menu.Screen<CreditsPoolData>();
         Assert.True(Host.RunUntil(() => credits.mainParent.GetComponentsInChildren<Text>().Any(t => t.text == "The Writer"), 200), "the credits did not roll");
+        Assert.True(Host.RunUntil(() => credits.mainParent.GetComponentsInChildren<Text>().Any(t => t.text == "A Backer"), 300), "the backers did not show");
         Assert.True(Host.RunUntil(() => credits == null, 600), "the credits did not end");
         Menu.Click(extras, "Tabs/Credits");
         credits = Menu.Screen<CreditsPoolData>();

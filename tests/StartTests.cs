@@ -1,3 +1,4 @@
+using System.Linq;
 using ObriTro;
 using UnityEngine;
 using Xunit;
@@ -21,6 +22,8 @@ public class StartTests
         Assert.True(Host.RunUntil(() => menu.waifuAnimations.gameObject.activeSelf && !PopupService.Instance.CheckIfHasPopup(), 600), "the splash screen did not open the main menu");
         Assert.Same(menu.GetComponentInChildren<InputManager>(), InputService.Instance.activeManager);
         Assert.Equal(1, PlayerPrefs.GetInt(GameData.PLAYER_PREFS_VERSION + "OpeningVideoPlayed"));
+        Assert.Equal(new[] { "Continue", "New game", "Load game", "Gallery", "Extras", "Options", "Exit" },
+            menu.mainMenuButtonsGroup.Select(b => b.GetComponentInChildren<UnityEngine.UI.Text>().text));
     }
 
     [Fact]
@@ -32,22 +35,37 @@ public class StartTests
         Assert.False(Host.QuitRequested);
 
         Menu.Ready();
-        Host.Press(KeyCode.UpArrow);
-        Host.RunFrames(2);
-        Assert.Same(menu.transform.Find("NewGame").gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
-        for (int i = 0; i < 5; i++)
-        {
-            Host.Press(KeyCode.DownArrow);
-            Host.RunFrames(2);
-        }
-        Assert.Same(menu.exitButton, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+        Press(KeyCode.DownArrow);
+        Assert.Same(menu.transform.Find("NewGame").gameObject, Selected());
+        for (int i = 0; i < 5; i++) Press(KeyCode.DownArrow);
+        Assert.Same(menu.exitButton, Selected());
         Host.Press(KeyCode.Return);
         Menu.Screen<ConfirmationCanvasScript>();
         Host.Press(KeyCode.Escape);
         Assert.True(Host.RunUntil(() => Object.FindObjectOfType<ConfirmationCanvasScript>() == null, 50), "Esc did not say no");
         Host.Press(KeyCode.Escape);
+        var confirm = Menu.Screen<ConfirmationCanvasScript>();
+        Press(KeyCode.RightArrow);
+        Assert.Same(confirm.transform.Find("buttonComponent1").gameObject, Selected());
+        Press(KeyCode.RightArrow);
+        Assert.Same(confirm.transform.Find("buttonComponent2").gameObject, Selected());
+        Press(KeyCode.Return);
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<ConfirmationCanvasScript>() == null, 50), "Enter did not press No");
+        Assert.False(Host.QuitRequested);
+        Host.Press(KeyCode.Escape);
         Menu.Screen<ConfirmationCanvasScript>();
         Host.Press(KeyCode.Return);
         Assert.True(Host.RunUntil(() => Host.QuitRequested, 50), "Enter did not say yes");
+    }
+
+    private static void Press(KeyCode key)
+    {
+        Host.Press(key);
+        Host.RunFrames(2);
+    }
+
+    private static GameObject Selected()
+    {
+        return UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
     }
 }

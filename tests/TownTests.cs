@@ -398,6 +398,7 @@ public class TownTests
         Assert.Equal(5f, Amy.Affection);
         Assert.Contains("Thank you. I will keep them by my window.", GiveAmy("Wildflower Bouquet", 0));
         Assert.Equal(16f, Amy.Affection);
+        Assert.True(GameUtility.GetGameData().isAchievementUnlocked("116"));
         Click("Town/Places/FARM_HOUSE_EXTERIOR/Girls/FARMER");
         Click("Town/TownSayDialogue/Action");
         Assert.Equal("You already gave her a gift today.", Confirm());

@@ -124,12 +124,14 @@ namespace UnityEngine
             SceneManagement.SceneManager.Restart();
         }
 
+        /// <summary>The active behaviours in creation order, but the EventSystem first, as Unity's script execution
+        /// order (-1000) runs it: its input module acts on a key press before the game's scripts see it.</summary>
         private static List<MonoBehaviour> Running()
         {
             var list = new List<MonoBehaviour>();
             foreach (GameObject go in GameObject.live.ToArray())
                 if (go.activeInHierarchy) list.AddRange(go.components.OfType<MonoBehaviour>());
-            return list;
+            return list.OrderBy(b => b is EventSystems.EventSystem ? 0 : 1).ToList();
         }
 
         private static List<Animator> Animators()
