@@ -294,7 +294,9 @@ public class CampaignTests
         Assert.True(seen.Actions.Count(a => a == "Wolf Leader: Summon") >= 3);
         Assert.Equal(new[] { "Wolf Leader" }, seen.Invulnerable);
         Assert.True(CampaignDataContainer.Instance.campaignResult.isVictory);
-        Assert.Contains("Stage 2 cleared!", Play.Scene(out string next));
+        List<string> lines = Play.Scene(out string next);
+        Assert.Contains("Stage 2 cleared!", lines);
+        Assert.DoesNotContain("Hugh limps back to town beside you, his shield arm hanging.", lines);
         Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 300), "the town did not open");
         Assert.Equal(2, GameUtility.GetGamePlayer().CampaignClearedStages);
     }

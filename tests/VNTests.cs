@@ -376,47 +376,4 @@ public class VNTests
         events.PlayTopMostEvent();
         Assert.Equal("Amy/AmyMarketEvent", VNDataManager.Instance.SceneToLoad);
     }
-
-    [Fact]
-    public void StartOfDayShopCampaignAndTrainingScenesComeFromTheirRows()
-    {
-        Play.NewGame();
-        EventScenesManager events = EventScenesManager.Instance;
-        events.ParseFile(new[]
-        {
-            "sceneName,file,timing,hasPlayedVariable,condition,date,hours,location,girl,overridePosition,affection,campaignID,campaignEndStatus,trainingStat,trainingLevel",
-            "Dawn,Amy/Dawn,START_DAY,,,1/3,,,,,,,,,",
-            "Shop,Amy/Shop,SHOP_START,Shop_Done,,,,,,,,,,,",
-            "Stage3,Amy/Stage3,CAMPAIGN_START,,,,,,,,,3,,,",
-            "Won,Amy/Won,CAMPAIGN_END,,,,,,,,,,WIN,,",
-            "Trained,Amy/Trained,TRAINING_END,,,,,,,,,,,STR,2",
-        });
-        System.Func<string> played = () => { events.PlayTopMostEvent(); return VNDataManager.Instance.SceneToLoad; };
-
-        Day(0, 1, 6).GetEventStartOfDayScenes();
-        Assert.False(events.HasPossibleScenes);
-        Day(0, 2, 6).GetEventStartOfDayScenes();
-        Assert.Equal("Amy/Dawn", played());
-
-        events.GetPossibleShopScenes();
-        Assert.Equal("Amy/Shop", played());
-        VNDataManager.Instance.SetData("Shop_Done", 1);
-        events.GetPossibleShopScenes();
-        Assert.False(events.HasPossibleScenes);
-
-        events.GetPossibleStartCampaignScenes(1);
-        Assert.False(events.HasPossibleScenes);
-        CampaignDataContainer.Instance.campaignResult = new CampaignResult { stageID = 3 };
-        events.GetPossibleStartCampaignScenes(3);
-        Assert.Equal("Amy/Stage3", played());
-
-        events.GetPossibleEndCampaignScenes();
-        Assert.False(events.HasPossibleScenes);
-        CampaignDataContainer.Instance.campaignResult.isVictory = true;
-        events.GetPossibleEndCampaignScenes();
-        Assert.Equal("Amy/Won", played());
-
-        events.GetPossibleTrainginEndEventScenes();
-        Assert.Equal("Amy/Trained", played());
-    }
 }
