@@ -9,7 +9,7 @@ public class GiftAfterGiftScene : VNPhase
     {
         base.InitPhase();
         DataContainerBase<PlayerDataContainer>.Instance.SetPlayerLocation(SpecificLocations.FARM_HOUSE_EXTERIOR);
-        DataContainerBase<VNDataManager>.Instance.LoadVNScene(vnSceneRoot, vnSceneToLoad);
+        DataContainerBase<VNDataManager>.Instance.LoadVNScene(vnSceneRoot, vnSceneToLoad, false);
         BELRENEXSingletonBase<SceneService>.Instance.LoadScene("vnScene");
     }
 }

@@ -9,7 +9,7 @@ public class GiftPlayFarmScene : VNPhase
     {
         base.InitPhase();
         DataContainerBase<PlayerDataContainer>.Instance.SetPlayerLocation(SpecificLocations.FARM_HOUSE_EXTERIOR);
-        DataContainerBase<VNDataManager>.Instance.LoadVNScene(vnSceneRoot, vnSceneToLoad);
+        DataContainerBase<VNDataManager>.Instance.LoadVNScene(vnSceneRoot, vnSceneToLoad, false);
         BELRENEXSingletonBase<SceneService>.Instance.LoadScene("vnScene");
         DataContainerBase<GirlsDataContainer>.Instance.GetGirl(Girls.FARMER)._CurrentLocation = SpecificLocations.FARM_HOUSE_EXTERIOR;
         DataContainerBase<GirlsDataContainer>.Instance.GetGirl(Girls.FARMER).TargetLocation = SpecificLocations.FARM_HOUSE_EXTERIOR;

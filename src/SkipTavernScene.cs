@@ -9,7 +9,7 @@ public class SkipTavernScene : VNPhase
     {
         base.InitPhase();
         DataContainerBase<PlayerDataContainer>.Instance.SetPlayerLocation(SpecificLocations.TAVERN);
-        DataContainerBase<VNDataManager>.Instance.LoadVNScene(vnSceneRoot, vnSceneToLoad);
+        DataContainerBase<VNDataManager>.Instance.LoadVNScene(vnSceneRoot, vnSceneToLoad, false);
         BELRENEXSingletonBase<SceneService>.Instance.LoadScene("vnScene");
     }
 }

@@ -8,7 +8,7 @@ public class TwentyForthPhase : VNPhase
     public override void playEvent()
     {
         DataContainerBase<PlayerDataContainer>.Instance.SetPlayerLocation(SpecificLocations.FARM_HOUSE_LIVINGROOM);
-        DataContainerBase<VNDataManager>.Instance.LoadVNScene(vnSceneRoot, vnSceneToLoad);
+        DataContainerBase<VNDataManager>.Instance.LoadVNScene(vnSceneRoot, vnSceneToLoad, false);
         if(BELRENEXSingletonBase<TutorialManager>.Instance.LastTutorialPhase != TUTORIAL_PHASES.ZERO)
             BELRENEXSingletonBase<SceneService>.Instance.LoadScene("vnScene");
         else

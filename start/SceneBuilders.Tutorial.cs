@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class SceneBuilders
 {
@@ -6,7 +7,10 @@ public static partial class SceneBuilders
     /// scene (a place's button or a map node), the helper's line over it, the targets it disables meanwhile, the
     /// narrations and the scenes it plays. Day one: the calendar, breakfast, out to the map, the tavern and its
     /// training, home again, the stats, rest; day two opens with a narration, and so does a new game+'s fifth day. The phases the calendar, the stats and
-    /// the training window pass through point at what those open.</summary>
+    /// the training window pass through point at what those open. Then the chains that shipped scenes start: the
+    /// gift (out to the yard, Bessy, Amy, the say dialogue's gift button, the milk), skip time (out of the tavern,
+    /// the time panel's clock, the popup, back to the tavern) and a morning (downstairs, breakfast, up to the room,
+    /// the journal).</summary>
     static partial void TutorialPhases(GameObject town)
     {
         var manager = town.GetComponentInChildren<TutorialManager>(true);
@@ -36,6 +40,48 @@ public static partial class SceneBuilders
         Helper<TwentySecondPhase>(manager, "twentySecondPhase", Find(room, "Rest"), "tutorial_rest", roomButtons);
         Narrate<Day2StartScene>(manager, "day2StartScene", "tutorial_day2_line1");
         Narrate<NGPlusNarrate>(manager, "ngPlusTutorial", "tutorial_ngplus_line1");
+
+        GameObject amy = Find(outside, "Girls/FARMER"), arrow = Child(Find(town, "CircleMask"), "Arrow");
+        arrow.SetActive(false);
+        Helper<GiftMoveToFarm>(manager, "gift01", Find(living, "Back"), "tutorial_go_outside", Find(living, "FARM_HOUSE_ROOM"));
+        Scene<GiftPlayFarmScene>(manager, "gift02", "TutorialGiftYard");
+        var bessy = Helper<GiftClickBessy>(manager, "gift03", Bessy(outside), "tutorial_gift_bessy", Find(outside, "Back"), Find(outside, "FARM_HOUSE_LIVINGROOM"));
+        Set(bessy, "amySlot", amy);
+        Set(bessy, "ShowCircleMask", false);
+        Narrate<GiftBessyFeedback>(manager, "gift03_5", "tutorial_gift_milk_line1");
+        Narrate<GiftFeedbackDisplay>(manager, "gift04", "tutorial_gift_feedback_line1");
+        Helper<GiftHighlightAmy>(manager, "gift05", amy, "tutorial_gift_amy", Find(outside, "Back"), Find(outside, "FARM_HOUSE_LIVINGROOM"));
+        Set(Helper<GiftHighlightGiftButton>(manager, "gift06", Find(town, "TownSayDialogue/Action"), "tutorial_gift_button"), "bobbingArrowAnimation", arrow);
+        Set(Helper<GiftSelectMilkButton>(manager, "gift07", null, "tutorial_gift_milk"), "bobbingArrowAnimation", arrow);
+        Scene<GiftAfterGiftScene>(manager, "gift08", "TutorialGiftThanks");
+        Narrate<GiftAfterAmyBanter>(manager, "gift09", "tutorial_gift_end_line1");
+
+        GameObject map = Find(town, "Map");
+        GameObject[] nodes = System.Array.ConvertAll(map.GetComponentsInChildren<MapNodeController>(true), n => n.gameObject);
+        Helper<SkipOutOfTavernPhase>(manager, "skip01", Find(tavern, "Back"), "tutorial_skip_leave", Find(tavern, "Train"));
+        Helper<SkipShowSkipDialoge>(manager, "skip02", Find(town, "TimeUI/SkipTime/Skip"), "tutorial_skip_open", nodes);
+        Set(Helper<SkipTimeTimePhase>(manager, "skip03", null, "tutorial_skip_hours"), "ShowCircleMask", false);
+        Helper<SkipBackToTavernPhase>(manager, "skip04", Find(map, "TAVERN"), "tutorial_to_tavern", nodes);
+        Scene<SkipTavernScene>(manager, "skip05", "TutorialSkipAfter");
+
+        Helper<TwentyThirdPhase>(manager, "twentyThirdPhase", Find(room, "Back"), "tutorial_leave_room", roomButtons);
+        Scene<TwentyForthPhase>(manager, "twentyForthPhase", "TutorialMorningBreakfast");
+        Scene<TwentyFifthPhase>(manager, "twentyFifthPhase", "TutorialMorningJournal");
+        Helper<TwentySixthPhase>(manager, "twentySixthPhase", Find(living, "FARM_HOUSE_ROOM"), "tutorial_to_room");
+        Narrate<TwentySeventhPhase>(manager, "twentySeventhPhase", "tutorial_journal_line1");
+        Set(Helper<TwentyEightPhase>(manager, "twentyEightPhase", Find(room, "Journal"), "tutorial_journal", roomButtons), "inputManager", room.GetComponent<InputManager>());
+    }
+
+    /// <summary>Bessy, the yard's cow (her walk's skeleton), and beside her the hotspot a click on her hits: a
+    /// button with its image.</summary>
+    private static GameObject Bessy(GameObject yard)
+    {
+        GameObject animals = Child(yard, "Animals");
+        Child(animals, "Bessy").AddComponent<Spine.Unity.SkeletonAnimation>().gameObject.AddComponent<BessyBehaviour>();
+        GameObject hotspot = Child(Child(animals, "Hotspots"), "Bessy");
+        Child(hotspot, "Image").AddComponent<Image>();
+        hotspot.AddComponent<Button>().targetGraphic = hotspot.AddComponent<Image>();
+        return hotspot;
     }
 
     private static GameObject Place(GameObject town, SpecificLocations place) { return Find(town, "Places/" + place); }

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The town's popups (stats, journal, calendar, skip time) and the new game's tutorial, clicked through.</summary>
+/// <summary>The town's popups (stats, journal, calendar, skip time) and the new game's tutorials, clicked through.</summary>
 public class TownScreensTests
 {
     /// <summary>Runs frames until the fades and the time transition are over, as a player waits.</summary>
@@ -129,6 +129,19 @@ public class TownScreensTests
     [Fact]
     public void ANewGamesTutorialIsFollowedByClickingWhatItHighlightsAndResumedAfterEachScene()
     {
+        FollowTheFirstDay();
+        Assert.Equal("A new day. The town is yours to explore.", TownController.Instance.townSayDialogue.storyText.text);
+        NextLine();
+        Assert.Equal(TUTORIAL_PHASES.ZERO, Phase);
+        Assert.False(CircleMaskHandler.Instance.Mask);
+        Assert.True(GameObject.Find("Town/TimeUI/SkipTime/Skip").GetComponent<Button>().interactable);
+        Assert.Equal(1, ((GamePlayer)new GamePlayerHandler().GetPlayer(PlayerPrefs.GetInt(GameData.PLAYER_PREFS_VERSION + "saveSlotLoaded"))).DateData["Day"]);
+    }
+
+    /// <summary>A new game that walks into town, its first day's tutorial followed by what it highlights to the
+    /// rest, and the second morning's line up.</summary>
+    private static void FollowTheFirstDay()
+    {
         Menu.NewGame("Lance");
         global::Play.Scene(out string next, 1);
         Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 300), "the town did not open");
@@ -178,11 +191,128 @@ public class TownScreensTests
         Click("RestSelectionCanvas(Clone)/RestAndSave");
         Assert.True(Host.RunUntil(() => Phase == TUTORIAL_PHASES.DAY_2_START_SCENE, 900), "day two did not open");
         Settle();
+    }
+
+    /// <summary>The save folders of that game on its second morning and of its third, after the gift and skip-time
+    /// tutorials and the first rest, each played once.</summary>
+    private static string tutorialDayTwo, tutorialDayThree;
+
+    /// <summary>The walk-into-town game on its second morning in the squire's room, the narration read.</summary>
+    private static void TutorialSecondMorning()
+    {
+        if (tutorialDayTwo == null)
+        {
+            FollowTheFirstDay();
+            tutorialDayTwo = Boot.Copy(Application.persistentDataPath);
+        }
+        Menu.Click(Menu.Up(Boot.Copy(tutorialDayTwo)), "Continue");
+        Assert.True(Host.RunUntil(() => TutorialManager.Instance != null && Phase == TUTORIAL_PHASES.DAY_2_START_SCENE, 900), "the second morning did not open");
+        Settle();
         Assert.Equal("A new day. The town is yours to explore.", TownController.Instance.townSayDialogue.storyText.text);
         NextLine();
+    }
+
+    /// <summary>From the second morning's room: down to the living room, where Amy's scene starts the gift
+    /// tutorial, then what it highlights: the yard, Bessy, Amy, the gift button, the milk; Amy's thanks, the
+    /// narration after it.</summary>
+    private static void FollowTheGift()
+    {
+        Click("Town/Places/FARM_HOUSE_ROOM/Back");
+        SceneBackToTown();
+        Assert.Equal(TUTORIAL_PHASES.GIFT_GO_TO_FARM, Phase);
+        Follow("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
+        SceneBackToTown();
+        Assert.Equal((TUTORIAL_PHASES.GIFT_CLICK_BESSY, SpecificLocations.FARM_HOUSE_EXTERIOR), (Phase, NewTownPlacesController.Instance.CurrentSpecificLocation));
+        Assert.Equal(GameObject.Find("Town/Places/FARM_HOUSE_EXTERIOR/Animals/Hotspots/Bessy/Image"), CircleMaskHandler.Instance._target);
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Animals/Hotspots/Bessy");
+        Assert.Equal("You got a bottle of Bessy's milk!", TownController.Instance.townSayDialogue.storyText.text);
+        NextLine();
+        NextLine();
+        Follow("Town/Places/FARM_HOUSE_EXTERIOR/Girls/FARMER");
+        Follow("Town/TownSayDialogue/Action");
+        Follow("TopicSelectionCanvas(Clone)/Gifts/Scroll/Content/Cell(Clone)");
+        SceneBackToTown();
+        Assert.Equal(TUTORIAL_PHASES.GIFT_END_SCENE_BANTER, Phase);
+        NextLine();
+    }
+
+    [Fact]
+    public void TheSecondMorningsGiftTutorialIsFollowedFromBessyToAmysThanks()
+    {
+        TutorialSecondMorning();
+        FollowTheGift();
+        Assert.Equal(TUTORIAL_PHASES.ZERO, Phase);
+        Assert.True(GameObject.Find("Town/TimeUI/SkipTime/Skip") != null, "the skip-time panel stayed hidden");
+        Assert.DoesNotContain(InventoryDataContainer.Instance.m_Items, i => i.ItemID == 92);
+    }
+
+    /// <summary>From the yard after the gift tutorial: the tavern, whose keeper's scene starts the skip-time
+    /// tutorial, then what it highlights: out, the map's clock, the popup's OK, the tavern again; its scene sends
+    /// the squire home, where the first rest and save asks for the slot: slot 1 again, overwritten.</summary>
+    private static void FollowTheSkipTimeToTheFirstRest()
+    {
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Back");
+        Click("Town/Map/TAVERN");
+        Click("ConfirmationCanvas(Clone)/buttonComponent1");
+        SceneBackToTown();
+        Assert.Equal(TUTORIAL_PHASES.SKIP_OUT_OF_TAVERN, Phase);
+        Follow("Town/Places/TAVERN/Back");
+        Follow("Town/TimeUI/SkipTime/Skip");
+        Assert.False(GameObject.Find("SkipTimeCanvas(Clone)/Cancel").GetComponent<Button>().interactable);
+        Click("SkipTimeCanvas(Clone)/Plus");
+        Click("SkipTimeCanvas(Clone)/OK");
+        Assert.True(Host.RunUntil(() => GameObject.Find("SkipTimeCanvas(Clone)") == null, 600), "the skip-time popup stayed");
+        Settle();
+        Follow("Town/Map/TAVERN");
+        SceneBackToTown();
+        Assert.Equal((TUTORIAL_PHASES.FIRST_REST, 15), (Phase, TimeDataContainer.Instance.CurrentDateTime.Hour));
+        Assert.Null(TutorialManager.Instance.ActivePhase);
+        Assert.False(TutorialManager.Instance.IsTutorial);
+        Click("Town/Places/TAVERN/Back");
+        Click("Town/Map/FARM_HOUSE");
+        Click("ConfirmationCanvas(Clone)/buttonComponent1");
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/FARM_HOUSE_LIVINGROOM");
+        Click("Town/Places/FARM_HOUSE_LIVINGROOM/FARM_HOUSE_ROOM");
+        Click("Town/Places/FARM_HOUSE_ROOM/Rest");
+        Click("RestSelectionCanvas(Clone)/RestAndSave");
+        Menu.Click(Menu.Screen<LoadGame>().GetComponentInChildren<SlotComponentsHolder>().gameObject);
+        Assert.Equal("Overwrite the save in slot 1?", Menu.Answer(true));
+        Assert.True(Host.RunUntil(() => VNManager.Instance != null, 900), "the third morning's scene did not start");
+    }
+
+    [Fact]
+    public void TheSkipTimeTutorialStartsAtTheTavernAndTheFirstRestAsksForTheSlot()
+    {
+        TutorialSecondMorning();
+        FollowTheGift();
+        FollowTheSkipTimeToTheFirstRest();
+        Assert.Equal((2, 6), (TimeDataContainer.Instance.CurrentDateTime.Day, TimeDataContainer.Instance.CurrentDateTime.Hour));
+        Assert.Equal((int)TUTORIAL_PHASES.FIRST_REST, ((GamePlayer)new GamePlayerHandler().GetPlayer(1)).TutorialPhase);
+        tutorialDayThree = tutorialDayThree ?? Boot.Copy(Application.persistentDataPath);
+    }
+
+    [Fact]
+    public void TheThirdMorningsTutorialLeadsFromBreakfastToTheJournal()
+    {
+        if (tutorialDayThree == null) TheSkipTimeTutorialStartsAtTheTavernAndTheFirstRestAsksForTheSlot();
+        Menu.Click(Menu.Up(Boot.Copy(tutorialDayThree)), "Continue");
+        Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 900), "the town did not open");
+        Assert.Equal(TUTORIAL_PHASES.FIRST_REST, Phase);
+        Assert.True(Host.RunUntil(() => VNManager.Instance != null, 900), "the morning's scene did not start");
+        SceneBackToTown();
+        Assert.Equal(TUTORIAL_PHASES.TWENTYTHIRD, Phase);
+        Follow("Town/Places/FARM_HOUSE_ROOM/Back");
+        SceneBackToTown();
+        Assert.Equal((TUTORIAL_PHASES.TWENTYFIFTH, false), (Phase, CircleMaskHandler.Instance.Mask));
+        Click("Town/Places/FARM_HOUSE_LIVINGROOM/FARM_HOUSE_ROOM");
+        SceneBackToTown();
+        Assert.Equal((TUTORIAL_PHASES.TWENTYSIXTH, SpecificLocations.FARM_HOUSE_LIVINGROOM), (Phase, NewTownPlacesController.Instance.CurrentSpecificLocation));
+        Follow("Town/Places/FARM_HOUSE_LIVINGROOM/FARM_HOUSE_ROOM");
+        Assert.Equal("Your journal keeps what you know of the girls you meet.", TownController.Instance.townSayDialogue.storyText.text);
+        NextLine();
+        Follow("Town/Places/FARM_HOUSE_ROOM/Journal");
+        Click("JournalCanvas(Clone)/Close");
         Assert.Equal(TUTORIAL_PHASES.ZERO, Phase);
         Assert.False(CircleMaskHandler.Instance.Mask);
-        Assert.True(GameObject.Find("Town/TimeUI/SkipTime/Skip").GetComponent<Button>().interactable);
-        Assert.Equal(1, ((GamePlayer)new GamePlayerHandler().GetPlayer(PlayerPrefs.GetInt(GameData.PLAYER_PREFS_VERSION + "saveSlotLoaded"))).DateData["Day"]);
     }
 }

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The town's jobs: time and days, girls and places, talk topics, gifts, shop, training, tutorials, calendar.</summary>
+/// <summary>The town's jobs: time and days, girls and places, talk topics, gifts, shop, training, calendar.</summary>
 public class TownTests
 {
     /// <summary>Main menu → New Game (Lance) → the intro, to the farm (a walk into town would start the tutorial):
@@ -588,37 +588,6 @@ public class TownTests
         archives.Do();
         Assert.Equal((0, 1, 7, 0), When(TimeDataContainer.Instance.CurrentDateTime));
         Assert.Equal(0f, PlayerDataContainer.Instance.GetStat(PlayerStats.INTELIGENCE).CurrentExp);
-    }
-
-    // 19. Tutorials
-
-    [Fact]
-    public void ATutorialPhaseIsSavedAndResumedInTheTown()
-    {
-        string dir = SecondMorning();
-        TutorialManager.Instance.RunTutorialPhase(TUTORIAL_PHASES.GIFT_FARM_VN_SCENE);
-        Assert.IsType<GiftPlayFarmScene>(TutorialManager.Instance.ActivePhase);
-        LEDataContainerManager.Instance.UpdateSaveDataOnNewDay(null);
-        Host.RunFrames(5);
-
-        Menu.Click(Menu.Up(dir), "Continue");
-        Assert.Equal(TUTORIAL_PHASES.GIFT_FARM_VN_SCENE, LEDataContainerManager.Instance.currentTutorialPhase);
-        Assert.True(Host.RunUntil(() => TutorialManager.Instance != null && TutorialManager.Instance.ActivePhase is GiftPlayFarmScene, 300));
-        Assert.True(TutorialManager.Instance.IsTutorial);
-    }
-
-    [Fact]
-    public void APhasePastTheTutorialIsKeptButIsNoTutorial()
-    {
-        SecondMorning();
-        TutorialManager.Instance.RunTutorialPhase(TUTORIAL_PHASES.GIFT_RECIEVE_GIFT_VN_SCENE);
-        Assert.True(TutorialManager.Instance.IsTutorial);
-
-        TutorialManager.Instance.RunTutorialPhase(TUTORIAL_PHASES.FIRST_REST);
-        Assert.Null(TutorialManager.Instance.ActivePhase);
-        Assert.False(TutorialManager.Instance.IsTutorial);
-        Assert.Equal(TUTORIAL_PHASES.GIFT_RECIEVE_GIFT_VN_SCENE, TutorialManager.Instance.LastTutorialPhase);
-        Assert.Equal((int)TUTORIAL_PHASES.FIRST_REST, GameUtility.GetGamePlayer().TutorialPhase);
     }
 
     // 20. Calendar

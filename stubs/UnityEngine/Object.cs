@@ -262,8 +262,9 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 if (name.Contains("/"))
                 {
+                    // a leading slash starts at a root object; else the path may start at any object
                     string path = name.TrimStart('/');
-                    if (go.transform.parent == null && path.StartsWith(go.name + "/"))
+                    if ((go.transform.parent == null || !name.StartsWith("/")) && path.StartsWith(go.name + "/"))
                     {
                         Transform t = go.transform.Find(path.Substring(go.name.Length + 1));
                         if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
