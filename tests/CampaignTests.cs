@@ -64,14 +64,9 @@ public class CampaignTests
             Assert.Equal("A new day. The town is yours to explore.", TownController.Instance.townSayDialogue.storyText.text);
             Host.Press(KeyCode.Mouse0);
             TownTests.Settle();
-            TownTests.Click("Town/Places/FARM_HOUSE_ROOM/Back");
-            TownTests.Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
-            TownTests.Click("Town/Places/FARM_HOUSE_EXTERIOR/Back");
-            TownTests.Click("Town/TimeUI/SkipTime/Skip");
-            for (int i = 1; i < 8; i++) TownTests.Click("SkipTimeCanvas(Clone)/Plus");
-            TownTests.Click("SkipTimeCanvas(Clone)/OK");
-            TownTests.Click("Town/Map/FARM_HOUSE");
-            RestAndSave();
+            TownTests.GoToMap();
+            TownTests.ToTheNextMorning();
+            InTown();
             stageOneOpen = Boot.Copy(Application.persistentDataPath);
         }
         Continue(stageOneOpen, 2);

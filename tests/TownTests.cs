@@ -64,10 +64,7 @@ public class TownTests
             for (int day = 1; day < 7; day++)
             {
                 GoToMap();
-                SkipHours(8);
-                GoToRoom();
-                Click("Town/Places/FARM_HOUSE_ROOM/Rest");
-                Click("RestSelectionCanvas(Clone)/RestAndSave");
+                ToTheNextMorning();
                 if (day < 6) BackInTown();
             }
         }
@@ -188,7 +185,7 @@ public class TownTests
     }
 
     /// <summary>From the map: the afternoon skipped, home to the squire's room, rest and save.</summary>
-    private static void ToTheNextMorning()
+    internal static void ToTheNextMorning()
     {
         SkipHours(8);
         GoToRoom();
@@ -197,7 +194,7 @@ public class TownTests
     }
 
     /// <summary>From the squire's room: out to the map.</summary>
-    private static void GoToMap()
+    internal static void GoToMap()
     {
         Click("Town/Places/FARM_HOUSE_ROOM/Back");
         Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
@@ -475,10 +472,7 @@ public class TownTests
     private static void NextDayInTheYard()
     {
         Click("Town/Places/FARM_HOUSE_EXTERIOR/Back");
-        SkipHours(8);
-        GoToRoom();
-        Click("Town/Places/FARM_HOUSE_ROOM/Rest");
-        Click("RestSelectionCanvas(Clone)/RestAndSave");
+        ToTheNextMorning();
         BackInTown();
         if (Now.Day == 1) SecondDaysLine();
         Click("Town/Places/FARM_HOUSE_ROOM/Back");
