@@ -65,8 +65,9 @@ public static partial class SceneBuilders
         console.SetActive(true);
     }
 
-    /// <summary>The game's data containers under their manager. The manager initialises the containers, so it is
-    /// enabled after them, as a later script execution order would have it.</summary>
+    /// <summary>The game's data containers under their manager, with its difficulties' multipliers (Normal all 1, Easy
+    /// 1.5 each). The manager initialises the containers, so it is enabled after them, as a later script execution order
+    /// would have it.</summary>
     internal static void DataContainers()
     {
         GameObject root = Inactive("DataContainers");
@@ -74,6 +75,8 @@ public static partial class SceneBuilders
         manager.enabled = false;
         Set(manager, "StandardGameVarsToKeepTxt", Resources.Load<TextAsset>("SceneData/StandardGameVarsToKeep"));
         Set(manager, "StandardGameVarsToRemove", Resources.Load<TextAsset>("SceneData/StandardGameVarsToRemove"));
+        Set(manager, "NormalMultiplier", new GameMultipliers());
+        Set(manager, "EasyMultiplier", new GameMultipliers { TrainingExpMultiplier = 1.5f, RelationshipGainMultiplier = 1.5f, HughDamageMultiplier = 1.5f, SquireHPMultiplier = 1.5f, HughHPMultiplier = 1.5f });
         GameObject containers = Child(root, "Containers");
         containers.AddComponent<TimeDataContainer>();
         Squire(containers.AddComponent<PlayerDataContainer>());

@@ -80,14 +80,15 @@ public static class Menu
             ((string)typeof(T).GetField("m_PrefKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(s)).EndsWith(prefKey));
     }
 
-    /// <summary>Main menu → New Game → the name → Normal → OK → Yes → slot 1: the intro's scene loads.</summary>
-    public static string NewGame(string name = "Robin", string dir = null)
+    /// <summary>Main menu → New Game → the name → Normal (or Easy, as it opens) → OK → Yes → slot 1: the intro's scene loads.</summary>
+    public static string NewGame(string name = "Robin", string dir = null, bool easy = false)
     {
         ActionSelectionScript menu = Up(dir);
         Click(menu, "NewGame");
         var edit = Screen<EditCharacterName>();
         edit.transform.Find("InputField").GetComponent<InputField>().text = name;
-        Click(edit, "normalToggle");
+        Host.Frame();
+        if (!easy) Click(edit, "normalToggle");
         Click(edit, "OK");
         Answer(true);
         var slots = Screen<LoadGame>();

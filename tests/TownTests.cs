@@ -12,9 +12,9 @@ public class TownTests
 {
     /// <summary>Main menu → New Game (Lance) → the intro, to the farm (a walk into town would start the tutorial):
     /// the squire's room on the first morning at 6:00, Amy met, her milk in the bag. The save folder.</summary>
-    internal static string NewGame()
+    internal static string NewGame(bool easy = false)
     {
-        string dir = Menu.NewGame("Lance");
+        string dir = Menu.NewGame("Lance", null, easy);
         Scene(0);
         return dir;
     }
@@ -674,6 +674,19 @@ public class TownTests
         Click("Town/TrainingWindow/Close");
         Assert.Null(GameObject.Find("Town/TrainingWindow"));
         Assert.Equal(SpecificLocations.BARRACKS, Place);
+    }
+
+    [Fact]
+    public void EasyGivesHalfAgainTheTrainingExperienceOfNormal()
+    {
+        NewGame(easy: true);
+        GoToMap();
+        Click("Town/Map/BARRACKS");
+        Confirm();
+        Click("Town/Places/BARRACKS/Train");
+        Click("Town/TrainingWindow/Start");
+        Assert.True(Host.RunUntil(() => GameObject.Find("Town/TrainingWindow/Result") != null, 600), "no result");
+        Assert.Equal(15f, PlayerDataContainer.Instance.GetStat(PlayerStats.STRENGTH).CurrentExp);
     }
 
     [Fact]
