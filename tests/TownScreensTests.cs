@@ -49,7 +49,7 @@ public class TownScreensTests
         CalendarEventDescScript day = Top<CalendarEventDescScript>();
         Assert.Equal(new[] { "Thursday 10, Month 1", "lake", "Lake festival" }, day.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => t != ""));
         Click("CalendarEventDescCanvas(Clone)/Skip");
-        Click("ConfirmationCanvas(Clone)/buttonComponent1");
+        Assert.Equal("Skip ahead to this date?", Menu.Answer(true));
         Assert.True(Host.RunUntil(() => When() == (0, 9, 0), 600));
     }
 
@@ -221,6 +221,7 @@ public class TownScreensTests
         NextLine();
         Follow("Town/Places/FARM_HOUSE_EXTERIOR/Girls/FARMER");
         Follow("Town/TownSayDialogue/Action");
+        Assert.Equal("Bessy's Milk", GameObject.Find("TopicSelectionCanvas(Clone)/Gifts/Scroll/Content/Cell(Clone)/Name").GetComponent<Text>().text);
         Follow("TopicSelectionCanvas(Clone)/Gifts/Scroll/Content/Cell(Clone)");
         SceneBackToTown();
         Assert.Equal(TUTORIAL_PHASES.GIFT_END_SCENE_BANTER, Phase);
