@@ -135,9 +135,9 @@ public static partial class SceneBuilders
         GameObject panel = Child(extras, "Achievements");
         panel.SetActive(false);
         var achievements = panel.AddComponent<AchievementsController>();
-        var scroll = Child(panel, "Scroll").AddComponent<ScrollRect>();
+        ScrollRect scroll = ScrollView(panel, "Scroll", "Cells");
         Set(achievements, "scrollRect", scroll);
-        GameObject cells = Child(scroll.gameObject, "Cells");
+        GameObject cells = scroll.content.gameObject;
         Set(achievements, "m_ImagesContainerRectTransform", cells.transform);
         GameObject cell = Child(cells, "Cell");
         cell.SetActive(false);

@@ -57,16 +57,26 @@ public static partial class SceneBuilders
     }
 
     /// <summary>endDemoScene: the services, the scene's debug values and EndDemoScript with its input manager, the
-    /// nine links, Back (to the main menu, asked), and the thank-you screen's Back that offers New Game+.</summary>
+    /// nine links, Back (to the main menu, asked), and the thank-you screen's Back that offers New Game+, top to
+    /// bottom, listed for the arrow keys (the first press selects the first link).</summary>
     private static void EndDemo()
     {
         Services();
         GameObject root = Inactive("EndDemo");
         var script = root.AddComponent<EndDemoScript>();
-        Set(script, "inputManager", Child(root, "Input").AddComponent<InputManager>());
+        var input = Child(root, "Input").AddComponent<InputManager>();
+        Set(script, "inputManager", input);
         var buttons = new UnityAction[] { script.SurveyLink, script.PatreonLink, script.KickStarterLink, script.SteamWishlistLink, script.FacebookLink,
             script.TwitterLink, script.DiscordLink, script.MerchStoreLink, script.TheLetterLink, script.OnBack, script.OnBackFromTYScreen };
-        foreach (UnityAction action in buttons) AddPersistentListener(Child(root, action.Method.Name).AddComponent<Button>().onClick, action);
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            GameObject button = Child(root, buttons[i].Method.Name);
+            button.transform.localPosition = new Vector3(0, -40 * i, 0);
+            AddPersistentListener(button.AddComponent<Button>().onClick, buttons[i]);
+            input.navButtons.Add(NavButton(button));
+        }
+        var first = input.navButtons[0].buttonObj.GetComponent<Button>();
+        input.navProfile = new NavStartProfile(first, first, null, null);
         root.SetActive(true);
     }
 }

@@ -68,10 +68,7 @@ public static partial class SceneBuilders
             highlights.Add(highlight);
         }
 
-        GameObject scroll = Child(prefab, "Scroll");
-        var scrollRect = scroll.AddComponent<ScrollRect>();
-        scrollRect.viewport = (RectTransform)Child(scroll, "Viewport").transform;
-        scrollRect.content = (RectTransform)Child(scrollRect.viewport.gameObject, "Content").transform;
+        ScrollRect scrollRect = ScrollView(prefab, "Scroll");
         GameObject pageSource = Child(scrollRect.content.gameObject, "Page");
         pageSource.SetActive(false);
         var page0 = pageSource.AddComponent<LoadGamePage>();

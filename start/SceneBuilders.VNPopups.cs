@@ -24,8 +24,8 @@ public static partial class SceneBuilders
         prefab.AddComponent<Canvas>();
         prefab.AddComponent<InputManager>();
         var backlog = prefab.AddComponent<BacklogUIScript>();
-        backlog.scrollRect = Child(prefab, "Scroll").AddComponent<ScrollRect>();
-        backlog.backlogPartsHolder = Child(backlog.scrollRect.gameObject, "Content").transform;
+        backlog.scrollRect = ScrollView(prefab, "Scroll");
+        backlog.backlogPartsHolder = backlog.scrollRect.content;
         TextButton(prefab, "Close", backlog.HideBacklog);
 
         GameObject part = Host.Prefab("BacklogPart");
@@ -33,7 +33,7 @@ public static partial class SceneBuilders
         var line = part.AddComponent<BacklogPartScript>();
         GameObject audio = Child(part, "Audio");
         line.playSoundButton = audio.AddComponent<Button>();
-        audio.AddComponent<GiftCellSelectScroller>();
+        Set(audio.AddComponent<GiftCellSelectScroller>(), "rectToCheck", audio.transform);
         UnityEventTools.AddPersistentListener(line.playSoundButton.onClick, line.PlayAudio);
         line.audioImg = Child(audio, "Wave").AddComponent<Image>();
         line.audioImg.gameObject.AddComponent<FrameByFrameAnimation>().enabled = false;

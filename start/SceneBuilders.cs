@@ -119,6 +119,15 @@ public static partial class SceneBuilders
         return go;
     }
 
+    /// <summary>A scroll view named so: its ScrollRect, the viewport and, in it, the content named so.</summary>
+    public static ScrollRect ScrollView(GameObject parent, string name, string content = "Content")
+    {
+        var scroll = Child(parent, name).AddComponent<ScrollRect>();
+        scroll.viewport = (RectTransform)Child(scroll.gameObject, "Viewport").transform;
+        scroll.content = (RectTransform)Child(scroll.viewport.gameObject, content).transform;
+        return scroll;
+    }
+
     /// <summary>A button named so, with its image and label, its click wired to the handler if one is given.</summary>
     public static Button TextButton(GameObject parent, string name, UnityEngine.Events.UnityAction onClick = null)
     {

@@ -62,14 +62,15 @@ public static class Menu
         return question;
     }
 
-    /// <summary>What the game logs (what the user sees) while the action runs.</summary>
+    /// <summary>What the game logs (what the user sees), its errors too, while the action runs.</summary>
     public static string Log(System.Action action)
     {
         var log = new StringWriter();
-        System.IO.TextWriter console = System.Console.Out;
+        System.IO.TextWriter console = System.Console.Out, errors = System.Console.Error;
         System.Console.SetOut(log);
+        System.Console.SetError(log);
         try { action(); }
-        finally { System.Console.SetOut(console); }
+        finally { System.Console.SetOut(console); System.Console.SetError(errors); }
         return log.ToString();
     }
 
@@ -289,7 +290,16 @@ public class MenuTests
         AchievementCellScript[] cells = extras.GetComponentsInChildren<AchievementCellScript>();
         Assert.Equal(49, cells.Length);
         Assert.Equal("???", extras.transform.Find("Achievements/Name").GetComponent<Text>().text);
-        Menu.Click(cells[1].gameObject);
+        string log = Menu.Log(() =>
+        {
+            TownTests.Key(KeyCode.Return);
+            TownTests.Key(KeyCode.RightArrow);
+            Assert.Same(cells[0].gameObject, EventSystem.current.currentSelectedGameObject);
+            TownTests.Key(KeyCode.RightArrow);
+            Assert.Same(cells[1].gameObject, EventSystem.current.currentSelectedGameObject);
+            TownTests.Key(KeyCode.Return);
+        });
+        Assert.DoesNotContain("Exception", log);
         Assert.Equal("Collector", extras.transform.Find("Achievements/Name").GetComponent<Text>().text);
         Assert.Equal("Unlock the first set of achievements.", extras.transform.Find("Achievements/Description").GetComponent<Text>().text);
 
@@ -358,13 +368,13 @@ public class MenuTests
     public void TheEndDemoLinksOffersNewGamePlusInASlotOrGoesBackToTheMenu()
     {
         var end = TownTests.EndOfTheDemo();
-        Assert.Contains("OpenURL: https://survey.example/demo-feedback", Menu.Log(() => Menu.Click(end, "SurveyLink")));
+        Assert.Contains("OpenURL: https://survey.example/demo-feedback", Menu.Log(() => TownTests.EndDemoButton("SurveyLink")));
         TownTests.NewGamePlus(end);
         Assert.Equal("1", GameUtility.GetGameData().GetGlobalVariable("Has_Clear_Data"));
         Assert.Equal("Lance", GameUtility.GetGameData().GetSaveData(2)["mcName"]);
 
         end = TownTests.EndOfTheDemo();
-        Menu.Click(end, "OnBack");
+        TownTests.EndDemoButton("OnBack");
         Assert.Equal("Return to the main menu?", Menu.Answer(true));
         Assert.True(Host.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "mainMenuScene", 300), "Back did not go to the menu");
         ActionSelectionScript menu = Menu.Ready();

@@ -84,7 +84,7 @@ public class TownTests
     /// reminder, slot 2; the next game's first morning (1/5) in the squire's room, the New Game+ tutorial's line read.</summary>
     internal static void NewGamePlus(EndDemoScript end)
     {
-        Menu.Click(end, "OnBackFromTYScreen");
+        EndDemoButton("OnBackFromTYScreen");
         Assert.Equal("Start a New Game+ that keeps your progress?", Menu.Answer(true));
         Assert.Equal("Select a slot for your New Game+ save.", Menu.Answer(true));
         Menu.Click(Menu.Screen<LoadGame>().GetComponentsInChildren<SlotComponentsHolder>()[1].gameObject);
@@ -92,6 +92,16 @@ public class TownTests
         Assert.Equal((0, 4, 6, 0), When(TimeDataContainer.Instance.CurrentDateTime));
         Assert.Equal("A new game+: what you saw before stays on your calendar.", Line());
         Settle();
+    }
+
+    /// <summary>The end of the demo's arrow down to the named button, top to bottom (the links, Back, the thank-you
+    /// screen's Back), and Enter on it.</summary>
+    internal static void EndDemoButton(string name)
+    {
+        string selected = null;
+        for (int i = 0; i < 11 && selected != name; i++) selected = Key(KeyCode.DownArrow);
+        Assert.Equal(name, selected);
+        Key(KeyCode.Return);
     }
 
     /// <summary>The line that opens the second day (the squire's room waits for it to be read), read.</summary>
@@ -214,7 +224,7 @@ public class TownTests
 
     /// <summary>Presses the key once the keys work, as a player waits, and waits for what it opened; the selected
     /// button's name after it.</summary>
-    private static string Key(KeyCode key)
+    internal static string Key(KeyCode key)
     {
         Assert.True(Host.RunUntil(() => InputService.Instance.isKBNavActive, 300), "the keys stayed blocked");
         Host.Press(key);

@@ -121,6 +121,8 @@ public class VNTests
         Host.Press(KeyCode.Backspace);
         Assert.Equal(new[] { "The rooster crows. Your first morning as a squire begins.", "Amy: Good morning, Lance! Did you sleep well?" },
             Menu.Screen<BacklogUIScript>(30).GetComponentsInChildren<BacklogPartScript>().Select(part => part.backlogText.text));
+        string log = Menu.Log(() => Assert.Equal("Audio", TownTests.Key(KeyCode.DownArrow)));
+        Assert.DoesNotContain("Exception", log);
         Host.Press(KeyCode.Escape);
         Assert.True(Play.Gone<BacklogUIScript>(), "Esc left the backlog open");
         Play.Line();

@@ -122,11 +122,22 @@ namespace UnityEngine.EventSystems
                 : Input.GetKeyDown(KeyCode.LeftArrow) ? MoveDirection.Left : Input.GetKeyDown(KeyCode.RightArrow) ? MoveDirection.Right : MoveDirection.None;
             if (dir != MoveDirection.None)
             {
-                foreach (IMoveHandler h in selected.GetComponents<IMoveHandler>()) h.OnMove(new AxisEventData(this) { moveDir = dir });
+                Execute<IMoveHandler>(selected, h => h.OnMove(new AxisEventData(this) { moveDir = dir }));
             }
             else if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))
             {
-                foreach (ISubmitHandler h in selected.GetComponents<ISubmitHandler>()) h.OnSubmit(new BaseEventData(this));
+                Execute<ISubmitHandler>(selected, h => h.OnSubmit(new BaseEventData(this)));
+            }
+        }
+
+        /// <summary>Unity's ExecuteEvents: each handler on the object gets the event; one that throws is logged and
+        /// the others still get it.</summary>
+        private static void Execute<T>(GameObject target, Action<T> send)
+        {
+            foreach (T h in target.GetComponents<T>())
+            {
+                try { send(h); }
+                catch (Exception e) { Debug.LogException(e); }
             }
         }
 
@@ -138,8 +149,8 @@ namespace UnityEngine.EventSystems
             alreadySelecting = true;
             GameObject previous = this.selected;
             this.selected = selected;
-            if (previous != null) foreach (IDeselectHandler h in previous.GetComponents<IDeselectHandler>()) h.OnDeselect(pointer);
-            if (selected != null) foreach (ISelectHandler h in selected.GetComponents<ISelectHandler>()) h.OnSelect(pointer);
+            if (previous != null) Execute<IDeselectHandler>(previous, h => h.OnDeselect(pointer));
+            if (selected != null) Execute<ISelectHandler>(selected, h => h.OnSelect(pointer));
             alreadySelecting = false;
         }
 
