@@ -75,7 +75,7 @@ public static partial class SceneBuilders
     }
 
     /// <summary>The time UI: the date and time, the menu button that opens the game menu's choices (load, options,
-    /// main menu, quit), and the skip-time panel's button.</summary>
+    /// main menu, quit; listed for the arrow keys, the first selected first), and the skip-time panel's button.</summary>
     private static GameObject TimeUI(GameObject town)
     {
         GameObject ui = Child(town, "TimeUI");
@@ -94,8 +94,10 @@ public static partial class SceneBuilders
         Set(menu, "choicesPanel", (RectTransform)choices.transform);
         menu.choicesInputMan = choices.AddComponent<InputManager>();
         foreach (var choice in new (string, UnityAction)[] { ("Load", menu.OnClickLoadGame), ("Options", menu.OnClickOptions), ("MainMenu", menu.OnClickReturnToMainMenu), ("Quit", menu.OnClickQuitGame) })
-            TextButton(choices, choice.Item1, choice.Item2);
+            menu.choicesInputMan.navButtons.Add(NavButton(TextButton(choices, choice.Item1, choice.Item2).gameObject));
         Column(choices);
+        Selectable load = choices.GetComponentInChildren<Button>(true);
+        menu.choicesInputMan.navProfile = new NavStartProfile(load, load, load, load);
         menu.skipTimePanel = Child(ui, "SkipTime");
         TextButton(menu.skipTimePanel, "Skip", menu.OnDateTimeClick);
         return ui;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -19,8 +20,10 @@ public static partial class SceneBuilders
     };
 
     /// <summary>The town map: its background, the eight place nodes (button, icon, time-of-day sprites, the area
-    /// where the girls' chibis walk), a road between every two nodes with its walking time (a quarter hour a map
-    /// unit, at least half an hour) and its drawn path, and the controller that walks the player's marker.</summary>
+    /// where the girls' chibis walk; each button's arrows go to the nearest node that way, and the game menu lists the
+    /// buttons for the map's keys, the plaza's selected first), a road between every two nodes with its walking time (a
+    /// quarter hour a map unit, at least half an hour) and its drawn path, and the controller that walks the player's
+    /// marker.</summary>
     private static TownBGManager Map(GameObject town, GameObject player)
     {
         GameObject map = Child(town, "Map");
@@ -54,6 +57,19 @@ public static partial class SceneBuilders
             boundary.walkableNodes = new List<Vector2> { Vector2.zero };
             nodes.Add(node);
         }
+
+        foreach (MapNodeController node in nodes)
+        {
+            Vector3 at = node.transform.position;
+            Selectable Towards(Vector3 way) => nodes.Where(n => Vector3.Dot(way, n.transform.position - at) > 0).Select(n => n.GetComponent<Button>())
+                .OrderByDescending(n => Vector3.Dot(way, n.transform.position - at) / (n.transform.position - at).sqrMagnitude).FirstOrDefault();
+            node.GetComponent<Button>().navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnUp = Towards(Vector3.up),
+                selectOnDown = Towards(Vector3.down), selectOnLeft = Towards(Vector3.left), selectOnRight = Towards(Vector3.right) };
+        }
+        var menu = town.GetComponentInChildren<GameMenuUI>(true);
+        Set(menu, "mapButtons", nodes.ConvertAll(n => n.gameObject));
+        Selectable plaza = nodes.Find(n => n.location == TownLocations.PLAZA).GetComponent<Button>();
+        Set(menu, "mapNavStartProfile", new NavStartProfile(plaza, plaza, plaza, plaza));
 
         var paths = map.AddComponent<MapPathsHandler>();
         for (int i = 0; i < nodes.Count; i++)

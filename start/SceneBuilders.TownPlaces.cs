@@ -127,12 +127,13 @@ public static partial class SceneBuilders
 
     /// <summary>The training window (hidden until a train button opens it): the stat's texts, the light, medium and
     /// heavy kinds as toggles of one group with their costs and locks, the experience bars, the start and close
-    /// buttons, the training's frames and voice names, and the result window with its close button.</summary>
+    /// buttons (the kinds and start listed in that order for the arrow keys, light selected first), the training's
+    /// frames and voice names, and the result window with its close button.</summary>
     private static TrainingWindow2Handler TrainingWindow(GameObject town)
     {
         GameObject go = Child(town, "TrainingWindow");
         go.SetActive(false);
-        go.AddComponent<InputManager>();
+        var input = go.AddComponent<InputManager>();
         var window = go.AddComponent<TrainingWindow2Handler>();
         window.TrainingWindow = go;
         window.canvasGroup = go.AddComponent<CanvasGroup>();
@@ -183,7 +184,11 @@ public static partial class SceneBuilders
             button.costText = Child(k, "Cost").AddComponent<Text>();
             button.startButton = start;
             Set(window, kind.Item3, button);
+            input.navButtons.Add(NavButton(k));
         }
+        input.navButtons.Add(NavButton(start.gameObject));
+        Selectable light = window.lightTrnButton.buttonObj;
+        input.navProfile = new NavStartProfile(light, light, light, light);
 
         GameObject result = Child(go, "Result");
         result.SetActive(false);

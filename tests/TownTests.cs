@@ -214,7 +214,7 @@ public class TownTests
 
     /// <summary>Presses the key once the keys work, as a player waits, and waits for what it opened; the selected
     /// button's name after it.</summary>
-    private static string Key(KeyCode key)
+    internal static string Key(KeyCode key)
     {
         Assert.True(Host.RunUntil(() => InputService.Instance.isKBNavActive, 300), "the keys stayed blocked");
         Host.Press(key);
@@ -400,6 +400,19 @@ public class TownTests
         Confirm();
         Assert.Equal((SpecificLocations.BARRACKS, 7, 45), (Place, Now.Hour, Now.Mins));
         Assert.True(GameObject.Find("Town/Places/BARRACKS/Girls/WARRIOR").activeInHierarchy);
+    }
+
+    [Fact]
+    public void TheMapsArrowsGoFromPlaceToPlaceAndEnterTravelsThere()
+    {
+        NewGame();
+        GoToMap();
+        Assert.Equal("PLAZA", Key(KeyCode.UpArrow));
+        Assert.Equal("BARRACKS", Key(KeyCode.RightArrow));
+        Key(KeyCode.Return);
+        Assert.NotNull(Object.FindObjectOfType<ConfirmationCanvasScript>());
+        Key(KeyCode.Return);
+        Assert.Equal(SpecificLocations.BARRACKS, Place);
     }
 
     [Fact]
@@ -674,6 +687,24 @@ public class TownTests
         Click("Town/TrainingWindow/Close");
         Assert.Null(GameObject.Find("Town/TrainingWindow"));
         Assert.Equal(SpecificLocations.BARRACKS, Place);
+    }
+
+    [Fact]
+    public void ATrainingIsChosenAndStartedByKeys()
+    {
+        NewGame();
+        GoToMap();
+        Click("Town/Map/BARRACKS");
+        Confirm();
+        Click("Town/Places/BARRACKS/Train");
+        Assert.Equal("Light", Key(KeyCode.DownArrow));
+        Key(KeyCode.Return);
+        Assert.True(GameObject.Find("Town/TrainingWindow/Kinds/Light").GetComponent<Toggle>().isOn);
+        Assert.Equal("Light", Key(KeyCode.DownArrow));
+        Assert.Equal("Start", Key(KeyCode.DownArrow));
+        Key(KeyCode.Return);
+        Assert.True(Host.RunUntil(() => GameObject.Find("Town/TrainingWindow/Result") != null, 600), "no result");
+        Assert.Equal((10f, 950f), (PlayerDataContainer.Instance.GetStat(PlayerStats.STRENGTH).CurrentExp, PlayerDataContainer.Instance.Gold));
     }
 
     [Fact]

@@ -224,6 +224,21 @@ public class VNTests
     }
 
     [Fact]
+    public void TheVNMenusArrowsGoAlongItsChoicesAndEnterOpensTheOneSelected()
+    {
+        Menu.NewGame("Lance");
+        Play.Line();
+
+        Host.Press(KeyCode.Escape);
+        Assert.True(Host.RunUntil(() => InputService.Instance.activeManager == GameMenuUI.Instance.choicesInputMan, 60), "Esc did not open the menu");
+        Assert.Equal("Load", TownTests.Key(KeyCode.DownArrow));
+        Assert.Equal("Options", TownTests.Key(KeyCode.DownArrow));
+        Assert.Equal("Load", TownTests.Key(KeyCode.UpArrow));
+        Host.Press(KeyCode.Return);
+        Menu.Screen<LoadGame>();
+    }
+
+    [Fact]
     public void TheOtherChoiceTakesTheElseBranchAndPaysGold()
     {
         Menu.NewGame("Lance");
