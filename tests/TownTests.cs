@@ -413,6 +413,19 @@ public class TownTests
     }
 
     [Fact]
+    public void TheMapsArrowsGoFromPlaceToPlaceAndEnterTravelsThere()
+    {
+        NewGame();
+        GoToMap();
+        Assert.Equal("PLAZA", Key(KeyCode.UpArrow));
+        Assert.Equal("BARRACKS", Key(KeyCode.RightArrow));
+        Key(KeyCode.Return);
+        Assert.NotNull(Object.FindObjectOfType<ConfirmationCanvasScript>());
+        Key(KeyCode.Return);
+        Assert.Equal(SpecificLocations.BARRACKS, Place);
+    }
+
+    [Fact]
     public void FertilityDayGathersTheGirlsUntilOneIsChosenAndNightFindsNoSchedule()
     {
         SecondMorning();
@@ -697,6 +710,24 @@ public class TownTests
         Click("Town/TrainingWindow/Start");
         Assert.True(Host.RunUntil(() => GameObject.Find("Town/TrainingWindow/Result") != null, 600), "no result");
         Assert.Equal(15f, PlayerDataContainer.Instance.GetStat(PlayerStats.STRENGTH).CurrentExp);
+    }
+
+    [Fact]
+    public void ATrainingIsChosenAndStartedByKeys()
+    {
+        NewGame();
+        GoToMap();
+        Click("Town/Map/BARRACKS");
+        Confirm();
+        Click("Town/Places/BARRACKS/Train");
+        Assert.Equal("Light", Key(KeyCode.DownArrow));
+        Key(KeyCode.Return);
+        Assert.True(GameObject.Find("Town/TrainingWindow/Kinds/Light").GetComponent<Toggle>().isOn);
+        Assert.Equal("Light", Key(KeyCode.DownArrow));
+        Assert.Equal("Start", Key(KeyCode.DownArrow));
+        Key(KeyCode.Return);
+        Assert.True(Host.RunUntil(() => GameObject.Find("Town/TrainingWindow/Result") != null, 600), "no result");
+        Assert.Equal((10f, 950f), (PlayerDataContainer.Instance.GetStat(PlayerStats.STRENGTH).CurrentExp, PlayerDataContainer.Instance.Gold));
     }
 
     [Fact]
