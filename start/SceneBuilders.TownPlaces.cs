@@ -88,12 +88,46 @@ public static partial class SceneBuilders
                 Set(place, "CampaignButton", campaign);
                 UnityEventTools.AddPersistentListener(campaign.onClick, place.OpenCampaign);
             }
+            if (location == SpecificLocations.FARM_HOUSE_EXTERIOR) Yard(go);
             Column(go);
             input.navButtons = buttons.ConvertAll(AutoNav);
             input.navProfile = new NavStartProfile(place.backButton, place.backButton, place.backButton, place.backButton);
             places[(int)location] = go;
         }
         return places;
+    }
+
+    /// <summary>The yard's animated objects and what a click on them gives: its background (a time-of-day object whose
+    /// background is already in the scene) holds the manager of its clickable objects, Bessy (her walk's skeleton)
+    /// and beside her the hotspots a click hits, Bessy's and the flowers' (a button with its image, the manager's
+    /// handler of that name, whose click the manager plays); the yard's handler gives the farmable item of that name
+    /// once the click's animation is over.</summary>
+    private static void Yard(GameObject yard)
+    {
+        GameObject animals = Child(yard, "Animals");
+        var manager = animals.AddComponent<InteractableObjectsManager>();
+        Set(manager, "bgSpine", animals.AddComponent<Spine.Unity.SkeletonAnimation>());
+        var background = animals.AddComponent<TimedSpineObject>();
+        Set(background, "currentBG", animals);
+        yard.GetComponentInChildren<TimedLocationObjectHolder>(true).objects = new TimedLocationObject[] { background };
+        yard.AddComponent<FarmableItemsHandler>();
+        var bessy = Child(animals, "Bessy").AddComponent<Spine.Unity.SkeletonAnimation>();
+        bessy.gameObject.AddComponent<BessyBehaviour>();
+        GameObject hotspots = Child(animals, "Hotspots");
+        foreach (var spot in new[] { ("Bessy", "BESSIE-04MOOMILK", "BESSIE-03MOO"), ("Flowers", "FLOWERS-01PICK", "FLOWERS-02SWAY") })
+        {
+            GameObject hotspot = Child(hotspots, spot.Item1);
+            Child(hotspot, "Image").AddComponent<Image>();
+            var button = hotspot.AddComponent<Button>();
+            button.targetGraphic = hotspot.AddComponent<Image>();
+            var handler = hotspot.AddComponent<InteractableObjectsHandler>();
+            handler.interactType = InteractType.ONESHOT;
+            handler.onClickAnimation = spot.Item2;
+            handler.onClickAnimation2 = spot.Item3;
+            handler.isPlayedKey = spot.Item1 + "Clicked";
+            if (spot.Item1 == "Bessy") handler.overrideSpine = bessy;
+            UnityEventTools.AddObjectPersistentListener(button.onClick, manager.OnClickObj, handler);
+        }
     }
 
     /// <summary>A button of a place's input manager whose four ways go to its neighbours by position.</summary>

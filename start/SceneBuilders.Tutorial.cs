@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 public static partial class SceneBuilders
 {
@@ -45,7 +44,7 @@ public static partial class SceneBuilders
         arrow.SetActive(false);
         Helper<GiftMoveToFarm>(manager, "gift01", Find(living, "Back"), "tutorial_go_outside", Find(living, "FARM_HOUSE_ROOM"));
         Scene<GiftPlayFarmScene>(manager, "gift02", "TutorialGiftYard");
-        var bessy = Helper<GiftClickBessy>(manager, "gift03", Bessy(outside), "tutorial_gift_bessy", Find(outside, "Back"), Find(outside, "FARM_HOUSE_LIVINGROOM"));
+        var bessy = Helper<GiftClickBessy>(manager, "gift03", Find(outside, "Animals/Hotspots/Bessy"), "tutorial_gift_bessy", Find(outside, "Back"), Find(outside, "FARM_HOUSE_LIVINGROOM"));
         Set(bessy, "amySlot", amy);
         Set(bessy, "ShowCircleMask", false);
         Narrate<GiftBessyFeedback>(manager, "gift03_5", "tutorial_gift_milk_line1");
@@ -70,18 +69,6 @@ public static partial class SceneBuilders
         Helper<TwentySixthPhase>(manager, "twentySixthPhase", Find(living, "FARM_HOUSE_ROOM"), "tutorial_to_room");
         Narrate<TwentySeventhPhase>(manager, "twentySeventhPhase", "tutorial_journal_line1");
         Set(Helper<TwentyEightPhase>(manager, "twentyEightPhase", Find(room, "Journal"), "tutorial_journal", roomButtons), "inputManager", room.GetComponent<InputManager>());
-    }
-
-    /// <summary>Bessy, the yard's cow (her walk's skeleton), and beside her the hotspot a click on her hits: a
-    /// button with its image.</summary>
-    private static GameObject Bessy(GameObject yard)
-    {
-        GameObject animals = Child(yard, "Animals");
-        Child(animals, "Bessy").AddComponent<Spine.Unity.SkeletonAnimation>().gameObject.AddComponent<BessyBehaviour>();
-        GameObject hotspot = Child(Child(animals, "Hotspots"), "Bessy");
-        Child(hotspot, "Image").AddComponent<Image>();
-        hotspot.AddComponent<Button>().targetGraphic = hotspot.AddComponent<Image>();
-        return hotspot;
     }
 
     private static GameObject Place(GameObject town, SpecificLocations place) { return Find(town, "Places/" + place); }

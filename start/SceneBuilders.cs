@@ -82,7 +82,7 @@ public static partial class SceneBuilders
         containers.AddComponent<VNDataManager>();
         containers.AddComponent<ShopsManager>();
         containers.AddComponent<CampaignDataContainer>();
-        containers.AddComponent<FarmableItemDataContainer>();
+        Farmables(containers.AddComponent<FarmableItemDataContainer>());
         containers.AddComponent<SceneDataContainer>();
         containers.AddComponent<CalendarDataContainer>();
         containers.AddComponent<EventScenesManager>().eventScenesConfigs = new[] { Resources.Load<TextAsset>("SceneData/LESceneEvents") };
@@ -103,6 +103,19 @@ public static partial class SceneBuilders
         foreach (string stat in new[] { "strengthStat", "intelligenceStat", "charismaStat" }) Set(stats, stat, new PlayerStat { Level = 1 });
         Set(stats, "_Gold", 1000f);
         Set(player, "mcStats", stats);
+    }
+
+    /// <summary>The farmable items in the container's inspector list: in the yard, Bessy's milk (her hotspot) and the
+    /// wildflowers' bouquet (the flowers' hotspot), one each a day (no refresh days: every day); the keys that the
+    /// hotspots' first clicks set.</summary>
+    private static void Farmables(FarmableItemDataContainer farm)
+    {
+        foreach (var item in new[] { ("Bessy's Milk", 26, 92, "Bessy"), ("Wildflower Bouquet", 2, 2, "Flowers") })
+        {
+            farm.FarmableItems.Add(new FarmableItem { itemName = item.Item1, classId = item.Item2, quantity = 1, targetLocation = SpecificLocations.FARM_HOUSE_EXTERIOR,
+                clickItemID = item.Item4, assignedObject = new ItemObject(item.Item3, 1), refreshDays = new Days[0], disableVariable = "" });
+            farm.interactableKeys.Add(item.Item4 + "Clicked");
+        }
     }
 
     public static GameObject Inactive(string name)

@@ -235,6 +235,8 @@ public class TownScreensTests
         Assert.Equal(TUTORIAL_PHASES.ZERO, Phase);
         Assert.True(GameObject.Find("Town/TimeUI/SkipTime/Skip") != null, "the skip-time panel stayed hidden");
         Assert.DoesNotContain(InventoryDataContainer.Instance.m_Items, i => i.ItemID == 92);
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Animals/Hotspots/Bessy");
+        Assert.Equal("There is nothing here.", TownController.Instance.townSayDialogue.storyText.text);
     }
 
     /// <summary>From the yard after the gift tutorial: the tavern, whose keeper's scene starts the skip-time

@@ -518,6 +518,33 @@ public class TownTests
         Assert.Equal(1, Assert.Single(InventoryDataContainer.Instance.m_Items).ItemID);
     }
 
+    /// <summary>How many of that item the bag holds.</summary>
+    private static int InBag(int id) { return InventoryDataContainer.Instance.m_Items.Where(i => i.ItemID == id).Sum(i => i.Quantity); }
+
+    /// <summary>The second morning's yard: Bessy's milk and the flowers' bouquet by a click each (their achievements:
+    /// the flower picker, and every moving object clicked), nothing from Bessy again that day; the next day her milk
+    /// again.</summary>
+    [Fact]
+    public void BessyAndTheYardsFlowersGiveTheirItemByAClickOnceADay()
+    {
+        SecondMorning();
+        Click("Town/Places/FARM_HOUSE_ROOM/Back");
+        Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Animals/Hotspots/Bessy");
+        Assert.StartsWith("Obtained ", Line());
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Animals/Hotspots/Flowers");
+        Assert.Equal("Obtained Wildflower Bouquet!", Line());
+        Assert.True(GameUtility.GetGameData().isAchievementUnlocked("107") && GameUtility.GetGameData().isAchievementUnlocked("104"));
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Animals/Hotspots/Bessy");
+        Assert.Equal("There is nothing here.", Line());
+        Assert.Equal((1, 1), (InBag(92), InBag(2)));
+
+        NextDayInTheYard();
+        Click("Town/Places/FARM_HOUSE_EXTERIOR/Animals/Hotspots/Bessy");
+        Line();
+        Assert.Equal((2, 1), (InBag(92), InBag(2)));
+    }
+
     [Fact]
     public void AmyAnswersMilkWithTheLineItsConditionPicks()
     {
