@@ -554,7 +554,7 @@ public class TownTests
         Click("Town/Places/FARM_HOUSE_ROOM/Back");
         Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
         Click("Town/Places/FARM_HOUSE_EXTERIOR/Animals/Hotspots/Bessy");
-        Assert.StartsWith("Obtained ", Line());
+        Assert.Equal("Obtained Bessy's Milk!", Line());
         Click("Town/Places/FARM_HOUSE_EXTERIOR/Animals/Hotspots/Flowers");
         Assert.Equal("Obtained Wildflower Bouquet!", Line());
         Assert.True(GameUtility.GetGameData().isAchievementUnlocked("107") && GameUtility.GetGameData().isAchievementUnlocked("104"));
