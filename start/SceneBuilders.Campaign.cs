@@ -7,7 +7,7 @@ public static partial class SceneBuilders
     /// <summary>campaignScene2, the battle: the camera, CampaignController with the allies' two field positions and the
     /// enemies' three, the spawner (which loads the units from CampaignPrefabs/...), the speech bubble (built active: its
     /// Awake hides it), the input manager, the banter system, the campaign tutorial (inactive until a tutorial battle
-    /// starts it) and the gold pot template; CampaignUIController with the stat cards, the skill button template and its
+    /// starts it), the limit break tutorial (at the squire's first full charge) and the gold pot template; CampaignUIController with the stat cards, the skill button template and its
     /// panel, the limit-break panel and button, the HP bar and info particle templates, the wave and warning transitions
     /// (their animators end them), the fade mask, the tutorial's highlight mask (its circle a button that presses what it
     /// highlights) and the skill buttons' render texts; the scene's debug values.</summary>
@@ -28,6 +28,7 @@ public static partial class SceneBuilders
         controller.banterSystem = Child(battle, "Banter").AddComponent<BanterSystem>();
         controller.tutorialManager = Child(battle, "Tutorial").AddComponent<CampaignTutorialManager>();
         controller.tutorialManager.gameObject.SetActive(false);
+        controller.limitBreakTutorial = Child(battle, "LimitBreakTutorial").AddComponent<LimitBreakTutorial>();
         GameObject goldPot = Host.Prefab("GoldPot");
         Set(goldPot.AddComponent<GoldPotAnimationController>(), "animator", goldPot.AddComponent<Animator>());
         Set(controller, "goldPotTemplate", goldPot);

@@ -12,7 +12,8 @@ using Xunit;
 public class CampaignTests
 {
     /// <summary>What a battle showed: the actions taken (source: action), the knight's statuses, the waves, whether
-    /// the boss wave's warning played, the lines said, the enemies seen invulnerable.</summary>
+    /// the boss wave's warning played, the lines said, the enemies seen invulnerable, the button that the arrow keys
+    /// select while the tutorial's mask is up.</summary>
     private class Seen
     {
         public List<string> Actions = new List<string>();
@@ -24,6 +25,7 @@ public class CampaignTests
         public int Looted;
         public List<string> Lines = new List<string>();
         public HashSet<string> Invulnerable = new HashSet<string>();
+        public List<string> Highlighted = new List<string>();
     }
 
     /// <summary>Main menu → New Game → the intro, to the farm (a walk into town would start the town's tutorial):
@@ -178,8 +180,8 @@ public class CampaignTests
     }
 
     /// <summary>Fights the battle as a player: reads each line (Space), clicks what the tutorial highlights, else the
-    /// skill button the plan names for the next free turn (then Attack; "!Taunt": the limit break, then Taunt, once
-    /// the limit-break button shows); until the battle's scene is left.</summary>
+    /// skill button the plan names for the next free turn (then Attack; "!Taunt": the limit break, unless already on,
+    /// then Taunt, once the limit-break button shows); until the battle's scene is left.</summary>
     private static Seen Fight(params string[] plan)
     {
         var seen = new Seen();
@@ -207,15 +209,20 @@ public class CampaignTests
             }
             else if (battle.CampaignState == CampaignStates.SELECTING_ACTION && !ui.transform.Find("TransitionBlock").gameObject.activeSelf)
             {
-                if (ui.MaskHandler.Mask) Press(ui.MaskHandler.maskObject);
+                if (ui.MaskHandler.Mask)
+                {
+                    Host.Press(KeyCode.DownArrow);
+                    Host.Frame();
+                    seen.Highlighted.Add(EventSystem.current.currentSelectedGameObject?.name);
+                    Press(ui.MaskHandler.maskObject);
+                }
                 else
                 {
                     string skill = turn < plan.Length ? plan[turn] : "Attack";
                     if (skill.StartsWith("!") && !ui.LimitBreakPanel.activeInHierarchy) skill = "Attack";
                     else turn++;
-                    SkillButton button = ui.SkillButtons.First(b => b.nameText.text == skill.TrimStart('!'));
-                    if (skill.StartsWith("!")) Press(ui.LimitBreakButton);
-                    Press(button);
+                    if (skill.StartsWith("!") && ui.LimitBreakButton.nameText.text != "Cancel") Press(ui.LimitBreakButton);
+                    Press(ui.SkillButtons[battle.squire.actions.FindIndex(a => a.Name == skill.TrimStart('!'))]);
                 }
             }
         }
@@ -283,6 +290,11 @@ public class CampaignTests
         PlayerDataContainer.Instance.GetStat(PlayerStats.STRENGTH).Level = 7;
         ToStageTwo();
         Seen seen = Fight("!Taunt");
+        // The limit break tutorial: its narration at the first full charge, the button it highlights, its narration after the use.
+        int charged = seen.Lines.IndexOf("Do it! I believe in you!");
+        Assert.Equal(new[] { "Hyaargh! Hugh, I can feel something… I'm feelin' it!", "Whoa! Kiddo! That was something!", "Look out world, here we come!" },
+            new[] { -5, 1, 6 }.Select(i => seen.Lines.ElementAtOrDefault(charged + i)));
+        Assert.Equal(new[] { "LimitBreakButton" }, seen.Highlighted);
         Assert.True(seen.Portrait);
         Assert.Contains(StatusEffect.Bravado, seen.SquireStatuses);
         Assert.Contains(StatusEffect.Protected, seen.KnightStatuses);
@@ -294,6 +306,9 @@ public class CampaignTests
         Assert.DoesNotContain("Hugh limps back to town beside you, his shield arm hanging.", lines);
         Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null, 300), "the town did not open");
         Assert.Equal(2, GameUtility.GetGamePlayer().CampaignClearedStages);
+        HomeToRest();
+        Continue(Application.persistentDataPath, 4);
+        Assert.True(VNDataManager.Instance.GetBool("campaign_limit_break_tutorial_1") && VNDataManager.Instance.GetBool("campaign_limit_break_tutorial_2"));
     }
 
     [Fact]
