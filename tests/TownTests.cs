@@ -211,6 +211,15 @@ public class TownTests
         Click("Town/Places/FARM_HOUSE_EXTERIOR/Back");
     }
 
+    /// <summary>From the squire's room: out to the map, the barracks, its training window.</summary>
+    private static void ToTheBarracksTraining()
+    {
+        GoToMap();
+        Click("Town/Map/BARRACKS");
+        Confirm();
+        Click("Town/Places/BARRACKS/Train");
+    }
+
     /// <summary>The say dialogue's line, then a click that goes on.</summary>
     private static string Line()
     {
@@ -700,10 +709,7 @@ public class TownTests
         PlayerStat strength = PlayerDataContainer.Instance.GetStat(PlayerStats.STRENGTH);
         strength.Level = 6;
         strength.CurrentExp = 190;
-        GoToMap();
-        Click("Town/Map/BARRACKS");
-        Confirm();
-        Click("Town/Places/BARRACKS/Train");
+        ToTheBarracksTraining();
         Assert.True(GameObject.Find("Town/TrainingWindow/Kinds/Light").GetComponent<Toggle>().isOn);
         Assert.False(GameObject.Find("Town/TrainingWindow/Kinds/Heavy").GetComponent<Toggle>().interactable);
         Assert.Equal("Training ends at <color=cyan>08:45 AM</color>", GameObject.Find("Town/TrainingWindow/timeEndText").GetComponent<Text>().text);
@@ -730,10 +736,7 @@ public class TownTests
     public void EasyGivesHalfAgainTheTrainingExperienceOfNormal()
     {
         NewGame(easy: true);
-        GoToMap();
-        Click("Town/Map/BARRACKS");
-        Confirm();
-        Click("Town/Places/BARRACKS/Train");
+        ToTheBarracksTraining();
         Click("Town/TrainingWindow/Start");
         Assert.True(Host.RunUntil(() => GameObject.Find("Town/TrainingWindow/Result") != null, 600), "no result");
         Assert.Equal(15f, PlayerDataContainer.Instance.GetStat(PlayerStats.STRENGTH).CurrentExp);
@@ -743,10 +746,7 @@ public class TownTests
     public void ATrainingIsChosenAndStartedByKeys()
     {
         NewGame();
-        GoToMap();
-        Click("Town/Map/BARRACKS");
-        Confirm();
-        Click("Town/Places/BARRACKS/Train");
+        ToTheBarracksTraining();
         Assert.Equal("Light", Key(KeyCode.DownArrow));
         Key(KeyCode.Return);
         Assert.True(GameObject.Find("Town/TrainingWindow/Kinds/Light").GetComponent<Toggle>().isOn);
