@@ -90,7 +90,7 @@ public static partial class SceneBuilders
             }
             if (location == SpecificLocations.FARM_HOUSE_EXTERIOR) Yard(go);
             Column(go);
-            input.navButtons = buttons.ConvertAll(AutoNav);
+            input.navButtons = buttons.ConvertAll(b => NavButton(b.gameObject));
             input.navProfile = new NavStartProfile(place.backButton, place.backButton, place.backButton, place.backButton);
             places[(int)location] = go;
         }
@@ -128,14 +128,6 @@ public static partial class SceneBuilders
             if (spot.Item1 == "Bessy") handler.overrideSpine = bessy;
             UnityEventTools.AddObjectPersistentListener(button.onClick, manager.OnClickObj, handler);
         }
-    }
-
-    /// <summary>A button of a place's input manager whose four ways go to its neighbours by position.</summary>
-    private static NavigatableButton AutoNav(Button button)
-    {
-        var nav = new NavigatableButton { buttonObj = button.gameObject };
-        foreach (AutoSelectable way in new[] { nav.objSelectUp, nav.objSelectDown, nav.objSelectLeft, nav.objSelectRight }) way.isAuto = true;
-        return nav;
     }
 
     private static Button PlaceButton(GameObject place, string name, List<Button> buttons)
