@@ -97,23 +97,30 @@ public static partial class SceneBuilders
         return places;
     }
 
-    /// <summary>The yard's animated objects and what a click on them gives: its background (a time-of-day object whose
-    /// background is already in the scene) holds the manager of its clickable objects, Bessy (her walk's skeleton)
-    /// and beside her the hotspots a click hits, Bessy's and the flowers' (a button with its image, the manager's
-    /// handler of that name, whose click the manager plays); the yard's handler gives the farmable item of that name
-    /// once the click's animation is over.</summary>
+    /// <summary>The yard's animated objects and what a click on them gives: a time-of-day object in the place's
+    /// holder loads the yard's animated background for the time of day (AnimatedBGs/Yard and Morning, Afternoon or
+    /// Night, built by YardObjects) and starts its clickable objects; the yard's handler gives the farmable item of a
+    /// clicked object's name once the click's animation is over.</summary>
     private static void Yard(GameObject yard)
     {
-        GameObject animals = Child(yard, "Animals");
-        var manager = animals.AddComponent<InteractableObjectsManager>();
-        Set(manager, "bgSpine", animals.AddComponent<Spine.Unity.SkeletonAnimation>());
-        var background = animals.AddComponent<TimedSpineObject>();
-        Set(background, "currentBG", animals);
+        var background = Child(yard, "Animals").AddComponent<TimedSpineObject>();
+        Set(background, "spineToLoad", "Yard");
         yard.GetComponentInChildren<TimedLocationObjectHolder>(true).objects = new TimedLocationObject[] { background };
         yard.AddComponent<FarmableItemsHandler>();
-        var bessy = Child(animals, "Bessy").AddComponent<Spine.Unity.SkeletonAnimation>();
+    }
+
+    /// <summary>One of the yard's animated backgrounds, as TimedSpineObject loads it anew when the time of day
+    /// changes: the manager of its clickable objects, Bessy (her walk's skeleton) and beside her the hotspots a click
+    /// hits, Bessy's and the flowers' (a button with its image, the manager's handler of that name, whose click the
+    /// manager plays).</summary>
+    private static GameObject YardObjects(string name)
+    {
+        GameObject prefab = Host.Prefab(name);
+        var manager = prefab.AddComponent<InteractableObjectsManager>();
+        Set(manager, "bgSpine", prefab.AddComponent<Spine.Unity.SkeletonAnimation>());
+        var bessy = Child(prefab, "Bessy").AddComponent<Spine.Unity.SkeletonAnimation>();
         bessy.gameObject.AddComponent<BessyBehaviour>();
-        GameObject hotspots = Child(animals, "Hotspots");
+        GameObject hotspots = Child(prefab, "Hotspots");
         foreach (var spot in new[] { ("Bessy", "BESSIE-04MOOMILK", "BESSIE-03MOO"), ("Flowers", "FLOWERS-01PICK", "FLOWERS-02SWAY") })
         {
             GameObject hotspot = Child(hotspots, spot.Item1);
@@ -128,6 +135,7 @@ public static partial class SceneBuilders
             if (spot.Item1 == "Bessy") handler.overrideSpine = bessy;
             UnityEventTools.AddObjectPersistentListener(button.onClick, manager.OnClickObj, handler);
         }
+        return prefab;
     }
 
     private static Button PlaceButton(GameObject place, string name, List<Button> buttons)

@@ -44,7 +44,7 @@ public static partial class SceneBuilders
         arrow.SetActive(false);
         Helper<GiftMoveToFarm>(manager, "gift01", Find(living, "Back"), "tutorial_go_outside", Find(living, "FARM_HOUSE_ROOM"));
         Scene<GiftPlayFarmScene>(manager, "gift02", "TutorialGiftYard");
-        var bessy = Helper<GiftClickBessy>(manager, "gift03", Find(outside, "Animals/Hotspots/Bessy"), "tutorial_gift_bessy", Find(outside, "Back"), Find(outside, "FARM_HOUSE_LIVINGROOM"));
+        var bessy = Helper<GiftClickBessy>(manager, "gift03", null, "tutorial_gift_bessy", Find(outside, "Back"), Find(outside, "FARM_HOUSE_LIVINGROOM"));
         Set(bessy, "amySlot", amy);
         Set(bessy, "ShowCircleMask", false);
         Narrate<GiftBessyFeedback>(manager, "gift03_5", "tutorial_gift_milk_line1");

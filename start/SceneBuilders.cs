@@ -27,6 +27,7 @@ public static partial class SceneBuilders
         TownScreens();
         TownPopups();
         CampaignPrefabs();
+        foreach (string time in new[] { "Morning", "Afternoon", "Night" }) Host.RegisterPrefab("AnimatedBGs/Yard" + time, () => YardObjects("Yard" + time));
         Host.RegisterScene("mainMenuScene", MainMenu);
         Host.RegisterScene("campaignScene2", CampaignBattle);
         Host.RegisterScene("campaignMapTestScene", CampaignMapTest);

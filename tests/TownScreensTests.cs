@@ -214,8 +214,8 @@ public class TownScreensTests
         Follow("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
         SceneBackToTown();
         Assert.Equal((TUTORIAL_PHASES.GIFT_CLICK_BESSY, SpecificLocations.FARM_HOUSE_EXTERIOR), (Phase, NewTownPlacesController.Instance.CurrentSpecificLocation));
-        Assert.Equal(GameObject.Find("Town/Places/FARM_HOUSE_EXTERIOR/Animals/Hotspots/Bessy/Image"), CircleMaskHandler.Instance._target);
-        Click("Town/Places/FARM_HOUSE_EXTERIOR/Animals/Hotspots/Bessy");
+        Assert.Equal(GameObject.Find(TownTests.YardHotspots + "Bessy/Image"), CircleMaskHandler.Instance._target);
+        Click(TownTests.YardHotspots + "Bessy");
         Assert.Equal("You got a bottle of Bessy's milk!", TownController.Instance.townSayDialogue.storyText.text);
         NextLine();
         NextLine();
@@ -236,7 +236,7 @@ public class TownScreensTests
         Assert.Equal(TUTORIAL_PHASES.ZERO, Phase);
         Assert.True(GameObject.Find("Town/TimeUI/SkipTime/Skip") != null, "the skip-time panel stayed hidden");
         Assert.DoesNotContain(InventoryDataContainer.Instance.m_Items, i => i.ItemID == 92);
-        Click("Town/Places/FARM_HOUSE_EXTERIOR/Animals/Hotspots/Bessy");
+        Click(TownTests.YardHotspots + "Bessy");
         Assert.Equal("There is nothing here.", TownController.Instance.townSayDialogue.storyText.text);
     }
 

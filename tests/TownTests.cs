@@ -553,28 +553,37 @@ public class TownTests
     /// <summary>How many of that item the bag holds.</summary>
     private static int InBag(int id) { return InventoryDataContainer.Instance.m_Items.Where(i => i.ItemID == id).Sum(i => i.Quantity); }
 
-    /// <summary>The second morning's yard: Bessy's milk and the flowers' bouquet by a click each (their achievements:
-    /// the flower picker, and every moving object clicked), nothing from Bessy again that day; the next day her milk
-    /// again.</summary>
+    /// <summary>The hotspots of the yard's morning background, as the time of day loads it.</summary>
+    internal const string YardHotspots = "Town/Places/FARM_HOUSE_EXTERIOR/Animals/YardMorning(Clone)/Hotspots/";
+
+    /// <summary>The yard played on from a new game without a reload: on the first morning Bessy is away and the flowers
+    /// give their bouquet; the second morning Bessy is back, her milk and the flowers' bouquet by a click each (their
+    /// achievements: the flower picker, and every moving object clicked), nothing from Bessy again that day; the next
+    /// day her milk again.</summary>
     [Fact]
     public void BessyAndTheYardsFlowersGiveTheirItemByAClickOnceADay()
     {
-        SecondMorning();
+        NewGame();
         Click("Town/Places/FARM_HOUSE_ROOM/Back");
         Click("Town/Places/FARM_HOUSE_LIVINGROOM/Back");
-        Click("Town/Places/FARM_HOUSE_EXTERIOR/Animals/Hotspots/Bessy");
-        Assert.Equal("Obtained Bessy's Milk!", Line());
-        Click("Town/Places/FARM_HOUSE_EXTERIOR/Animals/Hotspots/Flowers");
+        Assert.Null(GameObject.Find(YardHotspots + "Bessy"));
+        Click(YardHotspots + "Flowers");
         Assert.Equal("Obtained Wildflower Bouquet!", Line());
-        Assert.True(GameUtility.GetGameData().isAchievementUnlocked("107") && GameUtility.GetGameData().isAchievementUnlocked("104"));
-        Click("Town/Places/FARM_HOUSE_EXTERIOR/Animals/Hotspots/Bessy");
-        Assert.Equal("There is nothing here.", Line());
-        Assert.Equal((1, 1), (InBag(92), InBag(2)));
 
         NextDayInTheYard();
-        Click("Town/Places/FARM_HOUSE_EXTERIOR/Animals/Hotspots/Bessy");
+        Click(YardHotspots + "Bessy");
+        Assert.Equal("Obtained Bessy's Milk!", Line());
+        Click(YardHotspots + "Flowers");
+        Assert.Equal("Obtained Wildflower Bouquet!", Line());
+        Assert.True(GameUtility.GetGameData().isAchievementUnlocked("107") && GameUtility.GetGameData().isAchievementUnlocked("104"));
+        Click(YardHotspots + "Bessy");
+        Assert.Equal("There is nothing here.", Line());
+        Assert.Equal((1, 2), (InBag(92), InBag(2)));
+
+        NextDayInTheYard();
+        Click(YardHotspots + "Bessy");
         Line();
-        Assert.Equal((2, 1), (InBag(92), InBag(2)));
+        Assert.Equal((2, 2), (InBag(92), InBag(2)));
     }
 
     [Fact]
