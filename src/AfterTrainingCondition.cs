@@ -43,7 +43,7 @@ public class AfterTrainingCondition : LEEventSceneConditionBase
                 this.TargetStat = (TargetAfterTrainingStats)Enum.Parse(typeof(TargetAfterTrainingStats), config[13]);
             }
 
-            if (!int.TryParse(config[14], out this.TargetStatLevel))
+            if (config.Length <= 14 || !int.TryParse(config[14], out this.TargetStatLevel))
             {
                 this.TargetStatLevel = 0;
             }
