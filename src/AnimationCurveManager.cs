@@ -22,7 +22,7 @@ public class AnimationCurveManager : BELRENEXSingletonBase<AnimationCurveManager
         {
             data = LoadAnimationCurveData(key);
         }
-        return data.AnimationCurve;
+        return data != null ? data.AnimationCurve : null;
     }
 
     private AnimationCurveData LoadAnimationCurveData(string key)
