@@ -31,7 +31,7 @@ public class AnimationSequence : MonoBehaviour
         {
             if (i == 0)
             {
-                skeletonAnimation.state.SetAnimation(0, animationNames[i], false);
+                skeletonAnimation.state.SetAnimation(0, animationNames[i], animationNames.Length == 1 && isLastAnimationLooping);
                 continue;
             }
 
