@@ -72,6 +72,7 @@ public class AnimationSpriteLoader : MonoBehaviour
 		if (m_CurrentAnimationGroupIndex != (int)m_AnimationGroupIndex)
 		{
 			m_CurrentAnimationGroupIndex = (int)m_AnimationGroupIndex;
+			m_CurrentSpriteIndex = -1;
 		}
 
 		if (m_CurrentSpriteIndex != (int)m_SpriteIndex)
