@@ -58,13 +58,15 @@ public class AssetBundleVariantSpriteLoader : AssetBundleVariantBase
 	{
 		List<GameObject> tmpList = new List<GameObject>();
 
-		foreach (Transform childTransform in GetComponentsInChildren<Transform>())
+		while (transform.childCount > 0)
 		{
+			Transform childTransform = transform.GetChild(0);
 			childTransform.SetParent(gameObject.transform.parent);
 			tmpList.Add(childTransform.gameObject);
 		}
 
 		Vector3 tmpScale = GetComponent<Transform>().localScale;
+		tmpScale /= (previousTLevel == 3 ? 2f : (previousTLevel == 0 ? 4f : 1f));
 		switch (tLevel)
 		{
 			case 3:
@@ -112,6 +114,18 @@ public class AssetBundleVariantSpriteLoader : AssetBundleVariantBase
 
 	public override void RemoveSprite()
 	{
-		GetComponent<SpriteRenderer>().sprite = null;
+		SpriteRenderer spr = GetComponent<SpriteRenderer>();
+		if(spr)
+		{
+			spr.sprite = null;
+		}
+		else
+		{
+			Image img = GetComponent<Image>();
+			if(img)
+			{
+				img.sprite = null;
+			}
+		}
 	}
 }
