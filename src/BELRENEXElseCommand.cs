@@ -27,7 +27,7 @@ public class BELRENEXElseCommand : Command
         for (int i = CommandIndex + 1; i < ParentBlock.CommandList.Count; i++)
         {
             Command command = ParentBlock.CommandList[i];
-            if (command.IndentLevel == indentLvl && command.GetType() == typeof(End))
+            if (command.IndentLevel == indentLvl && (command.GetType() == typeof(End) || (command.CloseBlock() && !command.OpenBlock())))
             {
                 Continue(command.CommandIndex + 1);
                 return;
