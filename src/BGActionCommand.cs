@@ -16,7 +16,7 @@ public class BGActionCommand : Command
 		{
 			SpineBGManager[] managers = BackgroundManager.Instance.currentAnimatedBG.GetComponentsInChildren<SpineBGManager>();
 			
-			if(managers != null)
+			if(managers != null && managers.Length > 0)
 			{
 				PlayAnimation(managers);
 			}
