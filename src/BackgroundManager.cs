@@ -75,6 +75,7 @@ public class BackgroundManager : BELRENEXSingletonBase<BackgroundManager> {
       BGHolder2.transform.SetAsFirstSibling ();
       BGHolder2.GetComponent<Image> ();
 
+      GameObject dupedHolder = BGHolder2;
       CanvasGroup dupedCanvasGroup = BGHolder2.GetComponent<CanvasGroup> ();
       CanvasGroup mainCanvasGroup = BGHolder.gameObject.GetComponent<CanvasGroup> ();
 
@@ -94,7 +95,7 @@ public class BackgroundManager : BELRENEXSingletonBase<BackgroundManager> {
           OnCrossfadeDone ();
         }
 
-        Destroy (BGHolder2);
+        Destroy (dupedHolder);
       });
 
     }
