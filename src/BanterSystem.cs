@@ -64,6 +64,10 @@ public class BanterSystem : MonoBehaviour
 
     void OnDestroy()
     {        
+        if (CampaignController.Instance != null)
+        {
+            CampaignController.Instance.sayDialogue.OnCampaignDialogueEnded -= OnDialogueEnded;
+        }
     }
 
     public void OnDialogueEnded()
