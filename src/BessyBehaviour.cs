@@ -14,6 +14,7 @@ public class BessyBehaviour : MonoBehaviour
 
     private SkeletonAnimation poi;
     private Action prevCallBack;
+    private Coroutine animRoutine;
 
     private void Start()
     {
@@ -25,7 +26,7 @@ public class BessyBehaviour : MonoBehaviour
 
     private void OnEnable()
     {
-        StartCoroutine(StartAnim());
+        animRoutine = StartCoroutine(StartAnim());
         if (DataContainerBase<TimeDataContainer>.Instance.CurrentDateTime.Day == 0 && DataContainerBase<TimeDataContainer>.Instance.CurrentDateTime.Month == 0 ||
             DataContainerBase<VNDataManager>.Instance.GetBool("arc_amy_4-2"))
         {
@@ -49,9 +50,10 @@ public class BessyBehaviour : MonoBehaviour
 
     public IEnumerator ResetAnim()
     {
-        StopCoroutine(StartAnim());
+        if (animRoutine != null) StopCoroutine(animRoutine);
+        iTween.Stop(this.gameObject);
         yield return new WaitForSeconds(1);
-        StartCoroutine(StartAnim());
+        animRoutine = StartCoroutine(StartAnim());
     }
 
     private void HideBessy(){
@@ -83,7 +85,7 @@ public class BessyBehaviour : MonoBehaviour
             {
                 if (bessy_Status == BESSY_STATUSES.NORMAL)
                 {
-                    StartCoroutine(StartAnim());
+                    animRoutine = StartCoroutine(StartAnim());
                 }
                 yield break;
             }
@@ -118,7 +120,7 @@ public class BessyBehaviour : MonoBehaviour
                 iTween.MoveTo(gameObject, iTween.Hash("name", "BessyMove", "x", moveTo, "time", time, "easetype", iTween.EaseType.linear, "oncomplete",
                     new Action<object>((val) =>
                     {
-                        StartCoroutine(StartAnim());
+                        animRoutine = StartCoroutine(StartAnim());
                     })));
             }
         }
@@ -126,10 +128,10 @@ public class BessyBehaviour : MonoBehaviour
 
     public void ResumeBessy()
     {
-        if (bessy_Status != BESSY_STATUSES.PAUSED)
+        if (bessy_Status != BESSY_STATUSES.NORMAL)
         {
             bessy_Status = BESSY_STATUSES.NORMAL;
-            StartCoroutine(StartAnim());
+            animRoutine = StartCoroutine(StartAnim());
         }
     }
 
@@ -138,7 +140,7 @@ public class BessyBehaviour : MonoBehaviour
         if (bessy_Status != BESSY_STATUSES.PAUSED)
         {
             bessy_Status = BESSY_STATUSES.PAUSED;
-            StopCoroutine(StartAnim());
+            if (animRoutine != null) StopCoroutine(animRoutine);
             iTween.Stop(this.gameObject);
         }
     }
