@@ -84,7 +84,7 @@ public class Boss2Behavior : IMobBehavior
 		{
 			int num5 = num4;
 			num4 += list[i].CurrentSelectWeight;
-			if (num3 >= num5 && num3 <= num4)
+			if (num3 >= num5 && num3 < num4)
 			{
 				result = list[i];
 				list[i].CurrentSelectWeight = list[i].ResetSelectionWeight;
