@@ -70,6 +70,7 @@ public class BounceCharacterCommand : iTweenCommand
     {
         currentBounces = 0;
         if (character is SplitCharacter) {
+            _targetObject = new GameObjectData (null);
             if (SplitCharacterController.Instance != null) {
                 SplitCharacter chr = SplitCharacterController.Instance.GetCharacterOnStage (character.NameText);
 
@@ -79,6 +80,11 @@ public class BounceCharacterCommand : iTweenCommand
         } else {
             _targetObject = new GameObjectData (character.State.portraitImage.gameObject);
 
+        }
+
+        if (_targetObject.Value == null) {
+            Continue ();
+            return;
         }
 
         _targetObject.Value.GetComponent<iBounceable> ().InitTween ((int)number, this);
