@@ -88,7 +88,7 @@ public class CalendarEventDescScript : MonoBehaviour {
             inputManager.AssignFunctions(KBKeyTypes.OnEscapePressed, this.Close, "closeText");
             if (skipButton.activeSelf)
             {
-                inputManager.AssignFunctions(KBKeyTypes.OnBackspacePressed, this.SkipTimeToThisDate, "closeText");
+                inputManager.AssignFunctions(KBKeyTypes.OnBackspacePressed, this.SkipTimeToThisDate, "jumpToDateText");
             }
             inputManager.AddSection(buttonsToAdd);
         }
