@@ -172,6 +172,7 @@ public class CalendarUIScript : BELRENEXSingletonBase<CalendarUIScript>
         foreach (var item in cellsOnGrid)
         {
             CalendarCellUI cellScript = item.Value.GetComponent<CalendarCellUI>();
+            bool staticEventsAdded = false;
             foreach (var vnVar in cellScript.events)
             {
                 foreach (var evnt in eventList.FindAll(x => x.vnVariable == vnVar))
@@ -183,8 +184,9 @@ public class CalendarUIScript : BELRENEXSingletonBase<CalendarUIScript>
                     CreateIcon(cellScript, item.Value, evnt.eventIcon, BELRENEXSingletonBase<LocalizationService>.Instance.GetXMLLocalizedText(evnt.vnVariable), DataContainerBase<CalendarDataContainer>.Instance.FromNGPlus(vnVar));
                 }
 
-                if (vnVar.Split('|').Length > 1)
+                if (!staticEventsAdded && vnVar.Split('|').Length > 1)
                 {
+                    staticEventsAdded = true;
                     //Static events
                     foreach (var evnt in unlockedEventList.FindAll(x => x.date.Split('|')[0] == (currentMonth + 1).ToString() && x.date.Split('|')[1] == (cellScript.cell + 1).ToString()))
                     {
