@@ -21,7 +21,7 @@ public class CameraShake : MonoBehaviour {
 			camTransform = GetComponent(typeof(Transform)) as Transform;
 		}
 		// Captured once in Awake; every shake offsets from this position and returns to it.
-		originalPos = camTransform.position;
+		originalPos = camTransform.localPosition;
 	}
 
 	void OnEnable() {
@@ -35,7 +35,7 @@ public class CameraShake : MonoBehaviour {
 	}
 
 	public void Stop(){
-		isShaking = false;
+		shake = 0f;
 	}
 
 	void Update() {
