@@ -45,6 +45,7 @@ public class CampaignButtonPhase : TutorialPhase
         CampaignController.Instance.OnAnyButtonPressedEvent.RemoveListener(ButtonPressedHandler);
         CampaignController.Instance.CampaignUIController.MaskHandler.HideMask();
         CampaignController.Instance.CampaignUIController.MaskHandler.OnMaskEnterCallback = null;
+        CampaignController.Instance.CampaignUIController.MaskHandler.OnMaskExitCallback = null;
         DeInitPhase();
     }
 
