@@ -22,6 +22,7 @@ public class CampaignCharacterController : MonoBehaviour {
     public List<CampaignAction> actions = new List<CampaignAction>();
 
     protected CampaignAction currentCampaignAction;
+    private UnityAction<int> activeHurtCallback;
 
     // Events
     [HideInInspector]
@@ -244,6 +245,9 @@ public class CampaignCharacterController : MonoBehaviour {
             // Blink
             UIController.BlinkSprite(new Color(1f, 0.4509804f, 0.4509804f), 5.0f, 1);
          
+            if (activeHurtCallback != null) {
+                UIController.OnAnimationEndEvent.RemoveListener(activeHurtCallback);
+            }
             UnityAction<int> hurtCallback = null;
             hurtCallback = delegate(int animID) {
                 if (animID == (int)CampaignSpriteStates.HURT) {
@@ -253,6 +257,7 @@ public class CampaignCharacterController : MonoBehaviour {
                     }
 
                     UIController.OnAnimationEndEvent.RemoveListener(hurtCallback);
+                    activeHurtCallback = null;
 
                     // Check if dead.
                     if (CharacterData.IsDead) {
@@ -279,6 +284,7 @@ public class CampaignCharacterController : MonoBehaviour {
                 }
             };
             UIController.OnAnimationEndEvent.AddListener(hurtCallback);
+            activeHurtCallback = hurtCallback;
 
             // Execute callback
             if (callback != null) {
