@@ -206,7 +206,7 @@ public class CampaignCharacterData
 	{
 		_Name = name;
 		_HP = hp;
-		_MaxHP = hp;
+		_MaxHP = max_hp;
 		_Atk = atk;
 		_Spd = spd;
 	}
@@ -215,7 +215,7 @@ public class CampaignCharacterData
 	{
 		_Name = name;
 		_HP = hp;
-		_MaxHP = hp;
+		_MaxHP = max_hp;
 		_Atk = atk;
 		_Spd = spd;
 	}
