@@ -63,7 +63,7 @@ public class CampaignEnemyData : CampaignCharacterData
 
 	public void ComputeCurrentStats(int currentWave)
 	{
-		float time = (float)_minWave / (float)_maxWave;
+		float time = (_maxWave > 0) ? ((float)currentWave / (float)_maxWave) : 0f;
 		float modifier = DiffucltyCurve.Evaluate(time);
 		int num = ComputeValueByModifier(_minHP, _maxHP, modifier);
 		int num2 = ComputeValueByModifier(_minAtk, _maxAtk, modifier);
