@@ -506,7 +506,7 @@ public class CampaignMap : MonoBehaviour
 
 				SetControlActive(true);
 
-				StartCoroutine(SelectButton(m_NodeButtons[clearedStages]));
+				StartCoroutine(SelectButton(m_NodeButtons[Mathf.Min(clearedStages, m_NodeButtons.Count - 1)]));
 			}));
 			
 		}, 60);
