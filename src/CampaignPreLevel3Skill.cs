@@ -117,7 +117,7 @@ public class CampaignPreLevel3Skill : MonoBehaviour
         {
             Vector2 size = new Vector2(BGUI.sizeDelta.x, v);
             BGUI.sizeDelta = size;
-            HeadMaskUI.sizeDelta = size;
+            HeadMaskUI.sizeDelta = new Vector2(HeadMaskUI.sizeDelta.x, Mathf.InverseLerp(0f, bgui_Y, v) * headmaskui_Y);
         });
         LeanTween.moveX(headUI, 760f, 0.2f).setEase(LeanTweenType.linear);
 
@@ -129,7 +129,7 @@ public class CampaignPreLevel3Skill : MonoBehaviour
         {
             Vector2 size = new Vector2(BGUI.sizeDelta.x, v);
             BGUI.sizeDelta = size;
-            HeadMaskUI.sizeDelta = size;
+            HeadMaskUI.sizeDelta = new Vector2(HeadMaskUI.sizeDelta.x, Mathf.InverseLerp(0f, bgui_Y, v) * headmaskui_Y);
         });
         LeanTween.moveX(headUI, -400f, 0.2f).setEase(LeanTweenType.linear);
         yield return new WaitForSeconds(0.2f);
