@@ -61,7 +61,7 @@ public class CampaignSceneCondition : LEEventSceneConditionBase
                 catch { campaignID = -1; }
             }
 
-            if (!string.IsNullOrEmpty(config[12]))
+            if (config.Length > 12 && !string.IsNullOrEmpty(config[12]))
             {
                 try { campaign_end_status_type = (CAMPAIGN_END_STATUS_TYPES)System.Enum.Parse(typeof(CAMPAIGN_END_STATUS_TYPES), config[12], true); }
                 catch { campaign_end_status_type = CAMPAIGN_END_STATUS_TYPES.EITHER; }
