@@ -16,7 +16,7 @@ namespace CampaignTutorial
                 narrateDialogue = new List<CampaignSayParams>();
             }
 
-            narrateDialogue.Add(new CampaignSayParams("Hugh", "Phew! Now that’s a wrap! Let’s head back.", "TUTORIALBANTERS_HUGH_014"));
+            narrateDialogue.Add(new CampaignSayParams("Hugh", "Phew! Now that’s a wrap!", "TUTORIALBANTERS_HUGH_014"));
             narrateDialogue.Add(new CampaignSayParams("Hugh", "Let’s head back.", "TUTORIALBANTERS_HUGH_015"));
             narrateDialogue.Add(new CampaignSayParams("Squire", "Y-Yeah... I can’t feel my legs anymore!", "TUTORIALBANTERS_SQUIRE_008"));
             nextPhase = CampaignTutorialPhases.phase36;
