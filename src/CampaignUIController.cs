@@ -291,8 +291,8 @@ public class CampaignUIController : MonoBehaviour
 
         while (true)
         {
-            m_FadeMask.alpha += Time.deltaTime * coefficient;
-            Mathf.Clamp(m_FadeMask.alpha, 0, duration);
+            m_FadeMask.alpha += Time.deltaTime * coefficient / duration;
+            m_FadeMask.alpha = Mathf.Clamp(m_FadeMask.alpha, 0, 1);
 
             if (m_FadeMask.alpha == targetAlpha)
             {
