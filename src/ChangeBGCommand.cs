@@ -29,9 +29,11 @@ public class ChangeBGCommand : Command
     }
     private bool shouldShowClockChange;
     private bool timeChangeOnly;
+    private string originalBGName;
     public override void OnEnter()
     {
         base.OnEnter();        
+        RestoreBGName();
         AssignBG();
 
         GameData gameData = GameUtility.GetGameData();
@@ -47,6 +49,7 @@ public class ChangeBGCommand : Command
         {
             DataContainerBase<TimeDataContainer>.Instance.JustDidEndSceneTimeChange = true;
             timeChangeOnly = true;
+            originalBGName = newBGName.stringVal;
             newBGName.stringVal = "Black";
         }
 
@@ -73,6 +76,7 @@ public class ChangeBGCommand : Command
 
     public override void DoOnInstaSkip()
     {
+        RestoreBGName();
         GameData gameData = GameUtility.GetGameData();
         if (gameData != null)
         {
@@ -95,6 +99,7 @@ public class ChangeBGCommand : Command
         {
             DataContainerBase<TimeDataContainer>.Instance.JustDidEndSceneTimeChange = true;
             timeChangeOnly = true;
+            originalBGName = newBGName.stringVal;
             newBGName.stringVal = "Black";
         }
 
@@ -131,7 +136,7 @@ public class ChangeBGCommand : Command
         }
 
         transitionHandler.FadeOutScene (shouldDisplayTimeChangeText);
-        if (WaitTillDone)
+        if (WaitTillDone && (shouldShowClockChange || !timeChangeOnly))
         {
             transitionHandler.OnFadeInDone += TransitionHandler_OnFadeInDone;
         }
@@ -191,6 +196,7 @@ public class ChangeBGCommand : Command
         {
             if(!shouldShowClockChange)
             {
+                DataContainerBase<TimeDataContainer>.Instance.ApplyVNScheduledChangeTime ();
                 Continue();
             }
         }
@@ -199,7 +205,7 @@ public class ChangeBGCommand : Command
             BackgroundManager.Instance.SwapBackground(newBGName.stringVal);
         }
 
-        if (!WaitTillDone)
+        if (!WaitTillDone && !timeChangeOnly)
         {
             Continue();
         }
@@ -255,6 +261,15 @@ public class ChangeBGCommand : Command
     {
     }
 
+    private void RestoreBGName()
+    {
+        if (timeChangeOnly)
+        {
+            newBGName.stringVal = originalBGName;
+            timeChangeOnly = false;
+        }
+    }
+
     public override Color GetButtonColor()
     {
         return new Color32(51, 204, 51, 255);
@@ -268,6 +283,7 @@ public class ChangeBGCommand : Command
     public void SetConfig(ChangeBGVariables config)
     {
         newBGName.stringVal = config.BGName;
+        timeChangeOnly = false;
         Fade = config.Fade;
         FadeTime = config.FadeTime;
         FadeType = config.FadeType;
