@@ -32,6 +32,11 @@ public class ChangeEyeDirectionCommand : Command
     public override void SetConfig(CommandVariableBase config)
     {
         base.SetConfig (config);
+        ChangeEyeDirectionVariables eyeConfig = config as ChangeEyeDirectionVariables;
+        if (eyeConfig != null)
+        {
+            SetConfig (eyeConfig);
+        }
     }
 
     public void SetConfig(ChangeEyeDirectionVariables config)
