@@ -170,7 +170,10 @@ public class CharacterActiveStatusEffects
 
     public void RemoveStatusEffectObject(StatusEffect effect)
     {
-        m_ActiveStatuses.RemoveAll(x => x.statusID == (int)effect);
+        if (m_ActiveStatuses.RemoveAll(x => x.statusID == (int)effect) > 0)
+        {
+            OnEffectRemoved(effect);
+        }
     }
 
     public void DecreaseAllStatusDurations(int value)
@@ -180,7 +183,7 @@ public class CharacterActiveStatusEffects
 
             if (m_ActiveStatuses[i].duration > 0)
             {
-                m_ActiveStatuses[i].duration--;
+                m_ActiveStatuses[i].duration -= value;
             }
         }
 
