@@ -157,8 +157,9 @@ public class CharacterPart : MonoBehaviour {
   }
 
   public void AfterSpriteLoad (WWW www) {
-    Sprite foundNewOne = Sprite.Create (www.texture,
-      new Rect (0, 0, www.texture.width, www.texture.height), new Vector2 (0.5f, 0.5f));
+    Texture2D loadedTexture = www.texture;
+    Sprite foundNewOne = Sprite.Create (loadedTexture,
+      new Rect (0, 0, loadedTexture.width, loadedTexture.height), new Vector2 (0.5f, 0.5f));
 
     Debug.Log ("Here desu wa nano ");
 
