@@ -10,7 +10,7 @@ public class ClickSwallowScript : MonoBehaviour
 	#endregion
 
 	#region Unity functions
-	private void FixedUpdate()
+	private void Update()
 	{
 		if(Input.GetKeyDown(KeyCode.Mouse0) || Input.GetKeyDown(KeyCode.Mouse1) || Input.GetKeyDown(KeyCode.Mouse2) || Input.GetKeyDown(KeyCode.Mouse3) || Input.GetKeyDown(KeyCode.Mouse4) || Input.GetKeyDown(KeyCode.Mouse5) || Input.GetKeyDown(KeyCode.Mouse6))
 		{
