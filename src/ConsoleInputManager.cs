@@ -243,9 +243,10 @@ public class ConsoleInputManager : BELRENEXSingletonBase<ConsoleInputManager>
     {
         List<RaycastResult> results = new List<RaycastResult>();
 
+        bool hasHoverActionThisFrame = false;
+
         if (HitCheck(ref results))
         {
-            bool hasHoverActionThisFrame = false;
 
             foreach (RaycastResult result in results)
             {
@@ -255,17 +256,19 @@ public class ConsoleInputManager : BELRENEXSingletonBase<ConsoleInputManager>
                     hasHoverActionThisFrame = true;
                     if (!hoverActionObj.currentlyHovered)
                     {
+                        if (currentHoverObject && currentHoverObject != hoverActionObj) { currentHoverObject.hoverOutCallbacks.Invoke(); }
                         currentHoverObject = hoverActionObj;
                         hoverActionObj.hoverInCallbacks.Invoke();
                     }
                 }
             }
 
-            if (!hasHoverActionThisFrame && currentHoverObject)
-            {
-                currentHoverObject.hoverOutCallbacks.Invoke();
-                currentHoverObject = null;
-            }
+        }
+
+        if (!hasHoverActionThisFrame && currentHoverObject)
+        {
+            currentHoverObject.hoverOutCallbacks.Invoke();
+            currentHoverObject = null;
         }
     }
 
