@@ -253,6 +253,11 @@ public class DebugInfoController : MonoBehaviour
     public void LoadSceneClick()
     {
         var iVar = sceneToLoad.text.Trim().Split('/');
+        if (iVar.Length < 2)
+        {
+            Debug.LogError("Cant parse scene text: " + sceneToLoad.text);
+            return;
+        }
 
         string day = iVar[0];
         string scene = iVar[1];
