@@ -90,8 +90,8 @@ public class EditCharacterName : MonoBehaviour
         {
             hasPopup = true;
             inputField.enabled = false;
-            DataContainerBase<PlayerDataContainer>.Instance.SquireName = inputField.text;
-            BELRENEXSingletonBase<PopupService>.Instance.ShowConfirmationPopup(callback, ClosePopup, BELRENEXSingletonBase<LocalizationService>.Instance.GetLocalizedText("yourNameText") + " " + inputField.text + "." + Environment.NewLine + BELRENEXSingletonBase<LocalizationService>.Instance.GetLocalizedText("proceedText"));
+            string newName = inputField.text;
+            BELRENEXSingletonBase<PopupService>.Instance.ShowConfirmationPopup(() => { DataContainerBase<PlayerDataContainer>.Instance.SquireName = newName; if (callback != null) callback(); }, ClosePopup, BELRENEXSingletonBase<LocalizationService>.Instance.GetLocalizedText("yourNameText") + " " + inputField.text + "." + Environment.NewLine + BELRENEXSingletonBase<LocalizationService>.Instance.GetLocalizedText("proceedText"));
         }
     }
 
