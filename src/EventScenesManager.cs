@@ -491,7 +491,16 @@ public class EventScenesManager : DataContainerBase<EventScenesManager>, IDataCo
         yield return loader;
 
         string[] lines = loader.text.Split('\n');
+        int slot = Array.IndexOf(this.eventScenesConfigs, null);
+        if (slot >= 0)
+            this.eventScenesConfigs[slot] = new TextAsset(loader.text);
+        loader.Dispose();
+        int firstNew = this.eventScenes.Count;
        this.ParseFile(lines);
+        for (int i = firstNew; i < this.eventScenes.Count; i++)
+        {
+            this.eventScenes[i].Init(false);
+        }
     }
 
     public void ParseFile(TextAsset config)

@@ -5,7 +5,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, System.IDisposable
     {
         private readonly byte[] data = new byte[0];
 
@@ -63,5 +63,8 @@ namespace UnityEngine
 
         /// <summary>A silent clip named after the file; null when the load failed.</summary>
         public AudioClip GetAudioClip() { return error != null ? null : new AudioClip { name = Path.GetFileNameWithoutExtension(url) }; }
+
+        /// <summary>Nothing to release: the file was read whole into memory.</summary>
+        public void Dispose() { }
     }
 }
