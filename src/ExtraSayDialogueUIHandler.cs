@@ -19,7 +19,10 @@ public class ExtraSayDialogueUIHandler : MonoBehaviour
 		}
 		else
 		{
-			autoToggle.onValueChanged?.Invoke(false);
+			if (autoToggle.isOn)
+				autoToggle.isOn = false;
+			else
+				autoToggle.onValueChanged?.Invoke(false);
 		}
 	}
 
