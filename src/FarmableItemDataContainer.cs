@@ -50,6 +50,7 @@ public class FarmableItemDataContainer : DataContainerBase<FarmableItemDataConta
         {
             return x.targetLocation == loc &&
                 x.clickItemID == clickItemID &&
+                x.assignedObject != null &&
                 ItemObject.GetItem(x.assignedObject.ItemID).item_class == ItemObject.GetItem(itemID).item_class;
         }));
 
@@ -89,7 +90,10 @@ public class FarmableItemDataContainer : DataContainerBase<FarmableItemDataConta
         for (int i = 0; i < weightedItems.Count; i++)
         {
             FarmableItem nonWeightedItem = availableFarm.Find((FarmableItem x) => x.clickItemID == weightedItems[i].clickItemID);
-            CompareAndDisableFarmable(nonWeightedItem, weightedItems[i]);
+            if (nonWeightedItem != null)
+            {
+                CompareAndDisableFarmable(nonWeightedItem, weightedItems[i]);
+            }
         }
 
         availableFarm.Clear();
