@@ -53,7 +53,7 @@ namespace FennoFen
             // GetProperties() with no binding flags returns only public properties, so a tagged
             // private property is never listed; the inherit flag true also finds the attribute on
             // overridden properties.
-            return this.GetType().GetProperties().Where(p => p.GetCustomAttributes(typeof(DebugPropertyAttribute), true).Length > 0).ToArray();
+            return this.GetType().GetProperties().Where(p => Attribute.IsDefined(p, typeof(DebugPropertyAttribute), true)).ToArray();
         }
     }
 
