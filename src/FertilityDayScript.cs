@@ -13,6 +13,7 @@ public class FertilityDayScript : MonoBehaviour
 
     private void TownController_OnProcessNewDay(object[] param)
     {
+        NewTownPlacesController.Instance.OnTransitionToPlace -= Instance_OnTransitionToSpecificPlace;
         if (vnData.GetBool("Is_FertilityDay"))
         {
             hasEnteredPlaza = false;
@@ -91,5 +92,11 @@ public class FertilityDayScript : MonoBehaviour
     private void OnDisable()
     {
         townController.OnProcessNewDay -= TownController_OnProcessNewDay;
+    }
+
+    private void OnDestroy()
+    {
+        if (NewTownPlacesController.Instance != null)
+            NewTownPlacesController.Instance.OnTransitionToPlace -= Instance_OnTransitionToSpecificPlace;
     }
 }
