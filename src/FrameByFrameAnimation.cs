@@ -28,7 +28,10 @@ public class FrameByFrameAnimation : global::UnityEngine.MonoBehaviour
             m_SpriteRenderer = base.gameObject.GetComponent<global::UnityEngine.SpriteRenderer>();
         }
         m_Image = base.gameObject.GetComponent<global::UnityEngine.UI.Image>();
-        originalSprite = m_Image.sprite;
+        if (m_Image != null)
+        {
+            originalSprite = m_Image.sprite;
+        }
         StopCoroutine("AnimationProcess");
         if (m_Frames.Length != 0)
         {
@@ -58,7 +61,10 @@ public class FrameByFrameAnimation : global::UnityEngine.MonoBehaviour
     private void OnDisable()
     {
         StopCoroutine("AnimationProcess");
-        m_Image.sprite = originalSprite;
+        if (m_Image != null)
+        {
+            m_Image.sprite = originalSprite;
+        }
     }
 
     private global::System.Collections.IEnumerator AnimationProcess()
