@@ -224,10 +224,11 @@ namespace Fungus
                 }
             }
             string charaSubbedName;
-            bool defaultName = nicknameText.IsNullOrEmpty() && (character.NameText == "{$mcName}");
-            // The backlog speaker name comes from the default dialog's component, not from the
-            // character field.
-            charaSubbedName = vnManager.DefaultSayDialog.GetComponent<LoveEsquireSayDialogue>().charaSubbedName;
+            bool defaultName = nicknameText.IsNullOrEmpty() && character != null && (character.NameText == "{$mcName}");
+            // The backlog speaker name comes from the default dialog's component, or the active
+            // dialog's when there is no default, not from the character field.
+            LoveEsquireSayDialogue nameDialogue = (vnManager.DefaultSayDialog != null ? vnManager.DefaultSayDialog : sayDialog).GetComponent<LoveEsquireSayDialogue>();
+            charaSubbedName = nameDialogue != null ? nameDialogue.charaSubbedName : nicknameText;
             subbedText = null;
             if (BELRENEXSingletonBase<SqlText>.Instance.isGameDefaultLanguage == false)
             {
@@ -243,10 +244,10 @@ namespace Fungus
             AddBacklogData(charaSubbedName, subbedText, voiceOverFileName, portrait);
             if (VNManager.Instance.IsSkipping)
             {
-                // Sets the serialized field itself, so the line keeps waitForClick off on later
-                // executions too.
-                waitForClick = false;
-                sayDialog.Say(subbedText, !extendPrevious, waitForClick, fadeWhenDone, stopVoiceover, voiceOverClip, voiceOverFileName,()=> { Continue(); }, VNManager.Instance.skipWritingSpeed);
+                // Turns off waiting for this call only; the serialized field keeps its value for
+                // later executions.
+                bool skipWaitForClick = false;
+                sayDialog.Say(subbedText, !extendPrevious, skipWaitForClick, fadeWhenDone, stopVoiceover, voiceOverClip, voiceOverFileName,()=> { Continue(); }, VNManager.Instance.skipWritingSpeed);
             }
             else
             {
@@ -264,8 +265,8 @@ namespace Fungus
 
         public override void DoOnInstaSkip()
         {
-            // Like the skip path, this clears the serialized field for later executions.
-            waitForClick = false;
+            // Like the skip path, this turns off waiting for this call only.
+            bool skipWaitForClick = false;
 
             GetDefaultSayDialog();
 
@@ -298,7 +299,7 @@ namespace Fungus
 
                 // Written at speed 0 with no completion callback; Continue below advances
                 // regardless.
-                sayDialog.Say(this.subbedText, !extendPrevious, waitForClick, false, stopVoiceover, voiceOverClip, voiceOverFileName, null, 0f);
+                sayDialog.Say(this.subbedText, !extendPrevious, skipWaitForClick, false, stopVoiceover, voiceOverClip, voiceOverFileName, null, 0f);
             }
 
             
