@@ -26,6 +26,6 @@ public class GalleryButton : MonoBehaviour {
 
     public void SetSelected(bool isSelected)
     {
-        m_IsSelected = true;
+        m_IsSelected = isSelected;
     }
 }
