@@ -13,7 +13,7 @@ public class GalleryScroller : MonoBehaviour, ISelectHandler
 	public void ScrollToPage(bool doTween)
 	{
 		Vector2 anchoredPos = viewPort.transform.InverseTransformPoint(viewPort.content.position) - viewPort.transform.InverseTransformPoint(rectToCheck.transform.position);
-		anchoredPos.y = viewPort.content.position.y;
+		anchoredPos.y = viewPort.content.anchoredPosition.y;
 		if (viewPort.content.anchoredPosition.x > anchoredPos.x)
 		{
 			anchoredPos.x += viewPort.viewport.rect.width - rectToCheck.rect.width;
