@@ -61,14 +61,20 @@ public class GameDataHandler {
 				}
 			}
 			catch (ZlibException) {
-				// Corrupt compressed data surfaces as a SystemException instead of falling back to
-				// the backup or to defaults.
-				throw new SystemException("Invalid Data compression");
+				// Corrupt compressed data retries once with the backup copy, then falls back to defaults.
+				if (isBackup) {
+					GameData gd = new GameData();
+					gd.RunDefaultStateScript();
+					return gd;
+				}
+				return GetData(true);
 			}
 		}
 
-		// Reached when the file exists but reading gives no bytes; the caller then gets null
-		// instead of default state.
-		return null;
+		// Reached when the file exists but reading gives no bytes; the caller then gets
+		// default state.
+		GameData defaultData = new GameData();
+		defaultData.RunDefaultStateScript();
+		return defaultData;
 	}
 }
