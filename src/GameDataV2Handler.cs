@@ -101,7 +101,10 @@ public class GameDataV2Handler
         }
         catch (Ionic.Zlib.ZlibException)
         {
-            throw new System.SystemException("Invalid Data compression");
+            if (!isBackup) return GetDataGame(true);
+            var data3 = new GameData();
+            data3.RunDefaultStateScript();
+            return new DictionaryExtended(data3.ToDict());
         }
 
         return null;
