@@ -36,6 +36,7 @@ public class GiftController : MonoBehaviour {
     private List<ItemObject> gifts;
 
     private Girls SelectedGrill = Girls.NOTGIRL;
+    private NavigatableButton tutNavButton;
 
     private void OnEnable() {
         this.SelectedGrill = this.GetComponentInParent<TopicsController>().selectedGrill;
@@ -107,7 +108,9 @@ public class GiftController : MonoBehaviour {
 
         NavigatableButton navab = new NavigatableButton();
         navab.buttonObj = x.button.gameObject;
+        this.tutInputManager.navButtons.Remove(this.tutNavButton);
         this.tutInputManager.navButtons.Add(navab);
+        this.tutNavButton = navab;
     }
 
     private void SetupNavigation() {
