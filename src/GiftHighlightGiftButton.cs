@@ -32,6 +32,7 @@ public class GiftHighlightGiftButton : HelperPhase
         bobbingArrowAnimation.SetActive(false);
         base.OnTargetClick();
         b.onClick.RemoveListener(OnTargetClick);
+        BELRENEXSingletonBase<CircleMaskHandler>.Instance.SetMaskLayer(prevLayer);
         BELRENEXSingletonBase<TutorialManager>.Instance.RunTutorialPhase(TUTORIAL_PHASES.GIFT_SELECT_MILK_GIFT);
     }
     public override void DeInitPhase()
