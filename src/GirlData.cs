@@ -94,7 +94,7 @@ public class GirlData : NPCData
 
     public void FromDict(Dictionary<string, object> info)
     {
-        _Affection = (int)info["affection"];
+        _Affection = Convert.ToSingle(info["affection"]);
         highestAnimatedArc = (int)info["highestAnimatedArc"];
 
         if (info.ContainsKey("lastGift"))
