@@ -109,7 +109,7 @@ public class HealAction : CampaignAction
             {
                 heal = LEUtilities.GetHeal(CampaignCharacter.HUGH);
             }
-            if (limitBreakMode)
+            if (isLimitBreak)
             {
                 heal *= 2;
                 Effect e = new Effect();
@@ -137,7 +137,7 @@ public class HealAction : CampaignAction
             t.Heal(heal);
         }
 
-        if (limitBreakMode)
+        if (isLimitBreak)
         {
             m_Source.SetCharge(0);
         }
