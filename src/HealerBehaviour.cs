@@ -20,7 +20,7 @@ public class HealerBehaviour : IMobBehavior
 				return a;
 			}
 
-			if (a is HealAction) {
+			if (a is HealAction && a.IsReady()) {
 				HealAction action = a as HealAction;
 				if (allies.Count > 1) {
 					foreach (CampaignCharacterController b in allies) {
