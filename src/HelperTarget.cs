@@ -53,6 +53,7 @@ public class HelperTarget
                     eventTrigger = targetObject.GetComponent<EventTrigger>();
                 }
             }
+            else eventTrigger = targetObject.GetComponent<EventTrigger>();
 
         }
 
