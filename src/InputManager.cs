@@ -430,7 +430,7 @@ public class InputManager : MonoBehaviour
 				Toggle toggle = component as Toggle;
 				if (toggle != null)
 				{
-					toggle.isOn = true;
+					toggle.isOn = !toggle.isOn;
 				}
 
 				return true;
