@@ -48,7 +48,7 @@ public class InteractableObjectsHandler : MonoBehaviour
     {
         if (followSpine && bone != null)
         {
-            followObj.position = bone.GetWorldPosition(overrideSpine.transform);
+            followObj.position = bone.GetWorldPosition((overrideSpine != null ? overrideSpine : GetComponentInParent<InteractableObjectsManager>().SpineSkeletonAnimation).transform);
         }
     }
 
