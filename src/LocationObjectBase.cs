@@ -70,7 +70,7 @@ public class LocationObjectBase : MonoBehaviour {
         
         Sprite sprite = AssetService.Instance.GetRegularAsset<Sprite>(AssetBundleConstants.SPRITENV_ASSETS,spriteTarget);
         if(sprite != null){
-            targetImage.sprite = sprite;
+            TargetImage.sprite = sprite;
         }
     }
 
