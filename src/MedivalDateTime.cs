@@ -124,7 +124,7 @@ public class MedivalDateTime
 	public bool CheckIfNewDay(int minsToAdd)
 	{
 		MedivalDateTime medivalDateTime = this + minsToAdd;
-		if (medivalDateTime.Hour > 21 || medivalDateTime.Day > Day || (medivalDateTime.Hour == 21 && medivalDateTime.Mins > 0))
+		if (medivalDateTime.Hour > 21 || medivalDateTime.Month * 30 + medivalDateTime.Day > Month * 30 + Day || (medivalDateTime.Hour == 21 && medivalDateTime.Mins > 0))
 		{
 			return true;
 		}
