@@ -9,6 +9,6 @@ public class MedivalMath
 
 	public static int CEIL(int num, int significance)
 	{
-		return Mathf.Max((num / significance + 1) * significance, 1);
+		return Mathf.Max(num % significance == 0 ? num : (num / significance + 1) * significance, 1);
 	}
 }
