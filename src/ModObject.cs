@@ -135,7 +135,7 @@ public class ModObject
             // contains colons still ends up in splitted[1].
             for (int i=2;i<splitted.Length;i++)
             {
-                splitted[1] += splitted[i];
+                splitted[1] += ":" + splitted[i];
             }
         }
         splitted[0] = splitted[0].Replace(":", "");
