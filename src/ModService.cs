@@ -245,6 +245,12 @@ public class ModService : BELRENEXSingletonBase<ModService>
         {
             m_itemCreated = CallResult<CreateItemResult_t>.Create(OnItemCreated);
         }
+        else
+        {
+            LoadingMessageCanvasScript.Instance.ChangeLoadingText("Creating Mod Item", "Error: Steam is not initialized");
+            LoadingMessageCanvasScript.Instance.SetLoaded(true);
+            return;
+        }
 
 
         SteamAPICall_t handle = SteamUGC.CreateItem(SteamUtils.GetAppID(), EWorkshopFileType.k_EWorkshopFileTypeCommunity);
@@ -308,6 +314,15 @@ public class ModService : BELRENEXSingletonBase<ModService>
         if (SteamManager.Initialized)
         {
             m_itemSubmitted = CallResult<SubmitItemUpdateResult_t>.Create(OnItemSubmitted);
+        }
+        else
+        {
+            Debug.LogError("Steam not initialized- cannot update workshop item");
+            if (LoadingMessageCanvasScript.Instance != null)
+            {
+                LoadingMessageCanvasScript.Instance.SetLoaded(true);
+            }
+            return;
         }
         ulong publishId = ulong.Parse(pId);
         PublishedFileId_t pID = new PublishedFileId_t(publishId);
@@ -636,7 +651,7 @@ public class ModService : BELRENEXSingletonBase<ModService>
 
     public void DecompressMod(string modPath)
     {
-        if (File.GetAttributes(modPath) == FileAttributes.Directory)
+        if ((File.GetAttributes(modPath) & FileAttributes.Directory) == FileAttributes.Directory)
         {
             string[] zips = GetValidFiles(modPath);
 
@@ -729,7 +744,7 @@ public class ModService : BELRENEXSingletonBase<ModService>
         path = Path.GetFullPath(path);
 
         string spritename = Path.GetFileNameWithoutExtension(path);
-        int indexOf = path.IndexOf(spritename);
+        int indexOf = path.Length - Path.GetFileName(path).Length;
 
         if (indexOf > 0)
         {
@@ -839,5 +854,6 @@ public class ModService : BELRENEXSingletonBase<ModService>
         if (toDo != null)
             toDo(loader);
         yield return loader;
+        loader.Dispose();
     }
 }
