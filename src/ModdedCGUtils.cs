@@ -104,7 +104,9 @@ public static class ModdedCGUtils {
 			}
 		}
 
-		ParseComponents(gameObject, objRaw["Components"] as Dictionary<string, object>);
+		if (objRaw.ContainsKey("Components")) {
+			ParseComponents(gameObject, objRaw["Components"] as Dictionary<string, object>);
+		}
 
 		 foreach(var val in objRaw) {
 		 	 Debug.Log("Key: " + val.Key);
@@ -191,7 +193,7 @@ public static class ModdedCGUtils {
 								BindingFlags.NonPublic | 
 								BindingFlags.Instance;
 
-		object bindingSettings = varsSettings["binding flags"];
+		object bindingSettings = varsSettings.ContainsKey("binding flags") ? varsSettings["binding flags"] : null;
 		string value = varsSettings["value"].ToString();
 		if (bindingSettings != null) {
 			int i = 0;
