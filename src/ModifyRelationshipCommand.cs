@@ -17,18 +17,19 @@ public class ModifyRelationshipCommand : Command
     {
         if(DataContainerBase<GirlsDataContainer>.Instance != null)
         {
-            if(RelationshipValue > 0)
+            int relationshipChange = RelationshipValue;
+            if(relationshipChange > 0)
             {
-                RelationshipValue = (int)((float)RelationshipValue * DataContainerManagerBase<LEDataContainerManager>.Instance.CurrentMultipliers.RelationshipGainMultiplier);
+                relationshipChange = (int)((float)relationshipChange * DataContainerManagerBase<LEDataContainerManager>.Instance.CurrentMultipliers.RelationshipGainMultiplier);
             }
 
-            int endRelAmount = RelationshipValue;
-            if (RelationshipValue > 0)
+            int endRelAmount = relationshipChange;
+            if (relationshipChange > 0)
             {
-                endRelAmount += GirlsDataContainer.GetGirlBonusRelationship(GirlToModify, RelationshipValue);
+                endRelAmount += GirlsDataContainer.GetGirlBonusRelationship(GirlToModify, relationshipChange);
             }
             DataContainerBase<GirlsDataContainer>.Instance.ModifyAffection(GirlToModify, endRelAmount);
-            VNManager.Instance.AddRelationshipChanged(GirlToModify, RelationshipValue);
+            VNManager.Instance.AddRelationshipChanged(GirlToModify, relationshipChange);
         }
         else
         {
