@@ -87,8 +87,8 @@ public class PlaceGirlController : MonoBehaviour
 	{
 		placeController = GetComponentInParent<NewTownPlaceController>();
 		NewTownPlacesController.Instance.OnTransitionToSpecificPlace += Instance_OnTransitionToSpecificPlace;
-		UpdateGirlsInLocation(placeController.SpecificLocation);
 		slotValidator = GetComponent<TownGirlSlotValidator>();
+		UpdateGirlsInLocation(placeController.SpecificLocation);
 	}
 
 	private void OnDisable()
@@ -146,6 +146,7 @@ public class PlaceGirlController : MonoBehaviour
 			else if (standingSlots.Count == 1)
 			{
 				standingSlots[0].Assign(standingOnlyGrills[i]);
+				standingSlots.RemoveAt(0);
 			}
 			else
 			{
@@ -169,6 +170,7 @@ public class PlaceGirlController : MonoBehaviour
 			else if (slots.Count == 1)
 			{
 				slots[0].Assign(availableGirls[i]);
+				slots.RemoveAt(0);
 			}
 			else
 			{
@@ -204,6 +206,7 @@ public class PlaceGirlController : MonoBehaviour
 		var leftSlots = AssignStandingGrills(ref nSlots, standingGrills);
 		nSlots.RemoveAll(x => x.hasGrill);
 		AssignRemainingGrills(ref nSlots, grillData);
+		RefreshSlotVisibility();
 
 		if (DataContainerManagerBase<LEDataContainerManager>.Instance != null && DataContainerManagerBase<LEDataContainerManager>.Instance.currentTutorialPhase != TUTORIAL_PHASES.ZERO && DataContainerManagerBase<LEDataContainerManager>.Instance.currentTutorialPhase != TUTORIAL_PHASES.TWENTYSIXTH)
 		{
@@ -259,10 +262,10 @@ public class PlaceGirlController : MonoBehaviour
 			_slots[i].hasGrill = false;
 		}
 
-		var grillData = BELRENEXSingletonBase<SelectableGrillsPoolScript>.Instance.GetConfigs(availableGrills, OverrideVelToGrandHere);
-
 		availableGrills.Sort(GirlController.SortByRelationshipComparer);
 		Debug.Log("Sorted by relationship");
+
+		var grillData = BELRENEXSingletonBase<SelectableGrillsPoolScript>.Instance.GetConfigs(availableGrills, OverrideVelToGrandHere);
 
 		for (int i = 0; i < grillData.Count; i++)
 		{
