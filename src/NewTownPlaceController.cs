@@ -359,7 +359,7 @@ public class NewTownPlaceController : MonoBehaviour
         {
             for (int i = 0; i < this.variableEvents.Count; i++)
             {
-                if (this.variableEvents[i].CanPlay && this.variableEvents[i].WithinEventTime(eventTime))
+                if (this.variableEvents[i].CanPlay && eventTime != null && this.variableEvents[i].WithinEventTime(eventTime))
                 {
                     hasEvent = true;
                     break;
