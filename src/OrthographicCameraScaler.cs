@@ -33,7 +33,8 @@ public class OrthographicCameraScaler : MonoBehaviour {
 			Camera.main.orthographicSize = defaultWidth / Camera.main.aspect;
 			Camera.main.transform.position = new Vector3(cameraPosition.x, anchorY * (defaultHeight - Camera.main.orthographicSize), cameraPosition.z);
         } else {
-			Camera.main.transform.position = new Vector3 (cameraPosition.x, anchorX * (defaultWidth - Camera.main.orthographicSize), cameraPosition.z);
+			Camera.main.orthographicSize = defaultHeight;
+			Camera.main.transform.position = new Vector3 (anchorX * (defaultWidth - Camera.main.orthographicSize * Camera.main.aspect), cameraPosition.y, cameraPosition.z);
 		}
 	}
 }
