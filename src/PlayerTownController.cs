@@ -92,7 +92,7 @@ public class PlayerTownController : BELRENEXSingletonBase<PlayerTownController>
             moveUpDown = true;
         }
 
-        playerIcon.transform.position = this.transform.position;
+        playerIcon.transform.position = pos;
     }
 
     private void ChangeToIdle_OnEndPlayerMove(TownLocations newLocation)
