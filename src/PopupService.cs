@@ -641,7 +641,7 @@ public class PopupService : BELRENEXSingletonBase<PopupService>
             //Then, clear the stack and add the rest of the stack except for the destroyed popup
             m_popupStack.Clear();
 
-            for (int i = 0; i < _popupStackArr.Length; i++)
+            for (int i = _popupStackArr.Length - 1; i >= 0; i--)
             {
                 if (i != index)
                 {
@@ -674,7 +674,7 @@ public class PopupService : BELRENEXSingletonBase<PopupService>
                     _inputManager.DeInit();
             }
 
-            if (fade)
+            if (fade && popup.gameObject != null)
             {
                 TransitionHandler.Instance.CreateInputBlock();
 
