@@ -100,6 +100,7 @@ public class QTEController : MonoBehaviour
     {
         multiplier = 1;
         stageIndex = 0;
+        currTime = 0;
         m_QTEData = qteData;
         StartRound(0);
         InitInputManager();
