@@ -43,6 +43,7 @@ public class RPGController : MonoBehaviour
         rpgSampleUI.Initialize();
 
         //assign delegates
+        PlayerActionSelected -= RPGController_PlayerActionSelected;
         PlayerActionSelected += RPGController_PlayerActionSelected; 
     }
 
@@ -142,12 +143,16 @@ public class RPGController : MonoBehaviour
 
         RPGCharacterAction[] rpgActions = new RPGCharacterAction[rostersize];
 
-        for (int i = 0; i< rostersize; i++){
+        int n = 0;
+        for (int i = 0; i< battleCharacters.Count; i++){
+            if (battleCharacters[i].UIController.spriteState == RPGSpriteStates.KO){
+                continue;
+            }
             //if not player, randomize action
-            if (battleCharacters[i]!=playerController && battleCharacters[i].UIController.spriteState != RPGSpriteStates.KO){
-                rpgActions[i] = battleCharacters[i].RandomizeAction();
+            if (battleCharacters[i]!=playerController){
+                rpgActions[n++] = battleCharacters[i].RandomizeAction();
             }else{
-                rpgActions[i] = playerAction;
+                rpgActions[n++] = playerAction;
             }
         }
 
