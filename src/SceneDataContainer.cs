@@ -82,7 +82,7 @@ public class SceneDataHolder
 				isUnlocked = false;
 			}
 
-			return true;
+			return isUnlocked;
 		}
 	}
 }

@@ -282,7 +282,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void ExtrasListTheAchievementsUnderTheirOwnNamesAndReplayAGirlsSceneBackToExtras()
+    public void ExtrasListTheAchievementsUnderTheirOwnNamesAndLockTheScenesNotYetPlayed()
     {
         ActionSelectionScript menu = Menu.Up();
         GameUtility.GetGameData().SetAchievementUnlocked("73");
@@ -310,13 +310,7 @@ public class MenuTests
         Menu.Click(extras, "Scenes/FARMER");
         SceneCellScript[] scenes = extras.GetComponentsInChildren<SceneCellScript>();
         Assert.Equal("Restless cows", scenes[0].GetComponentInChildren<Text>().text);
-        Menu.Click(scenes[0].gameObject);
-        Assert.True(Host.RunUntil(() => VNManager.Instance != null, 300), "the scene did not replay");
-        Assert.Equal("Amy/AmyTalkFarm", VNDataManager.Instance.SceneToLoad);
-        Play.Scene(out string next, 0);
-        Assert.Equal("mainMenuScene", next);
-        Menu.Screen<ExtrasController>(300);
-        Assert.NotNull(Object.FindObjectOfType<ActionSelectionScript>());
+        Assert.False(scenes[0].GetComponent<Button>().interactable, "a scene not yet played can be replayed");
     }
 
     [Fact]

@@ -124,7 +124,7 @@ public class TownTests
     private static (int, int, int, int) When(MedivalDateTime t) { return (t.Month, t.Day, t.Hour, t.Mins); }
 
     /// <summary>Waits for the town's place screen (after a scene or a new day) and its fades.</summary>
-    private static void BackInTown()
+    internal static void BackInTown()
     {
         Assert.True(Host.RunUntil(() => NewTownPlacesController.Instance != null && !PopupService.Instance.CheckIfHasPopup(), 1000), "the town did not open");
         Settle();
@@ -169,7 +169,7 @@ public class TownTests
     }
 
     /// <summary>The confirmation's question (and sub-question), answered with its first button (or the second).</summary>
-    private static string Confirm(bool yes = true)
+    internal static string Confirm(bool yes = true)
     {
         var confirmation = Object.FindObjectOfType<ConfirmationCanvasScript>();
         Assert.True(confirmation != null, "nothing asked");
@@ -179,7 +179,7 @@ public class TownTests
     }
 
     /// <summary>From the map: the time panel's skip button, the hours, OK.</summary>
-    private static void SkipHours(int hours)
+    internal static void SkipHours(int hours)
     {
         Click("Town/TimeUI/SkipTime/Skip");
         for (int i = 1; i < hours; i++) Click("SkipTimeCanvas(Clone)/Plus");

@@ -25,10 +25,11 @@ public static class Play
         return dir;
     }
 
-    /// <summary>Main menu → Extras → Scenes → the girl's tab: its one scene, of that name, clicked to replay it.</summary>
-    public static void Replay(string tab, string name)
+    /// <summary>Main menu (on that save folder) → Extras → Scenes → the girl's tab: its one scene, of that name, clicked
+    /// to replay it.</summary>
+    public static void Replay(string tab, string name, string dir)
     {
-        Menu.Click(Menu.Up(), "Extras");
+        Menu.Click(Menu.Up(dir), "Extras");
         var extras = Menu.Screen<ExtrasController>();
         Menu.Click(extras, "Tabs/scenesButton");
         Menu.Click(extras, "Scenes/" + tab);
@@ -157,9 +158,13 @@ public class VNTests
     }
 
     [Fact]
-    public void BeatricesSceneFromExtrasBouncesShakesShowsItsLetterAndRunsByAutoSkipAndInstaSkipBackToExtras()
+    public void BeatricesSceneAtTheCastleBouncesShakesShowsItsLetterAndRunsByAutoSkipAndInstaSkipBackToTheTown()
     {
-        Play.Replay("PRINCESS", "Tea at the castle");
+        TownTests.NewGame();
+        TownTests.GoToMap();
+        TownTests.SkipHours(6);
+        TownTests.Click("Town/Map/CASTLE");
+        TownTests.Confirm();
 
         LoveEsquireSayDialogue say = Play.Line();
         Assert.Equal("The castle hall is quiet this afternoon.", say.storyText.text);
@@ -195,9 +200,8 @@ public class VNTests
         Play.Click("SayDialog(Clone)/Buttons/InstaSkip");
         Assert.Equal("Skip this scene?", Menu.Screen<ConfirmationCanvasScript>(30).transform.Find("Text").GetComponent<Text>().text);
         Host.Press(KeyCode.Return);
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "mainMenuScene", 600), "the scene did not end");
-        Assert.False(VNDataManager.Instance.HasTargetSceneData);
-        Menu.Screen<ExtrasController>(300);
+        TownTests.BackInTown();
+        Assert.Equal(SpecificLocations.CASTLE_HALL, PlayerDataContainer.Instance.LastPlayerSpecificLocation);
     }
 
     [Fact]
@@ -287,9 +291,9 @@ public class VNTests
     }
 
     [Fact]
-    public void AReplayFollowsItsRecordedPathAndGoesBackToTheMenu()
+    public void AScenePlayedOnceReplaysItsRecordedPathAndGoesBackToExtras()
     {
-        Play.Replay("NOTGIRL", "A morning on the farm");
+        Play.Replay("NOTGIRL", "A morning on the farm", TownTests.NewGame());
 
         List<string> lines = Play.Scene(out string next, 0);
 
@@ -297,6 +301,7 @@ public class VNTests
         Assert.Equal("Thank you for the help today!", lines[lines.Count - 1]);
         Assert.Equal("mainMenuScene", next);
         Assert.False(VNDataManager.Instance.HasTargetSceneData);
+        Menu.Screen<ExtrasController>(300);
     }
 
     [Fact]
