@@ -20,7 +20,7 @@ public class SecureInt : System.IComparable, IComparable<SecureInt>
 
 		System.Random randomSource = new System.Random(DateTime.Now.Millisecond);
 		randomValue = randomSource.Next();
-		checkValue = (long)(randomValue + value);
+		checkValue = (long)randomValue + value;
 		valueString = value.ToString();
 		hashedString = valueString + randomValue.ToString();
 		hashedString = hashedString.Encrypt();
@@ -103,13 +103,13 @@ public class SecureInt : System.IComparable, IComparable<SecureInt>
 
 	public static bool operator ==(SecureInt one, SecureInt two)
 	{
-		if(ReferenceEquals(two, null)) return false;
+		if(ReferenceEquals(one, null) || ReferenceEquals(two, null)) return ReferenceEquals(one, two);
 		return one.isValid() && two.isValid() && one.value == two.value;
 	}
 
 	public static bool operator !=(SecureInt one, SecureInt two)
 	{
-		if(ReferenceEquals(two, null)) return true;
+		if(ReferenceEquals(one, null) || ReferenceEquals(two, null)) return !ReferenceEquals(one, two);
 		return one.isValid() && two.isValid() && one.value != two.value;
 	}
 
