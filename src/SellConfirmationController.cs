@@ -102,7 +102,8 @@ public class SellConfirmationController : MonoBehaviour {
         {
             Debug.LogError("CANT FIND INPUT MANAGER ON CHILDREN");
         }
-        inpManager.navButtons.AddRange(navToAdd);
+        if (inpManager != null)
+            inpManager.navButtons.AddRange(navToAdd);
     }
 
     
