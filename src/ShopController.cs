@@ -204,7 +204,7 @@ public class ShopController : MonoBehaviour
 
             Vector2 targetPos = (Vector2)scrollRect.transform.InverseTransformPoint(scrollRect.content.position)
             - (Vector2)scrollRect.transform.InverseTransformPoint(currentRect.transform.position);
-            targetPos.x = scrollRect.content.position.x;
+            targetPos.x = scrollRect.content.anchoredPosition.x;
             if (scrollRect.content.anchoredPosition.y < targetPos.y)
                 targetPos.y -= scrollRect.viewport.rect.height - currentRect.rect.height;
             iTween.StopByName("ShopScrollTween");
@@ -444,7 +444,7 @@ public class ShopController : MonoBehaviour
                 selectedShopItemButton.SetSelected(false);
             }
 
-            selectedItemObject = new ItemObject(shopItemButton.ItemID, 1);
+            selectedItemObject = shop.GetItemObject(shopItemButton.ItemID) ?? new ItemObject(shopItemButton.ItemID, 1);
             if (selectedShopItemButton != shopItemButton)//If not self
             {
                 if (shop.GetItemObject(shopItemButton.ItemID) != null)
