@@ -166,7 +166,7 @@ public class SplitPortraitVariables : CommandVariableBase
 
     public override string ToCommand()
     {
-        return ShowSplitCharacterCommand.BuildCommand(character.name, targetExpression, _displayOptions, targetPositionName, willMove ? "1" : "0", moveTargetPositionName == "" ? "Previous" : moveTargetPositionName, moveDuration.ToString(), "0");
+        return ShowSplitCharacterCommand.BuildCommand(character.name, targetExpression, _displayOptions, targetPositionName, willMove ? "1" : "0", moveTargetPositionName == "" ? "Previous" : moveTargetPositionName, moveDuration.ToString(CultureInfo.InvariantCulture), "0");
     }
 }
 
@@ -724,7 +724,7 @@ public class LoadSceneVariables : CommandVariableBase
         scenePath = config[1];
         willFade = BELRENEXCommandConverter.GetBool(config[2]);
 
-        if(!float.TryParse(config[3],out fadeTime))
+        if(!float.TryParse(config[3], NumberStyles.Float, CultureInfo.InvariantCulture, out fadeTime))
         {
             fadeTime = 0.5f;
         }
@@ -910,6 +910,7 @@ public class GiveGiftCommandVariables : CommandVariableBase
     {
         if(!int.TryParse(config[1],out _itemID))
         {
+            _itemID = -1;
 
             UnityEngine.Debug.LogError("Error parsing " + config[1] + " as item ID");
         }
