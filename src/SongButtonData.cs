@@ -15,9 +15,27 @@ public class SongButtonData : MonoBehaviour
 
     public Text nameText;
 
+    Sprite loadedSprite;
+
     void Start()
     {
         nameText.text = songName;
+    }
+
+    void OnDestroy()
+    {
+        if (imgComp == null || imgComp.sprite != loadedSprite)
+            ReleaseLoadedArt();
+    }
+
+    private void ReleaseLoadedArt()
+    {
+        if (loadedSprite != null)
+        {
+            Destroy(loadedSprite.texture);
+            Destroy(loadedSprite);
+            loadedSprite = null;
+        }
     }
 
     public void PlaySong()
@@ -33,9 +51,13 @@ public class SongButtonData : MonoBehaviour
         {
             WWW www = new WWW("file://"+fileLocation);
             yield return www;
-            Sprite spr = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
+            Texture2D tex = www.texture;
+            www.Dispose();
+            Sprite spr = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0, 0));
             if (spr)
             {
+                ReleaseLoadedArt();
+                loadedSprite = spr;
                 imgComp.enabled = true;
                 imgComp.sprite = spr;
             }
