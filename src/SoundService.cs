@@ -253,7 +253,7 @@ public class SoundService : BELRENEXSingletonBase<SoundService>
         if (fadeOut && m_BGMSource != null && m_BGMSource.isPlaying && m_BGMSource.volume > 0)
         {
             float time = 0.0f;
-            float volume = m_BGMSource.volume * MasterVolume;
+            float volume = m_BGMSource.volume;
             while (time < 1.0f)
             {
                 time += Time.deltaTime * SOUND_FADE_SPEED;
@@ -640,7 +640,7 @@ public class SoundService : BELRENEXSingletonBase<SoundService>
         {
             Debug.LogError(url);
             WWW www = new WWW("file://" + url);
-            while (www.GetAudioClip().loadState != AudioDataLoadState.Loaded)
+            while (!www.isDone)
             {
                 Debug.Log("Loading Song: " + www.progress);
                 yield return null;
@@ -648,12 +648,13 @@ public class SoundService : BELRENEXSingletonBase<SoundService>
 
             var clip = www.GetAudioClip();
             clip.name = filename;
-            while (clip.loadState != AudioDataLoadState.Loaded)
+            while (clip.loadState != AudioDataLoadState.Loaded && clip.loadState != AudioDataLoadState.Failed)
             {
                 Debug.Log("clip.loadState: " + clip.loadState);
                 yield return null;
             }
-            if (clip != null)
+            www.Dispose();
+            if (clip != null && clip.loadState == AudioDataLoadState.Loaded)
             {
                 if (m_BGMSource == null)
                 {
@@ -777,9 +778,19 @@ public class SoundService : BELRENEXSingletonBase<SoundService>
     {
         if (m_VoiceSource != null)
         {
-            m_VoiceSource.volume = param * MasterVolume;
+            m_VoiceSource.volume = param * MasterVolume * (m_VoiceSource.clip != null ? GetCharacterVolumeFactor(m_VoiceSource.clip.name) : 1.0f);
         }
         m_VoiceVolume = param;
+    }
+
+    private float GetCharacterVolumeFactor(string clipName)
+    {
+        string[] sp = clipName.Split('_');
+        if (sp.Length >= 2 && voVolumes.ContainsKey(sp[1].ToUpper()))
+        {
+            return voVolumes[sp[1].ToUpper()].Value;
+        }
+        return voVolumes[VACharas.Others.ToString().ToUpper()].Value;
     }
     //\CHARACTER VOLUMES
     public void OnAmelieVolumeChanged(float param)
@@ -851,7 +862,7 @@ public class SoundService : BELRENEXSingletonBase<SoundService>
             yield break;
         }
 
-        while (audioSource != null && audioSource.isPlaying)
+        while (audioSource != null && (audioSource.isPlaying || (isAllPaused && m_SfxSources.Contains(audioSource))))
         {
             yield return null;
         }
