@@ -113,7 +113,10 @@ public class SpineEventListenerBase : MonoBehaviour
                     if (isLoop)
                     {
                         BELRENEXSingletonBase<SoundService>.Instance.PlayLoopingSound(splitFunction[1]);
-                        loopingSounds.Add(splitFunction[1]);
+                        if (!loopingSounds.Contains(splitFunction[1]))
+                        {
+                            loopingSounds.Add(splitFunction[1]);
+                        }
                     }
                     else
                     {
