@@ -72,6 +72,10 @@ public class SplitCharacter : Character
     {
         if (isInitialized)
         {
+            if (animationComponent != null)
+            {
+                StartCoroutine(blinkTimingTask());
+            }
             return;
         }
         isInitialized = true;
