@@ -222,7 +222,6 @@ public class SplitCharacterBlinkHandler : MonoBehaviour {
     for (int i = 0; i < part.partSprites.Length; i++) {
       if (part.partSprites[i].PartName.Contains (searchString)) {
         toReturn.Add (part.partSprites[i].PartName);
-        break;
       }
 
     }
