@@ -145,6 +145,7 @@ public class SplitCharacterController : MonoBehaviour {
             if (param.targetPosition == null)
             {
                 Debug.Log("Null in " + param.targetPositionName);
+                return;
             }
             if (param.targetPositionName == chara.CurrentPosition)
             {
@@ -312,7 +313,7 @@ public class SplitCharacterController : MonoBehaviour {
         bool result = false;
         for (int i = 0; i < DefaultAngryMouthsList.Count; i++)
         {
-            result = expressionName.Contains(DefaultAngryMouthsList[i]);
+            result = DefaultAngryMouthsList[i].Length > 0 && expressionName.Contains(DefaultAngryMouthsList[i]);
             if (result)
             {
                 break;
