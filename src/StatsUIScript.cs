@@ -501,7 +501,7 @@ public class StatsUIScript : MonoBehaviour
 
             string text = BELRENEXSingletonBase<LocalizationService>.Instance.GetLocalizedText("reset_Popup2");
             text = text.Replace("{girl}", girlName);
-            BELRENEXSingletonBase<PopupService>.Instance.ShowConfirmationPopup(delegate { }, "Relationship reset!", "", "");
+            BELRENEXSingletonBase<PopupService>.Instance.ShowConfirmationPopup(delegate { }, text, "", "");
         }
 
         toReset = Girls.NOTGIRL;
