@@ -30,12 +30,16 @@ public class StatusIcon : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
                 if(statusEffect.duration > 0){
                     m_StackText.text = statusEffect.duration.ToString();
                     m_StackText.gameObject.SetActive(true);
+                } else {
+                    m_StackText.gameObject.SetActive(false);
                 }
                 break;
             case StatusEffectObject.DisplayNumberType.Stacks:
                 if(statusEffect.stacks > 0){
                     m_StackText.text = statusEffect.stacks.ToString();
                     m_StackText.gameObject.SetActive(true);
+                } else {
+                    m_StackText.gameObject.SetActive(false);
                 }
                 break;
             case StatusEffectObject.DisplayNumberType.None:
