@@ -91,9 +91,17 @@ public class TimeSkipCommand : Command
                 break;
             case "afternoon":
                 targetDateTime = new MedivalDateTime(currDateTime.Month, currDateTime.Day, 13, 0);
+                if (targetDateTime.ToMins() < currDateTime.ToMins())
+                {
+                    targetDateTime = new MedivalDateTime(currDateTime.Month, currDateTime.Day + 1, 13, 0);
+                }
                 break;
             case "night":
                 targetDateTime = new MedivalDateTime(currDateTime.Month, currDateTime.Day, 18, 0);
+                if (targetDateTime.ToMins() < currDateTime.ToMins())
+                {
+                    targetDateTime = new MedivalDateTime(currDateTime.Month, currDateTime.Day + 1, 18, 0);
+                }
                 break;
         }
 
