@@ -59,7 +59,7 @@ public class TimedButtonObject : TimedLocationObject
 		AssetBundleVariantButtonLoader assetBundleVariantLoader =
 			GetComponent<AssetBundleVariantButtonLoader>();
 		
-		if (assetBundleVariantLoader)
+		if (assetBundleVariantLoader && selectedSetting != null)
 		{
 			// The highlight name goes into two argument positions. This path reads from
 			// SPRITE_ASSETS, while LoadSprites reads from SPRITENV_ASSETS.
