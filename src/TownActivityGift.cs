@@ -54,6 +54,11 @@ public class GiftActivity : TownActivityBase
     public GiftResponse GetResponse(GiftResponseTypes responseType)
     {
         List<GiftResponse> responseList = giftResponses.FindAll(x => x.GiftResponseType == responseType);
+        if (responseList.Count == 0)
+        {
+            Debug.LogError("NO GIFT RESPONSE FOR TYPE " + responseType);
+            return null;
+        }
         GiftResponse response = responseList[0];
 
         if (responseList.Count > 1)
@@ -84,7 +89,8 @@ public class GiftActivity : TownActivityBase
                     if (ApplyGift(currentGift, likedGifts.id, 3))
                     {
                         giftResponse = GetResponse(GiftResponseTypes.LIKE);
-                        DataContainerBase<VNDataManager>.Instance.LoadVNScene(girlID, giftResponse.Dialogue);
+                        if (giftResponse != null)
+                            DataContainerBase<VNDataManager>.Instance.LoadVNScene(girlID, giftResponse.Dialogue);
                         break;
                     }
                 }
@@ -97,7 +103,8 @@ public class GiftActivity : TownActivityBase
                     if (ApplyGift(currentGift, neutralGifts.id, 1))
                     {
                         giftResponse = GetResponse(GiftResponseTypes.NEUTRAL);
-                        DataContainerBase<VNDataManager>.Instance.LoadVNScene(girlID, giftResponse.Dialogue);
+                        if (giftResponse != null)
+                            DataContainerBase<VNDataManager>.Instance.LoadVNScene(girlID, giftResponse.Dialogue);
                         break;
                     }
                 }
@@ -110,7 +117,8 @@ public class GiftActivity : TownActivityBase
                     if (ApplyGift(currentGift, hateGifts.id, -3))
                     {
                         giftResponse = GetResponse(GiftResponseTypes.DISLIKE);
-                        DataContainerBase<VNDataManager>.Instance.LoadVNScene(girlID, giftResponse.Dialogue);
+                        if (giftResponse != null)
+                            DataContainerBase<VNDataManager>.Instance.LoadVNScene(girlID, giftResponse.Dialogue);
                         break;
                     }
                 }
