@@ -111,7 +111,7 @@ public class TownMapUIController : BELRENEXSingletonBase<TownMapUIController>
                 pathTween = iTweenPath.GetPath(path);
             else
                 pathTween = iTweenPath.GetPathReversed(path);
-            for (int i = 0; i < pathTween.Length - 1; i++)
+            for (int i = 0; pathTween != null && i < pathTween.Length - 1; i++)
             {
                 deltaDistance += Vector3.Distance(pathTween[i], pathTween[i + 1]);
             }
@@ -156,6 +156,7 @@ public class TownMapUIController : BELRENEXSingletonBase<TownMapUIController>
                                         if (!overSleepTriggered && realProgress >= 65 && DataContainerBase<PlayerDataContainer>.Instance.IsOversleep)
                                         {
                                             overSleepTriggered = true;
+                                            iconMoving = false;
                                             playerIcon.GetComponent<BobbingAnimation>().enabled = false;
                                             playerTownController.animController.enabled = false;
 
