@@ -19,7 +19,13 @@ public class TownPlaceController : MonoBehaviour
 
     public void Initialize()
     {
-        _townSubPlaceActivities.AddRange(GetComponentsInChildren<TownPlaceController>());
+        foreach (var p in GetComponentsInChildren<TownPlaceController>())
+        {
+            if (p != this && !_townSubPlaceActivities.Contains(p))
+            {
+                _townSubPlaceActivities.Add(p);
+            }
+        }
     }
 
     private void OnEnable()
