@@ -22,6 +22,7 @@ public class TrainingButton : MonoBehaviour, ISelectHandler
             buttonObj.isOn = true;
 
             Navigation nav = new Navigation();
+            nav.mode = Navigation.Mode.Explicit;
             nav.selectOnDown = startButton.navigation.selectOnDown;
             nav.selectOnUp = startButton.navigation.selectOnUp;
             nav.selectOnRight = startButton.navigation.selectOnRight;
