@@ -336,6 +336,7 @@ public class ThirteenthPhase : HelperPhase {
 
 	public override void OnTargetClick() {
 		base.OnTargetClick();
+		EndPhase();
 		TutorialManager.Instance.RunNextPhase();
 	}
 }
@@ -388,7 +389,7 @@ public class FifteenthPhase : HelperPhase {
 public class SixteenthPhase : VNPhase {
 	public override TUTORIAL_PHASES AssignedPhase {
 		get {
-			return TUTORIAL_PHASES.FORTEENTH;
+			return TUTORIAL_PHASES.SIXTEENTH;
 		}
 	}
 
