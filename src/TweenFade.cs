@@ -154,6 +154,7 @@ public class TweenFade : MonoBehaviour
         toAlphaValue = this.toAlpha;
         fadeTime = time;
         Init();
+        StopCoroutine("FadeSequence");
         LerpT = 0;
 
         yield return this.StartTask(FadeSequence()).UntilDone;
@@ -168,6 +169,7 @@ public class TweenFade : MonoBehaviour
         toAlphaValue = this.toAlpha;
         fadeTime = time;
         Init();
+        StopCoroutine("FadeSequence");
         LerpT = 0;
 
         yield return this.StartTask(FadeSequence()).UntilDone;
