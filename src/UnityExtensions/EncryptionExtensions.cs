@@ -28,6 +28,7 @@ namespace UnityExtensions
         public static string Encrypt(this string toEncrypt)
         {
             string cipherOut = string.Empty;
+            TripleDESCryptoServiceProvider tripleEncryption = null;
 
             try
             {
@@ -42,7 +43,10 @@ namespace UnityExtensions
                 // This salt value is important for uniqueness of SecurityKey
                 // Due to this salt value, same message will get different cipher text everytime
                 byte[] randomSalt = new byte[1];
-                new RNGCryptoServiceProvider().GetNonZeroBytes(randomSalt);
+                using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
+                {
+                    rng.GetNonZeroBytes(randomSalt);
+                }
 
                 // Convert securityKey to byte array and enlarge it to incorporate salt value
                 byte[] encodedSecurityKey = System.Text.Encoding.UTF8.GetBytes(SecurityKey);
@@ -53,15 +57,18 @@ namespace UnityExtensions
                 // Generate SHA-1 hash from the salted security key.
                 // This hash will be a 20 byte hash value that will serve as secret key for Triple DES algorithm
 
-                SHA1CryptoServiceProvider sha1H = new SHA1CryptoServiceProvider();
-                byte[] secretKey = sha1H.ComputeHash(saltedEncodedSecurityKey);
+                byte[] secretKey;
+                using (SHA1CryptoServiceProvider sha1H = new SHA1CryptoServiceProvider())
+                {
+                    secretKey = sha1H.ComputeHash(saltedEncodedSecurityKey);
 
-                // Resize SHA1 hash to 16 byte size as a Triple DES key
-                Array.Resize<byte>(ref secretKey, 16);
-                sha1H.Clear();
+                    // Resize SHA1 hash to 16 byte size as a Triple DES key
+                    Array.Resize<byte>(ref secretKey, 16);
+                    sha1H.Clear();
+                }
 
                 // Initialize Triple DES Cryptographic object
-                TripleDESCryptoServiceProvider tripleEncryption = new TripleDESCryptoServiceProvider();
+                tripleEncryption = new TripleDESCryptoServiceProvider();
                 // Set the private key & generate a random Initialization vector
                 tripleEncryption.Key = secretKey;
                 tripleEncryption.GenerateIV();
@@ -72,10 +79,12 @@ namespace UnityExtensions
                 tripleEncryption.Padding = PaddingMode.PKCS7;
 
                 // Create an instance of triple DES encryptor from the cryptographic service object
-                ICryptoTransform tdesEncryptor = tripleEncryption.CreateEncryptor();
-
-                // Perform the actual encryption of the source text
-                byte[] cipherBytes = tdesEncryptor.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+                byte[] cipherBytes;
+                using (ICryptoTransform tdesEncryptor = tripleEncryption.CreateEncryptor())
+                {
+                    // Perform the actual encryption of the source text
+                    cipherBytes = tdesEncryptor.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+                }
 
                 // Perform the concatenation of the resultant arrays in this order
                 // 1. the salt,
@@ -100,6 +109,13 @@ namespace UnityExtensions
             {
                 // Wrap all exceptions in EncryptionException object and throw it to the calling method
                 throw new EncryptionException(EncryptionException.Code.EncryptionFailure, e, MethodBase.GetCurrentMethod());
+            }
+            finally
+            {
+                if (tripleEncryption != null)
+                {
+                    tripleEncryption.Clear();
+                }
             }
 
             return cipherOut;
