@@ -224,6 +224,7 @@ public class VNManager : MonoBehaviour
                 }
             }
         }
+        BlockSignals.OnBlockStart -= BlockSignals_OnBlockStart;
         if (!fromDynamicScene)
         {
             BlockSignals.OnBlockStart += BlockSignals_OnBlockStart;
@@ -249,7 +250,8 @@ public class VNManager : MonoBehaviour
             else if (currentVNScene == null)
             {
                 currentVNScene = FindObjectOfType<Flowchart>();
-                Debug.Log("Found scene " + currentVNScene.name);
+                if (currentVNScene != null)
+                    Debug.Log("Found scene " + currentVNScene.name);
             }
         }
         if (currentVNScene != null)
@@ -423,6 +425,15 @@ public class VNManager : MonoBehaviour
         if (IsInstantSkip)
         {
             _displayMode= DisplayMode.NORMAL;
+            TransitionHandler.Instance.OnFadeOutDone -= FadeInstaSkip;
+            if (OnInstaSkipToggle != null)
+            {
+                OnInstaSkipToggle(IsInstantSkip);
+            }
+            if (OnDisplayModeChange != null)
+            {
+                OnDisplayModeChange();
+            }
         }
         else
         {
