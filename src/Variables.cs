@@ -214,6 +214,10 @@ public class IfTwoGirlsVariable : ExtraVariableBase
             if(DataContainerBase<GirlsDataContainer>.Instance.GirlsList[i].GirlID != topGrill)
             {
                 status = DataContainerBase<GirlsDataContainer>.Instance.GetGirl(topGrill).Affection - DataContainerBase<GirlsDataContainer>.Instance.GirlsList[i].Affection < 100;
+                if (status)
+                {
+                    break;
+                }
             }
         }
         if(status == false)
@@ -759,6 +763,10 @@ public class HughCheckupVarMain : ExtraVariableBase
             {
                 return "1";
             }
+        }
+        else if (DataContainerBase<TimeDataContainer>.Instance.CurrentDateTime.Month == 3)
+        {
+            result = DataContainerBase<VNDataManager>.Instance.GetBool("HughCheckup4");
         }
         result = result && DataContainerBase<TimeDataContainer>.Instance.CurrentDateTime.Hour < 18;
         if (result == false)
