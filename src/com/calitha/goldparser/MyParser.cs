@@ -247,16 +247,18 @@ namespace com.calitha.goldparser
     }
 
     /// <summary>
-    /// Both handlers only format a message from the event data; nothing is thrown or returned to
-    /// Parse.
+    /// Both handlers format a message from the event data and log it; nothing is thrown or returned
+    /// to Parse.
     /// </summary>
     private void TokenErrorEvent(LALRParser parser,TokenErrorEventArgs args)
     {
       string message = "Token error with input: '" + args.Token.ToString()+"'";
+      UnityEngine.Debug.LogError(message);
     }
         private void ParseErrorEvent(LALRParser parser,ParseErrorEventArgs args)
     {
       string message = "Parse error caused by token: '" + args.UnexpectedToken.ToString()+"'";
+      UnityEngine.Debug.LogError(message);
     }
   }
 }
