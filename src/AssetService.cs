@@ -243,11 +243,12 @@ public class AssetService : BELRENEXSingletonBase<AssetService>
 			ModService.Instance.LoadFile ( filepath + extension , null , ( WWW loader ) => 
 				{
 
-					if(loader != null && loader.texture != null)
+					Texture2D loadedTexture = loader != null ? loader.texture : null;
+					if(loadedTexture != null)
 					{
 
-						ret = Sprite.Create(loader.texture , 
-											new Rect(0f, 0f, (float)loader.texture.width, (float)loader.texture.height),
+						ret = Sprite.Create(loadedTexture , 
+											new Rect(0f, 0f, (float)loadedTexture.width, (float)loadedTexture.height),
 											new Vector2(0.5f,0.5f)
 											);
 					}
