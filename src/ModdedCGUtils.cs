@@ -23,8 +23,9 @@ public static class ModdedCGUtils {
 		file = Path.Combine(file, spriteToLoad);
 		if (File.Exists(file + ".png")) {   
 			BELRENEXSingletonBase<ModService>.Instance.LoadFile(file + ".png", null, (WWW loader) => {
-				if (loader != null && loader.texture != null) {
-					ret = loader.texture as Texture;
+				Texture2D loadedTexture = loader != null ? loader.texture : null;
+				if (loadedTexture != null) {
+					ret = loadedTexture as Texture;
 				}
 			});
 		
