@@ -498,7 +498,7 @@ public class TrainingWindow2Handler : BELRENEXSingletonBase<TrainingWindow2Handl
 		isTraining = true;
 		InputService.Instance.isKBNavActive = false;
 
-		if (projectedDateTime.Day > TownController.Instance.CurrentDateTime.Day) {
+		if (projectedDateTime.Month * 30 + projectedDateTime.Day > TownController.Instance.CurrentDateTime.Month * 30 + TownController.Instance.CurrentDateTime.Day) {
 			TownSayDialogue sayDialogue = TownController.Instance.townSayDialogue;
 
 			sayDialogue.SetLeaveButton (false);
