@@ -9,6 +9,7 @@ public class GiftSelectMilkButton : HelperPhase
     public override TUTORIAL_PHASES AssignedPhase { get { return TUTORIAL_PHASES.GIFT_SELECT_MILK_GIFT; } }
 
     Button.ButtonClickedEvent prevButtonEvent;
+    private int prevLayer;
 
     public override void InitPhase()
     {
@@ -22,6 +23,7 @@ public class GiftSelectMilkButton : HelperPhase
         prevButtonEvent = b.onClick;
         b.onClick = ev;
         BELRENEXSingletonBase<CircleMaskHandler>.Instance.ShowMask(mainTarget.TargetObject.GetComponentInChildren<Transform>().gameObject, maskScale);
+        prevLayer = BELRENEXSingletonBase<CircleMaskHandler>.Instance.MaskLayer;
         BELRENEXSingletonBase<CircleMaskHandler>.Instance.SetMaskLayer(4000);
         bobbingArrowAnimation.SetActive(true);
         bobbingArrowAnimation.GetComponentInParent<Canvas>().sortingOrder = 4001;
@@ -37,6 +39,7 @@ public class GiftSelectMilkButton : HelperPhase
         bobbingArrowAnimation.SetActive(false);
         base.OnTargetClick();
         mainTarget.TargetObject.GetComponent<Button>().onClick = prevButtonEvent;
+        BELRENEXSingletonBase<CircleMaskHandler>.Instance.SetMaskLayer(prevLayer);
         DataContainerBase<InventoryDataContainer>.Instance.RemoveItem(92, 1);
         DataContainerBase<GirlsDataContainer>.Instance.GetGirl(Girls.FARMER).alreadyGiftedToday = true;
         BELRENEXSingletonBase<TutorialManager>.Instance.RunTutorialPhase(TUTORIAL_PHASES.GIFT_RECIEVE_GIFT_VN_SCENE);
