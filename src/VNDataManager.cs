@@ -828,7 +828,7 @@ public class GetCurrentBGVariables : CommandVariableBase
     {
         waitTillDone = BELRENEXCommandConverter.GetBool(config[5]);
         willFade = BELRENEXCommandConverter.GetBool(config[6]);
-        if (!float.TryParse(config[7], out fadeTime))
+        if (!float.TryParse(config[7], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out fadeTime))
         {
             fadeTime = 0.5F;
         }
