@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 21 and 22: the campaign map and the battle, from a new game started at the main menu, by clicks and keys.</summary>
+/// <summary>The campaign map and the battle, from a new game started at the main menu, by clicks and keys.</summary>
 public class CampaignTests
 {
     /// <summary>What a battle showed: the actions taken (source: action), the knight's statuses, the waves, whether

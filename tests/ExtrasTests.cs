@@ -6,7 +6,7 @@ using ObriTro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 21, 23 and 25: campaign data, gallery data, achievements.</summary>
+/// <summary>Campaign data, gallery data, achievements.</summary>
 public class ExtrasTests
 {
     [Fact]

@@ -99,7 +99,7 @@ public static class Menu
     }
 }
 
-/// <summary>Jobs 5, 7, 23-30 from the main menu, by clicks and keys.</summary>
+/// <summary>New game, load, options, mods, gallery, extras, credits and the debug panel from the main menu, by clicks and keys.</summary>
 public class MenuTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using ObriTro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 28: mods. Each test gives the game a data folder of its own, whose Mods folder it fills.</summary>
+/// <summary>Mods. Each test gives the game a data folder of its own, whose Mods folder it fills.</summary>
 public class ModTests
 {
     private const string ModdedMobs = "<MobData><Mob id=\"1\" name=\"Modded Squire\" voice=\"SquireVoice\" /></MobData>";

@@ -5,7 +5,7 @@ using ObriTro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 6-8: the slot file, the saves list and the global game data that GameStateManager's coroutines
+/// <summary>The slot file, the saves list and the global game data that GameStateManager's coroutines
 /// write, read back through the game's own handlers.</summary>
 public class SaveTests
 {

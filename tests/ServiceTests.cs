@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 2, 3, 4 and 27: localised text, scene loading, assets, settings.</summary>
+/// <summary>Localised text, scene loading, assets, settings.</summary>
 public class ServiceTests
 {
     private static readonly string Prefix = GameData.PLAYER_PREFS_VERSION;

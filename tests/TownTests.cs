@@ -248,7 +248,7 @@ public class TownTests
 
     private static GirlController Amy { get { return GirlsDataContainer.Instance.GetGirl(Girls.FARMER); } }
 
-    // 12. Event scenes
+    // Event scenes
 
     [Fact]
     public void AmysMorningVisitWaitsForHerMarketEventThenOpensTheNextDay()
@@ -300,7 +300,7 @@ public class TownTests
         Assert.Equal(SpecificLocations.ARCHIVES, Place);
     }
 
-    // 13. Time and days
+    // Time and days
 
     [Fact]
     public void RestWaitsForTheAfternoonAsksBeforeSleepingUnsavedAndRestAndSaveOpensASavedDay()
@@ -365,7 +365,7 @@ public class TownTests
         Assert.Equal(1, ((GamePlayer)new GamePlayerHandler().GetPlayer(1)).DateData["Day"]);
     }
 
-    // 14. Girls and places
+    // Girls and places
 
     [Fact]
     public void GirlsKeepTheirScheduleAndTheScenesMoveThemAndThePlayer()
@@ -450,7 +450,7 @@ public class TownTests
         Assert.Equal(SpecificLocations.NONE, Amy.LookAheadSched(TimeDataContainer.Instance.CurrentDateTime));
     }
 
-    // 15. Talk topics
+    // Talk topics
 
     [Fact]
     public void AmysTalkEventComesFirstThenTheTopicScreenOpensATopic()
@@ -487,7 +487,7 @@ public class TownTests
         Assert.Single(VNDataManager.Instance.unlockedTopics);
     }
 
-    // 16. Gifts
+    // Gifts
 
     /// <summary>From the farm's yard, Amy there: her topic screen, Gift, the item's cell; the scene it plays.</summary>
     private static List<string> GiveAmy(string item, params int[] choices)
@@ -617,7 +617,7 @@ public class TownTests
         Assert.False(Amy.GiftResponsesCollection.IsFirstLove());
     }
 
-    // 17. Shop and inventory
+    // Shop and inventory
 
     /// <summary>From the map: the plaza (Serena's greeting, which opens the market), the market (from the second day
     /// Amy's market event first, her flowers not bought).</summary>
@@ -708,7 +708,7 @@ public class TownTests
         Assert.Equal(2, Assert.Single(InventoryDataContainer.Instance.m_Items).ItemID);
     }
 
-    // 18. Training and stats
+    // Training and stats
 
     [Fact]
     public void LightTrainingLevelsStrengthUpWhichUnlocksTheHeavyOne()
@@ -789,7 +789,7 @@ public class TownTests
         Assert.Equal(0f, PlayerDataContainer.Instance.GetStat(PlayerStats.INTELIGENCE).CurrentExp);
     }
 
-    // 20. Calendar
+    // Calendar
 
     [Fact]
     public void ASetVariableMarksItsDayOnTheCalendar()
