@@ -278,17 +278,17 @@ public class EndScene : Fungus.Command
             SoundService.Instance.PlaySFX("LoseSFX", true);
         }
 
-        float fixed_gold = (float)(camResult.fixedGold);
-        float loot_gold = (float)camResult.goldLooted;
+        float fixed_gold = camResult.fixedGold;
+        float loot_gold = camResult.goldLooted;
         float total_gold = fixed_gold + loot_gold;
 
 
-        float percentageKings = total_gold * 0.5f;
+        float percentageKings = total_gold * CampaignResult.KING_DUE;
        
-        float percentageTax = total_gold * 0.3f;
-        float percentageWelfare = total_gold * 0.1f;
-        float percentageHughs = total_gold * 0.09f;
-        float percentageSquires = total_gold * 0.01f;
+        float percentageTax = total_gold * CampaignResult.INCOME_TAX;
+        float percentageWelfare = total_gold * CampaignResult.WELLFARE;
+        float percentageHughs = total_gold * CampaignResult.KNIGHT_CUT;
+        float percentageSquires = total_gold * CampaignResult.SQUIRE_CUT;
         int int_total = (int)(total_gold);
         int int_kingsRation = (int)(percentageKings);
         int int_tax = (int)(percentageTax);
@@ -302,10 +302,10 @@ public class EndScene : Fungus.Command
         BuildGoldRecievedNotif();
 
         string mercenaryHughsText = string.Format(
-                   LocalizationService.Instance.GetLocalizedText("hughsCutText"), 0.09f.ToString("P"), int_hughs);
+                   LocalizationService.Instance.GetLocalizedText("hughsCutText"), CampaignResult.KNIGHT_CUT.ToString("P"), int_hughs);
 
         string mercenarySquiresText = string.Format(
-                   LocalizationService.Instance.GetLocalizedText("squiresCutText"), 0.01f.ToString("P"), int_squires);
+                   LocalizationService.Instance.GetLocalizedText("squiresCutText"), CampaignResult.SQUIRE_CUT.ToString("P"), int_squires);
 
         string goldTextMercenary = mercenaryHughsText + "\n" + mercenarySquiresText;
 
@@ -316,13 +316,13 @@ public class EndScene : Fungus.Command
         notifStack.Push(endGoldMercenary);
 
         string kingsRationText = string.Format(
-                    LocalizationService.Instance.GetLocalizedText("kingsDuesText"), 0.5f.ToString("P"), int_kingsRation);
+                    LocalizationService.Instance.GetLocalizedText("kingsDuesText"), CampaignResult.KING_DUE.ToString("P"), int_kingsRation);
 
         string incomeTaxText = string.Format(
-            LocalizationService.Instance.GetLocalizedText("incomeTaxText"), 0.3f.ToString("P"), int_tax);
+            LocalizationService.Instance.GetLocalizedText("incomeTaxText"), CampaignResult.INCOME_TAX.ToString("P"), int_tax);
 
         string welfareSystemText = string.Format(
-            LocalizationService.Instance.GetLocalizedText("welfareSystemText"), 0.1f.ToString("P"), int_welfare);
+            LocalizationService.Instance.GetLocalizedText("welfareSystemText"), CampaignResult.WELLFARE.ToString("P"), int_welfare);
 
         string goldText = kingsRationText + "\n" + incomeTaxText + "\n" + welfareSystemText;
 
