@@ -43,47 +43,47 @@ public static class LEUtilities
 		case CampaignCharacter.SQUIRE:
 		{
 			result = 2;
-			int num;
-			int num2;
+			int levelsUpToSix;
+			int levelsAboveSix;
 			if (strStat.Level >= 7)
 			{
-				num = 6;
-				num2 = strStat.Level - 6;
+				levelsUpToSix = 6;
+				levelsAboveSix = strStat.Level - 6;
 			}
 			else
 			{
-				num = strStat.Level;
-				num2 = 0;
+				levelsUpToSix = strStat.Level;
+				levelsAboveSix = 0;
 			}
-			result += num * 10;
-			if (num2 > 0)
+			result += levelsUpToSix * 10;
+			if (levelsAboveSix > 0)
 			{
-				result += num2 * 20;
+				result += levelsAboveSix * 20;
 			}
-			result = (int)((float)result * DataContainerManagerBase<LEDataContainerManager>.Instance.CurrentMultipliers.SquireHPMultiplier);
+			result = (int)(result * DataContainerManagerBase<LEDataContainerManager>.Instance.CurrentMultipliers.SquireHPMultiplier);
 			break;
 		}
 		case CampaignCharacter.HUGH:
 		{
 			result = 50;
-			int num;
-			int num2;
+			int levelsUpToSix;
+			int levelsAboveSix;
 			if (strStat.Level >= 7)
 			{
-				num = 6;
-				num2 = strStat.Level - 6;
+				levelsUpToSix = 6;
+				levelsAboveSix = strStat.Level - 6;
 			}
 			else
 			{
-				num = strStat.Level;
-				num2 = 0;
+				levelsUpToSix = strStat.Level;
+				levelsAboveSix = 0;
 			}
-			result += num * 20;
-			if (num2 > 0)
+			result += levelsUpToSix * 20;
+			if (levelsAboveSix > 0)
 			{
-				result += num2 * 40;
+				result += levelsAboveSix * 40;
 			}
-			result = (int)((float)result * DataContainerManagerBase<LEDataContainerManager>.Instance.CurrentMultipliers.HughHPMultiplier);
+			result = (int)(result * DataContainerManagerBase<LEDataContainerManager>.Instance.CurrentMultipliers.HughHPMultiplier);
 			break;
 		}
 		}
@@ -97,22 +97,22 @@ public static class LEUtilities
 		{
 			chaStat = DataContainerBase<PlayerDataContainer>.Instance.GetStat(PlayerStats.CHARISMA);
 		}
-		int num;
-		int num2;
+		int levelsUpToSix;
+		int levelsAboveSix;
 		if (chaStat.Level >= 7)
 		{
-			num = 6;
-			num2 = chaStat.Level - 6;
+			levelsUpToSix = 6;
+			levelsAboveSix = chaStat.Level - 6;
 		}
 		else
 		{
-			num = chaStat.Level;
-			num2 = 0;
+			levelsUpToSix = chaStat.Level;
+			levelsAboveSix = 0;
 		}
-		result += (int)((float)num * 12.5f);
-		if (num2 > 0)
+		result += (int)(levelsUpToSix * 12.5f);
+		if (levelsAboveSix > 0)
 		{
-			result += num2 * 25;
+			result += levelsAboveSix * 25;
 		}
 		return result;
 	}
@@ -126,44 +126,44 @@ public static class LEUtilities
 		case CampaignCharacter.SQUIRE:
 		{
 			result = 1;
-			int num;
-			int num2;
+			int levelsUpToSix;
+			int levelsAboveSix;
 			if (stat.Level >= 7)
 			{
-				num = 6;
-				num2 = stat.Level - 6;
+				levelsUpToSix = 6;
+				levelsAboveSix = stat.Level - 6;
 			}
 			else
 			{
-				num = stat.Level;
-				num2 = 0;
+				levelsUpToSix = stat.Level;
+				levelsAboveSix = 0;
 			}
-			result += 3 * num;
-			if (num2 > 0)
+			result += 3 * levelsUpToSix;
+			if (levelsAboveSix > 0)
 			{
-				result += num2 * 5;
+				result += levelsAboveSix * 5;
 			}
 			break;
 		}
 		case CampaignCharacter.HUGH:
 		{
 			result = 5;
-			int num;
-			int num2;
+			int levelsUpToSix;
+			int levelsAboveSix;
 			if (stat.Level >= 7)
 			{
-				num = 6;
-				num2 = stat.Level - 6;
+				levelsUpToSix = 6;
+				levelsAboveSix = stat.Level - 6;
 			}
 			else
 			{
-				num = stat.Level;
-				num2 = 0;
+				levelsUpToSix = stat.Level;
+				levelsAboveSix = 0;
 			}
-			result += 4 * num;
-			if (num2 > 0)
+			result += 4 * levelsUpToSix;
+			if (levelsAboveSix > 0)
 			{
-				result += num2 * 8;
+				result += levelsAboveSix * 8;
 			}
 			break;
 		}
@@ -174,8 +174,7 @@ public static class LEUtilities
 	public static float LootModifier()
 	{
 		float avarageStatFloat = DataContainerBase<PlayerDataContainer>.Instance.AvarageStatFloat;
-		float num = 1.2f;
-		return 1f + num * avarageStatFloat / 10f;
+		return 1f + 1.2f * avarageStatFloat / 10f;
 	}
 
 	public static bool IsCampaignAvailable(DayStatuses timeOfDay)
