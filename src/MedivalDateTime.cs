@@ -44,15 +44,15 @@ public class MedivalDateTime
 
 	public MedivalDateTime(int month, int day, int hour, int min)
 	{
-		int num = min / 60;
-		_Mins = min - num * 60;
-		hour += num;
-		int num2 = hour / 24;
-		_Hour = hour - num2 * 24;
-		day += num2;
-		int num3 = day / 30;
-		_Day = day - num3 * 30;
-		month += num3;
+		int extraHours = min / 60;
+		_Mins = min - extraHours * 60;
+		hour += extraHours;
+		int extraDays = hour / 24;
+		_Hour = hour - extraDays * 24;
+		day += extraDays;
+		int extraMonths = day / 30;
+		_Day = day - extraMonths * 30;
+		month += extraMonths;
 		_Month = month;
 	}
 
@@ -138,28 +138,28 @@ public class MedivalDateTime
 
 	public static MedivalDateTime operator +(MedivalDateTime a, MedivalDateTime b)
 	{
-		int num = a._Mins + b.Mins;
-		int num2 = 0;
-		if (num >= 60)
+		int mins = a._Mins + b.Mins;
+		int extraHours = 0;
+		if (mins >= 60)
 		{
-			num2 = num / 60;
+			extraHours = mins / 60;
 		}
-		num -= num2 * 60;
-		int num3 = a.Hour + b.Hour + num2;
-		int num4 = 0;
-		if (num3 >= 24)
+		mins -= extraHours * 60;
+		int hours = a.Hour + b.Hour + extraHours;
+		int extraDays = 0;
+		if (hours >= 24)
 		{
-			num4 = num3 / 24;
+			extraDays = hours / 24;
 		}
-		num3 -= num4 * 24;
-		int num5 = a.Day + b.Day + num4;
-		int num6 = 0;
-		if (num5 >= 30)
+		hours -= extraDays * 24;
+		int days = a.Day + b.Day + extraDays;
+		int extraMonths = 0;
+		if (days >= 30)
 		{
-			num6 = num5 / 30;
+			extraMonths = days / 30;
 		}
-		num5 -= 30 * num6;
-		return new MedivalDateTime(a.Month + b.Month + num6, num5, num3, num);
+		days -= 30 * extraMonths;
+		return new MedivalDateTime(a.Month + b.Month + extraMonths, days, hours, mins);
 	}
 
 	public bool IsNull()
@@ -263,18 +263,18 @@ public class MedivalDateTime
 
 	public static string ConvMinsToTimeString(int i)
 	{
-		int num = i / 60;
-		int num2 = i % 60;
-		string text = "";
-		string text2 = "";
-		if (num2 != 0)
+		int hours = i / 60;
+		int mins = i % 60;
+		string hoursText = "";
+		string minsText = "";
+		if (mins != 0)
 		{
-			text2 = num2 + "min" + ((num2 > 1) ? "s" : "");
+			minsText = mins + "min" + ((mins > 1) ? "s" : "");
 		}
-		if (num != 0)
+		if (hours != 0)
 		{
-			text = num + ((num <= 1) ? BELRENEXSingletonBase<LocalizationService>.Instance.GetLocalizedText("abbrHourText") : BELRENEXSingletonBase<LocalizationService>.Instance.GetLocalizedText("abbrHoursText"));
+			hoursText = hours + ((hours <= 1) ? BELRENEXSingletonBase<LocalizationService>.Instance.GetLocalizedText("abbrHourText") : BELRENEXSingletonBase<LocalizationService>.Instance.GetLocalizedText("abbrHoursText"));
 		}
-		return text + (string.IsNullOrEmpty(text) ? "" : (string.IsNullOrEmpty(text2) ? "" : " ")) + text2;
+		return hoursText + (string.IsNullOrEmpty(hoursText) ? "" : (string.IsNullOrEmpty(minsText) ? "" : " ")) + minsText;
 	}
 }
