@@ -20,7 +20,7 @@ public class Boss1Behavior : IMobBehavior
 		CampaignAction result = null;
 		CampaignController.Instance.GetCharactersOfSide(character.BattleSide, null);
 		List<CampaignAction> list = new List<CampaignAction>();
-		int num = 0;
+		int totalWeight = 0;
 		foreach (CampaignAction action in character.actions)
 		{
 			if (!action.IsReady(false))
@@ -31,21 +31,21 @@ public class Boss1Behavior : IMobBehavior
 			{
 				SummonAction summonAction = action as SummonAction;
 				List<FieldPosition> sidePositions = CampaignController.Instance.GetSidePositions(character.BattleSide);
-				int num2 = 0;
+				int emptySlots = 0;
 				foreach (FieldPosition item in sidePositions)
 				{
 					if (item.AssignedCharacterController != character && (item.AssignedCharacterController == null || !item.AssignedCharacterController.IsAlive))
 					{
-						num2++;
+						emptySlots++;
 					}
 				}
-				if (summonAction.MobIDs() != null && num2 >= summonAction.MobIDs().Length)
+				if (summonAction.MobIDs() != null && emptySlots >= summonAction.MobIDs().Length)
 				{
 					return action;
 				}
 				continue;
 			}
-			num += action.CurrentSelectWeight;
+			totalWeight += action.CurrentSelectWeight;
 			list.Add(action);
 		}
 		if (list.Count == 0)
@@ -56,13 +56,13 @@ public class Boss1Behavior : IMobBehavior
 		{
 			return list[0];
 		}
-		int num3 = UnityEngine.Random.Range(0, num);
-		int num4 = 0;
+		int selection = UnityEngine.Random.Range(0, totalWeight);
+		int accumulator = 0;
 		for (int i = 0; i < list.Count; i++)
 		{
-			int num5 = num4;
-			num4 += list[i].CurrentSelectWeight;
-			if (num3 >= num5 && num3 < num4)
+			int min = accumulator;
+			accumulator += list[i].CurrentSelectWeight;
+			if (selection >= min && selection < accumulator)
 			{
 				result = list[i];
 				list[i].CurrentSelectWeight = list[i].ResetSelectionWeight;

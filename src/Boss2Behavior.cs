@@ -11,17 +11,17 @@ public class Boss2Behavior : IMobBehavior
 	public void Initialize(CampaignCharacterController character)
 	{
 		this.character = character;
-		int num = 0;
+		int livingAllies = 0;
 		foreach (FieldPosition sidePosition in CampaignController.Instance.GetSidePositions(character.BattleSide))
 		{
 			if (!(sidePosition.AssignedCharacterController != character) || !(sidePosition.AssignedCharacterController != null) || !sidePosition.AssignedCharacterController.IsAlive)
 			{
 				continue;
 			}
-			num++;
+			livingAllies++;
 		}
 		StatusEffectObject statusEffectObject = character.CharacterData.CharacterActiveStatusEffects.FindStatusEffectObject(StatusEffect.Invulnerable);
-		if (num > 0 && statusEffectObject == null)
+		if (livingAllies > 0 && statusEffectObject == null)
 		{
 			Effect effect = new Effect();
 			effect.effectType = (int)EffectType.Status;
@@ -41,7 +41,7 @@ public class Boss2Behavior : IMobBehavior
 		}
 		CampaignAction result = null;
 		List<CampaignAction> list = new List<CampaignAction>();
-		int num = 0;
+		int totalWeight = 0;
 		List<FieldPosition> sidePositions = CampaignController.Instance.GetSidePositions(character.BattleSide);
 		foreach (CampaignAction action in character.actions)
 		{
@@ -52,22 +52,22 @@ public class Boss2Behavior : IMobBehavior
 			if (action is SummonAction)
 			{
 				SummonAction summonAction = action as SummonAction;
-				int num2 = 0;
+				int emptySlots = 0;
 				foreach (FieldPosition item in sidePositions)
 				{
 					if (item.AssignedCharacterController != character && (item.AssignedCharacterController == null || !item.AssignedCharacterController.IsAlive))
 					{
-						num2++;
+						emptySlots++;
 					}
 				}
-				if (summonAction.MobIDs() != null && num2 >= summonAction.MobIDs().Length)
+				if (summonAction.MobIDs() != null && emptySlots >= summonAction.MobIDs().Length)
 				{
 					summonSkillUsed++;
 					return action;
 				}
 				continue;
 			}
-			num += action.CurrentSelectWeight;
+			totalWeight += action.CurrentSelectWeight;
 			list.Add(action);
 		}
 		if (list.Count == 0)
@@ -78,13 +78,13 @@ public class Boss2Behavior : IMobBehavior
 		{
 			return list[0];
 		}
-		int num3 = UnityEngine.Random.Range(0, num);
-		int num4 = 0;
+		int selection = UnityEngine.Random.Range(0, totalWeight);
+		int accumulator = 0;
 		for (int i = 0; i < list.Count; i++)
 		{
-			int num5 = num4;
-			num4 += list[i].CurrentSelectWeight;
-			if (num3 >= num5 && num3 < num4)
+			int min = accumulator;
+			accumulator += list[i].CurrentSelectWeight;
+			if (selection >= min && selection < accumulator)
 			{
 				result = list[i];
 				list[i].CurrentSelectWeight = list[i].ResetSelectionWeight;
@@ -102,17 +102,17 @@ public class Boss2Behavior : IMobBehavior
 
 	public void EndTurnUpdate()
 	{
-		int num = 0;
+		int livingAllies = 0;
 		foreach (FieldPosition sidePosition in CampaignController.Instance.GetSidePositions(character.BattleSide))
 		{
 			if (!(sidePosition.AssignedCharacterController != character) || !(sidePosition.AssignedCharacterController != null) || !sidePosition.AssignedCharacterController.IsAlive)
 			{
 				continue;
 			}
-			num++;
+			livingAllies++;
 		}
 		StatusEffectObject statusEffectObject = character.CharacterData.CharacterActiveStatusEffects.FindStatusEffectObject(StatusEffect.Invulnerable);
-		if (summonSkillUsed >= 3 && num == 0 && statusEffectObject != null)
+		if (summonSkillUsed >= 3 && livingAllies == 0 && statusEffectObject != null)
 		{
 			character.CharacterData.CharacterActiveStatusEffects.RemoveStatusEffect(statusEffectObject);
 		}
