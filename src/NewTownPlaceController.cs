@@ -51,12 +51,12 @@ public class VarialbeSplitObj
     public void Init()
     {
 
-        bool flag = DataContainerBase<VNDataManager>.Instance.GetBool(vnVariable);
-        SpriteObj.SetActive(flag);
+        bool isVariableSet = DataContainerBase<VNDataManager>.Instance.GetBool(vnVariable);
+        SpriteObj.SetActive(isVariableSet);
 
         if (ButtonObj != null)
         {
-            ButtonObj.SetActive(flag);
+            ButtonObj.SetActive(isVariableSet);
         }
     }
 }
@@ -153,14 +153,11 @@ public class NewTownPlaceController : MonoBehaviour
     {
         this.timeOfDay = dayStatus;
         this.m_playLocationBGM = playLocationBGM;
-        bool flag = !hasEvent;
-        if (flag)
+        if (!hasEvent)
         {
-            bool flag2 = playLocationBGM;
-            if (flag2)
+            if (playLocationBGM)
             {
-                bool flag3 = this.timeOfDay == DayStatuses.EVENING;
-                if (flag3)
+                if (this.timeOfDay == DayStatuses.EVENING)
                 {
                     BELRENEXSingletonBase<SoundService>.Instance.PlayBGM("AmbienceForestNight", true, true);
                 }
@@ -493,8 +490,7 @@ public class NewTownPlaceController : MonoBehaviour
     public void OpenCampaign()
     {
         DataContainerBase<EventScenesManager>.Instance.GetPossibleStartCampaignScenes(GameUtility.GetGamePlayer().CampaignClearedStages);
-        bool flag2 = DataContainerBase<EventScenesManager>.Instance.HasPossibleScenes;
-        if (flag2)
+        if (DataContainerBase<EventScenesManager>.Instance.HasPossibleScenes)
         {
             DataContainerBase<EventScenesManager>.Instance.PlayTopMostEvent(true);
         }
@@ -503,11 +499,9 @@ public class NewTownPlaceController : MonoBehaviour
             this.CancelAnimatingSpine();
             BELRENEXSingletonBase<PopupService>.Instance.ShowCampaignMap(delegate ()
             {
-                bool playLocationBGM = this.m_playLocationBGM;
-                if (playLocationBGM)
+                if (this.m_playLocationBGM)
                 {
-                    bool flag = this.timeOfDay == DayStatuses.EVENING;
-                    if (flag)
+                    if (this.timeOfDay == DayStatuses.EVENING)
                     {
                         BELRENEXSingletonBase<SoundService>.Instance.PlayBGM("AmbienceForestNight", true, true);
                     }
