@@ -65,12 +65,12 @@ public class CampaignEnemyData : CampaignCharacterData
 	{
 		float time = (_maxWave > 0) ? ((float)currentWave / (float)_maxWave) : 0f;
 		float modifier = DiffucltyCurve.Evaluate(time);
-		int num = ComputeValueByModifier(_minHP, _maxHP, modifier);
-		int num2 = ComputeValueByModifier(_minAtk, _maxAtk, modifier);
+		int maxHP = ComputeValueByModifier(_minHP, _maxHP, modifier);
+		int atk = ComputeValueByModifier(_minAtk, _maxAtk, modifier);
 		ComputeValueByModifier(_minDef, _maxDef, modifier);
-		_MaxHP = num;
+		_MaxHP = maxHP;
 		_HP = _MaxHP;
-		_Atk = num2;
+		_Atk = atk;
 	}
 
 	public int ComputeValueByModifier(int min, int max, float modifier)

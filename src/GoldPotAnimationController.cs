@@ -84,9 +84,9 @@ public class GoldPotAnimationController : MonoBehaviour
 	{
 		initialPosition = base.transform.position;
 		state = State.Drop;
-		float num = UnityEngine.Random.Range(0f - range.x, range.x);
-		float num2 = UnityEngine.Random.Range(0f - range.y, range.y);
-		targetPosition = initialPosition + new Vector3(offset.x, offset.y, 0f) + new Vector3(num, num2, 0f);
+		float randomX = UnityEngine.Random.Range(0f - range.x, range.x);
+		float randomY = UnityEngine.Random.Range(0f - range.y, range.y);
+		targetPosition = initialPosition + new Vector3(offset.x, offset.y, 0f) + new Vector3(randomX, randomY, 0f);
 	}
 
 	public void CollectPot(Transform target)

@@ -204,9 +204,9 @@ public class RPGController : MonoBehaviour
         Queue<RPGCharacterAction> temp = new Queue<RPGCharacterAction>();
 
         while (turnQueue.Count > 0){
-            RPGCharacterAction temp1 = turnQueue.Dequeue();
-            if (temp1.source != skipSource){
-                temp.Enqueue(temp1);
+            RPGCharacterAction action = turnQueue.Dequeue();
+            if (action.source != skipSource){
+                temp.Enqueue(action);
             }
         }
 

@@ -17,13 +17,13 @@ public class RPGSampleUIController : MonoBehaviour
         //Create unit status panels
         for (int i = 0; i < rpgController.battleCharacters.Count; i++)
         {
-            Vector3 temp1 = mainCamera.WorldToScreenPoint(rpgController.battleCharacters[i].transform.position);
+            Vector3 screenPosition = mainCamera.WorldToScreenPoint(rpgController.battleCharacters[i].transform.position);
             GameObject unitStatusInstance = GameObject.Instantiate(unitStatusObj, uiPanel.transform, false);
 
             //offset it slightly
-            temp1.y-= 20;
+            screenPosition.y-= 20;
 
-            unitStatusInstance.transform.position = temp1;
+            unitStatusInstance.transform.position = screenPosition;
             unitStatusInstance.GetComponent<SampleUnitStatusUI>().assignedChara = rpgController.battleCharacters[i];
         }
     }

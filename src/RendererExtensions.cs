@@ -4,20 +4,20 @@ public static class RendererExtensions
 {
 	private static int CountCornersVisibleFrom(this RectTransform rectTransform, RectTransform targetRect, Camera camera)
 	{
-		Vector3[] array = new Vector3[4];
-		targetRect.GetWorldCorners(array);
-		Rect rect = new Rect(array[0].x, array[0].y, Vector2.Distance(array[0], array[3]), Vector2.Distance(array[0], array[1]));
-		Vector3[] array2 = new Vector3[4];
-		rectTransform.GetWorldCorners(array2);
-		int num = 0;
-		for (int i = 0; i < array2.Length; i++)
+		Vector3[] targetCorners = new Vector3[4];
+		targetRect.GetWorldCorners(targetCorners);
+		Rect rect = new Rect(targetCorners[0].x, targetCorners[0].y, Vector2.Distance(targetCorners[0], targetCorners[3]), Vector2.Distance(targetCorners[0], targetCorners[1]));
+		Vector3[] corners = new Vector3[4];
+		rectTransform.GetWorldCorners(corners);
+		int visibleCorners = 0;
+		for (int i = 0; i < corners.Length; i++)
 		{
-			if (rect.Contains(array2[i]))
+			if (rect.Contains(corners[i]))
 			{
-				num++;
+				visibleCorners++;
 			}
 		}
-		return num;
+		return visibleCorners;
 	}
 
 	public static bool IsFullyVisibleFrom(this RectTransform rectTransform, RectTransform targetRect, Camera camera)
