@@ -69,10 +69,10 @@ public class FarmableItemsHandler : MonoBehaviour
                 {
                     case 26:
                         {
-                            int num = ((GameUtility.GetGamePlayer().GetData("BessyMilkedTimes") != null) ? int.Parse(GameUtility.GetGamePlayer().GetData("BessyMilkedTimes").ToString()) : 0);
-                            num++;
-                            GameUtility.GetGamePlayer().SetData("BessyMilkedTimes", num);
-                            if (num == 100)
+                            int milkedTimes = ((GameUtility.GetGamePlayer().GetData("BessyMilkedTimes") != null) ? int.Parse(GameUtility.GetGamePlayer().GetData("BessyMilkedTimes").ToString()) : 0);
+                            milkedTimes++;
+                            GameUtility.GetGamePlayer().SetData("BessyMilkedTimes", milkedTimes);
+                            if (milkedTimes == 100)
                             {
                                 BELRENEXSingletonBase<AchievementService>.Instance.UnlockAchievement(109);
                             }
