@@ -6,108 +6,76 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-// Token: 0x0200062E RID: 1582
 public class InputManager : MonoBehaviour
 {
-	// Token: 0x0400209F RID: 8351
 	[HideInInspector]
 	public GameObject currentButton;
 
-	// Token: 0x040020A0 RID: 8352
 	[HideInInspector]
 	public GameObject prevButton;
 
-	// Token: 0x040020A1 RID: 8353
 	[SerializeField]
 	public NavStartProfile navProfile;
 
-	// Token: 0x040020A2 RID: 8354
 	[SerializeField]
 	public NavStartProfile backupNavProfile;
 
-	// Token: 0x040020A3 RID: 8355
 	private NavStartProfile origNavProfile;
 
-	// Token: 0x040020A4 RID: 8356
 	[Space]
 	[SerializeField]
 	public List<NavigatableButton> navButtons;
 
-	// Token: 0x040020A5 RID: 8357
 	private List<NavigatableButton> origNavButtons;
 
-	// Token: 0x040020A6 RID: 8358
 	private List<NavigatableButton> addedButtons;
 
-	// Token: 0x040020A7 RID: 8359
 	public int currentSection;
 
-	// Token: 0x040020A8 RID: 8360
 	private List<NavigatableButton> sortX;
 
-	// Token: 0x040020A9 RID: 8361
 	private List<NavigatableButton> sortY;
 
-	// Token: 0x040020AA RID: 8362
 	private List<HintObject> registeredEvents;
 
-	// Token: 0x040020AB RID: 8363
 	private UnityAction OnUpArrowKeyPressed;
 
-	// Token: 0x040020AC RID: 8364
 	private UnityAction OnRightArrowKeyPressed;
 
-	// Token: 0x040020AD RID: 8365
 	private UnityAction OnLeftArrowKeyPressed;
 
-	// Token: 0x040020AE RID: 8366
 	private UnityAction OnDownArrowKeyPressed;
 
-	// Token: 0x040020AF RID: 8367
 	private UnityAction OnBackspacePressed;
 
-	// Token: 0x040020B0 RID: 8368
 	private UnityAction OnEscapePressed;
 
-	// Token: 0x040020B1 RID: 8369
 	private UnityAction OnEnterPressed;
 
-	// Token: 0x040020B2 RID: 8370
 	private UnityAction OnLCtrlPressed;
 
-	// Token: 0x040020B3 RID: 8371
 	private UnityAction OnAKeyPressed;
 
-	// Token: 0x040020B4 RID: 8372
 	private UnityAction OnHKeyPressed;
 
-	// Token: 0x040020B5 RID: 8373
 	private UnityAction OnSpacePressed;
 
-	// Token: 0x040020B6 RID: 8374
 	private UnityAction OnMouseButtonPressed;
 
-	// Token: 0x040020B7 RID: 8375
 	private UnityAction OnScrollPositive;
 
-	// Token: 0x040020B8 RID: 8376
 	private UnityAction OnScrollNegative;
 
-	// Token: 0x040020B9 RID: 8377
 	private UnityAction OnScrollPressed;
 
-	// Token: 0x040020BA RID: 8378
 	private UnityAction OnLTriggerPressed;
 
-	// Token: 0x040020BB RID: 8379
 	private UnityAction OnRTriggerPressed;
 
 	private UnityAction OnTabKeyPressed;
 
-	// Token: 0x1700036B RID: 875
 	public int LatestSection { get; private set; }
 
-	// Token: 0x1700036C RID: 876
 	public List<HintObject> RegisteredEvents
 	{
 		get
@@ -116,10 +84,8 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x1700036D RID: 877
 	public bool CallEnterCallback { get; set; }
 
-	// Token: 0x06002898 RID: 10392 RVA: 0x000F99C8 File Offset: 0x000F7BC8
 	private void Awake()
 	{
 		if (this.navButtons == null)
@@ -131,7 +97,6 @@ public class InputManager : MonoBehaviour
 		this.registeredEvents = new List<HintObject>();
 	}
 
-	// Token: 0x06002899 RID: 10393 RVA: 0x000F9A08 File Offset: 0x000F7C08
 	private void Start()
 	{
 		if (this.navProfile != null)
@@ -140,7 +105,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x0600289A RID: 10394 RVA: 0x000F9A68 File Offset: 0x000F7C68
 	public void Init(List<GameObject> buttonsToAdd = null, bool clearSelected = true)
 	{
 		if (this.navButtons.Count > 0 || !buttonsToAdd.IsNullOrEmpty<GameObject>())
@@ -214,7 +178,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A22 RID: 10786 RVA: 0x000F9E04 File Offset: 0x000F8004
 	public void AddSection(List<GameObject> section)
 	{
 		if (!section.IsNullOrEmpty<GameObject>())
@@ -262,7 +225,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A23 RID: 10787 RVA: 0x000FA11C File Offset: 0x000F831C
 	public void RemoveToppestSection()
 	{
 		if (this.LatestSection != 0)
@@ -284,7 +246,6 @@ public class InputManager : MonoBehaviour
 		Debug.Log("Can't remove base section.");
 	}
 
-	// Token: 0x06002A24 RID: 10788 RVA: 0x000FA1C8 File Offset: 0x000F83C8
 	public void RemoveSections()
 	{
 		foreach (NavigatableButton item in this.addedButtons)
@@ -295,19 +256,16 @@ public class InputManager : MonoBehaviour
 		this.LatestSection = 0;
 	}
 
-	// Token: 0x06002A25 RID: 10789 RVA: 0x000FA237 File Offset: 0x000F8437
 	public bool IsInRootSection(int val = 0)
 	{
 		return val < 0 || this.currentSection <= val;
 	}
 
-	// Token: 0x06002A26 RID: 10790 RVA: 0x000FA248 File Offset: 0x000F8448
 	public bool IsInLeafSection()
 	{
 		return this.currentSection == this.LatestSection;
 	}
 
-	// Token: 0x06002A27 RID: 10791 RVA: 0x000FA258 File Offset: 0x000F8458
 	public void CleanNavButtons()
 	{
 		if (this.navButtons != null)
@@ -343,7 +301,6 @@ public class InputManager : MonoBehaviour
 		InputService.Instance.DeInit(selectPrevButton);
 	}
 
-	// Token: 0x06002A29 RID: 10793 RVA: 0x000FA3A8 File Offset: 0x000F85A8
 	public void AssignControllerButtonNavigation()
 	{
 		this.AssignFunctions(KBKeyTypes.OnUpArrowKeyPressed, new UnityAction(this.MoveUp), "");
@@ -352,7 +309,6 @@ public class InputManager : MonoBehaviour
 		this.AssignFunctions(KBKeyTypes.OnRightArrowKeyPressed, new UnityAction(this.MoveRight), "");
 	}
 
-	// Token: 0x06002A2A RID: 10794 RVA: 0x000FA40A File Offset: 0x000F860A
 	public void RemoveControllerButtonNavigation()
 	{
 		this.RemoveFunction(KBKeyTypes.OnUpArrowKeyPressed);
@@ -361,7 +317,6 @@ public class InputManager : MonoBehaviour
 		this.RemoveFunction(KBKeyTypes.OnRightArrowKeyPressed);
 	}
 
-	// Token: 0x06002A2B RID: 10795 RVA: 0x000FA42C File Offset: 0x000F862C
 	private void MoveUp()
 	{
 		if (!ConsoleInputManager.Instance.IsCursorOn && this.currentButton)
@@ -374,7 +329,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A2C RID: 10796 RVA: 0x000FA488 File Offset: 0x000F8688
 	private void MoveDown()
 	{
 		if (!ConsoleInputManager.Instance.IsCursorOn && this.currentButton)
@@ -387,7 +341,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A2D RID: 10797 RVA: 0x000FA4E4 File Offset: 0x000F86E4
 	private void MoveLeft()
 	{
 		if (!ConsoleInputManager.Instance.IsCursorOn && this.currentButton)
@@ -400,7 +353,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A2E RID: 10798 RVA: 0x000FA540 File Offset: 0x000F8740
 	private void MoveRight()
 	{
 		if (!ConsoleInputManager.Instance.IsCursorOn && this.currentButton)
@@ -413,7 +365,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A2F RID: 10799 RVA: 0x000FA5A0 File Offset: 0x000F87A0
 	private bool SimulateEnter()
 	{
 		if (!ConsoleInputManager.Instance.IsCursorOn && this.currentButton)
@@ -439,7 +390,6 @@ public class InputManager : MonoBehaviour
 		return false;
 	}
 
-	// Token: 0x06002A30 RID: 10800 RVA: 0x000FA618 File Offset: 0x000F8818
 	private void InputManager_OnMouseButtonPressed()
 	{
 		if (this.OnMouseButtonPressed != null)
@@ -448,7 +398,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A31 RID: 10801 RVA: 0x000FA630 File Offset: 0x000F8830
 	private void InputManager_OnUpArrowKeyPressed()
 	{
 		if (!ConsoleInputManager.Instance.IsCursorOn)
@@ -472,7 +421,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A32 RID: 10802 RVA: 0x000FA714 File Offset: 0x000F8914
 	private void InputManager_OnRightArrowKeyPressed()
 	{
 		if (!ConsoleInputManager.Instance.IsCursorOn)
@@ -496,7 +444,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A33 RID: 10803 RVA: 0x000FA7F8 File Offset: 0x000F89F8
 	private void InputManager_OnLeftArrowKeyPressed()
 	{
 		if (!ConsoleInputManager.Instance.IsCursorOn)
@@ -520,7 +467,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A34 RID: 10804 RVA: 0x000FA8DC File Offset: 0x000F8ADC
 	private void InputManager_OnDownArrowKeyPressed()
 	{
 		if (!ConsoleInputManager.Instance.IsCursorOn)
@@ -544,7 +490,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A35 RID: 10805 RVA: 0x000FA9C0 File Offset: 0x000F8BC0
 	private void SelectSelectable(GameObject toSelect)
 	{
 		NavigatableButton navigatableButton = this.navButtons.Find((NavigatableButton x) => x.buttonObj == toSelect);
@@ -554,7 +499,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A36 RID: 10806 RVA: 0x000FAA10 File Offset: 0x000F8C10
 	private void Instance_OnBackspacePressed()
 	{
 		if (this.OnBackspacePressed != null)
@@ -563,7 +507,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A37 RID: 10807 RVA: 0x000FAA28 File Offset: 0x000F8C28
 	private void InpServiceInstanceOnSpacePressed()
 	{
 		if (this.OnSpacePressed != null)
@@ -572,7 +515,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A38 RID: 10808 RVA: 0x000FAA40 File Offset: 0x000F8C40
 	private void InpServiceInstanceOnScrollPressed()
 	{
 		if (this.OnScrollPressed != null)
@@ -581,7 +523,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A39 RID: 10809 RVA: 0x000FAA58 File Offset: 0x000F8C58
 	private void InpServiceInstanceOnScrollPositive()
 	{
 		if (this.OnScrollPositive != null)
@@ -590,7 +531,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A3A RID: 10810 RVA: 0x000FAA70 File Offset: 0x000F8C70
 	private void InpServiceInstanceOnScrollNegative()
 	{
 		if (this.OnScrollNegative != null)
@@ -599,7 +539,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A3B RID: 10811 RVA: 0x000FAA88 File Offset: 0x000F8C88
 	private void InpServiceInstanceOnLCtrlPressed()
 	{
 		if (this.OnLCtrlPressed != null)
@@ -608,7 +547,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A3C RID: 10812 RVA: 0x000FAAA0 File Offset: 0x000F8CA0
 	private void InpServiceInstanceOnAKeyPressed()
 	{
 		if (this.OnAKeyPressed != null)
@@ -617,7 +555,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A3D RID: 10813 RVA: 0x000FAAB8 File Offset: 0x000F8CB8
 	private void InpServiceInstanceOnHKeyPressed()
 	{
 		if (this.OnHKeyPressed != null)
@@ -626,7 +563,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A3E RID: 10814 RVA: 0x000FAAD0 File Offset: 0x000F8CD0
 	private void InpServiceInstance_OnEscapePressed()
 	{
 		if (this.OnEscapePressed != null)
@@ -635,7 +571,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A3F RID: 10815 RVA: 0x000FAAE8 File Offset: 0x000F8CE8
 	private void InpServiceInstance_OnEnterPressed()
 	{
 		if (!ConsoleInputManager.Instance.IsCursorOn)
@@ -655,7 +590,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A40 RID: 10816 RVA: 0x000FAB7A File Offset: 0x000F8D7A
 	private void InpServiceInstanceOnLTriggerPressed()
 	{
 		if (this.OnLTriggerPressed != null)
@@ -664,7 +598,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A41 RID: 10817 RVA: 0x000FAB92 File Offset: 0x000F8D92
 	private void InpServiceInstanceOnRTriggerPressed()
 	{
 		if (this.OnRTriggerPressed != null)
@@ -681,7 +614,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A42 RID: 10818 RVA: 0x000FABAC File Offset: 0x000F8DAC
 	public void SectionUp()
 	{
 		this.currentSection++;
@@ -700,7 +632,6 @@ public class InputManager : MonoBehaviour
 		this.currentSection--;
 	}
 
-	// Token: 0x06002A43 RID: 10819 RVA: 0x000FAC8C File Offset: 0x000F8E8C
 	public void SectionDown()
 	{
 		this.currentSection--;
@@ -720,7 +651,6 @@ public class InputManager : MonoBehaviour
 		EventSystem.current.SetSelectedGameObject(null);
 	}
 
-	// Token: 0x06002A44 RID: 10820 RVA: 0x000FADB4 File Offset: 0x000F8FB4
 	public void GotoSection(int section)
 	{
 		List<NavigatableButton> list = this.navButtons.FindAll((NavigatableButton x) => x.sectionId == section);
@@ -744,7 +674,6 @@ public class InputManager : MonoBehaviour
 		Debug.Log("Section " + section + " is empty!");
 	}
 
-	// Token: 0x06002A45 RID: 10821 RVA: 0x000FAEC8 File Offset: 0x000F90C8
 	private void NormalizeNavButtons(ref NavigatableButton btn, int id)
 	{
 		btn.buttonId = id;
@@ -752,7 +681,6 @@ public class InputManager : MonoBehaviour
 		this.SetNavButtonSound(ref btn);
 	}
 
-	// Token: 0x06002A46 RID: 10822 RVA: 0x000FAEE0 File Offset: 0x000F90E0
 	public NavigatableButton CreateNavButton(int section, int id, Selectable button)
 	{
 		NavigatableButton navigatableButton = new NavigatableButton();
@@ -800,7 +728,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A4A RID: 10826 RVA: 0x000FB0D8 File Offset: 0x000F92D8
 	public void DisableButtons()
 	{
 		foreach (NavigatableButton navigatableButton in this.navButtons)
@@ -809,7 +736,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A4B RID: 10827 RVA: 0x000FB134 File Offset: 0x000F9334
 	public void EnableButtons()
 	{
 		foreach (NavigatableButton navigatableButton in this.navButtons)
@@ -818,7 +744,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A4C RID: 10828 RVA: 0x000FB190 File Offset: 0x000F9390
 	public void AssignFunctions(KBKeyTypes type, UnityAction function, string localizationKey = "closeText")
 	{
 		switch (type)
@@ -892,7 +817,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A4D RID: 10829 RVA: 0x000FB350 File Offset: 0x000F9550
 	public void RemoveFunction(KBKeyTypes type)
 	{
 		switch (type)
@@ -967,7 +891,6 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002A4E RID: 10830 RVA: 0x000FB604 File Offset: 0x000F9804
 	private IEnumerator RegisterSubmitDelay(UnityAction function)
 	{
 		yield return new WaitForEndOfFrame();
@@ -975,7 +898,6 @@ public class InputManager : MonoBehaviour
 		yield break;
 	}
 
-	// Token: 0x06002A4F RID: 10831 RVA: 0x000FB61C File Offset: 0x000F981C
 	public void RegisterListeners(bool selectPrevButton = true)
 	{
 		if (InputService.Instance.didInputDeviceChanged)
@@ -1015,7 +937,6 @@ public class InputManager : MonoBehaviour
 		InputService.Instance.OnTabPressed += new InputService.OnTabPressedHandler(this.InpServiceInstanceOnTabPressed);
 	}
 
-	// Token: 0x06002A50 RID: 10832 RVA: 0x000FB93C File Offset: 0x000F9B3C
 	public void UnregisterListeners()
 	{
 		if (this.currentButton)
