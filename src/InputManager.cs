@@ -109,7 +109,7 @@ public class InputManager : MonoBehaviour
 	{
 		if (this.navButtons.Count > 0 || !buttonsToAdd.IsNullOrEmpty<GameObject>())
 		{
-			int num = this.navButtons.Count;
+			int id = this.navButtons.Count;
 			this.currentSection = 0;
 			if (this.navProfile == null)
 			{
@@ -117,13 +117,13 @@ public class InputManager : MonoBehaviour
 			}
 			this.origNavProfile = new NavStartProfile(this.navProfile.m_SelectUp, this.navProfile.m_SelectDown, this.navProfile.m_SelectLeft, this.navProfile.m_SelectRight);
 			this.navButtons.RemoveAll((NavigatableButton x) => !x.buttonObj.activeInHierarchy || !x.buttonObj.GetComponent<Selectable>().enabled || !x.buttonObj.GetComponent<Selectable>().interactable);
-			num = 0;
-			while (num < this.navButtons.Count)
+			id = 0;
+			while (id < this.navButtons.Count)
 			{
-				NavigatableButton value = this.navButtons[num];
-				this.NormalizeNavButtons(ref value, num);
-				this.navButtons[num] = value;
-				num++;
+				NavigatableButton value = this.navButtons[id];
+				this.NormalizeNavButtons(ref value, id);
+				this.navButtons[id] = value;
+				id++;
 			}
 			if (buttonsToAdd != null)
 			{
@@ -134,7 +134,7 @@ public class InputManager : MonoBehaviour
 						Selectable component = gameObject.GetComponent<Selectable>();
 						if (component.enabled && component.interactable)
 						{
-							NavigatableButton item = this.CreateNavButton(0, num, component);
+							NavigatableButton item = this.CreateNavButton(0, id, component);
 							Navigation navigation = component.navigation;
 							item.objSelectDown.obj = navigation.selectOnDown;
 							item.objSelectLeft.obj = navigation.selectOnLeft;
@@ -142,7 +142,7 @@ public class InputManager : MonoBehaviour
 							item.objSelectUp.obj = navigation.selectOnUp;
 							this.navButtons.Add(item);
 							this.addedButtons.Add(item);
-							num++;
+							id++;
 						}
 					}
 				}
@@ -159,11 +159,11 @@ public class InputManager : MonoBehaviour
 				Vector3 position = p1.buttonObj.transform.position;
 				return position.y.CompareTo(p2.buttonObj.transform.position.y);
 			});
-			foreach (NavigatableButton navigatableButton2 in this.navButtons)
+			foreach (NavigatableButton navButton in this.navButtons)
 			{
-				if (navigatableButton2.buttonObj.activeInHierarchy && navigatableButton2.buttonObj.GetComponent<SelectionHandler>() == null)
+				if (navButton.buttonObj.activeInHierarchy && navButton.buttonObj.GetComponent<SelectionHandler>() == null)
 				{
-					navigatableButton2.buttonObj.AddComponent<SelectionHandler>().Init(navigatableButton2, this.sortX, this.sortY);
+					navButton.buttonObj.AddComponent<SelectionHandler>().Init(navButton, this.sortX, this.sortY);
 				}
 			}
 		}
@@ -183,7 +183,7 @@ public class InputManager : MonoBehaviour
 		if (!section.IsNullOrEmpty<GameObject>())
 		{
 			this.LatestSection++;
-			int num = this.navButtons.Count - 1;
+			int id = this.navButtons.Count - 1;
 			foreach (GameObject gameObject in section)
 			{
 				if (gameObject.activeSelf)
@@ -191,7 +191,7 @@ public class InputManager : MonoBehaviour
 					Selectable component = gameObject.GetComponent<Selectable>();
 					if (component.enabled && component.interactable)
 					{
-						NavigatableButton item = this.CreateNavButton(this.LatestSection, num, component);
+						NavigatableButton item = this.CreateNavButton(this.LatestSection, id, component);
 						Navigation navigation = component.navigation;
 						item.objSelectDown.obj = navigation.selectOnDown;
 						item.objSelectLeft.obj = navigation.selectOnLeft;
@@ -199,7 +199,7 @@ public class InputManager : MonoBehaviour
 						item.objSelectUp.obj = navigation.selectOnUp;
 						this.navButtons.Add(item);
 						this.addedButtons.Add(item);
-						num++;
+						id++;
 					}
 				}
 			}
@@ -215,11 +215,11 @@ public class InputManager : MonoBehaviour
 				Vector3 position = p1.buttonObj.transform.position;
 				return position.y.CompareTo(p2.buttonObj.transform.position.y);
 			});
-			foreach (NavigatableButton navigatableButton2 in this.navButtons)
+			foreach (NavigatableButton navButton in this.navButtons)
 			{
-				if (navigatableButton2.buttonObj.GetComponent<SelectionHandler>() == null)
+				if (navButton.buttonObj.GetComponent<SelectionHandler>() == null)
 				{
-					navigatableButton2.buttonObj.AddComponent<SelectionHandler>().Init(navigatableButton2, this.sortX, this.sortY);
+					navButton.buttonObj.AddComponent<SelectionHandler>().Init(navButton, this.sortX, this.sortY);
 				}
 			}
 		}
@@ -270,10 +270,10 @@ public class InputManager : MonoBehaviour
 	{
 		if (this.navButtons != null)
 		{
-			int num = this.navButtons.RemoveAll((NavigatableButton x) => x.buttonObj == null);
-			if (num > 0)
+			int removedCount = this.navButtons.RemoveAll((NavigatableButton x) => x.buttonObj == null);
+			if (removedCount > 0)
 			{
-				Debug.LogWarning("Removed " + num + " null nav buttons");
+				Debug.LogWarning("Removed " + removedCount + " null nav buttons");
 			}
 		}
 	}
