@@ -263,7 +263,7 @@ public class CampaignSayDialogue : MonoBehaviour
 
     public void GetSaySettings()
     {
-        TextSpeed = (int)(PlayerPrefs.GetFloat(GameData.PLAYER_PREFS_VERSION + "TextSpeed") * 100);
+        TextSpeed = (int)(PlayerPrefs.GetFloat(GameData.PLAYER_PREFS_VERSION + "TextSpeed") * VNManager.TEXT_SPEED_MULTIPLIER);
         WillPauseAtPunctuations = PlayerPrefs.GetInt (GameData.PLAYER_PREFS_VERSION + "StylizedTransition") == 1 ? true : false;
 
         if (dialogueWriter == null)
@@ -273,7 +273,7 @@ public class CampaignSayDialogue : MonoBehaviour
 
         if (dialogueWriter != null)
         {
-            dialogueWriter.PunctuationPause = WillPauseAtPunctuations ? 0.05f : 0f;
+            dialogueWriter.PunctuationPause = WillPauseAtPunctuations ? VNManager.PUNCTUATION_PAUSE_TIME : 0f;
         }
     }
 

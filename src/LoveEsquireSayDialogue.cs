@@ -252,7 +252,7 @@ public class LoveEsquireSayDialogue : SayDialog
 
 	public void GetSaySettings()
 	{
-		TextSpeed = (int)(PlayerPrefs.GetFloat(GameData.PLAYER_PREFS_VERSION + "TextSpeed") * 100);
+		TextSpeed = (int)(PlayerPrefs.GetFloat(GameData.PLAYER_PREFS_VERSION + "TextSpeed") * VNManager.TEXT_SPEED_MULTIPLIER);
 		WillPauseAtPunctuations = (PlayerPrefs.GetInt(GameData.PLAYER_PREFS_VERSION + "StylizedTransition")) == 1 ? true : false;
 
 		if (dialogueWriter == null)
@@ -262,7 +262,7 @@ public class LoveEsquireSayDialogue : SayDialog
 
 		if (dialogueWriter != null)
 		{
-			dialogueWriter.PunctuationPause = WillPauseAtPunctuations == true ? .05f : 0f;
+			dialogueWriter.PunctuationPause = WillPauseAtPunctuations == true ? VNManager.PUNCTUATION_PAUSE_TIME : 0f;
 		}
 	}
 
