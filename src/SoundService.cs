@@ -673,7 +673,7 @@ public class SoundService : BELRENEXSingletonBase<SoundService>
                         float t = 0.0f;
                         while (t < 1.0f)
                         {
-                            t += Time.deltaTime * 2.0f;
+                            t += Time.deltaTime * SOUND_FADE_SPEED;
                             m_BGMSource.volume = Mathf.Lerp(0.0f, volume * BGMVolume, t);
                             yield return new WaitForEndOfFrame();
                         }
