@@ -23,8 +23,9 @@ public static class ModdedCGUtils {
 		file = Path.Combine(file, spriteToLoad);
 		if (File.Exists(file + ".png")) {   
 			BELRENEXSingletonBase<ModService>.Instance.LoadFile(file + ".png", null, (WWW loader) => {
-				if (loader != null && loader.texture != null) {
-					ret = loader.texture as Texture;
+				Texture2D loadedTexture = loader != null ? loader.texture : null;
+				if (loadedTexture != null) {
+					ret = loadedTexture as Texture;
 				}
 			});
 		
@@ -104,7 +105,9 @@ public static class ModdedCGUtils {
 			}
 		}
 
-		ParseComponents(gameObject, objRaw["Components"] as Dictionary<string, object>);
+		if (objRaw.ContainsKey("Components")) {
+			ParseComponents(gameObject, objRaw["Components"] as Dictionary<string, object>);
+		}
 
 		 foreach(var val in objRaw) {
 		 	 Debug.Log("Key: " + val.Key);
@@ -191,7 +194,7 @@ public static class ModdedCGUtils {
 								BindingFlags.NonPublic | 
 								BindingFlags.Instance;
 
-		object bindingSettings = varsSettings["binding flags"];
+		object bindingSettings = varsSettings.ContainsKey("binding flags") ? varsSettings["binding flags"] : null;
 		string value = varsSettings["value"].ToString();
 		if (bindingSettings != null) {
 			int i = 0;
