@@ -1,8 +1,8 @@
 /*
  * Builds a grid of walkable points inside a polygon outline and spawns one wandering character per
  * Girls value on it. UpdateCollider takes world-space outline points, converts them to local
- * space, records their bounding box and calls MakeGrid, which samples that box at spacing
- * intervals and keeps the samples inside the collider, then gives the collider that single path.
+ * space, records their bounding box, gives the collider that single path and calls MakeGrid, which
+ * samples that box at spacing intervals and keeps the samples inside the collider.
  * Each character's walk script reads the resulting walkableNodes, in local coordinates, to pick
  * destinations.
  */
@@ -104,11 +104,11 @@ public class BoundaryScript : MonoBehaviour
             maxY = point.y;
         }
 
-        MakeGrid();
-
         //Set Collider
         polyCollider.pathCount = 1;
         polyCollider.SetPath(0,colliderPath.ToArray());
+
+        MakeGrid();
     }
 
     private void MakeGrid()
