@@ -167,7 +167,7 @@ public class CampaignUIController : MonoBehaviour
     public void PlayQTE(ActionQTE3Data qteData, QTEEndHandler callback)
     {
         m_QTEController.gameObject.SetActive(true);
-        m_QTEController.StartQTE(qteData);
+        m_QTEController.StartQTE(qteData, callback);
     }
 
     public void SetTransitionBlockActive(bool active)

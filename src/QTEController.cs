@@ -96,8 +96,9 @@ public class QTEController : MonoBehaviour
     /// <summary>
     /// starts the QTE field
     /// </summary>
-    public void StartQTE(ActionQTE3Data qteData)
+    public void StartQTE(ActionQTE3Data qteData, QTEEndHandler callback)
     {
+        callaback = callback;
         multiplier = 1;
         stageIndex = 0;
         currTime = 0;
