@@ -25,7 +25,7 @@ public class CharacterActiveStatusEffects
                             RemoveStatusEffect(cheerEffectObject);
                             AddNewStatusEffectObject(effect);
                         }
-                        else
+                        else if (cheerEffectObject == null)
                         {
                             AddNewStatusEffectObject(effect);
                         }
