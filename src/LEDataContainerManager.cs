@@ -151,15 +151,15 @@ public class LEDataContainerManager : DataContainerManagerBase<LEDataContainerMa
 	public void ManualLoad()
 	{
 		var pData = GameUtility.GetGamePlayer();
-		currentTutorialPhase = (TUTORIAL_PHASES) pData.TutorialPhase;
-		_currentDifficutly = (DIFFICULTIES) pData.Difficulty;
-
-		GameSaveVer = pData.FirstSaveVer;
-
 
 		//player data
 		if (pData != null)
 		{
+			currentTutorialPhase = (TUTORIAL_PHASES) pData.TutorialPhase;
+			_currentDifficutly = (DIFFICULTIES) pData.Difficulty;
+
+			GameSaveVer = pData.FirstSaveVer;
+
 			PlayerDataContainer.Instance.Load(pData.MCData);
 			TimeDataContainer.Instance.Load(pData.DateData);
 			InventoryDataContainer.Instance.Load(pData.InventoryData);
