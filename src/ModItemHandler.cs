@@ -2,8 +2,8 @@
  * Drives one row of the mod list. It shows a mod's name, priority and install toggle, plus the zip
  * name and type for zipped mods. The priority buttons swap this mod's InstallPriority with that of
  * the mod at a neighbouring index in ModService's list. Both the buttons and the toggle then ask
- * the parent settings screen to refresh and show this mod's details. Assign must run first, since
- * every other method reads the assigned mod.
+ * the parent settings screen or mod popup to refresh and show this mod's details. Assign must run
+ * first, since every other method reads the assigned mod.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,11 +29,22 @@ public class ModItemHandler : MonoBehaviour
         UpdateText();
     }
 
+    public void Assign(ModObject toAssign, ModPopupScript parentScript)
+    {
+        assignedMod = toAssign;
+        modPopup = parentScript;
+        UpdateText();
+    }
+
     public void ShowDetails()
     {
         if(modSettings != null)
         {
             modSettings.ShowZipDetails(assignedMod);
+        }
+        else if(modPopup != null)
+        {
+            modPopup.ShowZipDetails(assignedMod);
         }
     }
 
@@ -58,7 +69,10 @@ public class ModItemHandler : MonoBehaviour
                 assignedMod.SetPriority(temp.InstallPriority);
                 temp.SetPriority(temppp);
 
-                modSettings.RefreshModList();
+                if(modSettings != null)
+                    modSettings.RefreshModList();
+                else
+                    modPopup.RefreshModList();
             }
         }
         ShowDetails();
@@ -70,7 +84,10 @@ public class ModItemHandler : MonoBehaviour
             assignedMod.SetPriority(true);
         else
             assignedMod.SetPriority(false);
-        modSettings.RefreshModList();
+        if(modSettings != null)
+            modSettings.RefreshModList();
+        else
+            modPopup.RefreshModList();
         ShowDetails();
     }
 

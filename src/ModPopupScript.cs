@@ -37,6 +37,7 @@ public class ModPopupScript : MonoBehaviour
     public void SpawnItem(ModObject zippedMod)
     {
         ModItemHandler zippedItem = Instantiate(modItem, contentHolder).GetComponent<ModItemHandler>();
+        zippedItem.Assign(zippedMod, this);
         modItemObjects.Add(zippedItem);
     }
 
