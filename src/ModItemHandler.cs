@@ -69,10 +69,7 @@ public class ModItemHandler : MonoBehaviour
                 assignedMod.SetPriority(temp.InstallPriority);
                 temp.SetPriority(temppp);
 
-                if(modSettings != null)
-                    modSettings.RefreshModList();
-                else
-                    modPopup.RefreshModList();
+                RefreshParentList();
             }
         }
         ShowDetails();
@@ -84,11 +81,16 @@ public class ModItemHandler : MonoBehaviour
             assignedMod.SetPriority(true);
         else
             assignedMod.SetPriority(false);
+        RefreshParentList();
+        ShowDetails();
+    }
+
+    void RefreshParentList()
+    {
         if(modSettings != null)
             modSettings.RefreshModList();
         else
             modPopup.RefreshModList();
-        ShowDetails();
     }
 
     public void SetPrioButton(bool isOn)
